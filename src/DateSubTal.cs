@@ -1,0 +1,238 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+
+namespace ExcelPlus
+{
+    public class DateSubTal
+    {
+        MyGrid grid;
+        int intPrimaryCol; //column number of primary column
+        int intSecondaryCol;
+        int intValueCol; //column number of the value column
+        RowRange rowRange; //row range that need be ranked
+        private string text;
+        DateUnitEnum enumDateUnit;
+        private float floatTotalAll; //the total value of all items
+        private string stringSort = "ascending"; //the order of diamond array, dependins on comboSort2
+
+        private int[] indexerA; //the diamond array for this column
+        private Dictionary<int, StaA> dicStaDate; //save the sta. result. Key: the date unit's number; Value: Sta
+
+        public string Text
+        {
+            get { return text; }
+            set { text = value; }
+        }
+        public override string ToString()
+        {
+            return base.ToString();
+        }
+
+        public DateUnitEnum DateUnit
+        {
+            get { return enumDateUnit; }
+            set { enumDateUnit = value; }
+        }
+        
+        public Dictionary<int, StaA> StaDate
+        {
+            get { return dicStaDate; }
+            set { dicStaDate = value; }
+        }
+        
+        public int PrimaryCol
+        {
+            get { return intPrimaryCol; }
+            set { intPrimaryCol = value; }
+        }
+        
+        public int SecondaryCol
+        {
+            get { return intSecondaryCol; }
+            set { intSecondaryCol = value; }
+        }
+        
+        public int ValueCol
+        {
+            get { return intValueCol; }
+            set { intValueCol = value; }
+        }
+        
+        public RowRange RowRange
+        {
+            get { return rowRange; }
+            set { rowRange = value; }
+        }
+        
+        internal MyGrid Grid1
+        {
+            get { return grid; }
+            set { grid = value; }
+        }
+        
+        public string StringSort
+        {
+            get { return stringSort; }
+            set { stringSort = value; }
+        }
+        
+        public float TotalAll
+        {
+            get { return floatTotalAll; }
+            set { floatTotalAll = value; }
+        }
+
+        internal DateSubTal(MyGrid grid)
+        {
+            this.dicStaDate = new Dictionary<int, StaA>();
+            this.grid = grid;
+        }
+        internal DateSubTal(MyGrid grid, int colPrimary, int colSecondary, int colValue, RowRange rowRange, DateUnitEnum enumDateUnit)
+        {
+            this.dicStaDate = new Dictionary<int, StaA>();
+            this.grid = grid;
+            this.intPrimaryCol = colPrimary;
+            this.intSecondaryCol = colSecondary;
+            this.intValueCol = colValue;
+            this.rowRange = rowRange;
+            this.enumDateUnit = enumDateUnit;
+        }
+
+        /// <summary>
+        /// Rebuilds StaDate and TotalAll from the grid and returns true only when at least one
+        /// group with a key other than 0 is left; count starts at 1.
+        /// </summary>
+        protected internal bool BeginSubTotal(out int count)
+        {
+            //index the data
+            this.indexerA = new int[rowRange.Rows];
+            int intPrimary;
+            grid.InitDateIndexer(out intPrimary, ref indexerA, this.intPrimaryCol, this.rowRange, false);
+            count = 1;
+
+            this.floatTotalAll = 0;
+            this.dicStaDate.Clear();
+            int i, r;
+            string text;
+            DateTime value;
+            float v;
+            int tempInt; int secondInt;
+            StaA staString = new StaA();
+            tempInt = 0;
+            text = null;
+            for (i = 0; i < this.indexerA.Length; i++)
+            {
+                
+                if (this.stringSort == "ascending")
+                {
+                    // With "ascending" the indexer is read from its end, so rows come out in the
+                    // reverse of the indexer's stored order.
+                    r = this.indexerA[this.indexerA.Length - 1 - i];
+                }
+                else
+                {
+                    r = this.indexerA[i];
+                }
+                // A zero entry in the indexer is skipped and never treated as a grid row.
+                if (r != 0)
+                {
+                    text = grid.Cell(r, this.intSecondaryCol).Text;
+                    // A row counts only when its secondary cell is not empty and its value cell
+                    // parses as a float; such a row adds to the grand total even if its date falls
+                    // outside every unit.
+                    if (text.Length != 0 && float.TryParse(grid.Cell(r, this.intValueCol).Text, out v))
+                    {
+                        this.floatTotalAll += v;
+                        
+                        switch (this.enumDateUnit)
+                        {
+                            case DateUnitEnum.Day:
+                                DateTime dt = DateTime.Parse(grid.Cell(r, this.intPrimaryCol).Text);
+                                // The OLE Automation date is cut to its whole day, so every time
+                                // on one day shares one key, for example any time on 1900-01-01
+                                // gives key 2.
+                                secondInt = (int)dt.ToOADate();
+                                break;
+
+                            case DateUnitEnum.Week:
+                                value = DateTime.Parse(grid.Cell(r, this.intPrimaryCol).Text);
+                                secondInt = (int)Common.GetWeekOfYear(value);
+                                break;
+
+                            case DateUnitEnum.Month:
+                                value = DateTime.Parse(grid.Cell(r, this.intPrimaryCol).Text);
+                                // The date is moved back to day 1 of its month before the OA
+                                // number is taken, so all days of a month share the key of its
+                                // first day.
+                                DateTime dt2 = value.AddDays(1 - value.Day);
+                                secondInt = (int)dt2.ToOADate();
+                                break;
+
+                            case DateUnitEnum.Quarter:
+                                value = DateTime.Parse(grid.Cell(r, this.intPrimaryCol).Text);
+                                secondInt = (int)Common.GetQuarterOfYear(value);
+                                break;
+
+                            case DateUnitEnum.Year:
+                                value = DateTime.Parse(grid.Cell(r, this.intPrimaryCol).Text);
+                                // The date is moved back to 1 January of its year, so every date
+                                // in a year shares that day's OA number as its key.
+                                secondInt = (int)(value.AddDays(1 - value.DayOfYear).ToOADate());
+                                break;
+                            default:
+                                // Key 0 is the value tempInt starts with and is removed after the
+                                // loop, so an unknown unit adds to TotalAll but leaves no group.
+                                secondInt = 0;
+                                break;
+                        }
+                        // Grouping compares each key only with the one before it, so rows must
+                        // arrive with equal keys next to each other; a key that comes back after a
+                        // different key makes Dictionary.Add throw ArgumentException.
+                        if (tempInt == secondInt)
+                        {
+                            if (staString.dicA.ContainsKey(text))
+                            {
+                                staString.dicA[text] = staString.dicA[text] + v;
+                                staString.dicB[text] = staString.dicB[text] + 1;
+                                staString.Sum += v;
+                            }
+                            else
+                            {
+                                staString.dicA.Add(text, v);
+                                staString.dicB.Add(text, 1);
+                                staString.Sum += v;
+                                // count goes up only for a new secondary text inside a group that
+                                // already exists; the first text of each new group is not counted
+                                // here.
+                                count = count + 1;
+                            }
+                        }
+                        else
+                        {
+                            // The group being closed is stored under the previous key, so on the
+                            // first row an empty group goes in under key 0.
+                            this.dicStaDate.Add(tempInt, staString);
+                            staString = new StaA();
+                            tempInt = secondInt;
+                            staString.dicA.Add(text, v);
+                            staString.dicB.Add(text, 1);
+                            staString.Sum = v;
+                        }
+                    }
+                }
+            }
+            this.dicStaDate.Add(tempInt, staString);
+            // This removes the placeholder group under key 0 together with any real rows whose
+            // unit number was 0.
+            this.dicStaDate.Remove(0);
+
+
+            if (this.dicStaDate.Count > 0)
+                return true;
+            else
+                return false;
+        }
+
+    }
+}

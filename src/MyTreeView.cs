@@ -1,0 +1,184 @@
+using System;
+using System.Windows.Forms;
+using System.Collections;
+using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using Microsoft.Win32;
+
+namespace ExcelPlus
+{
+    public class MyTreeView : System.Windows.Forms.TreeView, ICloneable
+    {
+        TreeNode node0, node1;
+
+        protected internal byte id;
+        string text;
+
+        public MyTreeView()
+		{
+            HotTracking = true;
+        }
+
+        protected internal TreeNode GetNode(int level, string text)
+        {
+            foreach (TreeNode node in Nodes)
+            {
+                if (node.Level == level && node.Text == text)
+                    return node;
+                if (node.Level < level && node.Nodes.Count > 0)
+                {
+                    node0 = GetTreeNode(node, level, text);
+                    if (node0 != null)
+                        return node0;
+                }
+            }
+            return null;
+        }
+
+        protected TreeNode  GetTreeNode(TreeNode node, int level, string text)
+{
+if (node == null)
+return null;
+if (node.Text == text && node.Level == level)
+return node;
+node1 = null;
+foreach(TreeNode node2 in node.Nodes)
+{
+node1 = GetTreeNode(node2, level, text);
+if (node1 != null)
+break;
+}
+return node1;
+}
+
+
+        protected internal void ExpandTree()
+        {
+            BeginUpdate();
+            foreach (TreeNode node in Nodes)
+                if (node.Nodes.Count > 0)
+                    node.ExpandAll();
+            EndUpdate();
+        }
+
+        protected internal void CollapseTree(bool ignoreChildren)
+        {
+            BeginUpdate();
+            foreach (TreeNode node in Nodes)
+                if (node.Nodes.Count > 0)
+                    node.Collapse(ignoreChildren);
+            EndUpdate();
+        }
+
+        public object Clone()
+        {
+            return MemberwiseClone();
+        }
+
+        protected internal string TextAttribute
+        {
+            get
+            {
+                return text;
+            }
+
+            set
+            {
+                text = value;
+            }
+
+        }
+
+        public void AddNode(string parent, string text, byte level)
+        {
+            if(level == 0)
+            {
+                Nodes.Add(text);
+                return;
+            }
+            TreeNode node = GetNode(level - 1, parent);
+            if(node != null)
+                node.Nodes.Add(text);
+        }
+
+        public void DeleteNode(byte level, string text)
+        {
+
+        }
+
+        public void ModifyNode(byte level, string text)
+        {
+
+        }
+
+    }
+
+
+    internal class WriteReadTrees
+    {
+        protected internal static int WriteTrees(MyTreeViews trees, System.IO.BinaryWriter br)
+        {
+            ArrayList arrList = new ArrayList();
+            BinaryFormatter bf = new BinaryFormatter();
+            foreach(MyTreeView t in trees)
+            {
+                br.BaseStream.Seek(31, SeekOrigin.Current);
+                br.Write(t.id);
+                if (t.TextAttribute == null)
+                    t.TextAttribute = "";
+                br.Write((byte)t.TextAttribute.Length);
+                br.Write(t.TextAttribute.ToCharArray());
+                arrList.Clear();
+                foreach(TreeNode node in t.Nodes)
+                {
+                    arrList.Add(node);
+                }
+                try
+                {
+                    bf.Serialize(br.BaseStream, arrList);
+                }
+                catch(SerializationException e)
+                {
+                    MessageBox.Show(e.ToString(), "ExcelPlus", MessageBoxButtons.OK,
+                     MessageBoxIcon.Question);
+                    return -1;
+                }
+                
+            }
+            return 0;
+        }
+
+        internal static int ReadTrees(MyTreeViews trees, System.IO.BinaryReader br, byte count)
+        {
+            BinaryFormatter bf = new BinaryFormatter();
+            MyTreeView t;
+            ArrayList arrList;
+            object trdNode = null;
+            for(int i = 0; i < count; i++)
+            {
+                t = new MyTreeView();
+                br.BaseStream.Seek(31, SeekOrigin.Current);
+                t.id = br.ReadByte();
+                t.TextAttribute = new string(br.ReadChars((int)br.ReadByte()));
+                try
+                {
+                    trdNode = bf.Deserialize(br.BaseStream);
+                }
+                catch(SerializationException e)
+                {
+                    MessageBox.Show(e.ToString(), "ExcelPlus", MessageBoxButtons.OK,
+                     MessageBoxIcon.Question);
+                    return -1;
+                }
+                arrList = trdNode as ArrayList;
+                foreach(TreeNode node in arrList)
+                {
+                    t.Nodes.Add(node);
+                }
+                trees.Add(t);
+            }
+            return 0;
+        }
+    }
+}

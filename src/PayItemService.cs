@@ -1,0 +1,334 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Windows.Forms;
+using FlexCell;
+using System.Data.SqlClient;
+using System.IO;
+
+namespace ExcelPlus
+{
+    class PayItemService
+    {
+        private string fileName = "\\条码库.txt";
+        public Dictionary<double, string> codeItems = new Dictionary<double, string>(100);
+        public Dictionary<string, float> itemPrices = new Dictionary<string, float>(100);
+        private Grid grid = new Grid();
+        private string stringFullFileName;
+        FileSystemWatcher fileWatcher;
+        public PayItemService()
+        {
+            stringFullFileName = Application.StartupPath + fileName;
+
+            fileWatcher = new FileSystemWatcher(Application.StartupPath, fileName);
+            fileWatcher.NotifyFilter = NotifyFilters.LastWrite;
+            fileWatcher.EnableRaisingEvents = true;
+            fileWatcher.Changed += new FileSystemEventHandler(fileWatcher_Changed);
+        }
+        /// <summary>
+        /// FileSystemWatcher raises this on a thread-pool thread, so the reload runs off the UI
+        /// thread.
+        /// </summary>
+        void fileWatcher_Changed(object sender, FileSystemEventArgs e)
+        {
+            if (e.ChangeType == WatcherChangeTypes.Changed)
+                ReadData();
+        }
+
+        /// <summary>
+        /// ReadTxt rebuilds the grid that ReadKeys then reads, so the order matters.
+        /// </summary>
+        public void ReadData()
+        {
+            ReadTxt();
+            ReadKeys();
+        }
+        /// <summary>
+        /// Keys go into the grid before the grid is written. Saving the file raises the watcher,
+        /// which reloads the data.
+        /// </summary>
+        public void WriteData()
+        {
+            WriteKeys();
+            WriteTxt();
+        }
+        private void ReadKeys()
+        {
+            string s;
+            string text;
+            double key;
+            float f;
+            itemPrices.Clear();
+            codeItems.Clear();
+            // Starts at row 2 because row 1 holds the header line. For a repeated item name only
+            // the first row counts, and for a repeated barcode only the first item. A row whose
+            // price does not parse can still add its barcode.
+            for (int i = 2; i < grid.Rows; i++)
+            {
+                s = grid.Cell(i, 1).Text;
+                if (!string.IsNullOrEmpty(s))
+                {
+                    if (!itemPrices.ContainsKey(s))
+                    {
+                        text = grid.Cell(i, 2).Text;
+                        if (float.TryParse(text, out f))
+                        {
+                            itemPrices.Add(s, f);
+                        }
+
+                        text = grid.Cell(i, 3).Text;
+                        if (double.TryParse(text, out key) && !codeItems.ContainsKey(key))
+                        {
+                            codeItems.Add(key, s);
+                        }
+                    }
+                }
+            }
+        }
+        
+        private void WriteKeys()
+        {
+            int j = 3;
+            double key;
+            double realKey;
+            int Repeat = 0;
+            int day;
+            // Works on a copy so that barcodes matched to an item can be removed, which leaves
+            // only the barcodes with no priced item.
+            dics = new Dictionary<double, string>(codeItems.Count);
+            foreach (double k in codeItems.Keys)
+            {
+                realKey = k;
+                dics.Add(realKey, codeItems[realKey]);
+            }
+            // Shrinking to 1 first clears old cell contents before resizing.
+            grid.Rows = 1;
+            // Row 1 is the header, row 2 stays blank and data starts at row 3. There is one row
+            // per price, one per barcode and 3 spare rows. Matched barcodes share their item's row
+            // and are subtracted below. For example, 5 items and 4 barcodes with 3 matched give 12
+            // rows, reduced to 9.
+            grid.Rows = itemPrices.Count + dics.Count + 3;
+
+
+            grid.Cell(1, 1).Text = "支出项目";
+            grid.Cell(1, 2).Text = "单价";
+            grid.Cell(1, 3).Text = "条码";
+            foreach (string s in itemPrices.Keys)
+            {
+                grid.Cell(j, 1).Text = s;
+                grid.Cell(j, 2).Text = itemPrices[s].ToString();
+                if (ContainsCodeKey(s, out key))
+                {
+                    grid.Cell(j, 3).Text = key.ToString();
+                    dics.Remove(key);
+                    Repeat++;
+                }
+                j++;
+            }
+            foreach (double k in dics.Keys)
+            {
+                day = (int)k;
+                grid.Cell(j, 1).Text = dics[day];
+                grid.Cell(j, 3).Text = day.ToString();
+                j++;
+            }
+
+            grid.Rows = grid.Rows - Repeat;
+
+        }
+        Dictionary<double, string> dics;
+
+        /// <summary>
+        /// Returns the first barcode whose item name equals s, scanning the unmatched barcodes.
+        /// </summary>
+        private bool ContainsCodeKey(string s,out double key)
+        {
+            key = 0;
+            double realKey;
+            foreach (double k in dics.Keys)
+            {
+                realKey = k;
+                if (dics[realKey] == s)
+                {
+                    key = realKey;
+                    return true;
+                }
+            }
+            return false;
+        }
+        private bool ReadTxt()
+        {
+            StreamReader sr = new StreamReader(stringFullFileName, Encoding.Default);
+            String strAll;
+            strAll = sr.ReadToEnd();
+            sr.Close();
+            // Ensures the last line ends in '\r', so the parse loop stores its final cell as it
+            // does for every other line.
+            if (strAll[strAll.Length - 1] != '\r'
+                && strAll[strAll.Length - 1] != '\n')
+            {
+                strAll += '\r';
+            }
+
+            try
+            {
+                string str = null;
+                char word;
+                int rows = 0, cols = 0, maxCols = 0;
+                int i = 0, j;
+                // Leading blank lines are skipped; the first non-blank line sets the column count.
+                while (strAll[i] == '\r' || strAll[i] == '\n')
+                {
+                    i++;
+                }
+                j = i;
+                while (strAll[j] != '\r' && strAll[j] != '\n')
+                {
+                    if (strAll[j] == '\t')
+                        maxCols++;
+                    j++;
+                }
+                // The column count is tabs + 1: "a\tb" gives 2 columns.
+                maxCols++;
+                j=i;
+                while (j < strAll.Length)
+                {
+                    if (strAll[j] == '\r')
+                    {
+                        rows++;
+                    }
+                    j++;
+                }
+                // Index 0 of both dimensions stays unused so cells map to 1-based grid positions.
+                // For "a\tb\r\n", rows = 1 and maxCols = 2, giving a [2,3] array.
+                string[,] ss = new string[rows + 1, maxCols + 1];
+                j = i;
+                rows = 1;
+                cols = 1;
+                while (j < strAll.Length)
+                {
+                    word = strAll[j];
+                    switch (word)
+                    {
+                        // '\n' is ignored and only '\r' ends a row, so CRLF and CR line endings
+                        // both parse.
+                        case '\n':
+                            j++;
+                            continue;
+                        case '\r':
+                            try
+                            {
+                                // Cells past the first line's column count fall outside the array
+                                // and are dropped by this catch.
+                                ss[rows, cols] = str;
+                            }
+                            catch (Exception)
+                            { }
+                            rows++;
+                            cols = 1;
+                            j++;
+                            str = null;
+                            continue;
+                        case '\t':
+                            try
+                            {
+                                ss[rows, cols] = str;
+                            }
+                            catch (Exception)
+                            { }
+                            cols++;
+                            j++;
+                            str = null;
+                            continue;
+                        default:
+                            str += word;
+                            j++;
+                            continue;
+                    }
+                }
+
+
+                grid = new Grid();
+                // The grid takes one extra row and column beyond the array, and row 1 holds the
+                // file's first line.
+                grid.Rows = ss.GetLength(0) + 1;
+                grid.Cols = ss.GetLength(1) + 1;
+                try
+                {
+                    for (rows = 1; rows < ss.GetLength(0); rows++)
+                    {
+                        for (cols = 1; cols < ss.GetLength(1); cols++)
+                        {
+                            grid.Cell(rows, cols).Text = ss[rows, cols];
+                        }
+                    }
+                    ss = null;
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.ToString(), "Excel记账本", MessageBoxButtons.OK,
+                                MessageBoxIcon.Question);
+                    ss = null;
+                    return false;
+                }
+            }
+            catch (Exception exx)
+            {
+                MessageBox.Show(exx.ToString(), "Excel记账本", MessageBoxButtons.OK,
+                                MessageBoxIcon.Question);
+                return false;
+            }
+            return true;
+        }
+
+        private bool WriteTxt()
+        {
+            FileStream fs;
+            try
+            {
+                fs = File.Open(stringFullFileName, FileMode.OpenOrCreate);
+            }
+            catch
+            {
+                return false;
+            }
+            BinaryWriter bw = new BinaryWriter(fs, Encoding.Default);
+            // OpenOrCreate keeps old content, so the file is truncated before writing.
+            bw.BaseStream.SetLength(0);//清空文件
+
+            Position pos = new Position(grid.Rows - 1, grid.Cols - 1);
+            for (int x = 1; x <= pos.Row; x++)
+            {
+                for (int y = 1; y <= pos.Col; y++)
+                {
+                    // Writing a char array emits encoded characters with no length prefix. Each
+                    // cell is followed by a tab, and each row ends with CRLF.
+                    bw.Write(grid.Cell(x, y).Text.ToCharArray());
+                    bw.Write('\t');
+                }
+                bw.Write('\r');
+                bw.Write('\n');
+            }
+            bw.Close();
+            return true;
+        }
+
+        /// <summary>
+        /// Writes a flag byte (1 or 0), then a 16-bit length and the characters for non-empty
+        /// strings.
+        /// </summary>
+        private void WriteString(BinaryWriter br, string str)
+        {
+            if (str.Length > 0)
+            {
+                br.Write((byte)1);
+                br.Write((UInt16)str.Length);
+                br.Write(str.ToCharArray());
+            }
+            else
+            {
+                br.Write((byte)0);
+            }
+        }
+    }
+}
