@@ -137,10 +137,12 @@ namespace ExcelPlus
     {
         None,
         字符串,
+        富文本 = 2,
         数值 = 3,
         日期 = 11,
         时间 = 12,
-        日期和时间 = 13
+        日期和时间 = 13,
+        Double = 富文本
     }
 
     /// <summary>
@@ -153,7 +155,8 @@ namespace ExcelPlus
         Quarter,
         Month,
         Week,
-        Day
+        Day,
+        ByDay = Day
     }
 
     internal enum DefinedHeaderEnum:byte
@@ -385,7 +388,8 @@ namespace ExcelPlus
     {
         Run,
         Normal,
-        Update
+        Update,
+        NoError = Run
     }
 
     internal enum FileFormatEnum : byte
@@ -730,7 +734,8 @@ namespace ExcelPlus
         /// <summary>
         /// 前后都有
         /// </summary>
-        Both
+        Both,
+        In = First
     }
 
     public enum PosRef : byte
@@ -761,7 +766,10 @@ namespace ExcelPlus
     {
         None,
         Left,
-        Right
+        Right,
+        Max = Right,
+        Min = Left,
+        PosNear = Right
     }
 
     public enum SearchHeaderEnum:int  

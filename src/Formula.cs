@@ -100,5 +100,30 @@ namespace ExcelPlus
             return -1;
         }
 
+        /// <summary>
+        /// 新公式的id：最大id加1，从1开始（0表示没有公式）
+        /// </summary>
+        protected internal int GetCreateId()
+        {
+            int max = 0;
+            foreach (Formula element in this)
+            {
+                if (element.Id > max)
+                {
+                    max = element.Id;
+                }
+            }
+            return max + 1;
+        }
+
+        /// <summary>
+        /// 移除id不在keepIds中的所有公式
+        /// </summary>
+        /// <param name="keepIds">应该保留的公式id</param>
+        protected internal void RemoveElement(ushort[] keepIds)
+        {
+            this.RemoveAll(element => Array.IndexOf(keepIds, element.Id) < 0);
+        }
+
     }
 }

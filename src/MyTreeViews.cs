@@ -145,5 +145,21 @@ namespace ExcelPlus
             return -1;
         }
 
+        /// <summary>
+        /// 新树的id：最大id加1，从1开始（TreeId 0表示没有树）
+        /// </summary>
+        protected internal int GetCreateId()
+        {
+            int max = 0;
+            foreach (MyTreeView element in this)
+            {
+                if (element.id > max)
+                {
+                    max = element.id;
+                }
+            }
+            return max + 1;
+        }
+
     }
 }
