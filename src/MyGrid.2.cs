@@ -27,7 +27,7 @@ namespace ExcelPlus
                 int topRow = TopRow;
                 int leftCol = LeftCol;
                 // The handler is detached so that these programmatic edits are not recorded as
-                // user input. It is attached again near the end.
+                // user input. It is attached again near the end, and on the cancel path.
                 CellChanging -= grid_CellChanging;//忽略网格的CellChanging事件
                 AutoRedraw = false;//禁止网格重绘
                 //按列删除
@@ -50,6 +50,7 @@ namespace ExcelPlus
                         {
                             AutoRedraw = true;
                             Refresh();
+                            CellChanging += grid_CellChanging;
                             return;
                         }
                         // Walks backwards so that RemoveAt does not shift the entries still to be
@@ -191,6 +192,7 @@ namespace ExcelPlus
                     }
                     catch (Exception catched)
                     {
+                        CellChanging += grid_CellChanging;
                         return;
                     }
                     ActiveCell.Text = cell.strNew;
@@ -909,6 +911,41 @@ namespace ExcelPlus
                 TopRow = TopRow * 2 - BottomRow < 1 ? 1 : TopRow * 2 - BottomRow;
             else
                 TopRow = BottomRow + 1 > Rows ? Rows - 1 : BottomRow;
+        }
+
+        /// <summary>
+        /// Selects the block; its first cell becomes the active cell.
+        /// </summary>
+        protected internal void SelectCells(int firstRow, int firstCol, int lastRow, int lastCol)
+        {
+            Range(firstRow, firstCol, lastRow, lastCol).SelectCells();
+        }
+
+        protected internal void SelectCells(Range range)
+        {
+            SelectCells(range.FirstRow, range.FirstCol, range.LastRow, range.LastCol);
+        }
+
+        /// <summary>
+        /// Makes one cell the active cell and scrolls it into view. When the cell is the last row
+        /// above the frozen rows, the grid first grows by a page, as typing there does.
+        /// </summary>
+        protected internal void SelectCell(int row, int col)
+        {
+            if (row + 1 + FrozenBottomRows >= Rows)
+            {
+                Rows = row + 2 + FrozenBottomRows + PageRows;
+            }
+            Range(row, col, row, col).SelectCells();
+            if (row < TopRow)
+                TopRow = row;
+            else if (row > BottomRow)
+                TopRow += row - BottomRow;
+        }
+
+        protected internal void SelectCell(Position position)
+        {
+            SelectCell(position.Row, position.Col);
         }
     }
 }

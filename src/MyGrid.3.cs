@@ -1045,6 +1045,140 @@ namespace ExcelPlus
             frmMain.label_Common.Text = "就绪";
         }
 
+        /// <summary>
+        /// Sum of the cells of column col in the given rows; text that is not a number is
+        /// skipped, and a column that does not exist (e.g. -1 for no amount column) sums to 0.
+        /// </summary>
+        public double Sum(int col, RowRange rowRange)
+        {
+            double sum = 0, value;
+            if (col < 1 || col >= base.Cols)
+            {
+                return 0;
+            }
+            for (int r = rowRange.FirstRow; r <= rowRange.LastRow && r < base.Rows; r++)
+            {
+                if (double.TryParse(base.Cell(r, col).Text, out value))
+                {
+                    sum += value;
+                }
+            }
+            return sum;
+        }
+
+        /// <summary>
+        /// 金额列的合计（记录起始行至最后有数据的行）
+        /// </summary>
+        public double GetSum
+        {
+            get { return this.Sum(this.hSum, new RowRange(this.RecordingFirstRow, this.LastDataRow)); }
+        }
+
+        /// <summary>
+        /// Clears result, then adds up column valueCol per distinct text of column nameCol over
+        /// rows firstRow to lastRow. Rows with an empty name or a value that is not a number are
+        /// skipped.
+        /// </summary>
+        protected internal void SubTotal(int firstRow, int lastRow, int nameCol, int valueCol, ref Dictionary<string, float> result)
+        {
+            if (result == null)
+            {
+                result = new Dictionary<string, float>();
+            }
+            result.Clear();
+            if (nameCol < 0 || valueCol < 0)
+            {
+                return;
+            }
+            string name;
+            float value;
+            for (int r = firstRow; r <= lastRow && r < base.Rows; r++)
+            {
+                name = base.Cell(r, nameCol).Text;
+                if (name.Length == 0 || !float.TryParse(base.Cell(r, valueCol).Text, out value))
+                {
+                    continue;
+                }
+                if (result.ContainsKey(name))
+                {
+                    result[name] += value;
+                }
+                else
+                {
+                    result.Add(name, value);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Lists in indexer the rows of rowRange whose primaryCol text is not empty, ordered by
+        /// that text (by pinyin initials first when bySpell), ascending or descending; equal texts
+        /// end up next to each other. validLength gets the count; the rest of indexer is 0.
+        /// </summary>
+        protected internal void InitStringIndexer(out int validLength, ref int[] indexer, int primaryCol, RowRange rowRange, bool isAscending, bool bySpell)
+        {
+            List<int> rows = new List<int>(rowRange.Rows);
+            List<string> keys = new List<string>(rowRange.Rows);
+            for (int r = rowRange.FirstRow; r <= rowRange.LastRow; r++)
+            {
+                if (base.Cell(r, primaryCol).Text.Length > 0)
+                {
+                    rows.Add(r);
+                    keys.Add(base.Cell(r, primaryCol).Text);
+                }
+            }
+            IComparer<string> comparer = bySpell ? (IComparer<string>)new CompareSpellString() : StringComparer.CurrentCulture;
+            SortIndexer(rows, delegate (int a, int b) { return comparer.Compare(keys[a], keys[b]); }, isAscending, out validLength, ref indexer);
+        }
+
+        /// <summary>
+        /// Same as InitStringIndexer, ordered by the date in primaryCol; rows whose text is not a
+        /// date are left out.
+        /// </summary>
+        protected internal void InitDateIndexer(out int validLength, ref int[] indexer, int primaryCol, RowRange rowRange, bool isAscending)
+        {
+            List<int> rows = new List<int>(rowRange.Rows);
+            List<DateTime> keys = new List<DateTime>(rowRange.Rows);
+            DateTime date;
+            for (int r = rowRange.FirstRow; r <= rowRange.LastRow; r++)
+            {
+                if (DateTime.TryParse(base.Cell(r, primaryCol).Text, out date))
+                {
+                    rows.Add(r);
+                    keys.Add(date);
+                }
+            }
+            SortIndexer(rows, delegate (int a, int b) { return keys[a].CompareTo(keys[b]); }, isAscending, out validLength, ref indexer);
+        }
+
+        /// <summary>
+        /// Sorts the rows by the keys at the same list positions, keeping grid order among equal
+        /// keys, and writes them into indexer.
+        /// </summary>
+        private void SortIndexer(List<int> rows, Comparison<int> compareKeys, bool isAscending, out int validLength, ref int[] indexer)
+        {
+            int[] order = new int[rows.Count];
+            for (int k = 0; k < order.Length; k++)
+            {
+                order[k] = k;
+            }
+            Array.Sort(order, delegate (int a, int b)
+            {
+                int n = compareKeys(a, b);
+                if (n == 0)
+                {
+                    n = a.CompareTo(b);
+                }
+                return isAscending ? n : -n;
+            });
+            Array.Clear(indexer, 0, indexer.Length);
+            validLength = Math.Min(order.Length, indexer.Length);
+            for (int k = 0; k < validLength; k++)
+            {
+                indexer[k] = rows[order[k]];
+            }
+        }
+
         #endregion
     }
 }

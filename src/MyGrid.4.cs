@@ -432,6 +432,44 @@ namespace ExcelPlus
             }
         }
 
+        /// <summary>
+        /// Recomputes formula column col in the active row.
+        /// </summary>
+        protected internal void ReCalculate(int col)
+        {
+            Col c = cols.GetColByNum(col);
+            if (c != null && c.FormulaId > 0)
+            {
+                StartCalculate(c);
+            }
+        }
+
+        /// <summary>
+        /// Recomputes, in the active row, every formula column whose formula uses column col, the
+        /// cell just edited. Formulas name their columns by id in quotes, e.g. "7"*"8".
+        /// </summary>
+        protected internal void ReCalculate(int row, int col)
+        {
+            Col edited = cols.GetColByNum(col);
+            if (edited == null)
+            {
+                return;
+            }
+            string id = "\"" + edited.Id + "\"";
+            foreach (Col c in cols)
+            {
+                if (c.FormulaId == 0 || c.Num == col)
+                {
+                    continue;
+                }
+                string text = formulas.GetElementById(c.FormulaId).Text;
+                if (text != null && text.Contains(id))
+                {
+                    StartCalculate(c);
+                }
+            }
+        }
+
         protected internal object Calculate(string formula)
         {
             return Expressions.Calculate(formula);
@@ -482,7 +520,7 @@ namespace ExcelPlus
                     case DataTypeEnum.字符串:
                     case DataTypeEnum.None:
                         // Text and untyped columns get the saved or Chinese input language; every
-                        // other type gets the culture 1 language.
+                        // other type gets English.
                         SetInputLanguage(false);
                         break;
                     default:
@@ -493,14 +531,36 @@ namespace ExcelPlus
             return true;
         }
 
+        /// <summary>
+        /// The defined column with the smallest number after num, or null when there is none.
+        /// With skipNoCrosses, the columns listed in intNoCrosses are passed over.
+        /// </summary>
+        protected internal Col GetNextCol(int num, bool skipNoCrosses)
+        {
+            Col next = null;
+            foreach (Col c in cols)
+            {
+                if (c.Num > num && (next == null || c.Num < next.Num) && !(skipNoCrosses && intNoCrosses.Contains(c.Num)))
+                {
+                    next = c;
+                }
+            }
+            return next;
+        }
+
+        protected internal int GetNextColNum(int num, bool skipNoCrosses)
+        {
+            Col next = GetNextCol(num, skipNoCrosses);
+            return next == null ? -1 : next.Num;
+        }
+
         protected internal void SetInputLanguage(bool en)
         {
             if (en)
             {
-                // Culture id 1 is the neutral Arabic culture; FromCulture returns null when no
-                // matching keyboard layout is installed.
+                // FromCulture returns null when no matching keyboard layout is installed.
                 System.Windows.Forms.InputLanguage.CurrentInputLanguage = System.Windows.Forms.InputLanguage.FromCulture
-                    (new System.Globalization.CultureInfo(1));
+                    (new System.Globalization.CultureInfo("en-US"));
             }
             else
             {
@@ -781,6 +841,8 @@ namespace ExcelPlus
                 }
                 operate.Name = OpName.Paster;
                 operate.range1 = range;
+                operate.OldRange = range;
+                operate.NewRange = range;
                 undoMenu(operate);
                 Undo.Push(operate);
                 opCount++;
@@ -839,6 +901,29 @@ namespace ExcelPlus
                 isHiddenContentMenu = value;
             }
         }
+        /// <summary>
+        /// Finds the barcode, item, unit-price and amount columns that the Enter key fills from
+        /// the barcode library: by the header names of that library (条码, 支出项目, 单价) and by the
+        /// amount column. A column that is not there gives 0. The object parameter lets this be
+        /// queued on the thread pool.
+        /// </summary>
+        public void UpdatePayoutNum(object obj)
+        {
+            int code = 0, item = 0, price = 0;
+            foreach (Col col in cols)
+            {
+                string text = col.Text == null ? "" : col.Text.Trim();
+                if (text == "条码") code = col.Num;
+                else if (text == "支出项目") item = col.Num;
+                else if (text == "单价") price = col.Num;
+            }
+            int sum = hSum;
+            col_Code = code;
+            col_Item = item;
+            col_Price = price;
+            col_Sum = sum > 0 ? sum : 0;
+        }
+
         public int Col_Code
         {
             get { return col_Code; }

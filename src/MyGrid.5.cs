@@ -370,7 +370,8 @@ namespace ExcelPlus
                             //一定要放在WndProc里
                             Ins.IsHookControl = true;
                             // IsHookControl is already set when the hook starts, so the move and
-                            // button-up cases above swallow every message that follows.
+                            // button-up cases above swallow every message that follows, until
+                            // Hook_MouseIntercepted ends the drag.
                             Hook.StartMouseHook();
                             Hook.MouseIntercepted += new ExcelPlus.Hook.MouseHookEventHandler(Hook_MouseIntercepted);
 
@@ -491,6 +492,12 @@ namespace ExcelPlus
                     // A right click during a running drag is dropped entirely.
                     if (rangeDrag.RangeDragState == MouseEnum.Mouse_Move) return;
                     isContextMenuOpened = true;
+                    if (this.ContextMenuStrip != null)
+                    {
+                        // The flag holds until the menu closes.
+                        this.ContextMenuStrip.Closed -= new ToolStripDropDownClosedEventHandler(ContextMenuStrip_Closed);
+                        this.ContextMenuStrip.Closed += new ToolStripDropDownClosedEventHandler(ContextMenuStrip_Closed);
+                    }
 
                     #region 处理右键菜单选取
                     if (rangeDrag.RangeDragState != MouseEnum.None)
@@ -776,6 +783,238 @@ namespace ExcelPlus
                 }
             }
             mouseHandInfo.isRun = false;
+        }
+
+        private void ContextMenuStrip_Closed(object sender, ToolStripDropDownClosedEventArgs e)
+        {
+            isContextMenuOpened = false;
+        }
+
+        /// <summary>
+        /// Takes the mouse while Hook holds it. During a range drag it shows the target block with
+        /// a dotted frame, scrolls while the pointer is past the sheet's edges, and drops the block
+        /// when the left button is released. During a hand pan it sets the pan direction and
+        /// distance from the press point, and ends the pan on middle-button up.
+        /// </summary>
+        private void Hook_MouseIntercepted(int msg, MouseHookStruct mouse)
+        {
+            if (rangeDrag.RangeDragState == MouseEnum.Mouse_Move)
+            {
+                rangeDrag.X = mouse.p.X;
+                rangeDrag.Y = mouse.p.Y;
+                // A move with the left button no longer down counts as the release, which may
+                // have happened outside this program's windows.
+                if (msg == 0x202 || (msg == 0x200 && (Control.MouseButtons & System.Windows.Forms.MouseButtons.Left) == 0))
+                {
+                    EndRangeDrag();
+                }
+                else if (msg == 0x200)
+                {
+                    DrawDragTarget();
+                    if (rangeDrag.IsInSide)
+                    {
+                        if (dragTimer != null) dragTimer.Stop();
+                    }
+                    else
+                    {
+                        if (dragTimer == null)
+                        {
+                            dragTimer = new System.Windows.Forms.Timer();
+                            dragTimer.Tick += new EventHandler(dragTimer_Tick);
+                        }
+                        dragTimer.Start();
+                    }
+                }
+            }
+            else if (mouseHandInfo.handState != MouseHandStateEnum.None)
+            {
+                if (msg == 0x208)
+                {
+                    EndMouseHand();
+                }
+                else if (msg == 0x200)
+                {
+                    // Angles are in degrees, counter-clockwise from the right, so a pointer above
+                    // the press point gives 90 and scrolls up.
+                    int dx = mouse.p.X - mouseHandInfo.point.X;
+                    int dy = mouse.p.Y - mouseHandInfo.point.Y;
+                    mouseHandInfo.distance = (int)Math.Sqrt(dx * dx + dy * dy);
+                    mouseHandInfo.angel = (float)(Math.Atan2(-dy, dx) * 180 / Math.PI);
+                    mouseHandInfo.handState = MouseHandStateEnum.Mouse_Move;
+                    if (!mouseHandInfo.isRun)
+                    {
+                        mouseHandInfo.isRun = true;
+                        System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(this.MouseHandProcess));
+                    }
+                }
+            }
+        }
+
+        private System.Windows.Forms.Timer dragTimer;
+        private Range dragTarget;
+
+        /// <summary>
+        /// Scrolls one row or column toward the pointer while it is past an edge; the further
+        /// past, the shorter the delay to the next step.
+        /// </summary>
+        private void dragTimer_Tick(object sender, EventArgs e)
+        {
+            if (rangeDrag.RangeDragState != MouseEnum.Mouse_Move || rangeDrag.IsInSide)
+            {
+                dragTimer.Stop();
+                return;
+            }
+            if (rangeDrag.IsAddRow)
+            {
+                if (this.BottomRow + 1 < this.Rows) this.TopRow += 1;
+                dragTimer.Interval = rangeDrag.DownSleepTime;
+            }
+            else if (rangeDrag.IsDeleteRow)
+            {
+                if (this.TopRow > 1) this.TopRow -= 1;
+                dragTimer.Interval = rangeDrag.UpSleepTime;
+            }
+            if (rangeDrag.IsAddCol)
+            {
+                if (this.RightCol + 1 < this.Cols) this.LeftCol += 1;
+                dragTimer.Interval = rangeDrag.RightSleepTime;
+            }
+            else if (rangeDrag.IsDeleteCol)
+            {
+                if (this.LeftCol > 1) this.LeftCol -= 1;
+                dragTimer.Interval = rangeDrag.LeftSleepTime;
+            }
+            dragTarget = new Range();
+            DrawDragTarget();
+        }
+
+        /// <summary>
+        /// The block the drag would drop on: the cell under the pointer less the grab offset,
+        /// rows only for a whole-row drag and columns only for a whole-column drag.
+        /// </summary>
+        private Range DragTargetRange()
+        {
+            Point point = this.PointToClient(new Point(rangeDrag.X, rangeDrag.Y));
+            int row = this.TopRow;
+            int col = this.LeftCol;
+            // The last visible row and column starting before the pointer; a pointer past an edge
+            // gives the first or last visible one.
+            for (int r = this.TopRow; r <= this.BottomRow && r < this.Rows; r++)
+            {
+                Rectangle bounds = this.Cell(r, this.LeftCol).Bounds;
+                if (bounds.Height > 0 && point.Y >= bounds.Top) row = r;
+            }
+            for (int c = this.LeftCol; c <= this.RightCol && c < this.Cols; c++)
+            {
+                Rectangle bounds = this.Cell(this.TopRow, c).Bounds;
+                if (bounds.Width > 0 && point.X >= bounds.Left) col = c;
+            }
+            row = Math.Max(1, row - rangeDrag.RowInRange);
+            col = Math.Max(1, col - rangeDrag.ColInRange);
+            if (rangeDrag.DragMethod == DragMethodEnum.DragByRow) col = rangeDrag.OldFirstCell.Col;
+            if (rangeDrag.DragMethod == DragMethodEnum.DragByCol) row = rangeDrag.OldFirstCell.Row;
+            return new Range(row, col, row + rangeDrag.RangeRows, col + rangeDrag.RangeCols);
+        }
+
+        /// <summary>
+        /// Draws the dotted frame of the target block over its visible part, repainting the sheet
+        /// first when the target moved.
+        /// </summary>
+        private void DrawDragTarget()
+        {
+            Range target = DragTargetRange();
+            if (target.FirstRow == dragTarget.FirstRow && target.FirstCol == dragTarget.FirstCol) return;
+            dragTarget = target;
+            this.Refresh();
+            int r1 = Math.Max(target.FirstRow, this.TopRow), r2 = Math.Min(target.LastRow, this.BottomRow);
+            int c1 = Math.Max(target.FirstCol, this.LeftCol), c2 = Math.Min(target.LastCol, this.RightCol);
+            if (g == null || pen == null || r1 > r2 || c1 > c2 || r2 >= this.Rows || c2 >= this.Cols) return;
+            Rectangle a = this.Cell(r1, c1).Bounds;
+            Rectangle b = this.Cell(r2, c2).Bounds;
+            g.DrawRectangle(pen, System.Drawing.Rectangle.FromLTRB(a.Left - 1, a.Top - 1, b.Right - 1, b.Bottom - 1));
+        }
+
+        /// <summary>
+        /// Ends a range drag: gives the mouse back, moves the block's text to the target, clears
+        /// the cells it left, and records the move for undo (range1 and arrOld are the source,
+        /// range2 and arrOld2 the target before the drop).
+        /// </summary>
+        private void EndRangeDrag()
+        {
+            Hook.StopMouseHook();
+            Hook.MouseIntercepted -= new ExcelPlus.Hook.MouseHookEventHandler(Hook_MouseIntercepted);
+            Ins.IsHookControl = false;
+            if (dragTimer != null) dragTimer.Stop();
+            rangeDrag.RangeDragState = MouseEnum.None;
+            rangeDrag.IsReleased = true;
+            Range target = DragTargetRange();
+            dragTarget = new Range();
+            if (g != null) g.Dispose();
+            if (pen != null) pen.Dispose();
+            g = null;
+            pen = null;
+            if (target.FirstRow == op.range1.FirstRow && target.FirstCol == op.range1.FirstCol)
+            {
+                this.Refresh();
+                return;
+            }
+            this.AutoRedraw = false;
+            if (this.Rows < target.LastRow + 2 + this.FrozenBottomRows) this.Rows = target.LastRow + 2 + this.FrozenBottomRows;
+            if (this.Cols < target.LastCol + 2) this.Cols = target.LastCol + 2;
+            op.range2 = target;
+            op.arrOld2 = new string[target.Rows, target.Cols];
+            for (int row = 0; row < target.Rows; row++)
+            {
+                for (int col = 0; col < target.Cols; col++)
+                {
+                    op.arrOld2[row, col] = Cell(row + target.FirstRow, col + target.FirstCol).Text;
+                }
+            }
+            op.OldRange = op.range1;
+            op.NewRange = target;
+            this.CellChanging -= new Grid.CellChangingEventHandler(grid_CellChanging);
+            FillData(op.range1);
+            FillData(target.FirstRow, target.FirstCol, op.arrOld);
+            this.CellChanging += new Grid.CellChangingEventHandler(grid_CellChanging);
+            undoMenu(op);
+            Undo.Push(op);
+            opCount++;
+            FeedBackForOperate();
+            SelectCells(target);
+            this.AutoRedraw = true;
+            this.Refresh();
+        }
+
+        /// <summary>
+        /// Ends a hand pan: the scroll loop stops, the mouse is given back and the pan mark is
+        /// painted over.
+        /// </summary>
+        private void EndMouseHand()
+        {
+            mouseHandInfo.handState = MouseHandStateEnum.None;
+            Hook.StopMouseHook();
+            Hook.MouseIntercepted -= new ExcelPlus.Hook.MouseHookEventHandler(Hook_MouseIntercepted);
+            Ins.IsHookControl = false;
+            this.Cursor = Cursors.Default;
+            if (region != null) this.Invalidate(region);
+            if (g != null) g.Dispose();
+            g = null;
+        }
+
+        /// <summary>
+        /// Paints the pan mark (region, built when the middle button went down). It is called off
+        /// the UI thread, so the painting is posted to it.
+        /// </summary>
+        private void DrawHand(object ob)
+        {
+            if (this.IsDisposed || !this.IsHandleCreated) return;
+            this.BeginInvoke(new DEG(delegate
+            {
+                if (mouseHandInfo.handState != MouseHandStateEnum.None && g != null && region != null)
+                {
+                    g.FillRegion(Brushes.Black, region);
+                }
+            }));
         }
 
         protected internal void SetFirstColWidth()

@@ -70,6 +70,7 @@ namespace ExcelPlus
             // The unused object parameter lets this be queued with ThreadPool.QueueUserWorkItem.
             // It runs off the UI thread, so grid changes happen only inside the delegate that
             // BeginInvoke posts.
+            DEG deg = null;// local: GoToEnd, queued at the same time, sets the deg field
             RefreshColumnNum();
             intAmountNum = hSum;
             if (intAmountNum > 0)
@@ -90,10 +91,13 @@ namespace ExcelPlus
                         Refresh();
                     };
             }
-            if (!IsDisposed)
+            // Without an amount column there is nothing to post.
+            if (deg != null && !IsDisposed)
             {
                 // BeginInvoke needs a live window handle, hence the disposal check. It returns at
                 // once, so the total is painted later on the UI thread.
+                // A sheet being loaded gets its handle when its window is shown.
+                while (!IsHandleCreated && !IsDisposed) Thread.Sleep(100);
                 BeginInvoke(deg);
             }
         }
@@ -286,6 +290,8 @@ namespace ExcelPlus
             // change. A fresh LastDataCell is made on every start.
             lastDataCell = new LastDataCell();
 
+            // Local counters: the i and j fields are also written on the UI thread.
+            int i, j;
             bool br = false;//标志是否找到
 
             //持续进行扫描
@@ -660,6 +666,8 @@ namespace ExcelPlus
         {
             // Called from the pool. Invoke blocks this thread until the UI thread has scrolled.
             Thread.Sleep(20);
+            // Invoke needs the window handle, which a sheet being loaded gets when it is shown.
+            while (!this.IsHandleCreated && !this.IsDisposed) Thread.Sleep(100);
             if (!this.IsDisposed && !this.Disposing)
             {
                 deg = delegate

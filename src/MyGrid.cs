@@ -27,6 +27,7 @@ namespace ExcelPlus
         protected internal MyTreeViews treeViews;
         protected internal List<DateTime> listDatePos;
         protected internal Monitors monitors;
+        protected internal Alarms alarms;//预算报警（旧版），由预算窗口创建
         protected internal SubTals subTals;
         private int initialDataRows;//初试记录行
         private StringFormat stringFormat;//字符串格式,用以限定文字左边界
@@ -166,7 +167,7 @@ namespace ExcelPlus
         /// </summary>
         private Dictionary<int, List<string>> dicKeywords = new Dictionary<int, List<string>>(10); //
 
-        private PayoutItemService payService;       //从数据库读取的会计科目服务
+        private PayItemService payService;       //从数据库读取的会计科目服务
         private bool isCross = false; //是否交替
         private bool isNoCross = false; //是否交替
         private bool isScanInput = false; //是否进入扫描输入
@@ -1070,6 +1071,7 @@ namespace ExcelPlus
 
             if (p.Col < 1 || p.Row < 1)
             {
+                base.AutoRedraw = true;
                 return;
             }
             this.string0 = this.Cell(p.Row, p.Col).Text;

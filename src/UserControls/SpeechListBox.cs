@@ -37,7 +37,7 @@ namespace ExcelPlus.UserControls
                 // Passing it on as WM_LBUTTONDOWN makes the base ListBox select the item under the
                 // cursor, as a left click would.
                 m.Msg = 0x201; //右键转换为左键
-                if (!Ins.VoiceAssist.IsCancelAutoInput)
+                if (Ins.VoiceAssist != null && !Ins.VoiceAssist.IsCancelAutoInput)
                 {
                     Ins.VoiceAssist.CancelAutoInputResult();
                 }
@@ -45,7 +45,7 @@ namespace ExcelPlus.UserControls
             }
             else if (m.Msg == 0x201) //左键被按下
             {
-                if (!Ins.VoiceAssist.IsCancelAutoInput)
+                if (Ins.VoiceAssist != null && !Ins.VoiceAssist.IsCancelAutoInput)
                 {
                     Ins.VoiceAssist.CancelAutoInputResult();
                 }
