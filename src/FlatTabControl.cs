@@ -37,6 +37,13 @@ namespace ExcelPlus
         public const int navWidth = 9, navHeight = 9;
 
         /// <summary>
+        /// Tab item states under the names TabPage uses; they are the MenuTabItem states.
+        /// </summary>
+        public const int ItemNormalState = MenuTabItem.StateNormal,
+            ItemSelectedState = MenuTabItem.StateFocused,
+            ItemHotState = MenuTabItem.StateHot;
+
+        /// <summary>
         /// xOffset is the left margin before the first visible tab and also sizes the eleven-colour
         /// table in UpdateTheme; titleHeight is the tab strip height in pixels.
         /// </summary>
@@ -787,6 +794,97 @@ namespace ExcelPlus
 
             this.ResetX();
             this.DrawTab(this.selectedIndex, this.rightIndex);
+        }
+
+        /// <summary>
+        /// Puts tabPage at index, so the tab that was there and those after it move one to the
+        /// right, and selects it. The visible range is widened so the new tab is shown.
+        /// </summary>
+        protected internal void InsertTabPage(int index, TabPage tabPage)
+        {
+            tabPage.Parent = this;
+            this.Controls.Add(tabPage);
+            tabPage.RefreshImages();
+
+            if (this.oldHotTabIndex != -1)
+            {
+                this.tabPages[this.oldHotTabIndex].ItemState = MenuTabItem.StateNormal;
+                this.oldHotTabIndex = -1;
+            }
+            if (this.selectedIndex != -1)
+            {
+                this.tabPages[this.selectedIndex].ItemState = MenuTabItem.StateNormal;
+            }
+
+            this.tabPages.Insert(index, tabPage);
+            tabPage.ItemState = MenuTabItem.StateFocused;
+            this.selectedIndex = index;
+
+            ShowSelected();
+            OnSelectedIndexChanged(this, new EventArgs());
+        }
+
+        /// <summary>
+        /// Removes the tab at index and disposes it. The last remaining tab is never removed:
+        /// false is returned and nothing changes. When the selected tab goes, the tab that takes
+        /// its place (or the new last tab) is selected.
+        /// </summary>
+        protected internal bool RemoveTabPage(int index)
+        {
+            if (this.tabPages.Count <= 1 || index < 0 || index >= this.tabPages.Count)
+            {
+                return false;
+            }
+
+            if (this.oldHotTabIndex != -1)
+            {
+                this.tabPages[this.oldHotTabIndex].ItemState = MenuTabItem.StateNormal;
+                this.oldHotTabIndex = -1;
+            }
+
+            TabPage tabPage = this.tabPages[index];
+            bool wasSelected = index == this.selectedIndex;
+            this.tabPages.RemoveAt(index);
+            this.Controls.Remove(tabPage);
+            tabPage.Dispose();
+
+            if (index < this.selectedIndex || this.selectedIndex == this.tabPages.Count)
+            {
+                this.selectedIndex--;
+            }
+            if (this.leftIndex > index || this.leftIndex == this.tabPages.Count)
+            {
+                this.leftIndex--;
+            }
+            this.tabPages[this.selectedIndex].ItemState = MenuTabItem.StateFocused;
+
+            ShowSelected();
+            if (wasSelected)
+            {
+                OnSelectedIndexChanged(this, new EventArgs());
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Works out the visible range again so that it holds the selected tab, then packs and
+        /// redraws the strip.
+        /// </summary>
+        private void ShowSelected()
+        {
+            if (this.selectedIndex < this.leftIndex)
+            {
+                this.leftIndex = this.selectedIndex;
+            }
+            this.rightIndex = TryGetRightIndex(this.leftIndex);
+            if (this.selectedIndex > this.rightIndex)
+            {
+                this.rightIndex = this.selectedIndex;
+                this.leftIndex = TryGetLeftIndex(this.rightIndex);
+            }
+
+            this.ResetX();
+            this.DrawTab();
         }
 
         #endregion
