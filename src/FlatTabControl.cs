@@ -879,8 +879,8 @@ namespace ExcelPlus
             this.rightIndex = TryGetRightIndex(this.leftIndex);
             if (this.selectedIndex > this.rightIndex)
             {
-                this.rightIndex = this.selectedIndex;
-                this.leftIndex = TryGetLeftIndex(this.rightIndex);
+                this.leftIndex = TryGetLeftIndex(this.selectedIndex);
+                this.rightIndex = TryGetRightIndex(this.leftIndex);
             }
 
             this.ResetX();

@@ -20,6 +20,10 @@ namespace ExcelPlus
         /// </summary>
         internal ComboBox comboBox_DateUnit;
         private Panel panel_Nav;
+        /// <summary>
+        /// 窗口已关闭，文档已从 Ins.docs 移除
+        /// </summary>
+        private bool isClosed;
 
         internal frmGrid(Document doc)
         {
@@ -89,7 +93,7 @@ namespace ExcelPlus
         /// </summary>
         internal void ActivateDocument()
         {
-            if (Ins.doc == doc)
+            if (Ins.doc == doc || isClosed || IsDisposed)
                 return;
             Ins.doc = doc;
             if (tabControl1.SelectedTab == null)
@@ -161,6 +165,7 @@ namespace ExcelPlus
 
         private void frmGrid_FormClosed(object sender, FormClosedEventArgs e)
         {
+            isClosed = true;
             StopScans();
             Ins.docs.Remove(doc);
             if (Ins.doc == doc)

@@ -1,0 +1,208 @@
+using System;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace ExcelPlus.Tests
+{
+    /// <summary>
+    /// Start-up: the main window as Program.Main runs it, and the sheet-tab bookkeeping it rests on.
+    /// </summary>
+    [Collection("UI")]
+    public class StartTests
+    {
+        /// <summary>
+        /// Runs action on its own STA thread and rethrows what it threw; fails after a minute
+        /// (a message box left open would otherwise hang the run).
+        /// </summary>
+        private static void RunSta(Action action)
+        {
+            Exception error = null;
+            Thread thread = new Thread(() =>
+            {
+                try { action(); }
+                catch (Exception ex) { error = ex; }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            Assert.True(thread.Join(TimeSpan.FromMinutes(1)), "the UI thread did not finish");
+            if (error != null)
+                ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        [Fact]
+        public void ProgramMainOpensNewDocumentWithThreeSheetsAndTheTabMenuInsertsASheet()
+        {
+            RunSta(() =>
+            {
+                Ins.docs.Clear();
+                Ins.doc = null;
+                Ins.enumExitCode = ExitCodeEnum.NoError;
+                Exception failure = null;
+                EventHandler idle = null;
+                idle = (s, e) =>
+                {
+                    Application.Idle -= idle;
+                    frmMain main = Ins.fM;
+                    try
+                    {
+                        Assert.NotNull(main);
+                        Assert.True(main.IsMdiContainer);
+                        Document doc = Assert.Single(Ins.docs);
+                        Assert.Same(doc, Ins.doc);
+                        Assert.Same(main, doc.fGrid.MdiParent);
+                        Assert.Equal(3, doc.TabControl.TabPages.Count);
+                        string names = "";
+                        foreach (TabPageGrid tab in doc.TabControl.TabPages)
+                        {
+                            Assert.NotNull(tab.Grid);
+                            Assert.Same(tab, tab.Grid.Parent);
+                            names += tab.Text + " ";
+                        }
+                        Assert.Equal("Sheet1 Sheet2 Sheet3 ", names);
+                        Assert.Same(doc.TabControl.TabPages[0].Grid, Ins.SelectedGrid);
+                        Assert.True(main.保存ToolStripMenuItem.Enabled);
+
+                        // The sheet goes in before the selected one and becomes the selected sheet.
+                        main.插入工作表ToolStripMenuItem.PerformClick();
+                        Assert.Equal(4, doc.TabControl.TabPages.Count);
+                        Assert.Equal(0, doc.TabControl.SelectedIndex);
+                        Assert.Equal("Sheet4", doc.TabControl.SelectedTab.Text);
+                        Assert.Same(doc.TabControl.TabPages[0].Grid, Ins.SelectedGrid);
+                    }
+                    catch (Exception ex)
+                    {
+                        failure = ex;
+                    }
+                    finally
+                    {
+                        // Nothing to save: close without the save prompt.
+                        foreach (Document d in Ins.docs)
+                        {
+                            d.OpCountSaved = d.OpCount;
+                            foreach (TabPageGrid tab in d.TabControl.TabPages)
+                                tab.Grid.opCountSaved = tab.Grid.opCount;
+                        }
+                        if (main != null)
+                            main.Close();
+                    }
+                };
+                Application.Idle += idle;
+                MethodInfo programMain = typeof(frmMain).Assembly.GetType("ExcelPlus.Program")
+                    .GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+                programMain.Invoke(null, new object[] { new string[0] });
+
+                Assert.Empty(Ins.docs);
+                // Closing the window ends the grids' scan threads; give them time to see it.
+                Thread.Sleep(600);
+                Ins.enumExitCode = ExitCodeEnum.NoError;
+                if (failure != null)
+                    ExceptionDispatchInfo.Capture(failure).Throw();
+            });
+        }
+
+        private static string Tabs(FlatTabControl tabs)
+        {
+            string s = "";
+            foreach (TabPage tab in tabs.TabPages)
+                s += tab.Text + (tab.ItemState == FlatTabControl.ItemSelectedState ? "* " : " ");
+            return s + tabs.SelectedIndex;
+        }
+
+        [Fact]
+        public void InsertAndRemoveTabKeepSelectionStatesAndLayoutInStep()
+        {
+            RunSta(() =>
+            {
+                using (Form form = new Form())
+                {
+                    FlatTabControl tabs = new FlatTabControl();
+                    tabs.Dock = DockStyle.Fill;
+                    form.Controls.Add(tabs);
+                    form.Show();
+                    int changed = 0;
+                    tabs.SelectedIndexChanged += (s, e) => changed++;
+                    foreach (string name in new[] { "A", "B", "C" })
+                        tabs.AddTabPage(new TabPage(tabs, name));
+                    int firstX = tabs.TabPages[0].X;
+
+                    TabPage d = new TabPage(tabs, "D");
+                    tabs.InsertTabPage(1, d);
+                    Assert.Equal("A D* B C 1", Tabs(tabs));
+                    Assert.Same(d, tabs.SelectedTab);
+                    Assert.Equal(1, changed);
+                    Assert.Equal(tabs.TabPages[0].RightX, d.X);
+                    Assert.Equal(d.RightX, tabs.TabPages[2].X);
+
+                    // A tab before the selection goes: the same tab stays selected.
+                    Assert.True(tabs.RemoveTabPage(0));
+                    Assert.Equal("D* B C 0", Tabs(tabs));
+                    Assert.Equal(1, changed);
+                    Assert.Equal(firstX, d.X);
+
+                    // The selected tab goes: the one taking its place is selected.
+                    Assert.True(tabs.RemoveTabPage(0));
+                    Assert.Equal("B* C 0", Tabs(tabs));
+                    Assert.Equal(2, changed);
+                    Assert.True(d.IsDisposed);
+
+                    // The selected last tab goes: the new last tab is selected.
+                    tabs.InsertTabPage(2, new TabPage(tabs, "E"));
+                    Assert.True(tabs.RemoveTabPage(2));
+                    Assert.Equal("B C* 1", Tabs(tabs));
+                }
+            });
+        }
+
+        [Fact]
+        public void LastTabIsNotRemoved()
+        {
+            RunSta(() =>
+            {
+                using (Form form = new Form())
+                {
+                    FlatTabControl tabs = new FlatTabControl();
+                    form.Controls.Add(tabs);
+                    form.Show();
+                    TabPage only = new TabPage(tabs, "A");
+                    tabs.AddTabPage(only);
+
+                    Assert.False(tabs.RemoveTabPage(0));
+                    Assert.Equal(1, tabs.TabPages.Count);
+                    Assert.Same(only, tabs.SelectedTab);
+                    Assert.False(only.IsDisposed);
+                }
+            });
+        }
+    }
+
+    /// <summary>
+    /// Rules of the document list and the temporary copies that need no window.
+    /// </summary>
+    public class StartRuleTests
+    {
+        [Fact]
+        public void GetCreateIdGivesAnIdNoOpenDocumentHas()
+        {
+            Documents docs = new Documents();
+            Assert.Equal(1, docs.GetCreateId);
+            Document a = new Document("a.xss") { Id = 1 };
+            Document b = new Document("b.xss") { Id = 2 };
+            Document c = new Document("c.xss") { Id = 3 };
+            docs.AddRange(new[] { a, b, c });
+            docs.Remove(b);
+            Assert.Equal(4, docs.GetCreateId);
+        }
+
+        [Fact]
+        public void FileToTemporaryGivesAFlatNameThatKeepsPathsApart()
+        {
+            string one = Ins.FileToTemporary(@"C:\帐本\2023\支出.xss");
+            string two = Ins.FileToTemporary(@"C:\帐本\2024\支出.xss");
+            Assert.Equal(-1, one.IndexOfAny(new[] { '\\', '/', ':' }));
+            Assert.NotEqual(one, two);
+        }
+    }
+}
