@@ -26,6 +26,7 @@ namespace ExcelPlus.Tests
                 catch (Exception ex) { error = ex; }
             });
             thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
             thread.Start();
             Assert.True(thread.Join(TimeSpan.FromMinutes(1)), "the UI thread did not finish");
             if (error != null)
@@ -41,10 +42,12 @@ namespace ExcelPlus.Tests
                 Ins.doc = null;
                 Ins.enumExitCode = ExitCodeEnum.NoError;
                 Exception failure = null;
+                bool idled = false;
                 EventHandler idle = null;
                 idle = (s, e) =>
                 {
                     Application.Idle -= idle;
+                    idled = true;
                     frmMain main = Ins.fM;
                     try
                     {
@@ -92,14 +95,21 @@ namespace ExcelPlus.Tests
                 Application.Idle += idle;
                 MethodInfo programMain = typeof(frmMain).Assembly.GetType("ExcelPlus.Program")
                     .GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
-                programMain.Invoke(null, new object[] { new string[0] });
-
-                Assert.Empty(Ins.docs);
-                // Closing the window ends the grids' scan threads; give them time to see it.
-                Thread.Sleep(600);
-                Ins.enumExitCode = ExitCodeEnum.NoError;
+                try
+                {
+                    programMain.Invoke(null, new object[] { new string[0] });
+                }
+                finally
+                {
+                    // Closing the window ends the grids' scan threads; give them time to see it.
+                    Thread.Sleep(600);
+                    Ins.enumExitCode = ExitCodeEnum.NoError;
+                }
                 if (failure != null)
                     ExceptionDispatchInfo.Capture(failure).Throw();
+                Assert.True(idled, "the main window never ran");
+                // Closing the main window closed the document window, which left Ins.docs.
+                Assert.Empty(Ins.docs);
             });
         }
 
@@ -179,8 +189,10 @@ namespace ExcelPlus.Tests
     }
 
     /// <summary>
-    /// Rules of the document list and the temporary copies that need no window.
+    /// Rules of the document list and the temporary copies that need no window (Ins holds
+    /// WinForms objects, hence the UI collection).
     /// </summary>
+    [Collection("UI")]
     public class StartRuleTests
     {
         [Fact]
