@@ -48,23 +48,22 @@ namespace ExcelPlus
         }
 
         /// <summary>
-        /// Removes the sheet at index and stops its grid's scan thread. The last sheet is kept
-        /// and the user is told so.
+        /// Stops the scan thread of the sheet at index, then removes the sheet. The last sheet is
+        /// kept and the user is told so.
         /// </summary>
         protected internal new void RemoveTabPage(int index)
         {
-            MyGrid grid = TabPages[index].Grid;
-            if (base.RemoveTabPage(index))
-            {
-                if (grid != null)
-                {
-                    grid.StopScanLastData();
-                }
-            }
-            else
+            if (TabPages.Count <= 1)
             {
                 MessageBox.Show("工作簿内至少应含有一张工作表。", "ExcelPlus", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
             }
+            MyGrid grid = TabPages[index].Grid;
+            if (grid != null)
+            {
+                grid.StopScanLastData();
+            }
+            base.RemoveTabPage(index);
         }
     }
 
