@@ -20,7 +20,7 @@ namespace ExcelPlus
         {
             stringFullFileName = Application.StartupPath + fileName;
 
-            fileWatcher = new FileSystemWatcher(Application.StartupPath, fileName);
+            fileWatcher = new FileSystemWatcher(Application.StartupPath, fileName.TrimStart('\\'));
             fileWatcher.NotifyFilter = NotifyFilters.LastWrite;
             fileWatcher.EnableRaisingEvents = true;
             fileWatcher.Changed += new FileSystemEventHandler(fileWatcher_Changed);
@@ -31,8 +31,10 @@ namespace ExcelPlus
         /// </summary>
         void fileWatcher_Changed(object sender, FileSystemEventArgs e)
         {
+            // The writer may still hold the file or have written only part of it; its last write
+            // raises this again.
             if (e.ChangeType == WatcherChangeTypes.Changed)
-                ReadData();
+                try { ReadData(); } catch (Exception) { }
         }
 
         /// <summary>
@@ -92,7 +94,6 @@ namespace ExcelPlus
             double key;
             double realKey;
             int Repeat = 0;
-            int day;
             // Works on a copy so that barcodes matched to an item can be removed, which leaves
             // only the barcodes with no priced item.
             dics = new Dictionary<double, string>(codeItems.Count);
@@ -127,9 +128,8 @@ namespace ExcelPlus
             }
             foreach (double k in dics.Keys)
             {
-                day = (int)k;
-                grid.Cell(j, 1).Text = dics[day];
-                grid.Cell(j, 3).Text = day.ToString();
+                grid.Cell(j, 1).Text = dics[k];
+                grid.Cell(j, 3).Text = k.ToString();
                 j++;
             }
 

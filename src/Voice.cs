@@ -196,7 +196,7 @@ namespace ExcelPlus
             #endregion
             #region 提取语音点
             // Frames that fall between one and two times the noise level are not assigned a state
-            // here. They keep the default state, Noise, since Noise is 0.
+            // here. They keep the default state, None.
             for (int k = 10; k < frames.Count; k++)
             {
                 if (frames[k].EnergyZero <= noiseFrame.EnergyZero)
@@ -568,15 +568,6 @@ namespace ExcelPlus
             get { return length; }
             set { length = value; }
         }
-    }
-
-    /// <summary>
-    /// 语音状况
-    /// </summary>
-    enum VoiceStateEnum
-    {
-        Noise = 0,
-        Voice = 1,
     }
 
     /// <summary>

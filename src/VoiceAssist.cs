@@ -157,6 +157,11 @@ namespace ExcelPlus
             speechRecognitionEngine.RequestRecognizerUpdate();
             // Up to five alternates per result feed the merged candidate list.
             speechRecognitionEngine.MaxAlternates = 5;
+            // The dictionary window is used without null checks below, so it exists and shows
+            // whenever recognition runs.
+            if (fDict == null || fDict.IsDisposed)
+                fDict = new frmDict(this);
+            fDict.Show(Ins.fM);
             ChooseGrammar(grid.ActiveCell.Col);
             speechRecognitionEngine.SpeechHypothesized += new EventHandler<SpeechHypothesizedEventArgs>(speechRecognitionEngine_SpeechHypothesized);
             speechRecognitionEngine.SpeechDetected += new EventHandler<SpeechDetectedEventArgs>(speechRecognitionEngine_SpeechDetected);
@@ -390,7 +395,8 @@ namespace ExcelPlus
             {
                 recognizedResults.Add(result);
             }
-            // null means a command was executed, so no countdown or result display follows.
+            // null means a command was executed or nothing was heard, so no countdown or result
+            // display follows.
             if (MergeResult() == null)
                 return;
             StartAutoInput();
@@ -423,7 +429,10 @@ namespace ExcelPlus
         /// <returns></returns>
         public bool ProcessCommand()
         {
-            // Only the two best-ranked merged strings are checked for a command word.
+            // Only the two best-ranked merged strings are checked for a command word. An utterance
+            // that gave no text at all is taken as handled: nothing is shown and nothing is input.
+            if (recognizedStrings.Count == 0)
+                return true;
             switch(recognizedStrings[0])
             {
                 case "确定":
@@ -548,7 +557,7 @@ namespace ExcelPlus
             // dialog's UI thread.
             DEG del = new DEG(delegate
             {
-                fDict.progressBar1.Value += stepValue;
+                fDict.progressBar1.Value = Math.Min(fDict.progressBar1.Value + stepValue, fDict.progressBar1.Maximum);
             });
             int temp=(int)ob;
             while (progressValue < Ins.intWaitTime)
