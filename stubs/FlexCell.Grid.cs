@@ -722,11 +722,16 @@ namespace FlexCell
                 case Keys.End:
                 case Keys.PageUp:
                 case Keys.PageDown:
-                case Keys.Escape:
                 case Keys.F2:
                     return (keyData & Keys.Alt) == 0;
             }
             return base.IsInputKey(keyData);
+        }
+
+        /// <summary>Printable characters are the grid's input (as in a text box), not menu mnemonics.</summary>
+        protected override bool IsInputChar(char charCode)
+        {
+            return !char.IsControl(charCode) || base.IsInputChar(charCode);
         }
 
         protected override void OnKeyDown(KeyEventArgs e)
