@@ -80,7 +80,10 @@ namespace ExcelPlus
             // 结束各表格的扫描线程
             Ins.enumExitCode = ExitCodeEnum.Normal;
             if (Ins.VoiceAssist != null && Ins.isSpeechReg)
+            {
                 Ins.VoiceAssist.CancelRecognize();
+                Ins.VoiceAssist.WriteWav();
+            }
             try
             {
                 payItmeService.WriteData();
@@ -498,11 +501,6 @@ namespace ExcelPlus
                 voiceAssist.ReadWav();
                 Ins.VoiceAssist = voiceAssist;
             }
-            if (voiceAssist.fDict == null || voiceAssist.fDict.IsDisposed)
-            {
-                voiceAssist.fDict = new frmDict();
-                voiceAssist.fDict.Show(this);
-            }
             voiceAssist.Initializer();
             Ins.isSpeechReg = true;
             Ins.isRecognizing = true;
@@ -527,6 +525,8 @@ namespace ExcelPlus
         private void 停止聆听ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             Ins.VoiceAssist.CancelRecognize();
+            Ins.VoiceAssist.WriteWav();
+            Ins.VoiceAssist.fDict.Close();
             Ins.isRecognizing = false;
             Ins.isSpeechReg = false;
             lbl_Voice.Text = "停止聆听";
