@@ -771,7 +771,7 @@ namespace ExcelPlus
         private System.Windows.Forms.Button btn_renameMyTreeView1;
         private System.Windows.Forms.ListBox lst_selectMyTreeView;
         private System.Windows.Forms.Label label3;
-        private GridBase gridBase_Header;
+        internal GridBase gridBase_Header;
         private System.Windows.Forms.Label label4;
         private System.Windows.Forms.ListView lsv_error;
         private System.Windows.Forms.ColumnHeader columnHeader1;

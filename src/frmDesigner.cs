@@ -164,6 +164,7 @@ namespace ExcelPlus
             }
 
             oldCols = doc.cols.Clone();
+            gridColCount = doc.SelectedGrid.Cols;
             InitiA();
             LoadHeaders();
             Load_tabPage_TreeView();
@@ -199,6 +200,12 @@ namespace ExcelPlus
                 tree.Location = new System.Drawing.Point(0, 0);
                 tree.Size = new System.Drawing.Size(632, 465);
                 tree.TabIndex = 0;
+                // A tree save or delete loads the same trees again, so their handlers are removed first.
+                tree.AfterSelect -= new TreeViewEventHandler(c_AfterSelect);
+                tree.MouseDown -= new MouseEventHandler(c_MouseDown);
+                tree.ItemDrag -= new ItemDragEventHandler(c_ItemDrag);
+                tree.DragOver -= new DragEventHandler(c_DragOver);
+                tree.DragDrop -= new DragEventHandler(c_DragDrop);
                 tree.AfterSelect += new TreeViewEventHandler(c_AfterSelect);
                 tree.MouseDown += new MouseEventHandler(c_MouseDown);
                 tree.AllowDrop = true;
@@ -291,6 +298,10 @@ namespace ExcelPlus
             {
                 return;
             }
+            // Nor onto one of its descendants, which is removed with the node below.
+            for (TreeNode n = dropNode.Parent; n != null; n = n.Parent)
+                if (n == selectedNode)
+                    return;
 
             // The clone carries the whole subtree. It is inserted as the last child of the target
             // before the original is removed.
@@ -474,13 +485,12 @@ namespace ExcelPlus
         private void LoadHeaders()
         {
             gridBase_Header.AutoRedraw = false;
-            gridColCount = doc.SelectedGrid.Cols;
             int intRow = 1;
 
             // There are at least 36 rows, or the column count plus 8 spare rows. For example, 40
             // columns give 48 rows and 10 columns give 36. Row 0 is the caption row, so columns
             // fill rows from 1.
-            gridBase_Header.Rows = doc.cols.Count > 36 ? doc.cols.Count + 8 : 36;
+            gridBase_Header.Rows = Math.Max(36, doc.cols.Count + 8);
 
             dicRowId = new Dictionary<int, int>(doc.cols.Count + 5);
             dicRowIdOld = new Dictionary<int, int>(doc.cols.Count + 5);
@@ -604,7 +614,8 @@ namespace ExcelPlus
 
             if (gridBase_Header.IsFocusedCell)
             {
-                Clipboard.SetText(gridBase_Header.ActiveCell.Text.Substring(gridBase_Header.SelectionStart, gridBase_Header.SelectionLength));
+                if (gridBase_Header.SelectionLength > 0)
+                    Clipboard.SetText(gridBase_Header.ActiveCell.Text.Substring(gridBase_Header.SelectionStart, gridBase_Header.SelectionLength));
             }
             else
             {
@@ -622,6 +633,8 @@ namespace ExcelPlus
             }
             else
             {
+                if (string.IsNullOrEmpty(Clipboard.GetText()))
+                    return;
                 string[,] sw = null;
                 Common.ReadTxt(Clipboard.GetText(), ref sw);
 
@@ -772,8 +785,8 @@ namespace ExcelPlus
 
             LoadHeaders();
 
-            // gridColCount was read in LoadHeaders, which runs again just above. The main grid
-            // column count therefore returns to its value at that point.
+            // gridColCount was read at Load with oldCols, so the main grid returns to its column
+            // count at that point.
             doc.SelectedGrid.Cols = gridColCount;
             this.pageText[0] = "设置已经取消";
             this.label_Common.Text = pageText[0];
@@ -1819,18 +1832,8 @@ namespace ExcelPlus
                 {
                     // The formula editor opens only when the save succeeds. It relies on at least
                     // one numeric column already being stored in doc.cols.
-                    if (SaveHeaderChanged())
-                    {
-                        pageText[0] = "设置已经保存";
-                        this.label_Common.Text = pageText[0];
-                        doc.SelectedGrid.Range(0, 1, 0, doc.SelectedGrid.Cols - 1).FontBold = true;
-                        oldTrees.Clear();
-                        CloneTrees(doc.treeViews, oldTrees);
-                        Load_tabPage_TreeView();
-                        grid.LastDataCol = doc.cols.MaxNum;
-                        hCount++;
-                    }
-                    else
+                    // The save itself reloads the trees, raises LastDataCol and counts the save.
+                    if (!SaveHeaderChanged())
                     {
                         return;
                     }
