@@ -14,11 +14,6 @@ namespace ExcelPlus
             InitializeComponent();
 
             datasource = Ins.stringBackupFolder + "\\ExcelPlus_Backup.mdb";
-            if (!File.Exists(datasource))
-            {
-                MessageBox.Show(Ins.stringBackupFolder + " 备份文件不存在，无法执行数据恢复任务！", "ExcelPlus", MessageBoxButtons.OK, MessageBoxIcon.Question);
-                this.Close();
-            }
         }
 
         private string datasource;
@@ -158,6 +153,14 @@ namespace ExcelPlus
 
         private void frmDataRecovery_Load(object sender, EventArgs e)
         {
+            // Checked before the connection opens, which would create an empty database. Closing
+            // here, not in the constructor, leaves the caller's Show() on a live form.
+            if (!File.Exists(datasource))
+            {
+                MessageBox.Show(Ins.stringBackupFolder + " 备份文件不存在，无法执行数据恢复任务！", "ExcelPlus", MessageBoxButtons.OK, MessageBoxIcon.Question);
+                this.Close();
+                return;
+            }
             conn = new System.Data.SQLite.SQLiteConnection();
             System.Data.SQLite.SQLiteConnectionStringBuilder builder = new System.Data.SQLite.SQLiteConnectionStringBuilder();
             builder.DataSource = datasource;
@@ -239,12 +242,11 @@ namespace ExcelPlus
 
                 byte treeViewCount = binaryReader.ReadByte();
 
-                //条件趋势图
-                ushort monitorCountAssociatedWithFormula = binaryReader.ReadUInt16();
-
-
                 //公式
                 ushort formulaCount = binaryReader.ReadUInt16();
+
+                //保留
+                binaryReader.ReadUInt16();
 
                 //条件趋势图
                 byte monitorCount = binaryReader.ReadByte();
@@ -296,6 +298,8 @@ namespace ExcelPlus
                     col.VoiceId = binaryReader.ReadSByte();
 
                     binaryReader.BaseStream.Seek(7L, SeekOrigin.Current);
+
+                    grid.cols.Add(col);
                 }
 
                 grid.AutoRedraw = false;
@@ -623,6 +627,7 @@ namespace ExcelPlus
 
         private bool SaveFile()
         {
+            saveFileDialog1.FileOk -= new CancelEventHandler(this.saveFileDialog1_FileOk);
             saveFileDialog1.FileOk += new CancelEventHandler(this.saveFileDialog1_FileOk);
             saveFileDialog1.FileName = GetFileName(stringFullFileName).Replace(GetFileExtendName("." + stringFullFileName), "");
 
@@ -670,15 +675,12 @@ namespace ExcelPlus
 
             id = Convert.ToInt32(grid1.Cell(grid1.Selection.FirstRow, 1).Text);
 
-            if (SaveFile())
-            {
-                StartSaveFile();
-            }
+            SaveFile();
         }
 
         private void frmDataRecovery_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (conn.State == System.Data.ConnectionState.Open)
+            if (conn != null && conn.State == System.Data.ConnectionState.Open)
                 conn.Close();
         }
 

@@ -390,7 +390,7 @@ namespace ExcelPlus
                 if (doc.alarms.RemoveById(intSelectedAlarmId))
                 {
                     gridAlarm.Rows = 1;
-                    doc.Save();
+                    doc.Save(false);
                     LoadAlarms();
                     doc.OverView();
                     this.label1.Text = "已保存的项";
