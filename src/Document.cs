@@ -72,6 +72,10 @@ namespace ExcelPlus
 		{
 			get { return SelectedGrid.monitors;}
 		}
+		public Alarms alarms
+		{
+			get { return SelectedGrid.alarms;}
+		}
 		public int RecordingFirstRow{
 			get { return SelectedGrid.RecordingFirstRow; }
 		}
@@ -85,7 +89,7 @@ namespace ExcelPlus
 
 			foreach(TabPageGrid tab in TabControl.TabPages)
 		{
-			if(tab.Grid.IsChanged) return true;
+			if(tab.Grid.IsDocumentChanged) return true;
 		}
 			return false;} }
 		public int SelectedIndex{ get { return fGrid.tabControl1.SelectedIndex;} }
@@ -398,10 +402,10 @@ namespace ExcelPlus
 							{
 								switch (cell.CellType)
 								{
-									case CellType.STRING:
+									case CellType.String:
 										array[RowCounter,j+1]= cell.StringCellValue;
 										break;
-									case CellType.NUMERIC:
+									case CellType.Numeric:
 										string format = cell.CellStyle.GetDataFormatString();
 										if(format .Contains("m")){
 											
@@ -496,6 +500,7 @@ namespace ExcelPlus
 			StreamReader sr = new StreamReader(stringFullFileName,Encoding.Default);
 			string input = sr.ReadToEnd();
 			sr.Close();
+			if(input.IndexOf('\r') < 0) input = input.Replace('\n','\r');
 			if(input[input.Length-1] != '\r' && input[input.Length-1] != '\n')
 				input +='\r';
 						
@@ -612,6 +617,7 @@ namespace ExcelPlus
 				{br.Close();return false;}
 			}
 			br.BaseStream.Seek(128,SeekOrigin.Begin);
+			Ins.SheetsCount = sheets;
 			FileFormatEnum = FileFormatEnum.XSS;
 			MyGrid grid;
 			
@@ -765,6 +771,7 @@ namespace ExcelPlus
 							}
 							alarms.Add(Alarm);
 						}
+						grid.alarms = alarms;
 					}
 					
 					
@@ -822,6 +829,7 @@ namespace ExcelPlus
 				{br.Close();return false;}
 			}
 			br.BaseStream.Seek(128,SeekOrigin.Begin);
+			Ins.SheetsCount = sheets;
 			FileFormatEnum = FileFormatEnum.XSS;
 			MyGrid grid;
 			
@@ -1370,8 +1378,7 @@ namespace ExcelPlus
 				}
 			}
 			workbook.Write(fs);
-			if (hssfsheet != null) hssfsheet.Dispose();
-			if (workbook != null) workbook.Dispose();
+			workbook.Close();
 			fs.Close();
 			return true;
 		}
@@ -1481,7 +1488,7 @@ namespace ExcelPlus
 						}
 						switch (c.DataType )
 						{
-							case DataTypeEnum.富文本:continue;
+							case DataTypeEnum.富文本:goto case DataTypeEnum.字符串;
 							case DataTypeEnum.日期:
 								for( k = 0; k < position.Row + 1 ; k++)
 								{
@@ -1542,7 +1549,7 @@ namespace ExcelPlus
 										catch{WriteString(br,text);}
 									}
 									break;
-								default:break;
+								default:goto case DataTypeEnum.字符串;
 						}
 					}
 					
@@ -1663,7 +1670,7 @@ namespace ExcelPlus
 					{
 						typeAddCounter = 0;typeModifyCounter = 0;
 						ops = tab.Grid.Undo.ToArray();
-						for (int i = tab.Grid.OpCount - 1; i > tab.Grid.OpCountSaved; i--) {
+						for (int i = 0; i < Math.Min(advance, ops.Length); i++) {
 							switch (ops[i].Name) {
 								case OpName.Input:
 								case OpName.AutoInput:
@@ -1999,11 +2006,14 @@ namespace ExcelPlus
 			{
 				form.saveFileDialog1.FileOk += new CancelEventHandler(saveFileDialog1_FileOk);
 				form.saveFileDialog1.FileName = GetFileName(stringFullFileName).Replace(GetFileExtendName("."+stringFullFileName ),"");
-				if(DialogResult.OK == form.saveFileDialog1.ShowDialog())
+				string name = stringFullFileName;
+				DialogResult result = form.saveFileDialog1.ShowDialog();
+				form.saveFileDialog1.FileOk -= new CancelEventHandler(saveFileDialog1_FileOk);
+				if(DialogResult.OK == result)
 				{
 					form.Refresh();
 					return  StartSaveFile();
-				}else return false;
+				}else {stringFullFileName = name; return false;}
 			}
 			return StartSaveFile();
 		}

@@ -121,6 +121,9 @@ return node1;
         {
             ArrayList arrList = new ArrayList();
             BinaryFormatter bf = new BinaryFormatter();
+            SurrogateSelector ss = new SurrogateSelector();
+            ss.AddSurrogate(typeof(TreeNode), new StreamingContext(StreamingContextStates.All), new TreeNodeSurrogate());
+            bf.SurrogateSelector = ss;
             foreach(MyTreeView t in trees)
             {
                 br.BaseStream.Seek(31, SeekOrigin.Current);
@@ -179,6 +182,33 @@ return node1;
                 trees.Add(t);
             }
             return 0;
+        }
+    }
+
+    /// <summary>
+    /// Writes a TreeNode with the key names TreeNode's deserialisation constructor reads ("Text",
+    /// "IsChecked", "ImageIndex", "SelectedImageIndex", "ChildCount", "children"+i), so the child
+    /// nodes come back under Mono as well as under .NET. Reading needs no surrogate.
+    /// </summary>
+    internal class TreeNodeSurrogate : ISerializationSurrogate
+    {
+        public void GetObjectData(object obj, SerializationInfo info, StreamingContext context)
+        {
+            TreeNode node = (TreeNode)obj;
+            info.AddValue("Text", node.Text);
+            info.AddValue("IsChecked", node.Checked);
+            info.AddValue("ImageIndex", node.ImageIndex);
+            info.AddValue("SelectedImageIndex", node.SelectedImageIndex);
+            info.AddValue("ChildCount", node.Nodes.Count);
+            for (int i = 0; i < node.Nodes.Count; i++)
+            {
+                info.AddValue("children" + i, node.Nodes[i], typeof(TreeNode));
+            }
+        }
+
+        public object SetObjectData(object obj, SerializationInfo info, StreamingContext context, ISurrogateSelector selector)
+        {
+            throw new NotSupportedException();
         }
     }
 }
