@@ -525,7 +525,7 @@ namespace ExcelPlus.Tests
         public void TotalsWithoutAnAmountColumnPostNothing()
         {
             MyGrid g = Sheet.New();
-            Exception ex = Record.Exception(() => { g.ResetAmountNum(0); Sheet.Pump(100); });
+            Exception ex = Xunit.Record.Exception(() => { g.ResetAmountNum(0); Sheet.Pump(100); });
             Assert.Null(ex);
             Assert.Equal(0, g.FrozenBottomRows);
         }

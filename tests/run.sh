@@ -6,7 +6,7 @@ dotnet build tests/ExcelPlus.Tests.csproj -c Release -nologo -v q
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
 out=tests/bin/results.xml
 rc=0
-MONO_IOMAP=all xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" tests/bin/Release/net48/ExcelPlus.Tests.dll \
+MONO_IOMAP=all timeout 1800 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" tests/bin/Release/net48/ExcelPlus.Tests.dll \
   -noshadow -parallel none -xml "$out" "$@" || rc=$?
 [ -f "$out" ] && python3 -c "
 import xml.etree.ElementTree as E; a=E.parse('$out').getroot().find('assembly')
