@@ -30,10 +30,12 @@ namespace ExcelPlus.Tests
             if (Ins.fM == null || Ins.fM.IsDisposed)
                 new frmMain(new string[0]).Show();
             Ins.stringBackupFolder = Path.Combine(dir, "backup");
+            Settle();
         }
 
         public void Dispose()
         {
+            Settle();
             using (Answer())
                 foreach (Document d in opened)
                 {
@@ -51,20 +53,35 @@ namespace ExcelPlus.Tests
         {
             var d = new Document(DocTypeEnum.None);
             Ins.docs.Add(d); Ins.doc = d; opened.Add(d);
+            Settle();
             return d;
         }
 
-        /// <summary>frmMain's open: null when OpenOneFile refuses the file.</summary>
-        Document Open(string path)
+        /// <summary>frmMain's open: null when OpenOneFile refuses the file. answers take the dialogs it opens.</summary>
+        Document Open(string path, params Func<Form, Action>[] answers)
         {
+            Settle();
             var d = new Document(path);
             opened.Add(d);
-            if (!d.OpenOneFile()) { d.fGrid.Dispose(); return null; }
+            bool ok;
+            using (Answer(answers)) ok = d.OpenOneFile();
+            if (!ok) { d.fGrid.Dispose(); return null; }
             d.Id = Ins.docs.GetCreateId; Ins.docs.Add(d); Ins.doc = d;
+            Settle();
             return d;
         }
 
         static MyGrid Grid(Document d, int sheet) { return d.TabControl.TabPages[sheet].Grid; }
+
+        /// <summary>
+        /// Each grid's first scan counts toward Ins.SheetsCount, which all documents share, and the overview it
+        /// starts waits for the UI thread (form.Invoke). Pumping until every sheet is scanned and the overview has
+        /// run keeps one document from taking another's turn, as the program's own message loop does.
+        /// </summary>
+        static void Settle()
+        {
+            Until(() => Ins.SheetsCount == 0 && Ins.docs.Cast<Document>().All(x => x.opennedTabPage >= x.TabControl.TabPages.Count), 5000);
+        }
 
         static bool Until(Func<bool> done, int ms = 10000)
         {
@@ -219,8 +236,8 @@ namespace ExcelPlus.Tests
             Assert.Matches(@"^未命名\d+\.xss$", tpl.FullFileName);
 
             string locked = Put("locked.xss", Xss(327, "123".GetHashCode(), Payout(327, day)));
-            using (Answer(Type("999"))) Assert.Null(Open(locked));
-            using (Answer(Type("123"))) AssertPayout(Open(locked));
+            Assert.Null(Open(locked, Type("999")));
+            AssertPayout(Open(locked, Type("123")));
         }
 
         [Fact]
@@ -340,7 +357,7 @@ namespace ExcelPlus.Tests
             }
             string txt = File.ReadAllText(name + ".txt", Encoding.Default);
             Assert.Contains("\t午餐\t" + 12.5 + "\t\r\n", txt);
-            Assert.Contains("午餐", File.ReadAllText(name + ".html"));
+            Assert.Contains("午餐", System.Net.WebUtility.HtmlDecode(File.ReadAllText(name + ".html")));
             Assert.StartsWith("%PDF", File.ReadAllText(name + ".pdf"));
         }
 
@@ -384,13 +401,16 @@ namespace ExcelPlus.Tests
             Assert.Equal(4, d.TabControl.TabPages.Count);
             Assert.Same(current, d.TabControl.TabPages[2]);
             Assert.True(d.IsDocumentChanged);
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < 3; i++)
             {
                 d.TabControl.SelectedIndex = 0;
                 TabPageGrid gone = d.SelectedTab;
                 d.DeleteSheet();
-                if (i < 3) Assert.DoesNotContain(gone, d.TabControl.TabPages.Cast<TabPageGrid>());
+                Assert.DoesNotContain(gone, d.TabControl.TabPages.Cast<TabPageGrid>());
             }
+            bool told = false;
+            using (Answer(f => { told = true; return Press("OK")(f); })) d.DeleteSheet();
+            Assert.True(told);
             Assert.Equal(1, d.TabControl.TabPages.Count);
             Assert.NotNull(d.SelectedGrid);
         }
