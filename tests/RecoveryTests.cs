@@ -19,6 +19,7 @@ namespace ExcelPlus.Tests
         private readonly string savedBackupFolder;
         private readonly List<Document> docs = new List<Document>();
         private frmDataRecovery rec;
+        private int dialogs;
 
         public RecoveryTests()
         {
@@ -96,6 +97,31 @@ namespace ExcelPlus.Tests
             Assert.True(done());
         }
 
+        /// <summary>
+        /// Until disposed, presses the default button of each modal dialog that comes up (the save
+        /// dialog, a message box), closing it instead once ten were pressed.
+        /// </summary>
+        private IDisposable AnswerDialogs()
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 300 };
+            timer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms)
+                {
+                    if (f.Modal && f.AcceptButton != null)
+                    {
+                        if (++dialogs > 10) f.Close(); else f.AcceptButton.PerformClick();
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        /// <summary>
+        /// The window as the main window opens it, listing every backup (全部).
+        /// </summary>
         private frmDataRecovery OpenRecovery()
         {
             rec = new frmDataRecovery();
@@ -202,35 +228,32 @@ namespace ExcelPlus.Tests
             rec.saveFileDialog1.InitialDirectory = outDir;
 
             // The save dialog comes up with the backup's name; its Save button is pressed.
-            int tries = 0;
-            System.Windows.Forms.Timer accept = new System.Windows.Forms.Timer { Interval = 300 };
-            accept.Tick += delegate
-            {
-                foreach (Form f in Application.OpenForms)
-                {
-                    if (f.Modal && f.AcceptButton != null)
-                    {
-                        if (++tries > 10) f.Close(); else f.AcceptButton.PerformClick();
-                        return;
-                    }
-                }
-            };
-            accept.Start();
-            try
+            using (AnswerDialogs())
             {
                 Click("btn_save");
             }
-            finally
-            {
-                accept.Dispose();
-            }
 
+            Assert.Equal(1, dialogs);
             string saved = Path.Combine(outDir, "家庭账本.xss");
             Assert.True(File.Exists(saved));
             Document opened = new Document(saved);
             Assert.True(opened.OpenOneFile());
             docs.Add(opened);
             Assert.Equal("午餐1", opened.TabControl.TabPages[0].Grid.Cell(1, 1).Text);
+        }
+
+        [Fact]
+        public void MissingDatabase_ShowTellsWhyAndClosesWithoutCreatingOne()
+        {
+            using (AnswerDialogs())
+            {
+                rec = new frmDataRecovery();
+                rec.Show();
+            }
+
+            Assert.Equal(1, dialogs);
+            Assert.True(rec.IsDisposed);
+            Assert.Empty(Directory.GetFileSystemEntries(folder)); // no empty database made
         }
 
         /// <summary>
@@ -249,7 +272,10 @@ namespace ExcelPlus.Tests
             doc.TabControl.TabPages[1].Grid.Cell(1, 1).Text = "工资";
             Assert.True(doc.WriteXss(doc.FullFileName, new Position(1, 1)));
 
-            rec = new frmDataRecovery();
+            using (AnswerDialogs())
+            {
+                rec = new frmDataRecovery(); // not shown: no backup database is needed
+            }
             frmPreview fp = new frmPreview();
             Assert.True(rec.ReadXss2(new MemoryStream(File.ReadAllBytes(doc.FullFileName)), fp));
 
