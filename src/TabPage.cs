@@ -106,6 +106,15 @@ namespace ExcelPlus
             Location = new System.Drawing.Point(0,titleHeight);
             Size = new System.Drawing.Size(parent.Width,parent.Height - titleHeight);
         }
+        protected override void OnVisibleChanged(System.EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            // Under Mono the pages' windows are stacked in the order they were created when they
+            // are shown; each is put back at its place in the parent's z-order, so the selected
+            // page stays in front.
+            UpdateZOrder();
+        }
+
         public virtual void Layout()
         {
            

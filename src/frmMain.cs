@@ -196,9 +196,14 @@ namespace ExcelPlus
         /// </summary>
         internal void AutoMessage(string text, int ms)
         {
-            if (InvokeRequired)
+            if (InvokeRequired || !IsHandleCreated)
             {
-                BeginInvoke(new Action<string, int>(AutoMessage), text, ms);
+                // 主窗口已关闭（句柄已销毁）时，后台线程的消息被丢弃
+                try
+                {
+                    BeginInvoke(new Action<string, int>(AutoMessage), text, ms);
+                }
+                catch (InvalidOperationException) { }
                 return;
             }
             label_Common.Text = text;
