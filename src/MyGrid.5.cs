@@ -1061,6 +1061,9 @@ namespace ExcelPlus
         {
             //设置显示基本格式,背景颜色等
             this.SetBasicStyle();
+            // The row the cursor starts on is entered without an EnterRow event, so it is
+            // snapshotted here for grid_LeaveCell.
+            this.grid_EnterRow(this, new Grid.EnterRowEventArgs(base.ActiveCell.Row));
             //启动扫描最后一个有数据的单元格线程
             this.StartScanLastData();
             // This is attached before the early return, so it is hooked even when there are no

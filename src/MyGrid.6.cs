@@ -267,7 +267,9 @@ namespace ExcelPlus
             // The flag is set before queuing so the worker's loop does not end on its first check.
             this.mAutoScanLastDataCell = true;
 
-            ThreadPool.QueueUserWorkItem(this.ScanLastData);
+            // The scan never returns, so it gets a thread of its own: on the pool, each open sheet
+            // would hold a pool thread for good and starve the work queued later.
+            new Thread(this.ScanLastData) { IsBackground = true }.Start();
         }
 
         /// <summary>

@@ -82,13 +82,19 @@ namespace ExcelPlus.Tests
         }
 
         /// <summary>
-        /// Delivers a mouse message to the grid with the pointer at p (client coordinates). The
-        /// pointer is moved and its own move handled first, so nothing else arrives afterwards.
+        /// Delivers a mouse message to the grid with the pointer at p (client coordinates). A
+        /// pointer elsewhere is moved and its own move handled first, so nothing else arrives
+        /// afterwards; a pointer already there is not moved again, as the real move it makes
+        /// would reach a running drag with no button held and drop the block at once.
         /// </summary>
         internal static void Send(MyGrid g, int msg, Point p)
         {
-            Cursor.Position = g.PointToScreen(p);
-            Pump(20);
+            Point screen = g.PointToScreen(p);
+            if (Cursor.Position != screen)
+            {
+                Cursor.Position = screen;
+                Pump(20);
+            }
             Message m = Message.Create(g.Handle, msg, IntPtr.Zero, LParam(p));
             g.WindowTarget.OnMessage(ref m);
         }
