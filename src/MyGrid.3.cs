@@ -362,12 +362,12 @@ namespace ExcelPlus
         }
 
         /// <summary>
-        /// Drops the head of the pending column list; an empty list is left as it is.
+        /// Drops the active column from the pending column list; an empty list is left as it is.
         /// </summary>
         private void RemoveCurrentColumn()
         {
             if (this.csCopy.Count <= 0) return;
-            this.csCopy.RemoveAt(0);
+            this.csCopy.Remove(base.ActiveCell.Col);
         }
 
         private void grid_KeyPress(object Sender, KeyPressEventArgs e)

@@ -153,6 +153,25 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
+        public void EnterAfterJumpingAheadGoesBackToTheFirstPendingColumn()
+        {
+            MyGrid g = Sheet.New();
+            Ins.isAutoRecording = true;
+            try
+            {
+                g.SelectCell(1, 3);
+                g.ActiveCell.Text = "x";
+                g.grid_KeyDown(g, new KeyEventArgs(Keys.Return));
+                Assert.Equal(1, g.ActiveCell.Row);
+                Assert.Equal(1, g.ActiveCell.Col);
+            }
+            finally
+            {
+                Ins.isAutoRecording = false;
+            }
+        }
+
+        [Fact]
         public void Job2_UndoSeveralStepsFromDropDownThenRedo()
         {
             MyGrid g = Sheet.New();
