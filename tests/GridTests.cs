@@ -82,13 +82,19 @@ namespace ExcelPlus.Tests
         }
 
         /// <summary>
-        /// Delivers a mouse message to the grid with the pointer at p (client coordinates). The
-        /// pointer is moved and its own move handled first, so nothing else arrives afterwards.
+        /// Delivers a mouse message to the grid with the pointer at p (client coordinates). A
+        /// pointer elsewhere is moved and its own move handled first, so nothing else arrives
+        /// afterwards; a pointer already there is not moved again, as the real move it makes
+        /// would reach a running drag with no button held and drop the block at once.
         /// </summary>
         internal static void Send(MyGrid g, int msg, Point p)
         {
-            Cursor.Position = g.PointToScreen(p);
-            Pump(20);
+            Point screen = g.PointToScreen(p);
+            if (Cursor.Position != screen)
+            {
+                Cursor.Position = screen;
+                Pump(20);
+            }
             Message m = Message.Create(g.Handle, msg, IntPtr.Zero, LParam(p));
             g.WindowTarget.OnMessage(ref m);
         }
@@ -143,6 +149,25 @@ namespace ExcelPlus.Tests
                 Ins.isAutoRecording = false;
                 Ins.fM.payItmeService.codeItems.Remove(123);
                 Ins.fM.payItmeService.itemPrices.Remove("苹果");
+            }
+        }
+
+        [Fact]
+        public void EnterAfterJumpingAheadGoesBackToTheFirstPendingColumn()
+        {
+            MyGrid g = Sheet.New();
+            Ins.isAutoRecording = true;
+            try
+            {
+                g.SelectCell(1, 3);
+                g.ActiveCell.Text = "x";
+                g.grid_KeyDown(g, new KeyEventArgs(Keys.Return));
+                Assert.Equal(1, g.ActiveCell.Row);
+                Assert.Equal(1, g.ActiveCell.Col);
+            }
+            finally
+            {
+                Ins.isAutoRecording = false;
             }
         }
 
