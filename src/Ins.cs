@@ -42,8 +42,8 @@ namespace ExcelPlus
         #endregion
 
         #region 外观
-        internal static Font fontHeader = new Font("宋体", 9F);
-        internal static Font fontContent = new Font("宋体", 9F);
+        internal static Font fontHeader = CjkFont(9F);
+        internal static Font fontContent = CjkFont(9F);
         internal static Color colorGridLine = Color.FromArgb(192, 192, 192);
         internal static Color colorBackColor1 = Color.White;
         internal static Color colorBackColor2 = Color.FromArgb(240, 245, 252);
@@ -104,6 +104,25 @@ namespace ExcelPlus
             get { return ++newNum; }
         }
         #endregion
+
+        /// <summary>
+        /// 宋体；没有宋体时（如 Linux）用字宽与之相同的文泉驿等宽正黑（表格按宋体的字宽定列宽）
+        /// </summary>
+        private static Font CjkFont(float size)
+        {
+            Font font = new Font("宋体", size);
+            if (font.Name != "宋体" && font.Name != "SimSun")
+            {
+                Font mono = new Font("WenQuanYi Zen Hei Mono", size);
+                if (mono.Name == "WenQuanYi Zen Hei Mono")
+                {
+                    font.Dispose();
+                    return mono;
+                }
+                mono.Dispose();
+            }
+            return font;
+        }
 
         /// <summary>
         /// 将文件的完整路径转为临时文件夹中的一个文件名：":" 变为 "$"，"\" 与 "/" 变为 "#"

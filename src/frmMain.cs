@@ -301,7 +301,12 @@ namespace ExcelPlus
                 return;
             grid.isUndo = true;
             if (!grid.isPrepareUndo)
+            {
+                // Mono 不会把已在另一下拉列表中的项目移出，这些项目在新列表中不显示
+                if (!grid.isPrepareRedo)
+                    toolStripSplitButton_redo.DropDownItems.Clear();
                 grid.toolStrip_Preparing();
+            }
         }
 
         private void toolStripSplitButton_redo_DropDownOpening(object sender, EventArgs e)
@@ -311,7 +316,11 @@ namespace ExcelPlus
                 return;
             grid.isUndo = false;
             if (!grid.isPrepareRedo)
+            {
+                if (!grid.isPrepareUndo)
+                    toolStripSplitButton_undo.DropDownItems.Clear();
                 grid.toolStrip_Preparing();
+            }
         }
 
         private void 剪切ToolStripMenuItem_Click(object sender, EventArgs e)

@@ -388,12 +388,13 @@ namespace FlexCell
             {
                 Font f = CellFont(st, isFixed);
                 Color fore = st != null && !st.Fore.IsEmpty ? st.Fore : ForeColor;
-                int align = st != null && st.Align >= 0 ? st.Align : (c == 0 ? (int)AlignmentEnum.CenterCenter : (int)s.Cols[c].Align);
+                int align = st != null && st.Align >= 0 ? st.Align : (isFixed ? (int)AlignmentEnum.CenterCenter : (int)s.Cols[c].Align);
                 int h = Horizontal(align, text), v = align % 4;
                 sf.Alignment = h == 1 ? StringAlignment.Near : h == 2 ? StringAlignment.Center : StringAlignment.Far;
                 sf.LineAlignment = v == 1 ? StringAlignment.Near : v == 3 ? StringAlignment.Far : StringAlignment.Center;
                 using (SolidBrush fb = new SolidBrush(fore))
-                    g.DrawString(text, f, fb, new RectangleF(rect.X + 2, rect.Y, rect.Width - 5, rect.Height - 1), sf);
+                    g.DrawString(text, f, fb, c == 0 ? new RectangleF(rect.X, rect.Y, rect.Width - 1, rect.Height - 1)
+                        : new RectangleF(rect.X + 2, rect.Y, rect.Width - 5, rect.Height - 1), sf);
             }
             if (c == 0 && r > 0 && r == actR && displayRowArrow)
             {
