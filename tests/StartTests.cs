@@ -74,6 +74,27 @@ namespace ExcelPlus.Tests
                         Assert.Equal(0, doc.TabControl.SelectedIndex);
                         Assert.Equal("Sheet4", doc.TabControl.SelectedTab.Text);
                         Assert.Same(doc.TabControl.TabPages[0].Grid, Ins.SelectedGrid);
+
+                        // Several steps undone from the undo drop-down, then redone from the redo
+                        // drop-down, whose items were in the undo list before.
+                        MyGrid g = Ins.SelectedGrid;
+                        foreach (int col in new[] { 1, 2 })
+                        {
+                            g.SelectCell(1, col);
+                            g.grid_KeyDown(g, new KeyEventArgs(Keys.A));
+                            g.ActiveCell.Text = "v" + col;
+                        }
+                        g.SelectCell(2, 1);
+                        main.toolStripSplitButton_undo.ShowDropDown();
+                        main.toolStripSplitButton_undo.HideDropDown();
+                        main.toolStripSplitButton_undo.DropDownItems[1].PerformClick();
+                        Assert.Equal("", g.Cell(1, 1).Text + g.Cell(1, 2).Text);
+                        main.toolStripSplitButton_redo.ShowDropDown();
+                        ToolStripItem redoTwo = main.toolStripSplitButton_redo.DropDownItems[1];
+                        Assert.Same(main.toolStripSplitButton_redo.DropDown, redoTwo.GetCurrentParent());
+                        main.toolStripSplitButton_redo.HideDropDown();
+                        redoTwo.PerformClick();
+                        Assert.Equal("v1v2", g.Cell(1, 1).Text + g.Cell(1, 2).Text);
                     }
                     catch (Exception ex)
                     {
