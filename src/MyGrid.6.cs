@@ -275,8 +275,7 @@ namespace ExcelPlus
         /// </summary>
         public void StopScanLastData()
         {
-            // This only clears the flag. The worker sees it at its next outer-loop check, which
-            // waits for an undo-count change or an exit code other than NoError.
+            // This only clears the flag; the worker's waits check it and the worker then ends.
             this.mAutoScanLastDataCell = false;
         }
 
@@ -370,7 +369,7 @@ namespace ExcelPlus
                     isPrepareRedo = false;
                     #region 获取当前悔操作步骤数，每200毫秒对两个悔步骤数进行比较，发生变化才继续运行扫描。
                     lastDataCell.intUndosCount = Undo.Count;
-                    while ((lastDataCell.intUndosCount == Undo.Count) && Ins.enumExitCode == ExitCodeEnum.NoError)
+                    while ((lastDataCell.intUndosCount == Undo.Count) && this.mAutoScanLastDataCell && Ins.enumExitCode == ExitCodeEnum.NoError)
                     {
                         Thread.Sleep(200);
                     }
@@ -381,7 +380,7 @@ namespace ExcelPlus
                 else
                 {
                     #region 非活动文档
-                    while (doc == null && Ins.enumExitCode == ExitCodeEnum.NoError)
+                    while (doc == null && this.mAutoScanLastDataCell && Ins.enumExitCode == ExitCodeEnum.NoError)
                     {
                         Thread.Sleep(1000);
                     }

@@ -25,6 +25,12 @@ namespace ExcelPlus.Tests
         {
             folder = Path.Combine(Path.GetTempPath(), "ExcelPlusRecovery" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
+            // Each sheet's scan runs on a pool thread until stopped. The documents other test
+            // classes left open are done with; stopping their scans keeps ours from queuing behind.
+            foreach (Document d in Ins.docs)
+            {
+                d.fGrid.StopScans();
+            }
             savedBackupFolder = Ins.stringBackupFolder;
             Ins.stringBackupFolder = Path.Combine(folder, "backup");
             if (Ins.fM == null || Ins.fM.IsDisposed)
