@@ -972,7 +972,9 @@ namespace ExcelPlus
                                 }
                                 break;
                             case nDataType:
-
+                                // An empty type is set by a 录入 attribute, which is read after it.
+                                if (string.IsNullOrEmpty(sw) && gridBase_Header.Cell(i, nAttribute).Text.Trim().StartsWith("录入"))
+                                    break;
                                 if (string.IsNullOrEmpty(sw))
                                 {
                                     errors.AddElement("缺少数据类型", i, j);
@@ -1074,6 +1076,8 @@ namespace ExcelPlus
                     col.SetNum(gridBase_Header.Cell(i, nNum).Text);
 
                     col.Text = sw;
+                    // The type is set here too, so the formula check below sees numeric columns.
+                    col.DataType = (DataTypeEnum)Enum.Parse(typeof(DataTypeEnum), gridBase_Header.Cell(i, nDataType).Text.Trim());
                     doc.cols.Add(col);
                     dicRowId.Add(col.Id, i);
                 }
@@ -1091,6 +1095,7 @@ namespace ExcelPlus
                     {
                         Col col0 = doc.cols.GetElementById(i0);
                         col0.Text = sw;
+                        col0.DataType = (DataTypeEnum)Enum.Parse(typeof(DataTypeEnum), gridBase_Header.Cell(i, nDataType).Text.Trim());
                         doc.SelectedGrid.Cell(0, col0.Num).Text = null;
                         col0.SetNum(gridBase_Header.Cell(i, nNum).Text);
                     }
@@ -1394,7 +1399,7 @@ namespace ExcelPlus
         /// </summary>
         private void 上移ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (selectedNode.TreeView == null)
+            if (selectedNode == null || selectedNode.TreeView == null)
                 return;
             MoveNodesUp(true);
         }
@@ -1403,7 +1408,7 @@ namespace ExcelPlus
         /// </summary>
         private void 下移ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (selectedNode.TreeView == null)
+            if (selectedNode == null || selectedNode.TreeView == null)
                 return;
             MoveNodesUp(false);
         }
@@ -1422,7 +1427,9 @@ namespace ExcelPlus
             pageText[1] = "设置已经保存";
             this.label_Common.Text = pageText[1];
             Load_tabPage_TreeView();
-            // Rows are reloaded so tree names shown in the header grid follow renames made here.
+            // Rows are emptied and reloaded so tree names shown in the header grid follow renames
+            // made here, and no row keeps the cells of a column saved away since Load.
+            gridBase_Header.Rows = 1;
             LoadHeaders();
             tCount++;
         }
