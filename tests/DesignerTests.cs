@@ -320,6 +320,31 @@ namespace ExcelPlus.Tests
     public class DesignerFaultTests
     {
         [Fact]
+        public void FirstSave_TakesAFormulaOnANewNumericColumnAndAnEntryDateWithoutType_TreeSaveReloadsCleanRows()
+        {
+            using (DesignerSession s = new DesignerSession())
+            {
+                s.Row(1, "Date", "", "1", "录入日期");
+                s.Row(2, "Gone", "字符串", "2", "", "T", "1");
+                s.Row(3, "Amount", "数值", "3");
+                s.Row(4, "Total", "数值", "4", "", "", "", "", "\"Amount\"*2");
+                s.Call("btn_saveHeaderChange_Click");
+                Assert.Equal("设置已经保存", s.Label);
+                Assert.Equal(DataTypeEnum.日期, s.doc.cols.GetColByNum(1).DataType);
+                Assert.True(s.doc.cols.GetColByNum(4).FormulaId > 0);
+
+                s.Header.Cell(2, 1).Text = "";
+                s.Call("btn_saveHeaderChange_Click");
+                s.TreePage();
+                s.Call("btn_saveMyTreeView_Click");
+                Assert.Equal("Amount", s.Header.Cell(2, 1).Text);
+                Assert.Equal("", s.Header.Cell(2, 5).Text);
+                Assert.Equal("", s.Header.Cell(4, 1).Text);
+                Assert.Equal("", s.Header.Cell(4, 8).Text);
+            }
+        }
+
+        [Fact]
         public void HeaderSave_ListsEveryValidationError_AndChangesNoColumn()
         {
             using (DesignerSession s = new DesignerSession())
