@@ -229,7 +229,7 @@ namespace ExcelPlus
 					break;
 				default:
 					if(fi.Length <1048576){
-						isNamed = true;
+						isNamed = false;
 						FileFormatEnum = FileFormatEnum.None;
 						flag = ReadTxt();
 						} else flag = false;
@@ -1787,7 +1787,9 @@ namespace ExcelPlus
 			if(SelectedGrid.LastDataRow > 0){
 			if(DialogResult.Cancel == MessageBox.Show("要删除的工作表可能存在数据，确定删除吗？","ExcelPlus",MessageBoxButtons.OKCancel,MessageBoxIcon.Question))
 					return;}
+			int sheets = TabControl.TabPages.Count;
 			TabControl.RemoveTabPage(TabControl.SelectedIndex);
+			if(TabControl.TabPages.Count < sheets)
 			opCount ++;
 		}
 
@@ -2044,7 +2046,7 @@ namespace ExcelPlus
 				}
 			}catch{}
 
-		switch (GetFileExtendName(stringFullFileName))
+		switch (GetFileExtendName(stringFullFileName).ToLower())
 			{
 				case ".xss":
 				if(RecordingFirstRow == 0)

@@ -409,8 +409,10 @@ namespace ExcelPlus.Tests
                 Assert.DoesNotContain(gone, d.TabControl.TabPages.Cast<TabPageGrid>());
             }
             bool told = false;
+            int ops = d.OpCount;
             using (Answer(f => { told = true; return Press("OK")(f); })) d.DeleteSheet();
             Assert.True(told);
+            Assert.Equal(ops, d.OpCount); // a refused deletion changes nothing
             Assert.Equal(1, d.TabControl.TabPages.Count);
             Assert.NotNull(d.SelectedGrid);
         }
@@ -455,6 +457,19 @@ namespace ExcelPlus.Tests
             using (Answer(f => { asked = true; Func<Form, Action> no = Press("No"); return no(f) ?? f.Close; }))
                 d.fGrid.Close();
             Assert.True(asked);
+        }
+
+        [Fact]
+        public void Save_OtherTextFileAsksForAName_AndAnUpperCaseExtensionIsWritten()
+        {
+            // The program cannot write a .dat back, so Save asks for a name; ".TXT" saves as text.
+            Document d = Open(Put("list.dat", Encoding.Default.GetBytes("a\tb\r\nc\td\r\n")));
+            string up = Path.Combine(dir, "UP.TXT");
+            bool asked = false, saved;
+            using (Answer(f => { asked = true; return Type(up)(f); })) saved = d.Save(false);
+            Assert.True(asked);
+            Assert.True(saved);
+            Assert.Equal("a\tb\t\r\nc\td\t\r\n", File.ReadAllText(up, Encoding.Default));
         }
 
         [Fact]
