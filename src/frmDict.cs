@@ -106,19 +106,26 @@ namespace ExcelPlus
             MyGrid grid = voiceAssist.Grid;
             if (grid == null || lst_Results.SelectedIndex < 0)
                 return;
+            // The text before the candidate is kept as a first key press keeps it, so leaving the
+            // cell records the candidate as input (undo, save).
+            if (grid.OldText == null)
+                grid.OldText = grid.ActiveCell.Text == null ? "" : grid.ActiveCell.Text;
             grid.CellChanging -= new Grid.CellChangingEventHandler(grid.grid_CellChanging);
             grid.ActiveCell.Text = lst_Results.SelectedItem.ToString();
             grid.CellChanging += new Grid.CellChangingEventHandler(grid.grid_CellChanging);
         }
 
         /// <summary>
-        /// 确定：把选中的候选词输入活动单元格并提交
+        /// 确定：把选中的候选词输入活动单元格并提交。只在候选词还停在活动单元格里（未提交）时有效，
+        /// 已经由倒计时或回车提交过的候选词不再输入下一个单元格。
         /// </summary>
         void btn_ok_Click(object sender, EventArgs e)
         {
             if (lst_Results.SelectedIndex < 0 || voiceAssist.Grid == null)
                 return;
             string result = lst_Results.SelectedItem.ToString();
+            if (voiceAssist.Grid.ActiveCell.Text != result)
+                return;
             lst_Results.Items.Clear();
             voiceAssist.Grid.SetSpeechRecognizedResults(result);
         }
