@@ -136,6 +136,9 @@ namespace ExcelPlus.Tests
             WriteLibraries();
             frmMain main = StartMain();
             int wait = Ins.intWaitTime;
+            bool auto = Ins.isAutoRecording;
+            // The default: Enter moves on to the next cell, and leaving the cell records the input.
+            Ins.isAutoRecording = true;
             // Not a multiple of 20: the countdown's steps pass the bar's maximum.
             Ins.intWaitTime = 190;
             VoiceAssist va = StartVoice();
@@ -152,10 +155,20 @@ namespace ExcelPlus.Tests
                 Assert.True(va.IsCancelAutoInput);
                 Assert.Equal("早餐", grid.Cell(1, 1).Text);
                 Assert.Equal(va.fDict.progressBar1.Maximum, va.fDict.progressBar1.Value);
+                // Recorded as typed input: undoable, and saved with the document.
+                Assert.Contains(grid.Undo, op => op.Name == OpName.Input && op.Cells[0].point == new System.Drawing.Point(1, 1)
+                    && op.Cells[0].strOld == "" && op.Cells[0].strNew == "早餐");
+                // 确定 after the countdown does not type the committed candidate into the next cell.
+                int row = grid.ActiveCell.Row, col = grid.ActiveCell.Col;
+                string text = grid.ActiveCell.Text;
+                va.SpeechRecognitionEngine.EmulateRecognize("确定");
+                Assert.Equal(new[] { row, col }, new[] { grid.ActiveCell.Row, grid.ActiveCell.Col });
+                Assert.Equal(text, grid.ActiveCell.Text);
             }
             finally
             {
                 Ins.intWaitTime = wait;
+                Ins.isAutoRecording = auto;
                 StopVoice(va);
                 main.Hide();
             }
