@@ -64,6 +64,7 @@ namespace ExcelPlus
             this.暂停聆听ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.继续聆听ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.停止聆听ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.添加到语音库ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.表设计器ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator8 = new System.Windows.Forms.ToolStripSeparator();
             this.语音输入ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -381,6 +382,12 @@ namespace ExcelPlus
             this.停止聆听ToolStripMenuItem.Text = "停止(&T)";
             this.停止聆听ToolStripMenuItem.Click += new System.EventHandler(this.停止聆听ToolStripMenuItem_Click);
             // 
+            // 添加到语音库ToolStripMenuItem
+            // 
+            this.添加到语音库ToolStripMenuItem.Name = "添加到语音库ToolStripMenuItem";
+            this.添加到语音库ToolStripMenuItem.Text = "添加到语音库(&A)";
+            this.添加到语音库ToolStripMenuItem.Click += new System.EventHandler(this.添加到语音库ToolStripMenuItem_Click);
+            // 
             // 表设计器ToolStripMenuItem
             // 
             this.表设计器ToolStripMenuItem.Name = "表设计器ToolStripMenuItem";
@@ -393,7 +400,8 @@ namespace ExcelPlus
             this.开始聆听ToolStripMenuItem,
             this.暂停聆听ToolStripMenuItem,
             this.继续聆听ToolStripMenuItem,
-            this.停止聆听ToolStripMenuItem});
+            this.停止聆听ToolStripMenuItem,
+            this.添加到语音库ToolStripMenuItem});
             this.语音输入ToolStripMenuItem.Name = "语音输入ToolStripMenuItem";
             this.语音输入ToolStripMenuItem.Text = "语音输入(&V)";
             // 
@@ -935,6 +943,7 @@ namespace ExcelPlus
         internal System.Windows.Forms.ToolStripMenuItem 暂停聆听ToolStripMenuItem;
         internal System.Windows.Forms.ToolStripMenuItem 继续聆听ToolStripMenuItem;
         internal System.Windows.Forms.ToolStripMenuItem 停止聆听ToolStripMenuItem;
+        internal System.Windows.Forms.ToolStripMenuItem 添加到语音库ToolStripMenuItem;
         internal System.Windows.Forms.ToolStripMenuItem 表设计器ToolStripMenuItem;
         internal System.Windows.Forms.ToolStripSeparator toolStripSeparator8;
         internal System.Windows.Forms.ToolStripMenuItem 语音输入ToolStripMenuItem;

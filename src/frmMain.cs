@@ -501,6 +501,7 @@ namespace ExcelPlus
             暂停聆听ToolStripMenuItem.Enabled = Ins.isSpeechReg && Ins.isRecognizing;
             继续聆听ToolStripMenuItem.Enabled = Ins.isSpeechReg && !Ins.isRecognizing;
             停止聆听ToolStripMenuItem.Enabled = Ins.isSpeechReg;
+            添加到语音库ToolStripMenuItem.Enabled = Ins.isSpeechReg;
         }
 
         private void 开始聆听ToolStripMenuItem_Click(object sender, EventArgs e)
@@ -534,6 +535,20 @@ namespace ExcelPlus
             Ins.VoiceAssist.StartRecognizeAsync();
             Ins.isRecognizing = true;
             SetVoiceItems();
+        }
+
+        /// <summary>
+        /// 把选定区域的文字加入活动列的语音词典
+        /// </summary>
+        private void 添加到语音库ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            Col col = Grid.cols.GetColByNum(Grid.ActiveCell.Col);
+            LibraryVoice lib = col == null ? null : Ins.VoiceAssist.Libraries.GetElementById(col.VoiceId);
+            if (lib == null)
+                return;
+            Ins.VoiceAssist.UpdateVoiceLibrary(Grid, Grid.Selection.FirstRow, Grid.Selection.LastRow,
+                Grid.Selection.FirstCol, Grid.Selection.LastCol, lib);
+            Ins.VoiceAssist.UpdateGrammar(lib.Text);
         }
 
         private void 停止聆听ToolStripMenuItem_Click(object sender, EventArgs e)

@@ -145,8 +145,8 @@ namespace ExcelPlus.Tests
             }
             finally
             {
-                Ins.isTrimSpace = false;
-                Ins.isAutoRecording = false;
+                Ins.isTrimSpace = true;
+                Ins.isAutoRecording = true;
                 Ins.fM.payItmeService.codeItems.Remove(123);
                 Ins.fM.payItmeService.itemPrices.Remove("苹果");
             }
@@ -167,7 +167,7 @@ namespace ExcelPlus.Tests
             }
             finally
             {
-                Ins.isAutoRecording = false;
+                Ins.isAutoRecording = true;
             }
         }
 
@@ -281,7 +281,7 @@ namespace ExcelPlus.Tests
             }
             finally
             {
-                Ins.isAutoRecording = false;
+                Ins.isAutoRecording = true;
             }
         }
 
