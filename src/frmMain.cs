@@ -301,7 +301,12 @@ namespace ExcelPlus
                 return;
             grid.isUndo = true;
             if (!grid.isPrepareUndo)
+            {
+                // Mono 不会把已在另一下拉列表中的项目移出，这些项目在新列表中不显示
+                if (!grid.isPrepareRedo)
+                    toolStripSplitButton_redo.DropDownItems.Clear();
                 grid.toolStrip_Preparing();
+            }
         }
 
         private void toolStripSplitButton_redo_DropDownOpening(object sender, EventArgs e)
@@ -311,7 +316,11 @@ namespace ExcelPlus
                 return;
             grid.isUndo = false;
             if (!grid.isPrepareRedo)
+            {
+                if (!grid.isPrepareUndo)
+                    toolStripSplitButton_undo.DropDownItems.Clear();
                 grid.toolStrip_Preparing();
+            }
         }
 
         private void 剪切ToolStripMenuItem_Click(object sender, EventArgs e)
@@ -492,6 +501,7 @@ namespace ExcelPlus
             暂停聆听ToolStripMenuItem.Enabled = Ins.isSpeechReg && Ins.isRecognizing;
             继续聆听ToolStripMenuItem.Enabled = Ins.isSpeechReg && !Ins.isRecognizing;
             停止聆听ToolStripMenuItem.Enabled = Ins.isSpeechReg;
+            添加到语音库ToolStripMenuItem.Enabled = Ins.isSpeechReg;
         }
 
         private void 开始聆听ToolStripMenuItem_Click(object sender, EventArgs e)
@@ -525,6 +535,20 @@ namespace ExcelPlus
             Ins.VoiceAssist.StartRecognizeAsync();
             Ins.isRecognizing = true;
             SetVoiceItems();
+        }
+
+        /// <summary>
+        /// 把选定区域的文字加入活动列的语音词典
+        /// </summary>
+        private void 添加到语音库ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            Col col = Grid.cols.GetColByNum(Grid.ActiveCell.Col);
+            LibraryVoice lib = col == null ? null : Ins.VoiceAssist.Libraries.GetElementById(col.VoiceId);
+            if (lib == null)
+                return;
+            Ins.VoiceAssist.UpdateVoiceLibrary(Grid, Grid.Selection.FirstRow, Grid.Selection.LastRow,
+                Grid.Selection.FirstCol, Grid.Selection.LastCol, lib);
+            Ins.VoiceAssist.UpdateGrammar(lib.Text);
         }
 
         private void 停止聆听ToolStripMenuItem_Click(object sender, EventArgs e)
