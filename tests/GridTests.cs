@@ -110,7 +110,7 @@ namespace ExcelPlus.Tests
     [Collection("UI")]
     public class GridEditingTests
     {
-        [Fact(Skip = "being fixed")]
+        [Fact]
         public void Job1_EnterTrimsFillsFromBarcodeAndMovesToNextPendingColumn()
         {
             MyGrid g = Sheet.New();
@@ -336,7 +336,7 @@ namespace ExcelPlus.Tests
     [Collection("UI")]
     public class GridViewTests
     {
-        [Fact(Skip = "being fixed")]
+        [Fact]
         public void Job7_TotalsRowAndSelectionSum()
         {
             MyGrid g = Sheet.New();
@@ -374,7 +374,7 @@ namespace ExcelPlus.Tests
             Assert.Equal("就绪", frmMain.label_Common.Text);
         }
 
-        [Fact(Skip = "being fixed")]
+        [Fact]
         public void Job9_DateNavigationListsMonthsAndSelectsAPeriod()
         {
             MyGrid g = Sheet.New();
@@ -444,7 +444,7 @@ namespace ExcelPlus.Tests
     [Collection("UI")]
     public class GridMouseTests
     {
-        [Fact(Skip = "being fixed")]
+        [Fact]
         public void Job11_RowLightenThenDragABlockByItsEdgeAndUndoTheDrag()
         {
             MyGrid g = Sheet.New();

@@ -160,7 +160,7 @@ namespace ExcelPlus.Tests
 
         #endregion
 
-        [Fact(Skip = "being fixed")]
+        [Fact]
         public void All_ListsEveryBackupWithNameTimeAndSize()
         {
             SaveTwice("家庭账本.xss", "午餐");
