@@ -316,6 +316,20 @@ namespace FlexCell
             LayoutChanged();
         }
 
+        protected override void OnHandleDestroyed(EventArgs e)
+        {
+            // Mono leaves the windows of the scroll bars behind when it recreates the grid's (a BorderStyle change
+            // on a shown grid); they are disposed and built anew.
+            if (RecreatingHandle && vbar != null)
+            {
+                vbar.Dispose();
+                hbar.Dispose();
+                vbar = null;
+                hbar = null;
+            }
+            base.OnHandleDestroyed(e);
+        }
+
         protected override void OnResize(EventArgs e)
         {
             base.OnResize(e);
