@@ -13,30 +13,10 @@ namespace ExcelPlus.Tests
     [Collection("UI")]
     public class StartTests
     {
-        /// <summary>
-        /// Runs action on its own STA thread and rethrows what it threw; fails after a minute
-        /// (a message box left open would otherwise hang the run).
-        /// </summary>
-        private static void RunSta(Action action)
-        {
-            Exception error = null;
-            Thread thread = new Thread(() =>
-            {
-                try { action(); }
-                catch (Exception ex) { error = ex; }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.IsBackground = true;
-            thread.Start();
-            Assert.True(thread.Join(TimeSpan.FromMinutes(1)), "the UI thread did not finish");
-            if (error != null)
-                ExceptionDispatchInfo.Capture(error).Throw();
-        }
-
         [Fact]
         public void ProgramMainOpensNewDocumentWithThreeSheetsAndTheTabMenuInsertsASheet()
         {
-            RunSta(() =>
+            Ui.RunSta(() =>
             {
                 Ins.docs.Clear();
                 Ins.doc = null;
@@ -145,7 +125,7 @@ namespace ExcelPlus.Tests
         [Fact]
         public void InsertAndRemoveTabKeepSelectionStatesAndLayoutInStep()
         {
-            RunSta(() =>
+            Ui.RunSta(() =>
             {
                 using (Form form = new Form())
                 {
@@ -190,7 +170,7 @@ namespace ExcelPlus.Tests
         [Fact]
         public void LastTabIsNotRemoved()
         {
-            RunSta(() =>
+            Ui.RunSta(() =>
             {
                 using (Form form = new Form())
                 {
