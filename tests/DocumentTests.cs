@@ -22,37 +22,34 @@ namespace ExcelPlus.Tests
     public class DocumentTests : IDisposable
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), "doctests_" + Guid.NewGuid().ToString("N"));
-        readonly List<Document> opened = new List<Document>();
 
         public DocumentTests()
         {
             Directory.CreateDirectory(dir);
-            if (Ins.fM == null || Ins.fM.IsDisposed)
-                new frmMain(new string[0]).Show();
             Ins.stringBackupFolder = Path.Combine(dir, "backup");
-            Settle();
         }
 
         public void Dispose()
         {
-            Settle();
-            using (Answer())
-                foreach (Document d in opened)
-                {
-                    if (d.fGrid == null || d.fGrid.IsDisposed) continue;
-                    d.OpCountSaved = d.OpCount;
-                    foreach (TabPageGrid t in d.TabControl.TabPages) t.Grid.opCountSaved = t.Grid.opCount;
-                    d.fGrid.Close();
-                    d.fGrid.Dispose();
-                    Ins.docs.Remove(d);
-                }
             try { Directory.Delete(dir, true); } catch { }
+        }
+
+        /// <summary>The test on its own UI thread with the main window started; its windows close with it.</summary>
+        void Run(Action test)
+        {
+            Ui.RunSta(() =>
+            {
+                new frmMain(new string[0]).Show();
+                Settle();
+                test();
+                Settle();
+            });
         }
 
         Document NewDoc()
         {
             var d = new Document(DocTypeEnum.None);
-            Ins.docs.Add(d); Ins.doc = d; opened.Add(d);
+            Ins.docs.Add(d); Ins.doc = d;
             Settle();
             return d;
         }
@@ -62,7 +59,6 @@ namespace ExcelPlus.Tests
         {
             Settle();
             var d = new Document(path);
-            opened.Add(d);
             bool ok;
             using (Answer(answers)) ok = d.OpenOneFile();
             if (!ok) { d.fGrid.Dispose(); return null; }
@@ -212,153 +208,168 @@ namespace ExcelPlus.Tests
         [Fact]
         public void Job1_NewDocumentHasThreeNamedSheetsOf36By18()
         {
-            Document d = NewDoc();
-            Assert.Matches(@"^未命名\d+\.xss$", d.FullFileName);
-            Assert.Equal(d.FullFileName, d.fGrid.Text);
-            List<TabPageGrid> tabs = d.TabControl.TabPages.Cast<TabPageGrid>().ToList();
-            Assert.Equal(3, tabs.Count);
-            Assert.Equal(3, tabs.Select(t => t.Text).Where(s => s.Length > 0).Distinct().Count());
-            Assert.All(tabs, t => { Assert.Equal(36, t.Grid.Rows); Assert.Equal(18, t.Grid.Cols); Assert.Equal(1, t.Grid.RecordingFirstRow); });
+            Run(() =>
+            {
+                Document d = NewDoc();
+                Assert.Matches(@"^未命名\d+\.xss$", d.FullFileName);
+                Assert.Equal(d.FullFileName, d.fGrid.Text);
+                List<TabPageGrid> tabs = d.TabControl.TabPages.Cast<TabPageGrid>().ToList();
+                Assert.Equal(3, tabs.Count);
+                Assert.Equal(3, tabs.Select(t => t.Text).Where(s => s.Length > 0).Distinct().Count());
+                Assert.All(tabs, t => { Assert.Equal(36, t.Grid.Rows); Assert.Equal(18, t.Grid.Cols); Assert.Equal(1, t.Grid.RecordingFirstRow); });
+            });
         }
 
         [Fact]
         public void Job2_OpensXssOfEachReaderVersionAndTemplates_AndRefusesAWrongPassword()
         {
-            DateTime day = new DateTime(2024, 1, 5);
-            AssertPayout(Open(Put("v327.xss", Xss(327, 0, Payout(327, day)))));
-            AssertPayout(Open(Put("v320.xss", Xss(320, 0, Payout(320, day)))));
-            Document old = Open(Put("v315.xss", Xss(315, 0, Payout(315, day, true))));
-            AssertPayout(old);
-            Assert.Equal(1, old.alarms.Count);
+            Run(() =>
+            {
+                DateTime day = new DateTime(2024, 1, 5);
+                AssertPayout(Open(Put("v327.xss", Xss(327, 0, Payout(327, day)))));
+                AssertPayout(Open(Put("v320.xss", Xss(320, 0, Payout(320, day)))));
+                Document old = Open(Put("v315.xss", Xss(315, 0, Payout(315, day, true))));
+                AssertPayout(old);
+                Assert.Equal(1, old.alarms.Count);
 
-            Document tpl = Open(Put("form.tpl", Xss(327, 0, Payout(327, day))));
-            AssertPayout(tpl);
-            Assert.Matches(@"^未命名\d+\.xss$", tpl.FullFileName);
+                Document tpl = Open(Put("form.tpl", Xss(327, 0, Payout(327, day))));
+                AssertPayout(tpl);
+                Assert.Matches(@"^未命名\d+\.xss$", tpl.FullFileName);
 
-            string locked = Put("locked.xss", Xss(327, "123".GetHashCode(), Payout(327, day)));
-            Assert.Null(Open(locked, Type("999")));
-            AssertPayout(Open(locked, Type("123")));
+                string locked = Put("locked.xss", Xss(327, "123".GetHashCode(), Payout(327, day)));
+                Assert.Null(Open(locked, Type("999")));
+                AssertPayout(Open(locked, Type("123")));
+            });
         }
 
         [Fact]
         public void Job3_OpensXlsAndTextFiles_RefusesImagesAndPrograms()
         {
-            var wb = new HSSFWorkbook();
-            ISheet sh = wb.CreateSheet("账目");
-            IRow r0 = sh.CreateRow(0), r1 = sh.CreateRow(1);
-            r0.CreateCell(0).SetCellValue("项目"); r0.CreateCell(1).SetCellValue("金额");
-            r1.CreateCell(0).SetCellValue("午餐");
-            ICell money = r1.CreateCell(1);
-            money.SetCellValue(12.5);
-            money.CellStyle = wb.CreateCellStyle();
-            money.CellStyle.DataFormat = wb.CreateDataFormat().GetFormat("0.00");
-            string xls = Path.Combine(dir, "book.xls");
-            using (FileStream fs = File.Create(xls)) wb.Write(fs);
-            Document d = Open(xls);
-            Assert.Equal("账目", d.TabControl.TabPages[0].Text);
-            Assert.Equal("项目", Grid(d, 0).Cell(1, 1).Text);
-            Assert.Equal("午餐", Grid(d, 0).Cell(2, 1).Text);
-            Assert.Equal(12.5.ToString(), Grid(d, 0).Cell(2, 2).Text);
+            Run(() =>
+            {
+                var wb = new HSSFWorkbook();
+                ISheet sh = wb.CreateSheet("账目");
+                IRow r0 = sh.CreateRow(0), r1 = sh.CreateRow(1);
+                r0.CreateCell(0).SetCellValue("项目"); r0.CreateCell(1).SetCellValue("金额");
+                r1.CreateCell(0).SetCellValue("午餐");
+                ICell money = r1.CreateCell(1);
+                money.SetCellValue(12.5);
+                money.CellStyle = wb.CreateCellStyle();
+                money.CellStyle.DataFormat = wb.CreateDataFormat().GetFormat("0.00");
+                string xls = Path.Combine(dir, "book.xls");
+                using (FileStream fs = File.Create(xls)) wb.Write(fs);
+                Document d = Open(xls);
+                Assert.Equal("账目", d.TabControl.TabPages[0].Text);
+                Assert.Equal("项目", Grid(d, 0).Cell(1, 1).Text);
+                Assert.Equal("午餐", Grid(d, 0).Cell(2, 1).Text);
+                Assert.Equal(12.5.ToString(), Grid(d, 0).Cell(2, 2).Text);
 
-            MyGrid txt = Grid(Open(Put("notes.txt", Encoding.Default.GetBytes("项目\t金额\r\n午餐\t12.5\r\n"))), 0);
-            Assert.Equal("notes", txt.Parent.Text);
-            Assert.Equal("午餐", txt.Cell(2, 1).Text);
-            Assert.Equal("12.5", txt.Cell(2, 2).Text);
-            MyGrid lf = Grid(Open(Put("list.dat", Encoding.Default.GetBytes("a\tb\nc\td\n"))), 0);
-            Assert.Equal("d", lf.Cell(2, 2).Text);
+                MyGrid txt = Grid(Open(Put("notes.txt", Encoding.Default.GetBytes("项目\t金额\r\n午餐\t12.5\r\n"))), 0);
+                Assert.Equal("notes", txt.Parent.Text);
+                Assert.Equal("午餐", txt.Cell(2, 1).Text);
+                Assert.Equal("12.5", txt.Cell(2, 2).Text);
+                MyGrid lf = Grid(Open(Put("list.dat", Encoding.Default.GetBytes("a\tb\nc\td\n"))), 0);
+                Assert.Equal("d", lf.Cell(2, 2).Text);
 
-            foreach (string name in new[] { "p.png", "p.jpg", "p.exe", "p.pdf" })
-                Assert.Null(Open(Put(name, new byte[] { 1, 2, 3 })));
+                foreach (string name in new[] { "p.png", "p.jpg", "p.exe", "p.pdf" })
+                    Assert.Null(Open(Put(name, new byte[] { 1, 2, 3 })));
+            });
         }
 
         [Fact]
         public void Job4_SaveAndReopenKeepsCellsColumnsTreesFormulasMonitorsAndSubTotals()
         {
-            Document d = NewDoc();
-            MyGrid g = Grid(d, 0);
-            var when = new DateTime(2024, 1, 5, 8, 30, 0);
-            string[] row0 = { "文本", "金额", "日期", "时间", "日期时间", "备注", "无定义" };
-            string[] row1 = { "午餐", 12.5.ToString(), when.ToShortDateString(), when.ToLongTimeString(),
-                when.ToShortDateString() + " " + when.ToLongTimeString(), "富文本", "x" };
-            DataTypeEnum[] types = { DataTypeEnum.字符串, DataTypeEnum.数值, DataTypeEnum.日期, DataTypeEnum.时间,
-                DataTypeEnum.日期和时间, DataTypeEnum.富文本 };
-            for (int c = 1; c <= 7; c++) { g.Cell(0, c).Text = row0[c - 1]; g.Cell(1, c).Text = row1[c - 1]; }
-            g.Cell(2, 7).Text = "末";
-            for (int c = 1; c <= 6; c++)
-                g.cols.Add(new Col { Id = c, Num = c, DataType = types[c - 1], DecimalDigits = 2, TreeId = (byte)(c == 1 ? 1 : 0), FormulaId = (ushort)(c == 2 ? 1 : 0), VoiceId = 3 });
-            var tree = new MyTreeView { TextAttribute = "类别" };
-            tree.id = 1;
-            tree.Nodes.Add("餐饮").Nodes.Add("晚餐").Nodes.Add("外卖");
-            tree.Nodes.Add("交通");
-            g.treeViews.Add(tree);
-            g.formulas.Add(new Formula(FormulaTypeEnum.Recorder, 1, "[2]*2"));
-            var m = new Monitor(g) { Id = 1, NameId = 1, ValueId = 2, controlTotal = 500, enumDateUnit = DateUnitEnum.Month, Text = "本月" };
-            m.KeyValueA.Add("午餐", new MonitorItem(m) { text = "午餐", HappenPeriod = new ValueRange(1, 3), SettingsValueRange = new ValueRange(100, 200), Phase = 0.5 });
-            g.monitors.Add(m);
-            g.subTals = new SubTals();
-            g.subTals.Add(new SubTalCondition { C1 = 1, C4 = 4, IsAscending = true, EnumSubTalRange = SubTalRangeEnum.Row, Text = "按行" });
-            g.intLibs.Add(7);
-            g.IsCross = true; g.intCrosses.Add(2);
-            string path = Path.Combine(dir, "all.xss");
-            Assert.True(d.WriteXss(path, new Position(2, 7)));
+            Run(() =>
+            {
+                Document d = NewDoc();
+                MyGrid g = Grid(d, 0);
+                var when = new DateTime(2024, 1, 5, 8, 30, 0);
+                string[] row0 = { "文本", "金额", "日期", "时间", "日期时间", "备注", "无定义" };
+                string[] row1 = { "午餐", 12.5.ToString(), when.ToShortDateString(), when.ToLongTimeString(),
+                    when.ToShortDateString() + " " + when.ToLongTimeString(), "富文本", "x" };
+                DataTypeEnum[] types = { DataTypeEnum.字符串, DataTypeEnum.数值, DataTypeEnum.日期, DataTypeEnum.时间,
+                    DataTypeEnum.日期和时间, DataTypeEnum.富文本 };
+                for (int c = 1; c <= 7; c++) { g.Cell(0, c).Text = row0[c - 1]; g.Cell(1, c).Text = row1[c - 1]; }
+                g.Cell(2, 7).Text = "末";
+                for (int c = 1; c <= 6; c++)
+                    g.cols.Add(new Col { Id = c, Num = c, DataType = types[c - 1], DecimalDigits = 2, TreeId = (byte)(c == 1 ? 1 : 0), FormulaId = (ushort)(c == 2 ? 1 : 0), VoiceId = 3 });
+                var tree = new MyTreeView { TextAttribute = "类别" };
+                tree.id = 1;
+                tree.Nodes.Add("餐饮").Nodes.Add("晚餐").Nodes.Add("外卖");
+                tree.Nodes.Add("交通");
+                g.treeViews.Add(tree);
+                g.formulas.Add(new Formula(FormulaTypeEnum.Recorder, 1, "[2]*2"));
+                var m = new Monitor(g) { Id = 1, NameId = 1, ValueId = 2, controlTotal = 500, enumDateUnit = DateUnitEnum.Month, Text = "本月" };
+                m.KeyValueA.Add("午餐", new MonitorItem(m) { text = "午餐", HappenPeriod = new ValueRange(1, 3), SettingsValueRange = new ValueRange(100, 200), Phase = 0.5 });
+                g.monitors.Add(m);
+                g.subTals = new SubTals();
+                g.subTals.Add(new SubTalCondition { C1 = 1, C4 = 4, IsAscending = true, EnumSubTalRange = SubTalRangeEnum.Row, Text = "按行" });
+                g.intLibs.Add(7);
+                g.IsCross = true; g.intCrosses.Add(2);
+                string path = Path.Combine(dir, "all.xss");
+                Assert.True(d.WriteXss(path, new Position(2, 7)));
 
-            Document back = Open(path);
-            MyGrid b = Grid(back, 0);
-            Assert.Equal(3, back.TabControl.TabPages.Count);
-            for (int c = 1; c <= 7; c++) { Assert.Equal(row0[c - 1], b.Cell(0, c).Text); Assert.Equal(row1[c - 1], b.Cell(1, c).Text); }
-            Assert.Equal("末", b.Cell(2, 7).Text);
-            Assert.Equal(6, b.cols.Count);
-            Col money = b.cols.GetColByNum(2);
-            Assert.Equal(DataTypeEnum.数值, money.DataType);
-            Assert.Equal(1, money.FormulaId);
-            Assert.Equal(3, money.VoiceId);
-            Assert.Equal(DataTypeEnum.富文本, b.cols.GetColByNum(6).DataType);
-            Assert.Equal("类别", b.treeViews[0].TextAttribute);
-            Assert.Equal("外卖", b.treeViews[0].Nodes[0].Nodes[0].Nodes[0].Text);
-            Assert.Equal(2, b.treeViews[0].Nodes.Count);
-            Assert.Equal("[2]*2", b.formulas[0].Text);
-            Monitor m2 = b.monitors.Cast<Monitor>().Single();
-            Assert.Equal("本月", m2.Text);
-            Assert.Equal(500, m2.controlTotal);
-            Assert.Equal(200, m2.KeyValueA["午餐"].SettingsValueRange.max);
-            Assert.Equal(0.5, m2.KeyValueA["午餐"].Phase);
-            SubTalCondition s2 = b.subTals.Cast<SubTalCondition>().Single();
-            Assert.Equal("按行", s2.Text);
-            Assert.Equal(4, s2.C4);
-            Assert.Equal(new[] { 7 }, b.intLibs);
-            Assert.Equal(new[] { 2 }, b.intCrosses);
+                Document back = Open(path);
+                MyGrid b = Grid(back, 0);
+                Assert.Equal(3, back.TabControl.TabPages.Count);
+                for (int c = 1; c <= 7; c++) { Assert.Equal(row0[c - 1], b.Cell(0, c).Text); Assert.Equal(row1[c - 1], b.Cell(1, c).Text); }
+                Assert.Equal("末", b.Cell(2, 7).Text);
+                Assert.Equal(6, b.cols.Count);
+                Col money = b.cols.GetColByNum(2);
+                Assert.Equal(DataTypeEnum.数值, money.DataType);
+                Assert.Equal(1, money.FormulaId);
+                Assert.Equal(3, money.VoiceId);
+                Assert.Equal(DataTypeEnum.富文本, b.cols.GetColByNum(6).DataType);
+                Assert.Equal("类别", b.treeViews[0].TextAttribute);
+                Assert.Equal("外卖", b.treeViews[0].Nodes[0].Nodes[0].Nodes[0].Text);
+                Assert.Equal(2, b.treeViews[0].Nodes.Count);
+                Assert.Equal("[2]*2", b.formulas[0].Text);
+                Monitor m2 = b.monitors.Cast<Monitor>().Single();
+                Assert.Equal("本月", m2.Text);
+                Assert.Equal(500, m2.controlTotal);
+                Assert.Equal(200, m2.KeyValueA["午餐"].SettingsValueRange.max);
+                Assert.Equal(0.5, m2.KeyValueA["午餐"].Phase);
+                SubTalCondition s2 = b.subTals.Cast<SubTalCondition>().Single();
+                Assert.Equal("按行", s2.Text);
+                Assert.Equal(4, s2.C4);
+                Assert.Equal(new[] { 7 }, b.intLibs);
+                Assert.Equal(new[] { 2 }, b.intCrosses);
 
-            // Save (named .xss, no dialog) writes the grid's data rows as the scan found them.
-            Assert.True(Until(() => b.LastDataRow == 2 && b.LastDataCol == 7));
-            b.Cell(2, 1).Text = "改";
-            Assert.True(back.Save(false));
-            MyGrid again = Grid(Open(path), 0);
-            Assert.Equal("改", again.Cell(2, 1).Text);
-            Assert.Equal("外卖", again.treeViews[0].Nodes[0].Nodes[0].Nodes[0].Text);
+                // Save (named .xss, no dialog) writes the grid's data rows as the scan found them.
+                Assert.True(Until(() => b.LastDataRow == 2 && b.LastDataCol == 7));
+                b.Cell(2, 1).Text = "改";
+                Assert.True(back.Save(false));
+                MyGrid again = Grid(Open(path), 0);
+                Assert.Equal("改", again.Cell(2, 1).Text);
+                Assert.Equal("外卖", again.treeViews[0].Nodes[0].Nodes[0].Nodes[0].Text);
+            });
         }
 
         [Fact]
         public void Job5_SaveAsXlsTxtHtmlAndPdfHoldTheCells()
         {
-            Document d = Open(Put("src.xss", Xss(327, 0, Payout(327, new DateTime(2024, 1, 5)))));
-            Assert.True(Until(() => Grid(d, 0).LastDataRow == 2));
-            string name = Path.Combine(dir, "out");
-            int[] index = { 2, 5, 4, 3 };
-            foreach (int i in index)
+            Run(() =>
             {
-                Ins.fM.saveFileDialog1.FilterIndex = i;
-                using (Answer(Type(name))) d.SaveAs();
-            }
-            using (FileStream fs = File.OpenRead(name + ".xls"))
-            {
-                ISheet sh = new HSSFWorkbook(fs).GetSheetAt(0);
-                Assert.Equal("午餐", sh.GetRow(0).GetCell(1).StringCellValue);
-                Assert.Equal(12.5, sh.GetRow(0).GetCell(2).NumericCellValue);
-            }
-            string txt = File.ReadAllText(name + ".txt", Encoding.Default);
-            Assert.Contains("\t午餐\t" + 12.5 + "\t\r\n", txt);
-            Assert.Contains("午餐", System.Net.WebUtility.HtmlDecode(File.ReadAllText(name + ".html")));
-            Assert.StartsWith("%PDF", File.ReadAllText(name + ".pdf"));
+                Document d = Open(Put("src.xss", Xss(327, 0, Payout(327, new DateTime(2024, 1, 5)))));
+                Assert.True(Until(() => Grid(d, 0).LastDataRow == 2));
+                string name = Path.Combine(dir, "out");
+                int[] index = { 2, 5, 4, 3 };
+                foreach (int i in index)
+                {
+                    Ins.fM.saveFileDialog1.FilterIndex = i;
+                    using (Answer(Type(name))) d.SaveAs();
+                }
+                using (FileStream fs = File.OpenRead(name + ".xls"))
+                {
+                    ISheet sh = new HSSFWorkbook(fs).GetSheetAt(0);
+                    Assert.Equal("午餐", sh.GetRow(0).GetCell(1).StringCellValue);
+                    Assert.Equal(12.5, sh.GetRow(0).GetCell(2).NumericCellValue);
+                }
+                string txt = File.ReadAllText(name + ".txt", Encoding.Default);
+                Assert.Contains("\t午餐\t" + 12.5 + "\t\r\n", txt);
+                Assert.Contains("午餐", System.Net.WebUtility.HtmlDecode(File.ReadAllText(name + ".html")));
+                Assert.StartsWith("%PDF", File.ReadAllText(name + ".pdf"));
+            });
         }
 
         static object Scalar(string sql, string file)
@@ -376,146 +387,167 @@ namespace ExcelPlus.Tests
         [Fact]
         public void Job6_EachXssSaveStoresABackup_AtMostTenPerFile()
         {
-            Document d = Open(Put("kept.xss", Xss(327, 0, Payout(327, new DateTime(2024, 1, 5)))));
-            MyGrid g = Grid(d, 0);
-            Assert.True(Until(() => g.LastDataRow == 2));
-            for (int i = 0; i < 12; i++)
+            Run(() =>
             {
-                g.Undo.Push(new Operate { Name = OpName.Paster });
-                g.OpCount += 10;
-                Assert.True(d.Save(false));
-                Assert.Equal("已保存的项，已备份", frmMain.label_Common.Text);
-            }
-            Assert.Equal(10L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM backup WHERE wjm = @f", d.FullFileName)));
-            Assert.Equal(File.ReadAllBytes(d.FullFileName),
-                (byte[])Scalar("SELECT wjl FROM backup WHERE wjm = @f ORDER BY xgsj DESC LIMIT 1", d.FullFileName));
+                Document d = Open(Put("kept.xss", Xss(327, 0, Payout(327, new DateTime(2024, 1, 5)))));
+                MyGrid g = Grid(d, 0);
+                Assert.True(Until(() => g.LastDataRow == 2));
+                for (int i = 0; i < 12; i++)
+                {
+                    g.Undo.Push(new Operate { Name = OpName.Paster });
+                    g.OpCount += 10;
+                    Assert.True(d.Save(false));
+                    Assert.Equal("已保存的项，已备份", frmMain.label_Common.Text);
+                }
+                Assert.Equal(10L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM backup WHERE wjm = @f", d.FullFileName)));
+                Assert.Equal(File.ReadAllBytes(d.FullFileName),
+                    (byte[])Scalar("SELECT wjl FROM backup WHERE wjm = @f ORDER BY xgsj DESC LIMIT 1", d.FullFileName));
+            });
         }
 
         [Fact]
         public void Job7_InsertsASheetBeforeTheCurrentAndDeletesTheCurrent_ButNotTheLast()
         {
-            Document d = NewDoc();
-            d.TabControl.SelectedIndex = 1;
-            TabPageGrid current = d.SelectedTab;
-            d.InsertSheet();
-            Assert.Equal(4, d.TabControl.TabPages.Count);
-            Assert.Same(current, d.TabControl.TabPages[2]);
-            Assert.True(d.IsDocumentChanged);
-            for (int i = 0; i < 3; i++)
+            Run(() =>
             {
-                d.TabControl.SelectedIndex = 0;
-                TabPageGrid gone = d.SelectedTab;
-                d.DeleteSheet();
-                Assert.DoesNotContain(gone, d.TabControl.TabPages.Cast<TabPageGrid>());
-            }
-            bool told = false;
-            int ops = d.OpCount;
-            using (Answer(f => { told = true; return Press("OK")(f); })) d.DeleteSheet();
-            Assert.True(told);
-            Assert.Equal(ops, d.OpCount); // a refused deletion changes nothing
-            Assert.Equal(1, d.TabControl.TabPages.Count);
-            Assert.NotNull(d.SelectedGrid);
+                Document d = NewDoc();
+                d.TabControl.SelectedIndex = 1;
+                TabPageGrid current = d.SelectedTab;
+                d.InsertSheet();
+                Assert.Equal(4, d.TabControl.TabPages.Count);
+                Assert.Same(current, d.TabControl.TabPages[2]);
+                Assert.True(d.IsDocumentChanged);
+                for (int i = 0; i < 3; i++)
+                {
+                    d.TabControl.SelectedIndex = 0;
+                    TabPageGrid gone = d.SelectedTab;
+                    d.DeleteSheet();
+                    Assert.DoesNotContain(gone, d.TabControl.TabPages.Cast<TabPageGrid>());
+                }
+                bool told = false;
+                int ops = d.OpCount;
+                using (Answer(f => { told = true; return Press("OK")(f); })) d.DeleteSheet();
+                Assert.True(told);
+                Assert.Equal(ops, d.OpCount); // a refused deletion changes nothing
+                Assert.Equal(1, d.TabControl.TabPages.Count);
+                Assert.NotNull(d.SelectedGrid);
+            });
         }
 
         [Fact]
         public void Job8_OverviewLabelsAreFilledFromIncomeAndPayoutSheetsAfterOpening()
         {
-            DateTime today = DateTime.Today;
-            var income = new object[,] { { "日期", "项目", "金额" }, { today, "工资", 1000.0 } };
-            // A v320 file: the older readers start the overview as the newest one does.
-            Open(Put("year.xss", Xss(320, 0, Sheet(320, "收入", income, Types, Headers), Payout(320, today))));
-            frmMain f = Ins.fM;
-            Assert.True(Until(() => f.lbl_yearIncome.Text == string.Format("{0:N2}", 1000.0)));
-            Assert.Equal(string.Format("{0:N2}", 15.5), f.lbl_yearPayout.Text);
-            Assert.Equal(string.Format("{0:N2}", 984.5), f.lbl_yearBalance.Text);
-            Assert.Equal(System.Drawing.Color.Green, f.lbl_yearBalance.ForeColor);
-            Assert.Equal(string.Format("{0:N2}", 15.5), f.lbl_monthPayout.Text);
-            Assert.Equal(string.Format("{0:N2}", 15.5 / today.Month), f.lbl_avgMonth.Text);
-            Assert.Equal(string.Format("{0:N2}", 15.5 / today.DayOfYear), f.lbl_avgDay.Text);
-            Assert.Equal("0", f.lbl_alarm.Text);
+            Run(() =>
+            {
+                DateTime today = DateTime.Today;
+                var income = new object[,] { { "日期", "项目", "金额" }, { today, "工资", 1000.0 } };
+                // A v320 file: the older readers start the overview as the newest one does.
+                Open(Put("year.xss", Xss(320, 0, Sheet(320, "收入", income, Types, Headers), Payout(320, today))));
+                frmMain f = Ins.fM;
+                Assert.True(Until(() => f.lbl_yearIncome.Text == string.Format("{0:N2}", 1000.0)));
+                Assert.Equal(string.Format("{0:N2}", 15.5), f.lbl_yearPayout.Text);
+                Assert.Equal(string.Format("{0:N2}", 984.5), f.lbl_yearBalance.Text);
+                Assert.Equal(System.Drawing.Color.Green, f.lbl_yearBalance.ForeColor);
+                Assert.Equal(string.Format("{0:N2}", 15.5), f.lbl_monthPayout.Text);
+                Assert.Equal(string.Format("{0:N2}", 15.5 / today.Month), f.lbl_avgMonth.Text);
+                Assert.Equal(string.Format("{0:N2}", 15.5 / today.DayOfYear), f.lbl_avgDay.Text);
+                Assert.Equal("0", f.lbl_alarm.Text);
+            });
         }
 
         [Fact]
         public void Job9_ClosingAsksToSave_SavingWithoutANameAsksForOne_DollarAndHashRefused()
         {
-            Document d = NewDoc();
-            Assert.False(d.IsDocumentChanged);
-            d.InsertSheet();
-            Assert.True(d.IsDocumentChanged);
-            Ins.fM.saveFileDialog1.FilterIndex = 2;
-            string bad = Path.Combine(dir, "a$b"), good = Path.Combine(dir, "book");
-            bool saved;
-            using (Answer(Type(bad), Press("OK"), Type(good))) saved = d.Save(false);
-            Assert.True(saved);
-            Assert.Equal(good + ".xls", d.FullFileName);
-            Assert.False(File.Exists(bad + ".xls"));
-            using (FileStream fs = File.OpenRead(good + ".xls")) Assert.Equal(4, new HSSFWorkbook(fs).NumberOfSheets);
-            Assert.False(d.IsDocumentChanged);
+            Run(() =>
+            {
+                Document d = NewDoc();
+                Assert.False(d.IsDocumentChanged);
+                d.InsertSheet();
+                Assert.True(d.IsDocumentChanged);
+                Ins.fM.saveFileDialog1.FilterIndex = 2;
+                string bad = Path.Combine(dir, "a$b"), good = Path.Combine(dir, "book");
+                bool saved;
+                using (Answer(Type(bad), Press("OK"), Type(good))) saved = d.Save(false);
+                Assert.True(saved);
+                Assert.Equal(good + ".xls", d.FullFileName);
+                Assert.False(File.Exists(bad + ".xls"));
+                using (FileStream fs = File.OpenRead(good + ".xls")) Assert.Equal(4, new HSSFWorkbook(fs).NumberOfSheets);
+                Assert.False(d.IsDocumentChanged);
 
-            d.InsertSheet();
-            bool asked = false;
-            using (Answer(f => { asked = true; Func<Form, Action> no = Press("No"); return no(f) ?? f.Close; }))
-                d.fGrid.Close();
-            Assert.True(asked);
+                d.InsertSheet();
+                bool asked = false;
+                using (Answer(f => { asked = true; Func<Form, Action> no = Press("No"); return no(f) ?? f.Close; }))
+                    d.fGrid.Close();
+                Assert.True(asked);
+            });
         }
 
         [Fact]
         public void Save_OtherTextFileAsksForAName_AndAnUpperCaseExtensionIsWritten()
         {
-            // The program cannot write a .dat back, so Save asks for a name; ".TXT" saves as text.
-            Document d = Open(Put("list.dat", Encoding.Default.GetBytes("a\tb\r\nc\td\r\n")));
-            string up = Path.Combine(dir, "UP.TXT");
-            bool asked = false, saved;
-            using (Answer(f => { asked = true; return Type(up)(f); })) saved = d.Save(false);
-            Assert.True(asked);
-            Assert.True(saved);
-            Assert.Equal("a\tb\t\r\nc\td\t\r\n", File.ReadAllText(up, Encoding.Default));
+            Run(() =>
+            {
+                // The program cannot write a .dat back, so Save asks for a name; ".TXT" saves as text.
+                Document d = Open(Put("list.dat", Encoding.Default.GetBytes("a\tb\r\nc\td\r\n")));
+                string up = Path.Combine(dir, "UP.TXT");
+                bool asked = false, saved;
+                using (Answer(f => { asked = true; return Type(up)(f); })) saved = d.Save(false);
+                Assert.True(asked);
+                Assert.True(saved);
+                Assert.Equal("a\tb\t\r\nc\td\t\r\n", File.ReadAllText(up, Encoding.Default));
+            });
         }
 
         [Fact]
         public void Backup_CountsOnlyTheOperationsSinceTheSave_EvenWhenTheCountPassesTheUndoStack()
         {
-            Document d = Open(Put("ops.xss", Xss(327, 0, Payout(327, new DateTime(2024, 1, 5)))));
-            MyGrid g = Grid(d, 0);
-            Assert.True(Until(() => g.LastDataRow == 2));
-            g.Undo.Push(new Operate { Name = OpName.Paster });
-            g.OpCount = g.OpCountSaved = 1;
-            for (int i = 0; i < 10; i++) g.Undo.Push(new Operate { Name = OpName.InsertRow });
-            g.OpCount = 11;
-            Assert.True(d.Save(false));
-            Assert.Equal("已保存的项", frmMain.label_Common.Text);
+            Run(() =>
+            {
+                Document d = Open(Put("ops.xss", Xss(327, 0, Payout(327, new DateTime(2024, 1, 5)))));
+                MyGrid g = Grid(d, 0);
+                Assert.True(Until(() => g.LastDataRow == 2));
+                g.Undo.Push(new Operate { Name = OpName.Paster });
+                g.OpCount = g.OpCountSaved = 1;
+                for (int i = 0; i < 10; i++) g.Undo.Push(new Operate { Name = OpName.InsertRow });
+                g.OpCount = 11;
+                Assert.True(d.Save(false));
+                Assert.Equal("已保存的项", frmMain.label_Common.Text);
 
-            g.OpCount += 15;
-            g.Undo.Push(new Operate { Name = OpName.Paster });
-            Assert.True(d.Save(false));
-            Assert.Equal("已保存的项，已备份", frmMain.label_Common.Text);
-            using (File.Open(d.FullFileName, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+                g.OpCount += 15;
+                g.Undo.Push(new Operate { Name = OpName.Paster });
+                Assert.True(d.Save(false));
+                Assert.Equal("已保存的项，已备份", frmMain.label_Common.Text);
+                using (File.Open(d.FullFileName, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+            });
         }
 
         [Fact]
         public void Trees_ComeBackWithTheirChildrenAndTheStreamStaysInStep()
         {
-            var trees = new MyTreeViews();
-            for (byte id = 1; id <= 2; id++)
+            Run(() =>
             {
-                var t = new MyTreeView { TextAttribute = "树" + id };
-                t.id = id;
-                t.Nodes.Add("a").Nodes.Add("b").Nodes.Add("c").Checked = true;
-                trees.Add(t);
-            }
-            var ms = new MemoryStream();
-            var w = new BinaryWriter(ms);
-            Assert.Equal(0, WriteReadTrees.WriteTrees(trees, w));
-            w.Write(12345);
-            ms.Position = 0;
-            var back = new MyTreeViews();
-            var r = new BinaryReader(ms);
-            Assert.Equal(0, WriteReadTrees.ReadTrees(back, r, 2));
-            Assert.Equal(12345, r.ReadInt32());
-            Assert.Equal("树2", back[1].TextAttribute);
-            TreeNode c = back[1].Nodes[0].Nodes[0].Nodes[0];
-            Assert.Equal("c", c.Text);
-            Assert.True(c.Checked);
+                var trees = new MyTreeViews();
+                for (byte id = 1; id <= 2; id++)
+                {
+                    var t = new MyTreeView { TextAttribute = "树" + id };
+                    t.id = id;
+                    t.Nodes.Add("a").Nodes.Add("b").Nodes.Add("c").Checked = true;
+                    trees.Add(t);
+                }
+                var ms = new MemoryStream();
+                var w = new BinaryWriter(ms);
+                Assert.Equal(0, WriteReadTrees.WriteTrees(trees, w));
+                w.Write(12345);
+                ms.Position = 0;
+                var back = new MyTreeViews();
+                var r = new BinaryReader(ms);
+                Assert.Equal(0, WriteReadTrees.ReadTrees(back, r, 2));
+                Assert.Equal(12345, r.ReadInt32());
+                Assert.Equal("树2", back[1].TextAttribute);
+                TreeNode c = back[1].Nodes[0].Nodes[0].Nodes[0];
+                Assert.Equal("c", c.Text);
+                Assert.True(c.Checked);
+            });
         }
     }
 }

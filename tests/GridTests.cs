@@ -113,223 +113,247 @@ namespace ExcelPlus.Tests
         [Fact]
         public void Job1_EnterTrimsFillsFromBarcodeAndMovesToNextPendingColumn()
         {
-            MyGrid g = Sheet.New();
-            Sheet.AddCol(g, 1, 1, "条码", DataTypeEnum.数值);
-            Sheet.AddCol(g, 2, 2, "支出项目", DataTypeEnum.字符串);
-            Sheet.AddCol(g, 3, 3, "单价", DataTypeEnum.数值);
-            Sheet.AddCol(g, 4, 4, "数量", DataTypeEnum.数值);
-            Col sum = Sheet.AddCol(g, 5, 5, "金额", DataTypeEnum.数值);
-            sum.enumHeader = DefinedHeaderEnum.Amount;
-            sum.DecimalDigits = 2;
-            sum.FormulaId = 1;
-            g.formulas.Add(new Formula(FormulaTypeEnum.Recorder, 1, "\"3\"*2"));
-            g.RefreshColumnNum();
-            g.UpdatePayoutNum(0);
-            Ins.fM.payItmeService.codeItems[123] = "苹果";
-            Ins.fM.payItmeService.itemPrices["苹果"] = 2.5f;
-            Ins.isTrimSpace = true;
-            Ins.isAutoRecording = true;
-            try
+            Ui.RunSta(() =>
             {
-                g.SelectCell(1, 1);
-                g.ActiveCell.Text = " 123 ";
-                g.grid_KeyDown(g, new KeyEventArgs(Keys.Return));
-
-                Assert.Equal("123", g.Cell(1, 1).Text);
-                Assert.Equal("苹果", g.Cell(1, 2).Text);
-                Assert.Equal(2.5f.ToString(), g.Cell(1, 3).Text);
-                Assert.Equal(5.0.ToString("F2"), g.Cell(1, 5).Text);
-                // Item, price and sum are filled, so the next pending column is 数量.
-                Assert.Equal(1, g.ActiveCell.Row);
-                Assert.Equal(4, g.ActiveCell.Col);
-            }
-            finally
-            {
+                MyGrid g = Sheet.New();
+                Sheet.AddCol(g, 1, 1, "条码", DataTypeEnum.数值);
+                Sheet.AddCol(g, 2, 2, "支出项目", DataTypeEnum.字符串);
+                Sheet.AddCol(g, 3, 3, "单价", DataTypeEnum.数值);
+                Sheet.AddCol(g, 4, 4, "数量", DataTypeEnum.数值);
+                Col sum = Sheet.AddCol(g, 5, 5, "金额", DataTypeEnum.数值);
+                sum.enumHeader = DefinedHeaderEnum.Amount;
+                sum.DecimalDigits = 2;
+                sum.FormulaId = 1;
+                g.formulas.Add(new Formula(FormulaTypeEnum.Recorder, 1, "\"3\"*2"));
+                g.RefreshColumnNum();
+                g.UpdatePayoutNum(0);
+                Ins.fM.payItmeService.codeItems[123] = "苹果";
+                Ins.fM.payItmeService.itemPrices["苹果"] = 2.5f;
                 Ins.isTrimSpace = true;
                 Ins.isAutoRecording = true;
-                Ins.fM.payItmeService.codeItems.Remove(123);
-                Ins.fM.payItmeService.itemPrices.Remove("苹果");
-            }
+                try
+                {
+                    g.SelectCell(1, 1);
+                    g.ActiveCell.Text = " 123 ";
+                    g.grid_KeyDown(g, new KeyEventArgs(Keys.Return));
+
+                    Assert.Equal("123", g.Cell(1, 1).Text);
+                    Assert.Equal("苹果", g.Cell(1, 2).Text);
+                    Assert.Equal(2.5f.ToString(), g.Cell(1, 3).Text);
+                    Assert.Equal(5.0.ToString("F2"), g.Cell(1, 5).Text);
+                    // Item, price and sum are filled, so the next pending column is 数量.
+                    Assert.Equal(1, g.ActiveCell.Row);
+                    Assert.Equal(4, g.ActiveCell.Col);
+                }
+                finally
+                {
+                    Ins.isTrimSpace = true;
+                    Ins.isAutoRecording = true;
+                    Ins.fM.payItmeService.codeItems.Remove(123);
+                    Ins.fM.payItmeService.itemPrices.Remove("苹果");
+                }
+            });
         }
 
         [Fact]
         public void EnterAfterJumpingAheadGoesBackToTheFirstPendingColumn()
         {
-            MyGrid g = Sheet.New();
-            Ins.isAutoRecording = true;
-            try
+            Ui.RunSta(() =>
             {
-                g.SelectCell(1, 3);
-                g.ActiveCell.Text = "x";
-                g.grid_KeyDown(g, new KeyEventArgs(Keys.Return));
-                Assert.Equal(1, g.ActiveCell.Row);
-                Assert.Equal(1, g.ActiveCell.Col);
-            }
-            finally
-            {
+                MyGrid g = Sheet.New();
                 Ins.isAutoRecording = true;
-            }
+                try
+                {
+                    g.SelectCell(1, 3);
+                    g.ActiveCell.Text = "x";
+                    g.grid_KeyDown(g, new KeyEventArgs(Keys.Return));
+                    Assert.Equal(1, g.ActiveCell.Row);
+                    Assert.Equal(1, g.ActiveCell.Col);
+                }
+                finally
+                {
+                    Ins.isAutoRecording = true;
+                }
+            });
         }
 
         [Fact]
         public void Job2_UndoSeveralStepsFromDropDownThenRedo()
         {
-            MyGrid g = Sheet.New();
-            g.Cell(1, 1).Text = "a";
-            g.Cell(2, 1).Text = "b";
-            g.SelectCells(2, 1, 2, g.Cols - 1);
-            g.Insert();
-            Assert.Equal("b", g.Cell(3, 1).Text);
-            g.SelectCells(1, 1, 1, 1);
-            g.Clear();
-            Assert.Equal("", g.Cell(1, 1).Text);
+            Ui.RunSta(() =>
+            {
+                MyGrid g = Sheet.New();
+                g.Cell(1, 1).Text = "a";
+                g.Cell(2, 1).Text = "b";
+                g.SelectCells(2, 1, 2, g.Cols - 1);
+                g.Insert();
+                Assert.Equal("b", g.Cell(3, 1).Text);
+                g.SelectCells(1, 1, 1, 1);
+                g.Clear();
+                Assert.Equal("", g.Cell(1, 1).Text);
 
-            g.isUndo = true;
-            g.toolStrip_Preparing();
-            // The second item of the drop-down undoes two steps.
-            ((ToolStripMenuItem)Ins.fM.toolStripSplitButton_undo.DropDownItems[1]).PerformClick();
-            Assert.Equal("a", g.Cell(1, 1).Text);
-            Assert.Equal("b", g.Cell(2, 1).Text);
+                g.isUndo = true;
+                g.toolStrip_Preparing();
+                // The second item of the drop-down undoes two steps.
+                ((ToolStripMenuItem)Ins.fM.toolStripSplitButton_undo.DropDownItems[1]).PerformClick();
+                Assert.Equal("a", g.Cell(1, 1).Text);
+                Assert.Equal("b", g.Cell(2, 1).Text);
 
-            g.redo_Click();
-            Assert.Equal("", g.Cell(2, 1).Text);
-            Assert.Equal("b", g.Cell(3, 1).Text);
+                g.redo_Click();
+                Assert.Equal("", g.Cell(2, 1).Text);
+                Assert.Equal("b", g.Cell(3, 1).Text);
+            });
         }
 
         [Fact]
         public void Job3_CopyPasteAndCutABlockAsTabSeparatedText()
         {
-            MyGrid g = Sheet.New();
-            g.Cell(1, 1).Text = "1";
-            g.Cell(1, 2).Text = "2";
-            g.Cell(2, 1).Text = "3";
-            g.Cell(2, 2).Text = "4";
-            g.SelectCells(1, 1, 2, 2);
-            g.Copy();
-            Assert.Equal("1\t2\r\n3\t4\r\n", Clipboard.GetText());
+            Ui.RunSta(() =>
+            {
+                MyGrid g = Sheet.New();
+                g.Cell(1, 1).Text = "1";
+                g.Cell(1, 2).Text = "2";
+                g.Cell(2, 1).Text = "3";
+                g.Cell(2, 2).Text = "4";
+                g.SelectCells(1, 1, 2, 2);
+                g.Copy();
+                Assert.Equal("1\t2\r\n3\t4\r\n", Clipboard.GetText());
 
-            g.SelectCells(5, 3, 5, 3);
-            g.Paste();
-            Assert.Equal("1", g.Cell(5, 3).Text);
-            Assert.Equal("4", g.Cell(6, 4).Text);
+                g.SelectCells(5, 3, 5, 3);
+                g.Paste();
+                Assert.Equal("1", g.Cell(5, 3).Text);
+                Assert.Equal("4", g.Cell(6, 4).Text);
 
-            g.SelectCells(1, 1, 2, 2);
-            g.Cut();
-            Assert.Equal("", g.Cell(1, 1).Text);
-            Assert.Equal("", g.Cell(2, 2).Text);
-            Assert.Equal("1\t2\r\n3\t4\r\n", Clipboard.GetText());
+                g.SelectCells(1, 1, 2, 2);
+                g.Cut();
+                Assert.Equal("", g.Cell(1, 1).Text);
+                Assert.Equal("", g.Cell(2, 2).Text);
+                Assert.Equal("1\t2\r\n3\t4\r\n", Clipboard.GetText());
+            });
         }
 
         [Fact]
         public void Job4_InsertAndDeleteWholeColumnsAndRowsKeepColumnNumbers()
         {
-            MyGrid g = Sheet.New();
-            Col amount = Sheet.AddCol(g, 1, 3, "金额", DataTypeEnum.数值);
-            g.Cell(1, 2).Text = "x";
-            g.Cell(3, 1).Text = "r3";
+            Ui.RunSta(() =>
+            {
+                MyGrid g = Sheet.New();
+                Col amount = Sheet.AddCol(g, 1, 3, "金额", DataTypeEnum.数值);
+                g.Cell(1, 2).Text = "x";
+                g.Cell(3, 1).Text = "r3";
 
-            g.SelectCells(1, 2, g.Rows - 1, 2);
-            g.Insert();
-            Assert.Equal(4, amount.Num);
-            Assert.Equal("x", g.Cell(1, 3).Text);
+                g.SelectCells(1, 2, g.Rows - 1, 2);
+                g.Insert();
+                Assert.Equal(4, amount.Num);
+                Assert.Equal("x", g.Cell(1, 3).Text);
 
-            g.SelectCells(1, 2, g.Rows - 1, 2);
-            g.Delete();
-            Assert.Equal(3, amount.Num);
-            Assert.Equal("x", g.Cell(1, 2).Text);
+                g.SelectCells(1, 2, g.Rows - 1, 2);
+                g.Delete();
+                Assert.Equal(3, amount.Num);
+                Assert.Equal("x", g.Cell(1, 2).Text);
 
-            g.SelectCells(2, 1, 2, g.Cols - 1);
-            g.Delete();
-            Assert.Equal("r3", g.Cell(2, 1).Text);
+                g.SelectCells(2, 1, 2, g.Cols - 1);
+                g.Delete();
+                Assert.Equal("r3", g.Cell(2, 1).Text);
+            });
         }
 
         [Fact]
         public void Job5_SuggestionListFollowsTypingAndCategoryTreeFillsAncestors()
         {
-            MyGrid g = Sheet.New();
-            g.Cell(1, 1).Text = "苹果";
-            g.Cell(2, 1).Text = "苹果汁";
-            g.Cell(3, 1).Text = "香蕉";
-            g.RefreshKeywords(null);
-
-            g.SelectCell(4, 1);
-            g.ActiveCell.Text = "苹";
-            Assert.True(g.box.Visual);
-            Assert.Equal(2, g.box.Items.Count);
-            g.grid_KeyDown(g, new KeyEventArgs(Keys.Down));
-            g.grid_KeyDown(g, new KeyEventArgs(Keys.Return));
-            Assert.Equal("苹果汁", g.Cell(4, 1).Text);
-            Assert.False(g.box.Visible);
-
-            MyTreeView tree = new MyTreeView();
-            tree.id = 1;
-            tree.AddNode(null, "食品", 0);
-            tree.AddNode("食品", "水果", 1);
-            g.treeViews.Add(tree);
-            Col top = Sheet.AddCol(g, 1, 5, "大类", DataTypeEnum.字符串);
-            top.TreeId = 1;
-            Col sub = Sheet.AddCol(g, 2, 6, "小类", DataTypeEnum.字符串);
-            sub.TreeId = 1;
-            sub.TreeLevel = 1;
-            Ins.isAutoRecording = true;
-            try
+            Ui.RunSta(() =>
             {
-                g.SelectCell(1, 6);
-                g.ActiveCell.Text = "水果";
+                MyGrid g = Sheet.New();
+                g.Cell(1, 1).Text = "苹果";
+                g.Cell(2, 1).Text = "苹果汁";
+                g.Cell(3, 1).Text = "香蕉";
+                g.RefreshKeywords(null);
+
+                g.SelectCell(4, 1);
+                g.ActiveCell.Text = "苹";
+                Assert.True(g.box.Visual);
+                Assert.Equal(2, g.box.Items.Count);
+                g.grid_KeyDown(g, new KeyEventArgs(Keys.Down));
                 g.grid_KeyDown(g, new KeyEventArgs(Keys.Return));
-                Assert.Equal("食品", g.Cell(1, 5).Text);
-            }
-            finally
-            {
+                Assert.Equal("苹果汁", g.Cell(4, 1).Text);
+                Assert.False(g.box.Visible);
+
+                MyTreeView tree = new MyTreeView();
+                tree.id = 1;
+                tree.AddNode(null, "食品", 0);
+                tree.AddNode("食品", "水果", 1);
+                g.treeViews.Add(tree);
+                Col top = Sheet.AddCol(g, 1, 5, "大类", DataTypeEnum.字符串);
+                top.TreeId = 1;
+                Col sub = Sheet.AddCol(g, 2, 6, "小类", DataTypeEnum.字符串);
+                sub.TreeId = 1;
+                sub.TreeLevel = 1;
                 Ins.isAutoRecording = true;
-            }
+                try
+                {
+                    g.SelectCell(1, 6);
+                    g.ActiveCell.Text = "水果";
+                    g.grid_KeyDown(g, new KeyEventArgs(Keys.Return));
+                    Assert.Equal("食品", g.Cell(1, 5).Text);
+                }
+                finally
+                {
+                    Ins.isAutoRecording = true;
+                }
+            });
         }
 
         [Fact]
         public void Job6_FormulaColumnFollowsItsInputsAndEqualsCellIsEvaluated()
         {
-            MyGrid g = Sheet.New();
-            Sheet.AddCol(g, 1, 1, "单价", DataTypeEnum.数值);
-            Sheet.AddCol(g, 2, 2, "数量", DataTypeEnum.数值);
-            Col amount = Sheet.AddCol(g, 3, 3, "金额", DataTypeEnum.数值);
-            amount.FormulaId = 1;
-            amount.DecimalDigits = 2;
-            g.formulas.Add(new Formula(FormulaTypeEnum.Recorder, 1, "\"1\"*\"2\""));
-            g.Cell(1, 2).Text = "4";
+            Ui.RunSta(() =>
+            {
+                MyGrid g = Sheet.New();
+                Sheet.AddCol(g, 1, 1, "单价", DataTypeEnum.数值);
+                Sheet.AddCol(g, 2, 2, "数量", DataTypeEnum.数值);
+                Col amount = Sheet.AddCol(g, 3, 3, "金额", DataTypeEnum.数值);
+                amount.FormulaId = 1;
+                amount.DecimalDigits = 2;
+                g.formulas.Add(new Formula(FormulaTypeEnum.Recorder, 1, "\"1\"*\"2\""));
+                g.Cell(1, 2).Text = "4";
 
-            g.SelectCell(1, 1);
-            g.ActiveCell.Text = "3";
-            Assert.Equal(12.0.ToString("F2"), g.Cell(1, 3).Text);
+                g.SelectCell(1, 1);
+                g.ActiveCell.Text = "3";
+                Assert.Equal(12.0.ToString("F2"), g.Cell(1, 3).Text);
 
-            Sheet.Type(g, 2, 5, "=1+2");
-            g.SelectCell(3, 5);
-            Assert.Equal("3", g.Cell(2, 5).Text);
+                Sheet.Type(g, 2, 5, "=1+2");
+                g.SelectCell(3, 5);
+                Assert.Equal("3", g.Cell(2, 5).Text);
+            });
         }
 
         [Fact]
         public void Job13_ExpiredSheetIsLockedAndTypingChangesNothing()
         {
-            Ins.isExpired = true;
-            try
+            Ui.RunSta(() =>
             {
-                MyGrid g = Sheet.New();
-                Assert.True(g.Locked);
+                Ins.isExpired = true;
+                try
+                {
+                    MyGrid g = Sheet.New();
+                    Assert.True(g.Locked);
 
-                g.SelectCell(1, 1);
-                Message m = Message.Create(g.Handle, 0x102, (IntPtr)'x', (IntPtr)1);
-                g.WindowTarget.OnMessage(ref m);
-                Clipboard.SetText("z");
-                g.Paste();
-                g.grid_KeyDown(g, new KeyEventArgs(Keys.Return));
-                Sheet.Pump(50);
+                    g.SelectCell(1, 1);
+                    Message m = Message.Create(g.Handle, 0x102, (IntPtr)'x', (IntPtr)1);
+                    g.WindowTarget.OnMessage(ref m);
+                    Clipboard.SetText("z");
+                    g.Paste();
+                    g.grid_KeyDown(g, new KeyEventArgs(Keys.Return));
+                    Sheet.Pump(50);
 
-                Assert.Equal("", g.Cell(1, 1).Text);
-                Assert.Empty(g.Undo);
-            }
-            finally
-            {
-                Ins.isExpired = false;
-            }
+                    Assert.Equal("", g.Cell(1, 1).Text);
+                    Assert.Empty(g.Undo);
+                }
+                finally
+                {
+                    Ins.isExpired = false;
+                }
+            });
         }
     }
 
@@ -339,105 +363,117 @@ namespace ExcelPlus.Tests
         [Fact]
         public void Job7_TotalsRowAndSelectionSum()
         {
-            MyGrid g = Sheet.New();
-            Sheet.AddCol(g, 1, 2, "金额", DataTypeEnum.数值).enumHeader = DefinedHeaderEnum.Amount;
-            Sheet.Type(g, 1, 2, "10");
-            Sheet.Type(g, 2, 2, "6");
-            g.SelectCell(3, 2);
+            Ui.RunSta(() =>
+            {
+                MyGrid g = Sheet.New();
+                Sheet.AddCol(g, 1, 2, "金额", DataTypeEnum.数值).enumHeader = DefinedHeaderEnum.Amount;
+                Sheet.Type(g, 1, 2, "10");
+                Sheet.Type(g, 2, 2, "6");
+                g.SelectCell(3, 2);
 
-            g.ResetAmountNum(0);
-            Sheet.Pump(200);
-            Assert.Equal(1, g.FrozenBottomRows);
-            Assert.Equal(16.0, g.doubleAmount);
-            Sheet.WaitFor(() => g.LastDataRow == 2);
-            Assert.Equal(16.0, g.GetSum);
+                g.ResetAmountNum(0);
+                Sheet.Pump(200);
+                Assert.Equal(1, g.FrozenBottomRows);
+                Assert.Equal(16.0, g.doubleAmount);
+                Sheet.WaitFor(() => g.LastDataRow == 2);
+                Assert.Equal(16.0, g.GetSum);
 
-            g.SelectCells(1, 2, 2, 2);
-            Assert.Equal("求和=" + 16.0.ToString("f1") + "  平均值=" + 8.0.ToString("f1"), Ins.fM.label_Sum.Text);
+                g.SelectCells(1, 2, 2, 2);
+                Assert.Equal("求和=" + 16.0.ToString("f1") + "  平均值=" + 8.0.ToString("f1"), Ins.fM.label_Sum.Text);
+            });
         }
 
         [Fact]
         public void Job8_HighlightEqualValuesThenRemoveHighlight()
         {
-            MyGrid g = Sheet.New();
-            g.Cell(1, 1).Text = "x";
-            g.Cell(2, 1).Text = "y";
-            g.Cell(3, 1).Text = "x";
-            g.SelectCells(1, 1, 3, 1);
-            Sheet.Send(g, 0x204, Sheet.Center(g, 1, 1));
+            Ui.RunSta(() =>
+            {
+                MyGrid g = Sheet.New();
+                g.Cell(1, 1).Text = "x";
+                g.Cell(2, 1).Text = "y";
+                g.Cell(3, 1).Text = "x";
+                g.SelectCells(1, 1, 3, 1);
+                Sheet.Send(g, 0x204, Sheet.Center(g, 1, 1));
 
-            g.AddBgColor();
-            Assert.Equal("2 项", frmMain.label_Common.Text);
-            Assert.True(g.AutoRedraw);
+                g.AddBgColor();
+                Assert.Equal("2 项", frmMain.label_Common.Text);
+                Assert.True(g.AutoRedraw);
 
-            g.RemoveBgColor();
-            Assert.Equal("就绪", frmMain.label_Common.Text);
+                g.RemoveBgColor();
+                Assert.Equal("就绪", frmMain.label_Common.Text);
+            });
         }
 
         [Fact]
         public void Job9_DateNavigationListsMonthsAndSelectsAPeriod()
         {
-            MyGrid g = Sheet.New();
-            Sheet.AddCol(g, 1, 1, "日期", DataTypeEnum.日期).enumHeader = DefinedHeaderEnum.RecordingDate;
-            Sheet.AddCol(g, 2, 2, "金额", DataTypeEnum.数值).enumHeader = DefinedHeaderEnum.Amount;
-            Sheet.Type(g, 1, 1, new DateTime(2024, 1, 5).ToShortDateString());
-            Sheet.Type(g, 1, 2, "10");
-            Sheet.Type(g, 2, 1, new DateTime(2024, 1, 20).ToShortDateString());
-            Sheet.Type(g, 2, 2, "5");
-            Sheet.Type(g, 3, 1, new DateTime(2024, 2, 3).ToShortDateString());
-            Sheet.Type(g, 3, 2, "7");
-            g.SelectCell(4, 1);
-            Sheet.WaitFor(() => g.LastDataRow == 3);
+            Ui.RunSta(() =>
+            {
+                MyGrid g = Sheet.New();
+                Sheet.AddCol(g, 1, 1, "日期", DataTypeEnum.日期).enumHeader = DefinedHeaderEnum.RecordingDate;
+                Sheet.AddCol(g, 2, 2, "金额", DataTypeEnum.数值).enumHeader = DefinedHeaderEnum.Amount;
+                Sheet.Type(g, 1, 1, new DateTime(2024, 1, 5).ToShortDateString());
+                Sheet.Type(g, 1, 2, "10");
+                Sheet.Type(g, 2, 1, new DateTime(2024, 1, 20).ToShortDateString());
+                Sheet.Type(g, 2, 2, "5");
+                Sheet.Type(g, 3, 1, new DateTime(2024, 2, 3).ToShortDateString());
+                Sheet.Type(g, 3, 2, "7");
+                g.SelectCell(4, 1);
+                Sheet.WaitFor(() => g.LastDataRow == 3);
 
-            GridBase nav = new GridBase();
-            g.RefreshDatePosList(nav);
-            g.ChangeNavMode(DateUnitEnum.Month, nav);
-            Assert.Equal("2024-1", nav.Cell(1, 1).Text);
-            Assert.Equal("2024-2", nav.Cell(2, 1).Text);
-            Assert.Equal("全部", nav.Cell(3, 1).Text);
+                GridBase nav = new GridBase();
+                g.RefreshDatePosList(nav);
+                g.ChangeNavMode(DateUnitEnum.Month, nav);
+                Assert.Equal("2024-1", nav.Cell(1, 1).Text);
+                Assert.Equal("2024-2", nav.Cell(2, 1).Text);
+                Assert.Equal("全部", nav.Cell(3, 1).Text);
 
-            g.DocPos(1, nav);
-            Assert.Equal(1, g.Selection.FirstRow);
-            Assert.Equal(2, g.Selection.LastRow);
-            Assert.Equal("1 - 2", frmMain.label_Common.Text);
-            Assert.Equal("金额小计：" + 15.0.ToString("f2"), Ins.fM.label_Sum.Text);
+                g.DocPos(1, nav);
+                Assert.Equal(1, g.Selection.FirstRow);
+                Assert.Equal(2, g.Selection.LastRow);
+                Assert.Equal("1 - 2", frmMain.label_Common.Text);
+                Assert.Equal("金额小计：" + 15.0.ToString("f2"), Ins.fM.label_Sum.Text);
+            });
         }
 
         [Fact]
         public void Job10_PagingHeaderSearchDateAndColumnWidth()
         {
-            MyGrid g = Sheet.New();
-            g.Rows = 300;
-            g.LastPage();
-            Assert.True(g.TopRow > 200);
-            g.FirstPage();
-            Assert.Equal(1, g.TopRow);
-            int bottom = g.BottomRow;
-            g.MovePage(false);
-            Assert.Equal(bottom, g.TopRow);
-            g.FirstPage();
-
-            g.Cell(1, 1).Text = "日期";
-            g.Cell(1, 2).Text = "金额";
-            g.Cell(2, 1).Text = new DateTime(2024, 1, 5).ToShortDateString();
-            g.Cell(2, 2).Text = "3";
-            g.SelectCells(1, 1, 2, 2);
-            g.SearchHeader();
-            Assert.Equal(DataTypeEnum.日期, g.GetColByName("日期").DataType);
-            Assert.Equal(DataTypeEnum.数值, g.GetColByName("金额").DataType);
-            Assert.Equal("金额", g.Cell(0, 2).Text);
-
-            g.SelectCell(3, 1);
-            g.InsertDateTime();
-            Assert.Equal(DateTime.Now.ToShortDateString(), g.Cell(3, 1).Text);
-
-            for (int r = 4; r < 10; r++)
+            Ui.RunSta(() =>
             {
-                g.Cell(r, 3).Text = new string('M', 40);
-            }
-            short width = g.Column(3).Width;
-            g.AutoColumnWidth(3);
-            Assert.True(g.Column(3).Width > width);
+                MyGrid g = Sheet.New();
+                g.Rows = 300;
+                g.LastPage();
+                Assert.True(g.TopRow > 200);
+                g.FirstPage();
+                Assert.Equal(1, g.TopRow);
+                int bottom = g.BottomRow;
+                g.MovePage(false);
+                Assert.Equal(bottom, g.TopRow);
+                g.FirstPage();
+
+                g.Cell(1, 1).Text = "日期";
+                g.Cell(1, 2).Text = "金额";
+                g.Cell(2, 1).Text = new DateTime(2024, 1, 5).ToShortDateString();
+                g.Cell(2, 2).Text = "3";
+                g.SelectCells(1, 1, 2, 2);
+                g.SearchHeader();
+                Assert.Equal(DataTypeEnum.日期, g.GetColByName("日期").DataType);
+                Assert.Equal(DataTypeEnum.数值, g.GetColByName("金额").DataType);
+                Assert.Equal("金额", g.Cell(0, 2).Text);
+
+                g.SelectCell(3, 1);
+                g.InsertDateTime();
+                Assert.Equal(DateTime.Now.ToShortDateString(), g.Cell(3, 1).Text);
+
+                for (int r = 4; r < 10; r++)
+                {
+                    g.Cell(r, 3).Text = new string('M', 40);
+                }
+                short width = g.Column(3).Width;
+                g.AutoColumnWidth(3);
+                Assert.True(g.Column(3).Width > width);
+            });
         }
     }
 
@@ -447,112 +483,130 @@ namespace ExcelPlus.Tests
         [Fact]
         public void Job11_RowLightenThenDragABlockByItsEdgeAndUndoTheDrag()
         {
-            MyGrid g = Sheet.New();
-            Ins.isRowLighten = true;
-            try
+            Ui.RunSta(() =>
             {
-                Sheet.Send(g, 0x201, Sheet.Center(g, 5, 1));
-                Assert.Equal(5, g.ColorRow);
+                MyGrid g = Sheet.New();
+                Ins.isRowLighten = true;
+                try
+                {
+                    Sheet.Send(g, 0x201, Sheet.Center(g, 5, 1));
+                    Assert.Equal(5, g.ColorRow);
 
-                g.Cell(2, 2).Text = "a";
-                g.Cell(3, 2).Text = "b";
-                g.SelectCells(2, 2, 3, 2);
-                Rectangle b = g.Cell(2, 2).Bounds;
-                Point edge = new Point(b.Left - 1, b.Top + b.Height / 2);
-                Sheet.Send(g, 0x200, edge);
-                Sheet.Send(g, 0x201, edge);
-                Sheet.Send(g, 0x200, edge);
-                Assert.True(Ins.IsHookControl);
+                    g.Cell(2, 2).Text = "a";
+                    g.Cell(3, 2).Text = "b";
+                    g.SelectCells(2, 2, 3, 2);
+                    Rectangle b = g.Cell(2, 2).Bounds;
+                    Point edge = new Point(b.Left - 1, b.Top + b.Height / 2);
+                    Sheet.Send(g, 0x200, edge);
+                    Sheet.Send(g, 0x201, edge);
+                    Sheet.Send(g, 0x200, edge);
+                    Assert.True(Ins.IsHookControl);
 
-                // The pointer reaches (5, 4) with the button already up: the block drops there.
-                Sheet.Hooked(g, 0x200, Sheet.Center(g, 5, 4));
-                Assert.False(Ins.IsHookControl);
-                Assert.Null(Hook.Filter);
-                Assert.Equal("a", g.Cell(5, 4).Text);
-                Assert.Equal("b", g.Cell(6, 4).Text);
-                Assert.Equal("", g.Cell(2, 2).Text);
+                    // The pointer reaches (5, 4) with the button already up: the block drops there.
+                    Sheet.Hooked(g, 0x200, Sheet.Center(g, 5, 4));
+                    Assert.False(Ins.IsHookControl);
+                    Assert.Null(Hook.Filter);
+                    Assert.Equal("a", g.Cell(5, 4).Text);
+                    Assert.Equal("b", g.Cell(6, 4).Text);
+                    Assert.Equal("", g.Cell(2, 2).Text);
 
-                g.undo_Click();
-                Assert.Equal("a", g.Cell(2, 2).Text);
-                Assert.Equal("b", g.Cell(3, 2).Text);
-                Assert.Equal("", g.Cell(5, 4).Text);
-            }
-            finally
-            {
-                Ins.isRowLighten = false;
-            }
+                    g.undo_Click();
+                    Assert.Equal("a", g.Cell(2, 2).Text);
+                    Assert.Equal("b", g.Cell(3, 2).Text);
+                    Assert.Equal("", g.Cell(5, 4).Text);
+                }
+                finally
+                {
+                    Ins.isRowLighten = false;
+                }
+            });
         }
 
         [Fact]
         public void Job12_DroppedTextIsPastedUnderThePointerAndCanBeUndone()
         {
-            MyGrid g = Sheet.New();
-            Cursor.Position = g.PointToScreen(Sheet.Center(g, 2, 2));
-            DataObject data = new DataObject(DataFormats.StringFormat, "p\tq\r\nr\ts");
-            DragEventArgs e = new DragEventArgs(data, 0, 0, 0, DragDropEffects.All, DragDropEffects.Move);
-            typeof(Control).GetMethod("OnDragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(g, new object[] { e });
+            Ui.RunSta(() =>
+            {
+                MyGrid g = Sheet.New();
+                Cursor.Position = g.PointToScreen(Sheet.Center(g, 2, 2));
+                DataObject data = new DataObject(DataFormats.StringFormat, "p\tq\r\nr\ts");
+                DragEventArgs e = new DragEventArgs(data, 0, 0, 0, DragDropEffects.All, DragDropEffects.Move);
+                typeof(Control).GetMethod("OnDragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(g, new object[] { e });
 
-            Assert.Equal("p", g.Cell(2, 2).Text);
-            Assert.Equal("q", g.Cell(2, 3).Text);
-            Assert.Equal("s", g.Cell(3, 3).Text);
+                Assert.Equal("p", g.Cell(2, 2).Text);
+                Assert.Equal("q", g.Cell(2, 3).Text);
+                Assert.Equal("s", g.Cell(3, 3).Text);
 
-            g.undo_Click();
-            Assert.Equal("", g.Cell(2, 2).Text);
-            Assert.Equal("", g.Cell(3, 3).Text);
-            Assert.Equal(2, g.ActiveCell.Row);
+                g.undo_Click();
+                Assert.Equal("", g.Cell(2, 2).Text);
+                Assert.Equal("", g.Cell(3, 3).Text);
+                Assert.Equal(2, g.ActiveCell.Row);
+            });
         }
 
         [Fact]
         public void HighlightFromAHeaderRightClickLeavesTheSheetRepainting()
         {
-            MyGrid g = Sheet.New();
-            Sheet.Send(g, 0x204, Sheet.Center(g, 0, 2));
-            g.AddBgColor();
-            Assert.True(g.AutoRedraw);
+            Ui.RunSta(() =>
+            {
+                MyGrid g = Sheet.New();
+                Sheet.Send(g, 0x204, Sheet.Center(g, 0, 2));
+                g.AddBgColor();
+                Assert.True(g.AutoRedraw);
+            });
         }
 
         [Fact]
         public void RangeDragArmsAgainAfterTheContextMenuCloses()
         {
-            MyGrid g = Sheet.New();
-            g.SelectCells(2, 2, 3, 2);
-            Sheet.Send(g, 0x204, Sheet.Center(g, 2, 2));
-            g.ContextMenuStrip.Show(g, Sheet.Center(g, 2, 2));
-            g.ContextMenuStrip.Close();
-            Sheet.Pump(50);
+            Ui.RunSta(() =>
+            {
+                MyGrid g = Sheet.New();
+                g.SelectCells(2, 2, 3, 2);
+                Sheet.Send(g, 0x204, Sheet.Center(g, 2, 2));
+                g.ContextMenuStrip.Show(g, Sheet.Center(g, 2, 2));
+                g.ContextMenuStrip.Close();
+                Sheet.Pump(50);
 
-            Rectangle b = g.Cell(2, 2).Bounds;
-            Sheet.Send(g, 0x200, new Point(b.Left - 1, b.Top + b.Height / 2));
-            Assert.Equal(Cursors.Hand, g.Cursor);
+                Rectangle b = g.Cell(2, 2).Bounds;
+                Sheet.Send(g, 0x200, new Point(b.Left - 1, b.Top + b.Height / 2));
+                Assert.Equal(Cursors.Hand, g.Cursor);
+            });
         }
 
         [Fact]
         public void HandPanGivesTheMouseBackOnMiddleButtonUp()
         {
-            MyGrid g = Sheet.New();
-            MButtonEnum old = Ins.enumMButton;
-            Ins.enumMButton = MButtonEnum.MouseHand;
-            try
+            Ui.RunSta(() =>
             {
-                Sheet.Send(g, 0x207, Sheet.Center(g, 3, 3));
-                Assert.True(Ins.IsHookControl);
-                Sheet.Hooked(g, 0x208, Sheet.Center(g, 3, 3));
-                Assert.False(Ins.IsHookControl);
-                Assert.Null(Hook.Filter);
-            }
-            finally
-            {
-                Ins.enumMButton = old;
-            }
+                MyGrid g = Sheet.New();
+                MButtonEnum old = Ins.enumMButton;
+                Ins.enumMButton = MButtonEnum.MouseHand;
+                try
+                {
+                    Sheet.Send(g, 0x207, Sheet.Center(g, 3, 3));
+                    Assert.True(Ins.IsHookControl);
+                    Sheet.Hooked(g, 0x208, Sheet.Center(g, 3, 3));
+                    Assert.False(Ins.IsHookControl);
+                    Assert.Null(Hook.Filter);
+                }
+                finally
+                {
+                    Ins.enumMButton = old;
+                }
+            });
         }
 
         [Fact]
         public void TotalsWithoutAnAmountColumnPostNothing()
         {
-            MyGrid g = Sheet.New();
-            Exception ex = Xunit.Record.Exception(() => { g.ResetAmountNum(0); Sheet.Pump(100); });
-            Assert.Null(ex);
-            Assert.Equal(0, g.FrozenBottomRows);
+            Ui.RunSta(() =>
+            {
+                MyGrid g = Sheet.New();
+                Exception ex = Xunit.Record.Exception(() => { g.ResetAmountNum(0); Sheet.Pump(100); });
+                Assert.Null(ex);
+                Assert.Equal(0, g.FrozenBottomRows);
+            });
         }
     }
 }

@@ -17,7 +17,6 @@ namespace ExcelPlus.Tests
     {
         private readonly string folder;
         private readonly string savedBackupFolder;
-        private readonly List<Document> docs = new List<Document>();
         private frmDataRecovery rec;
         private int dialogs;
 
@@ -25,37 +24,24 @@ namespace ExcelPlus.Tests
         {
             folder = Path.Combine(Path.GetTempPath(), "ExcelPlusRecovery" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            // Each sheet's scan runs on a pool thread until stopped. The documents other test
-            // classes left open are done with; stopping their scans keeps ours from queuing behind.
-            foreach (Document d in Ins.docs)
-            {
-                d.fGrid.StopScans();
-            }
             savedBackupFolder = Ins.stringBackupFolder;
             Ins.stringBackupFolder = Path.Combine(folder, "backup");
-            if (Ins.fM == null || Ins.fM.IsDisposed)
-            {
-                new frmMain(new string[0]).Show();
-            }
         }
 
         public void Dispose()
         {
-            if (rec != null && !rec.IsDisposed)
-            {
-                rec.Close();
-            }
-            foreach (Document doc in docs)
-            {
-                foreach (TabPageGrid tab in doc.TabControl.TabPages)
-                {
-                    tab.Grid.StopScanLastData();
-                }
-                doc.fGrid.Dispose();
-                if (Ins.doc == doc) Ins.doc = null;
-            }
             Ins.stringBackupFolder = savedBackupFolder;
             try { Directory.Delete(folder, true); } catch { }
+        }
+
+        /// <summary>The test on its own UI thread with the main window started; its windows close with it.</summary>
+        private void Run(Action test)
+        {
+            Ui.RunSta(() =>
+            {
+                new frmMain(new string[0]).Show();
+                test();
+            });
         }
 
         #region helpers
@@ -64,7 +50,6 @@ namespace ExcelPlus.Tests
         {
             Document doc = new Document(DocTypeEnum.None);
             doc.FullFileName = Path.Combine(folder, name);
-            docs.Add(doc);
             return doc;
         }
 
@@ -163,103 +148,120 @@ namespace ExcelPlus.Tests
         [Fact]
         public void All_ListsEveryBackupWithNameTimeAndSize()
         {
-            SaveTwice("家庭账本.xss", "午餐");
-            Document company = SaveTwice("公司.xss", "差旅");
-            OpenRecovery();
+            Run(() =>
+            {
+                SaveTwice("家庭账本.xss", "午餐");
+                Document company = SaveTwice("公司.xss", "差旅");
+                OpenRecovery();
 
-            Assert.Equal(6, List.Rows); // header, four backups, one blank row
-            Assert.Equal(company.FullFileName, List.Cell(1, 2).Text); // newest first
-            Assert.Equal(company.FullFileName, List.Cell(2, 2).Text);
-            Assert.Equal(Path.Combine(folder, "家庭账本.xss"), List.Cell(3, 2).Text);
-            Assert.Equal(Path.Combine(folder, "家庭账本.xss"), List.Cell(4, 2).Text);
-            Assert.True(Math.Abs((DateTime.Parse(List.Cell(1, 3).Text) - DateTime.Now).TotalMinutes) < 5);
-            Assert.Equal(frmDataRecovery.FileSize((int)new FileInfo(company.FullFileName).Length), List.Cell(1, 4).Text);
+                Assert.Equal(6, List.Rows); // header, four backups, one blank row
+                Assert.Equal(company.FullFileName, List.Cell(1, 2).Text); // newest first
+                Assert.Equal(company.FullFileName, List.Cell(2, 2).Text);
+                Assert.Equal(Path.Combine(folder, "家庭账本.xss"), List.Cell(3, 2).Text);
+                Assert.Equal(Path.Combine(folder, "家庭账本.xss"), List.Cell(4, 2).Text);
+                Assert.True(Math.Abs((DateTime.Parse(List.Cell(1, 3).Text) - DateTime.Now).TotalMinutes) < 5);
+                Assert.Equal(frmDataRecovery.FileSize((int)new FileInfo(company.FullFileName).Length), List.Cell(1, 4).Text);
+            });
         }
 
         [Fact]
         public void Query_ListsOnlyBackupsWhoseNameContainsTheText()
         {
-            SaveTwice("家庭账本.xss", "午餐");
-            SaveTwice("公司.xss", "差旅");
-            OpenRecovery();
+            Run(() =>
+            {
+                SaveTwice("家庭账本.xss", "午餐");
+                SaveTwice("公司.xss", "差旅");
+                OpenRecovery();
 
-            ((TextBox)rec.Controls.Find("textBox1", true)[0]).Text = "家庭";
-            Click("btn_query");
+                ((TextBox)rec.Controls.Find("textBox1", true)[0]).Text = "家庭";
+                Click("btn_query");
 
-            Assert.Equal(4, List.Rows);
-            Assert.Equal(Path.Combine(folder, "家庭账本.xss"), List.Cell(1, 2).Text);
-            Assert.Equal(Path.Combine(folder, "家庭账本.xss"), List.Cell(2, 2).Text);
+                Assert.Equal(4, List.Rows);
+                Assert.Equal(Path.Combine(folder, "家庭账本.xss"), List.Cell(1, 2).Text);
+                Assert.Equal(Path.Combine(folder, "家庭账本.xss"), List.Cell(2, 2).Text);
+            });
         }
 
         [Fact]
         public void ClickRow_OpensReadOnlyPreviewOfThatBackup()
         {
-            SaveTwice("家庭账本.xss", "午餐");
-            OpenRecovery();
-            int older = int.Parse(List.Cell(2, 1).Text);
+            Run(() =>
+            {
+                SaveTwice("家庭账本.xss", "午餐");
+                OpenRecovery();
+                int older = int.Parse(List.Cell(2, 1).Text);
 
-            frmPreview fp = ClickRow(older);
+                frmPreview fp = ClickRow(older);
 
-            Assert.Equal(older, fp.Id);
-            Assert.StartsWith("[只读]-" + older + " ", fp.Text);
-            Assert.Equal(3, fp.flatTabControl1.TabPages.Count);
-            MyGrid sheet = fp.flatTabControl1.TabPages[0].Grid;
-            Assert.True(sheet.Locked);
-            Assert.Equal("午餐1", sheet.Cell(1, 1).Text);
-            Assert.Equal("10", sheet.Cell(10, 2).Text);
+                Assert.Equal(older, fp.Id);
+                Assert.StartsWith("[只读]-" + older + " ", fp.Text);
+                Assert.Equal(3, fp.flatTabControl1.TabPages.Count);
+                MyGrid sheet = fp.flatTabControl1.TabPages[0].Grid;
+                Assert.True(sheet.Locked);
+                Assert.Equal("午餐1", sheet.Cell(1, 1).Text);
+                Assert.Equal("10", sheet.Cell(10, 2).Text);
+            });
         }
 
         [Fact]
         public void Close_ClosesTheActivePreview()
         {
-            SaveTwice("家庭账本.xss", "午餐");
-            OpenRecovery();
-            ClickRow(int.Parse(List.Cell(1, 1).Text));
-            Assert.Single(rec.MdiChildren);
+            Run(() =>
+            {
+                SaveTwice("家庭账本.xss", "午餐");
+                OpenRecovery();
+                ClickRow(int.Parse(List.Cell(1, 1).Text));
+                Assert.Single(rec.MdiChildren);
 
-            Click("btn_close");
+                Click("btn_close");
 
-            Assert.Empty(rec.MdiChildren);
-            Assert.False(rec.IsDisposed);
+                Assert.Empty(rec.MdiChildren);
+                Assert.False(rec.IsDisposed);
+            });
         }
 
         [Fact]
         public void SaveAs_WritesTheBackupToTheChosenFileWhichOpens()
         {
-            SaveTwice("家庭账本.xss", "午餐");
-            OpenRecovery();
-            rec.SelectRow(int.Parse(List.Cell(2, 1).Text)); // the first save
-            string outDir = Path.Combine(folder, "out");
-            Directory.CreateDirectory(outDir);
-            rec.saveFileDialog1.InitialDirectory = outDir;
-
-            // The save dialog comes up with the backup's name; its Save button is pressed.
-            using (AnswerDialogs())
+            Run(() =>
             {
-                Click("btn_save");
-            }
+                SaveTwice("家庭账本.xss", "午餐");
+                OpenRecovery();
+                rec.SelectRow(int.Parse(List.Cell(2, 1).Text)); // the first save
+                string outDir = Path.Combine(folder, "out");
+                Directory.CreateDirectory(outDir);
+                rec.saveFileDialog1.InitialDirectory = outDir;
 
-            Assert.Equal(1, dialogs);
-            string saved = Path.Combine(outDir, "家庭账本.xss");
-            Assert.True(File.Exists(saved));
-            Document opened = new Document(saved);
-            Assert.True(opened.OpenOneFile());
-            docs.Add(opened);
-            Assert.Equal("午餐1", opened.TabControl.TabPages[0].Grid.Cell(1, 1).Text);
+                // The save dialog comes up with the backup's name; its Save button is pressed.
+                using (AnswerDialogs())
+                {
+                    Click("btn_save");
+                }
+
+                Assert.Equal(1, dialogs);
+                string saved = Path.Combine(outDir, "家庭账本.xss");
+                Assert.True(File.Exists(saved));
+                Document opened = new Document(saved);
+                Assert.True(opened.OpenOneFile());
+                Assert.Equal("午餐1", opened.TabControl.TabPages[0].Grid.Cell(1, 1).Text);
+            });
         }
 
         [Fact]
         public void MissingDatabase_ShowTellsWhyAndClosesWithoutCreatingOne()
         {
-            using (AnswerDialogs())
+            Run(() =>
             {
-                rec = new frmDataRecovery();
-                rec.Show();
-            }
+                using (AnswerDialogs())
+                {
+                    rec = new frmDataRecovery();
+                    rec.Show();
+                }
 
-            Assert.Equal(1, dialogs);
-            Assert.True(rec.IsDisposed);
-            Assert.Empty(Directory.GetFileSystemEntries(folder)); // no empty database made
+                Assert.Equal(1, dialogs);
+                Assert.True(rec.IsDisposed);
+                Assert.Empty(Directory.GetFileSystemEntries(folder)); // no empty database made
+            });
         }
 
         /// <summary>
@@ -270,28 +272,31 @@ namespace ExcelPlus.Tests
         [Fact]
         public void ReadXss2_SheetWithFormula_KeepsFormulasColumnsAndLaterSheets()
         {
-            Document doc = NewDocument("公式.xss");
-            MyGrid first = doc.TabControl.TabPages[0].Grid;
-            first.cols.Add(new Col { Id = 1, Num = 1, DataType = DataTypeEnum.字符串, FormulaId = 1 });
-            first.formulas.Add(new Formula(FormulaTypeEnum.Recorder, 1, "张三"));
-            first.Cell(1, 1).Text = "午餐";
-            doc.TabControl.TabPages[1].Grid.Cell(1, 1).Text = "工资";
-            Assert.True(doc.WriteXss(doc.FullFileName, new Position(1, 1)));
-
-            using (AnswerDialogs())
+            Run(() =>
             {
-                rec = new frmDataRecovery(); // not shown: no backup database is needed
-            }
-            frmPreview fp = new frmPreview();
-            Assert.True(rec.ReadXss2(new MemoryStream(File.ReadAllBytes(doc.FullFileName)), fp));
+                Document doc = NewDocument("公式.xss");
+                MyGrid first = doc.TabControl.TabPages[0].Grid;
+                first.cols.Add(new Col { Id = 1, Num = 1, DataType = DataTypeEnum.字符串, FormulaId = 1 });
+                first.formulas.Add(new Formula(FormulaTypeEnum.Recorder, 1, "张三"));
+                first.Cell(1, 1).Text = "午餐";
+                doc.TabControl.TabPages[1].Grid.Cell(1, 1).Text = "工资";
+                Assert.True(doc.WriteXss(doc.FullFileName, new Position(1, 1)));
 
-            MyGrid a = fp.flatTabControl1.TabPages[0].Grid;
-            Assert.Equal("张三", Assert.Single(a.formulas).Text);
-            Assert.Equal(1, Assert.Single(a.cols).FormulaId);
-            Assert.Equal("午餐", a.Cell(1, 1).Text);
-            Assert.Equal("工资", fp.flatTabControl1.TabPages[1].Grid.Cell(1, 1).Text);
-            Assert.Equal(3, fp.flatTabControl1.TabPages.Count);
-            fp.Dispose();
+                using (AnswerDialogs())
+                {
+                    rec = new frmDataRecovery(); // not shown: no backup database is needed
+                }
+                frmPreview fp = new frmPreview();
+                Assert.True(rec.ReadXss2(new MemoryStream(File.ReadAllBytes(doc.FullFileName)), fp));
+
+                MyGrid a = fp.flatTabControl1.TabPages[0].Grid;
+                Assert.Equal("张三", Assert.Single(a.formulas).Text);
+                Assert.Equal(1, Assert.Single(a.cols).FormulaId);
+                Assert.Equal("午餐", a.Cell(1, 1).Text);
+                Assert.Equal("工资", fp.flatTabControl1.TabPages[1].Grid.Cell(1, 1).Text);
+                Assert.Equal(3, fp.flatTabControl1.TabPages.Count);
+                fp.Dispose();
+            });
         }
     }
 }

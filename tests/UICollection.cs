@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -22,11 +23,12 @@ namespace ExcelPlus.Tests
     {
         /// <summary>
         /// Runs action on its own STA thread, which pumps its messages while the action waits (Application.DoEvents),
-        /// then closes there every window it left open and rethrows what it threw; fails after two minutes (a message
-        /// box left open would otherwise hang the run).
+        /// then closes there every window it left open, waits for the pool work its sheets queued, and rethrows what it
+        /// threw; fails after two minutes (a message box left open would otherwise hang the run).
         /// </summary>
         internal static void RunSta(Action action)
         {
+            int idle = PoolBusy();
             Exception error = null;
             Thread thread = new Thread(() =>
             {
@@ -38,8 +40,21 @@ namespace ExcelPlus.Tests
             thread.IsBackground = true;
             thread.Start();
             Assert.True(thread.Join(TimeSpan.FromMinutes(2)), "the UI thread did not finish");
+            // A sheet's pool work that outlived its test would reach the next test's main window while that window
+            // is still making its handle, when it looks as if it belonged to the pool thread.
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (PoolBusy() > idle && DateTime.Now < end)
+                Thread.Sleep(20);
             if (error != null)
                 ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        static int PoolBusy()
+        {
+            int max, available, io;
+            ThreadPool.GetMaxThreads(out max, out io);
+            ThreadPool.GetAvailableThreads(out available, out io);
+            return max - available;
         }
 
         /// <summary>
@@ -58,6 +73,10 @@ namespace ExcelPlus.Tests
             {
                 if (f is frmGrid)
                     ((frmGrid)f).StopScans();
+                // The barcode library's watcher lives as long as the program; here it ends with its window.
+                if (f is frmMain)
+                    ((IDisposable)typeof(PayItemService).GetField("fileWatcher", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .GetValue(((frmMain)f).payItmeService)).Dispose();
             }
             foreach (Form f in forms)
             {

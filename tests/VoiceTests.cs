@@ -110,221 +110,239 @@ namespace ExcelPlus.Tests
         [Fact]
         public void StartPauseResumeStop_ListensWithTheLibraryFileAndShowsTheDictionary()
         {
-            WriteLibraries();
-            frmMain main = StartMain();
-            VoiceAssist va = StartVoice();
-            try
+            Ui.RunSta(() =>
             {
-                Assert.True(va.fDict.Visible);
-                Assert.Equal("语音命令", va.SpeechRecognitionEngine.Grammars[0].Name);
-                Assert.Equal("语音命令,支出,收入", EnabledGrammars(va));
-                va.StopRecognizeAsync();
-                Assert.Equal("暂停聆听", main.lbl_Voice.Text);
-                va.StartRecognizeAsync();
-                Assert.Equal("正在聆听", main.lbl_Voice.Text);
-            }
-            finally
-            {
-                StopVoice(va);
-                main.Hide();
-            }
+                WriteLibraries();
+                frmMain main = StartMain();
+                VoiceAssist va = StartVoice();
+                try
+                {
+                    Assert.True(va.fDict.Visible);
+                    Assert.Equal("语音命令", va.SpeechRecognitionEngine.Grammars[0].Name);
+                    Assert.Equal("语音命令,支出,收入", EnabledGrammars(va));
+                    va.StopRecognizeAsync();
+                    Assert.Equal("暂停聆听", main.lbl_Voice.Text);
+                    va.StartRecognizeAsync();
+                    Assert.Equal("正在聆听", main.lbl_Voice.Text);
+                }
+                finally
+                {
+                    StopVoice(va);
+                    main.Hide();
+                }
+            });
         }
 
         [Fact]
         public void RecognizedWord_IsTypedAndCommittedAfterTheCountdown_RejectedNothingIsIgnored()
         {
-            WriteLibraries();
-            frmMain main = StartMain();
-            int wait = Ins.intWaitTime;
-            bool auto = Ins.isAutoRecording;
-            // The default: Enter moves on to the next cell, and leaving the cell records the input.
-            Ins.isAutoRecording = true;
-            // Not a multiple of 20: the countdown's steps pass the bar's maximum.
-            Ins.intWaitTime = 190;
-            VoiceAssist va = StartVoice();
-            try
+            Ui.RunSta(() =>
             {
-                MyGrid grid = Ins.SelectedGrid;
-                grid.Cell(1, 1).SetFocus();
-                Assert.Null(va.SpeechRecognitionEngine.EmulateRecognize("不存在"));
-                Assert.Equal("", grid.Cell(1, 1).Text);
-                Assert.NotNull(va.SpeechRecognitionEngine.EmulateRecognize("早餐"));
-                Assert.False(va.IsCancelAutoInput);
-                // The countdown ends with Enter, which ends the auto input.
-                Pump(() => va.IsCancelAutoInput, 5000);
-                Assert.True(va.IsCancelAutoInput);
-                Assert.Equal("早餐", grid.Cell(1, 1).Text);
-                Assert.Equal(va.fDict.progressBar1.Maximum, va.fDict.progressBar1.Value);
-                // Recorded as typed input: undoable, and saved with the document.
-                Assert.Contains(grid.Undo, op => op.Name == OpName.Input && op.Cells[0].point == new System.Drawing.Point(1, 1)
-                    && op.Cells[0].strOld == "" && op.Cells[0].strNew == "早餐");
-                // 确定 after the countdown does not type the committed candidate into the next cell.
-                int row = grid.ActiveCell.Row, col = grid.ActiveCell.Col;
-                string text = grid.ActiveCell.Text;
-                va.SpeechRecognitionEngine.EmulateRecognize("确定");
-                Assert.Equal(new[] { row, col }, new[] { grid.ActiveCell.Row, grid.ActiveCell.Col });
-                Assert.Equal(text, grid.ActiveCell.Text);
-            }
-            finally
-            {
-                Ins.intWaitTime = wait;
-                Ins.isAutoRecording = auto;
-                StopVoice(va);
-                main.Hide();
-            }
+                WriteLibraries();
+                frmMain main = StartMain();
+                int wait = Ins.intWaitTime;
+                bool auto = Ins.isAutoRecording;
+                // The default: Enter moves on to the next cell, and leaving the cell records the input.
+                Ins.isAutoRecording = true;
+                // Not a multiple of 20: the countdown's steps pass the bar's maximum.
+                Ins.intWaitTime = 190;
+                VoiceAssist va = StartVoice();
+                try
+                {
+                    MyGrid grid = Ins.SelectedGrid;
+                    grid.Cell(1, 1).SetFocus();
+                    Assert.Null(va.SpeechRecognitionEngine.EmulateRecognize("不存在"));
+                    Assert.Equal("", grid.Cell(1, 1).Text);
+                    Assert.NotNull(va.SpeechRecognitionEngine.EmulateRecognize("早餐"));
+                    Assert.False(va.IsCancelAutoInput);
+                    // The countdown ends with Enter, which ends the auto input.
+                    Pump(() => va.IsCancelAutoInput, 5000);
+                    Assert.True(va.IsCancelAutoInput);
+                    Assert.Equal("早餐", grid.Cell(1, 1).Text);
+                    Assert.Equal(va.fDict.progressBar1.Maximum, va.fDict.progressBar1.Value);
+                    // Recorded as typed input: undoable, and saved with the document.
+                    Assert.Contains(grid.Undo, op => op.Name == OpName.Input && op.Cells[0].point == new System.Drawing.Point(1, 1)
+                        && op.Cells[0].strOld == "" && op.Cells[0].strNew == "早餐");
+                    // 确定 after the countdown does not type the committed candidate into the next cell.
+                    int row = grid.ActiveCell.Row, col = grid.ActiveCell.Col;
+                    string text = grid.ActiveCell.Text;
+                    va.SpeechRecognitionEngine.EmulateRecognize("确定");
+                    Assert.Equal(new[] { row, col }, new[] { grid.ActiveCell.Row, grid.ActiveCell.Col });
+                    Assert.Equal(text, grid.ActiveCell.Text);
+                }
+                finally
+                {
+                    Ins.intWaitTime = wait;
+                    Ins.isAutoRecording = auto;
+                    StopVoice(va);
+                    main.Hide();
+                }
+            });
         }
 
         [Fact]
         public void Commands_CancelConfirmSaveAndSaveAndExit()
         {
-            string path = Path.GetFullPath("voice-commands.txt");
-            File.WriteAllText(path, "项目\t金额\r\n", Encoding.Default);
-            string barcodes = Path.Combine(Application.StartupPath, "条码库.txt");
-            bool hadBarcodes = File.Exists(barcodes);
-            WriteLibraries();
-            frmMain main = StartMain(path);
-            int wait = Ins.intWaitTime;
-            Ins.intWaitTime = 60000;
-            ExitCodeEnum exit = Ins.enumExitCode;
-            VoiceAssist va = StartVoice();
-            try
+            Ui.RunSta(() =>
             {
-                MyGrid grid = Ins.SelectedGrid;
-                grid.Cell(2, 1).SetFocus();
-                SpeechRecognitionEngine engine = va.SpeechRecognitionEngine;
-                engine.EmulateRecognize("早餐");
-                Assert.False(va.IsCancelAutoInput);
-                engine.EmulateRecognize("取消");
-                Assert.True(va.IsCancelAutoInput);
-                engine.EmulateRecognize("午餐");
-                Assert.False(va.IsCancelAutoInput);
-                engine.EmulateRecognize("确定");
-                Assert.True(va.IsCancelAutoInput);
-                Assert.Equal("午餐", grid.Cell(2, 1).Text);
-                File.Delete(path);
-                engine.EmulateRecognize("保存");
-                Assert.True(File.Exists(path));
-                File.Delete(path);
-                engine.EmulateRecognize("保存并退出");
-                Pump(() => main.IsDisposed, 2000);
-                Assert.True(File.Exists(path));
-                Assert.True(main.IsDisposed || !main.Visible);
-            }
-            finally
-            {
-                Ins.intWaitTime = wait;
-                Ins.enumExitCode = exit;
-                StopVoice(va);
-                if (!main.IsDisposed)
-                    main.Hide();
-                File.Delete(path);
-                if (!hadBarcodes)
-                    File.Delete(barcodes);
-            }
+                string path = Path.GetFullPath("voice-commands.txt");
+                File.WriteAllText(path, "项目\t金额\r\n", Encoding.Default);
+                string barcodes = Path.Combine(Application.StartupPath, "条码库.txt");
+                bool hadBarcodes = File.Exists(barcodes);
+                WriteLibraries();
+                frmMain main = StartMain(path);
+                int wait = Ins.intWaitTime;
+                Ins.intWaitTime = 60000;
+                ExitCodeEnum exit = Ins.enumExitCode;
+                VoiceAssist va = StartVoice();
+                try
+                {
+                    MyGrid grid = Ins.SelectedGrid;
+                    grid.Cell(2, 1).SetFocus();
+                    SpeechRecognitionEngine engine = va.SpeechRecognitionEngine;
+                    engine.EmulateRecognize("早餐");
+                    Assert.False(va.IsCancelAutoInput);
+                    engine.EmulateRecognize("取消");
+                    Assert.True(va.IsCancelAutoInput);
+                    engine.EmulateRecognize("午餐");
+                    Assert.False(va.IsCancelAutoInput);
+                    engine.EmulateRecognize("确定");
+                    Assert.True(va.IsCancelAutoInput);
+                    Assert.Equal("午餐", grid.Cell(2, 1).Text);
+                    File.Delete(path);
+                    engine.EmulateRecognize("保存");
+                    Assert.True(File.Exists(path));
+                    File.Delete(path);
+                    engine.EmulateRecognize("保存并退出");
+                    Pump(() => main.IsDisposed, 2000);
+                    Assert.True(File.Exists(path));
+                    Assert.True(main.IsDisposed || !main.Visible);
+                }
+                finally
+                {
+                    Ins.intWaitTime = wait;
+                    Ins.enumExitCode = exit;
+                    StopVoice(va);
+                    if (!main.IsDisposed)
+                        main.Hide();
+                    File.Delete(path);
+                    if (!hadBarcodes)
+                        File.Delete(barcodes);
+                }
+            });
         }
 
         [Fact]
         public void Grammar_FollowsTheActiveColumnsVoiceDictionary()
         {
-            WriteLibraries();
-            frmMain main = StartMain();
-            MyGrid grid = Ins.SelectedGrid;
-            grid.cols.Add(Column(1, 1));
-            grid.cols.Add(Column(2, -1));
-            grid.cols.Add(Column(3, 0));
-            grid.intLibs.Add(2);
-            grid.Cell(1, 1).SetFocus();
-            VoiceAssist va = StartVoice();
-            try
+            Ui.RunSta(() =>
             {
-                Assert.Equal("语音命令,支出", EnabledGrammars(va));
-                grid.Cell(1, 2).SetFocus();
-                Assert.Equal("语音命令", EnabledGrammars(va));
-                grid.Cell(1, 3).SetFocus();
-                Assert.Equal("语音命令,收入", EnabledGrammars(va));
-            }
-            finally
-            {
-                StopVoice(va);
-                main.Hide();
-            }
+                WriteLibraries();
+                frmMain main = StartMain();
+                MyGrid grid = Ins.SelectedGrid;
+                grid.cols.Add(Column(1, 1));
+                grid.cols.Add(Column(2, -1));
+                grid.cols.Add(Column(3, 0));
+                grid.intLibs.Add(2);
+                grid.Cell(1, 1).SetFocus();
+                VoiceAssist va = StartVoice();
+                try
+                {
+                    Assert.Equal("语音命令,支出", EnabledGrammars(va));
+                    grid.Cell(1, 2).SetFocus();
+                    Assert.Equal("语音命令", EnabledGrammars(va));
+                    grid.Cell(1, 3).SetFocus();
+                    Assert.Equal("语音命令,收入", EnabledGrammars(va));
+                }
+                finally
+                {
+                    StopVoice(va);
+                    main.Hide();
+                }
+            });
         }
 
         [Fact]
         public void LibraryFile_RoundTripsTheWordsAddedFromAGridRange()
         {
-            File.Delete(VoiceFile);
-            frmMain main = StartMain();
-            try
-            {
-                MyGrid grid = Ins.SelectedGrid;
-                grid.Cell(2, 2).Text = "早餐";
-                grid.Cell(3, 2).Text = " 午餐 ";
-                grid.Cell(4, 2).Text = "早餐";
-                grid.Cell(2, 3).Text = "工资";
-                VoiceAssist va = new VoiceAssist();
-                LibraryVoice lib = Library(1, "支出");
-                va.Libraries.Add(lib);
-                va.Libraries.Add(Library(2, "空库"));
-                va.UpdateVoiceLibrary(grid, 2, 4, 2, 2, lib);
-                va.WriteWav();
-
-                VoiceAssist back = new VoiceAssist();
-                back.ReadWav();
-                List<string> read = new List<string>();
-                foreach (LibraryVoice lv in back.Libraries)
-                {
-                    List<string> words = new List<string>();
-                    foreach (Voice v in lv.Voices)
-                        words.Add(v.Text);
-                    read.Add(lv.Id + ":" + lv.Text + ":" + string.Join(",", words.ToArray()));
-                }
-                Assert.Equal(new[] { "1:支出:早餐,午餐", "2:空库:" }, read.ToArray());
-            }
-            finally
+            Ui.RunSta(() =>
             {
                 File.Delete(VoiceFile);
-                main.Hide();
-            }
+                frmMain main = StartMain();
+                try
+                {
+                    MyGrid grid = Ins.SelectedGrid;
+                    grid.Cell(2, 2).Text = "早餐";
+                    grid.Cell(3, 2).Text = " 午餐 ";
+                    grid.Cell(4, 2).Text = "早餐";
+                    grid.Cell(2, 3).Text = "工资";
+                    VoiceAssist va = new VoiceAssist();
+                    LibraryVoice lib = Library(1, "支出");
+                    va.Libraries.Add(lib);
+                    va.Libraries.Add(Library(2, "空库"));
+                    va.UpdateVoiceLibrary(grid, 2, 4, 2, 2, lib);
+                    va.WriteWav();
+
+                    VoiceAssist back = new VoiceAssist();
+                    back.ReadWav();
+                    List<string> read = new List<string>();
+                    foreach (LibraryVoice lv in back.Libraries)
+                    {
+                        List<string> words = new List<string>();
+                        foreach (Voice v in lv.Voices)
+                            words.Add(v.Text);
+                        read.Add(lv.Id + ":" + lv.Text + ":" + string.Join(",", words.ToArray()));
+                    }
+                    Assert.Equal(new[] { "1:支出:早餐,午餐", "2:空库:" }, read.ToArray());
+                }
+                finally
+                {
+                    File.Delete(VoiceFile);
+                    main.Hide();
+                }
+            });
         }
 
         [Fact]
         public void BarcodeLibrary_FillsItemAndPriceOnEnter_AndKeepsLongBarcodesOnWrite()
         {
-            string file = Path.Combine(Application.StartupPath, "条码库.txt");
-            File.WriteAllText(file, "支出项目\t单价\t条码\r\n\r\n早餐\t5.5\t6901234567892\r\n", Encoding.Default);
-            bool auto = Ins.isAutoRecording;
-            frmMain main = StartMain();
-            try
+            Ui.RunSta(() =>
             {
-                MyGrid grid = Ins.SelectedGrid;
-                for (int c = 1; c <= 4; c++)
-                    grid.cols.Add(Column(c, -1));
-                grid.Col_Code = 1;
-                grid.Col_Item = 2;
-                grid.Col_Price = 3;
-                grid.Col_Sum = 4;
-                Ins.isAutoRecording = true;
-                grid.Cell(1, 1).SetFocus();
-                grid.ActiveCell.Text = "6901234567892";
-                grid.grid_KeyDown(grid, new KeyEventArgs(Keys.Return));
-                Assert.Equal("早餐", grid.Cell(1, 2).Text);
-                Assert.Equal("5.5", grid.Cell(1, 3).Text);
+                string file = Path.Combine(Application.StartupPath, "条码库.txt");
+                File.WriteAllText(file, "支出项目\t单价\t条码\r\n\r\n早餐\t5.5\t6901234567892\r\n", Encoding.Default);
+                bool auto = Ins.isAutoRecording;
+                frmMain main = StartMain();
+                try
+                {
+                    MyGrid grid = Ins.SelectedGrid;
+                    for (int c = 1; c <= 4; c++)
+                        grid.cols.Add(Column(c, -1));
+                    grid.Col_Code = 1;
+                    grid.Col_Item = 2;
+                    grid.Col_Price = 3;
+                    grid.Col_Sum = 4;
+                    Ins.isAutoRecording = true;
+                    grid.Cell(1, 1).SetFocus();
+                    grid.ActiveCell.Text = "6901234567892";
+                    grid.grid_KeyDown(grid, new KeyEventArgs(Keys.Return));
+                    Assert.Equal("早餐", grid.Cell(1, 2).Text);
+                    Assert.Equal("5.5", grid.Cell(1, 3).Text);
 
-                // A barcode with no priced item is written on its own row, whole.
-                main.payItmeService.codeItems.Add(6901234567893, "午餐");
-                main.payItmeService.WriteData();
-                PayItemService again = new PayItemService();
-                again.ReadData();
-                Assert.Equal("午餐", again.codeItems[6901234567893]);
-                Assert.Equal("早餐", again.codeItems[6901234567892]);
-            }
-            finally
-            {
-                Ins.isAutoRecording = auto;
-                main.Hide();
-                File.Delete(file);
-            }
+                    // A barcode with no priced item is written on its own row, whole.
+                    main.payItmeService.codeItems.Add(6901234567893, "午餐");
+                    main.payItmeService.WriteData();
+                    PayItemService again = new PayItemService();
+                    again.ReadData();
+                    Assert.Equal("午餐", again.codeItems[6901234567893]);
+                    Assert.Equal("早餐", again.codeItems[6901234567892]);
+                }
+                finally
+                {
+                    Ins.isAutoRecording = auto;
+                    main.Hide();
+                    File.Delete(file);
+                }
+            });
         }
     }
 }
