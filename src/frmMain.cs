@@ -58,6 +58,9 @@ namespace ExcelPlus
             payItmeService = new PayItemService();
             if (File.Exists(Application.StartupPath + "\\条码库.txt"))
                 payItmeService.ReadData();
+            // Mono runs Load while it makes the window's handle, before the window knows its thread, so work that the
+            // documents opened in Load queue on the pool would take this window for theirs; made here, it knows.
+            CreateHandle();
         }
 
         private void frmMain_Load(object sender, EventArgs e)
