@@ -74,20 +74,6 @@ namespace ExcelPlus
         }
 
         /// <summary>
-        /// The id for a new library: one above the highest (1 for an empty set).
-        /// </summary>
-        public int GetCreateId()
-        {
-            int max = 0;
-            foreach (LibraryVoice lv in this)
-            {
-                if (lv.Id > max)
-                    max = lv.Id;
-            }
-            return max + 1;
-        }
-
-        /// <summary>
         /// The id of the library with this name, or 0 (the document dictionary) when there is none.
         /// </summary>
         public int GetIdByName(string name)

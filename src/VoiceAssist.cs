@@ -25,7 +25,7 @@ namespace ExcelPlus
         Record record;
         Voice voice;
         bool recording = false;
-        bool isCancelAutoInput = false;
+        bool isCancelAutoInput = true;//开始时没有自动输入在进行
         int step=0;
         int progressValue;//进度条值
         int stepValue;//进度条

@@ -501,7 +501,7 @@ namespace ExcelPlus
             暂停聆听ToolStripMenuItem.Enabled = Ins.isSpeechReg && Ins.isRecognizing;
             继续聆听ToolStripMenuItem.Enabled = Ins.isSpeechReg && !Ins.isRecognizing;
             停止聆听ToolStripMenuItem.Enabled = Ins.isSpeechReg;
-            添加到语音库ToolStripMenuItem.Enabled = Ins.isSpeechReg;
+            添加到语音库ToolStripMenuItem.Enabled = Ins.isSpeechReg && isDocEnabled;
         }
 
         private void 开始聆听ToolStripMenuItem_Click(object sender, EventArgs e)
@@ -532,6 +532,7 @@ namespace ExcelPlus
 
         private void 继续聆听ToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            Ins.VoiceAssist.ChooseGrammar(Ins.VoiceAssist.Grid.ActiveCell.Col);
             Ins.VoiceAssist.StartRecognizeAsync();
             Ins.isRecognizing = true;
             SetVoiceItems();

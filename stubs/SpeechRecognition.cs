@@ -1,10 +1,12 @@
 // Stand-in for System.Speech.Recognition (System.Speech.dll, the Windows speech recognizer; Mono has no
 // System.Speech). Only the members the program uses (VoiceAssist.cs, MyGrid.cs) and EmulateRecognize, the
 // real engine's way to give it text in place of audio. There is no speech engine here: the engine keeps
-// its grammars, and EmulateRecognize matches text against the phrases of the enabled ones.
+// its grammars, and EmulateRecognize matches text against the phrases of the enabled ones. In place of the
+// microphone, while recognition runs each line typed on the program's standard input is one utterance.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
+using System.Reflection;
 using System.Threading;
 
 namespace System.Speech.Recognition
@@ -149,6 +151,10 @@ namespace System.Speech.Recognition
         private bool hasInput;
         private bool listening;
         private bool disposed;
+        // The engine that hears standard input, and the one thread that reads it (never started in a host
+        // that does not itself use this assembly, such as a test runner).
+        private static SpeechRecognitionEngine listener;
+        private static Thread reader;
 
         public SpeechRecognitionEngine(CultureInfo culture)
         {
@@ -226,6 +232,30 @@ namespace System.Speech.Recognition
             if (listening)
                 throw new InvalidOperationException("The recognizer is already recognizing.");
             listening = true;
+            listener = this;
+            Assembly program = Assembly.GetEntryAssembly();
+            if (reader != null || program == null
+                || !Array.Exists(program.GetReferencedAssemblies(), a => a.Name == typeof(Grammar).Assembly.GetName().Name))
+                return;
+            reader = new Thread(ReadInput);
+            reader.IsBackground = true;
+            reader.Start();
+        }
+
+        /// <summary>
+        /// Reads standard input until it ends; each non-empty line, while the engine listens, is recognised
+        /// as EmulateRecognize does, on the engine's thread.
+        /// </summary>
+        private static void ReadInput()
+        {
+            string line;
+            while ((line = Console.In.ReadLine()) != null)
+            {
+                SpeechRecognitionEngine engine = listener;
+                string text = line;
+                if (engine != null && engine.context != null && text.Trim().Length > 0)
+                    engine.context.Post(delegate { if (engine.listening) engine.EmulateRecognize(text); }, null);
+            }
         }
 
         public void RecognizeAsyncCancel()

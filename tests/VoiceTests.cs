@@ -327,4 +327,110 @@ namespace ExcelPlus.Tests
             }
         }
     }
+
+    /// <summary>
+    /// Issue 16, through the main window's 工具 → 语音输入 items: the first Enter after 开始, 添加到语音库 with no
+    /// document, 继续 after moving to another column while paused.
+    /// </summary>
+    [Collection("UI")]
+    public class VoiceMenuTests
+    {
+        /// <summary>The libraries 支出 (1) and 收入 (2) in the voice library file, the main window, then 开始.</summary>
+        static frmMain StartListening()
+        {
+            VoiceAssist va = new VoiceAssist();
+            foreach (string name in new[] { "支出", "收入" })
+            {
+                LibraryVoice lib = new LibraryVoice();
+                lib.Id = va.Libraries.Count + 1;
+                lib.Text = name;
+                Voice v = new Voice();
+                v.Text = name + "词";
+                lib.Voices.Add(v);
+                va.Libraries.Add(lib);
+            }
+            va.WriteWav();
+            Ins.docs.Clear();
+            Ins.doc = null;
+            frmMain main = new frmMain(new string[0]);
+            main.Show();
+            Sheet.Pump(300);
+            main.开始聆听ToolStripMenuItem.PerformClick();
+            return main;
+        }
+
+        /// <summary>停止, then voice off for the other tests.</summary>
+        static void StopListening(frmMain main)
+        {
+            if (Ins.isSpeechReg)
+                main.停止聆听ToolStripMenuItem.PerformClick();
+            Ins.VoiceAssist = null;
+            File.Delete("语音库.wav");
+        }
+
+        [Fact]
+        public void FirstEnterAfterStart_KeepsTheKeyboardInTheSheet()
+        {
+            Ui.RunSta(() =>
+            {
+                frmMain main = StartListening();
+                try
+                {
+                    MyGrid grid = Ins.SelectedGrid;
+                    grid.Focus();
+                    Sheet.Type(grid, 2, 1, "晚餐");
+                    grid.grid_KeyDown(grid, new KeyEventArgs(Keys.Return));
+                    Sheet.Pump(200);
+                    Assert.False(Ins.VoiceAssist.fDict.btn_cancel.Focused);
+                }
+                finally { StopListening(main); }
+            });
+        }
+
+        [Fact]
+        public void AddToLibrary_IsOffWithNoDocument()
+        {
+            Ui.RunSta(() =>
+            {
+                frmMain main = StartListening();
+                try
+                {
+                    Assert.True(main.添加到语音库ToolStripMenuItem.Enabled);
+                    main.关闭ToolStripMenuItem.PerformClick();
+                    Sheet.Pump(200);
+                    Assert.Null(Ins.SelectedGrid);
+                    Assert.False(main.添加到语音库ToolStripMenuItem.Enabled);
+                    main.添加到语音库ToolStripMenuItem.PerformClick();
+                }
+                finally { StopListening(main); }
+            });
+        }
+
+        [Fact]
+        public void Resume_ChoosesTheGrammarOfTheColumnMovedToWhilePaused()
+        {
+            Ui.RunSta(() =>
+            {
+                frmMain main = StartListening();
+                try
+                {
+                    MyGrid grid = Ins.SelectedGrid;
+                    Sheet.AddCol(grid, 1, 1, "支出", DataTypeEnum.字符串).VoiceId = 1;
+                    Sheet.AddCol(grid, 2, 2, "收入", DataTypeEnum.字符串).VoiceId = 2;
+                    grid.Cell(1, 1).SetFocus();
+                    main.暂停聆听ToolStripMenuItem.PerformClick();
+                    grid.Cell(1, 2).SetFocus();
+                    main.继续聆听ToolStripMenuItem.PerformClick();
+                    List<string> on = new List<string>();
+                    foreach (Grammar g in Ins.VoiceAssist.SpeechRecognitionEngine.Grammars)
+                    {
+                        if (g.Enabled)
+                            on.Add(g.Name);
+                    }
+                    Assert.Equal(new[] { "语音命令", "收入" }, on.ToArray());
+                }
+                finally { StopListening(main); }
+            });
+        }
+    }
 }
