@@ -368,8 +368,6 @@ namespace ExcelPlus.Tests
                 va.Libraries.Add(lib);
             }
             va.WriteWav();
-            Ins.docs.Clear();
-            Ins.doc = null;
             frmMain main = new frmMain(new string[0]);
             main.Show();
             Sheet.Pump(300);
