@@ -583,7 +583,7 @@ namespace ExcelPlus
 				return false;}
 				
 				grid.AfterLoadData();
-				if(FullFileName == Application.StartupPath + "\\条码库.txt")
+				if(FullFileName == Path.Combine(Application.StartupPath, "条码库.txt"))
 				{
 					grid.Column(1).Width=150;
 					grid.Column(2).Width=90;

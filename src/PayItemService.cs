@@ -249,10 +249,10 @@ namespace ExcelPlus
 
 
                 grid = new Grid();
-                // The grid takes one extra row and column beyond the array, and row 1 holds the
-                // file's first line.
+                // The grid takes one extra row beyond the array, and row 1 holds the file's first
+                // line. Its columns are the array's: column 0 of both is unused.
                 grid.Rows = ss.GetLength(0) + 1;
-                grid.Cols = ss.GetLength(1) + 1;
+                grid.Cols = ss.GetLength(1);
                 try
                 {
                     for (rows = 1; rows < ss.GetLength(0); rows++)
@@ -301,10 +301,11 @@ namespace ExcelPlus
             {
                 for (int y = 1; y <= pos.Col; y++)
                 {
-                    // Writing a char array emits encoded characters with no length prefix. Each
-                    // cell is followed by a tab, and each row ends with CRLF.
+                    // Writing a char array emits encoded characters with no length prefix. Tabs
+                    // separate the cells, as ReadTxt reads them, and each row ends with CRLF.
                     bw.Write(grid.Cell(x, y).Text.ToCharArray());
-                    bw.Write('\t');
+                    if (y < pos.Col)
+                        bw.Write('\t');
                 }
                 bw.Write('\r');
                 bw.Write('\n');

@@ -78,7 +78,7 @@ namespace ExcelPlus
             this.Controls.Add(this.tabControl1);
             this.Controls.Add(this.panel_Nav);
             this.Name = "frmGrid";
-            this.WindowState = FormWindowState.Maximized;
+            this.Load += new EventHandler(this.frmGrid_Load);
             this.Activated += new EventHandler(this.frmGrid_Activated);
             this.FormClosing += new FormClosingEventHandler(this.frmGrid_FormClosing);
             this.FormClosed += new FormClosedEventHandler(this.frmGrid_FormClosed);
@@ -89,7 +89,7 @@ namespace ExcelPlus
         }
 
         /// <summary>
-        /// 文档成为活动文档：Ins.doc、撤消/重复菜单、语音的表格和日期导航随之更新
+        /// 文档成为活动文档：Ins.doc、撤消/重复菜单、语音的表格、日期导航和统计概况随之更新
         /// </summary>
         internal void ActivateDocument()
         {
@@ -99,6 +99,7 @@ namespace ExcelPlus
             if (tabControl1.SelectedTab == null)
                 return;
             SelectedSheetChanged();
+            doc.OverView();
         }
 
         private void SelectedSheetChanged()
@@ -117,6 +118,13 @@ namespace ExcelPlus
             MyGrid grid = doc.SelectedGrid;
             comboBox_DateUnit.SelectedIndex = (int)grid.DatePosOption - 1;
             grid.RefreshDatePosList(gridBase_Nav);
+        }
+
+        private void frmGrid_Load(object sender, EventArgs e)
+        {
+            // 窗口建立后才最大化：另一文档窗口最大化时 Mono 把它还原为建立时记下的大小，
+            // 建立前就最大化，记下的只有标题栏大小，工作表缩为零后不再显示
+            this.WindowState = FormWindowState.Maximized;
         }
 
         private void frmGrid_Activated(object sender, EventArgs e)

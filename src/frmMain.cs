@@ -52,6 +52,8 @@ namespace ExcelPlus
                     control.AllowDrop = true;
                     control.DragEnter += new DragEventHandler(frmMain_DragEnter);
                     control.DragDrop += new DragEventHandler(frmMain.ProcessDragDrop);
+                    // Mono 从窗口列表等处把文档窗口提到前面时不引发 MdiChildActivate，只重排客户区
+                    control.Layout += new LayoutEventHandler(frmMain_MdiChildActivate);
                 }
             }
 
@@ -256,12 +258,8 @@ namespace ExcelPlus
 
         private void 数据恢复ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            // 备份文件不存在时 frmDataRecovery 自己提示并关闭
             frmDataRecovery f = new frmDataRecovery();
-            if (f.IsDisposed || !File.Exists(Ins.stringBackupFolder + "\\ExcelPlus_Backup.mdb"))
-                f.Dispose();
-            else
-                f.Show();
+            f.Show();
         }
 
         private void 退出ToolStripMenuItem_Click(object sender, EventArgs e)

@@ -518,4 +518,126 @@ namespace ExcelPlus.Tests
             Assert.True(c.Checked);
         }
     }
+
+    /// <summary>
+    /// Issue 14, from the main window as a user starts it: switching documents through the 窗口 list, 数据恢复 before
+    /// any backup, and the barcode library beside the program.
+    /// </summary>
+    [Collection("UI")]
+    public class DocumentWindowTests : IDisposable
+    {
+        readonly string dir = Path.Combine(Path.GetTempPath(), "docwin_" + Guid.NewGuid().ToString("N"));
+
+        public DocumentWindowTests() { Directory.CreateDirectory(dir); }
+
+        public void Dispose() { try { Directory.Delete(dir, true); } catch { } }
+
+        string Put(string name, string text)
+        {
+            string p = Path.Combine(dir, name);
+            File.WriteAllText(p, text, Encoding.Default);
+            return p;
+        }
+
+        static IEnumerable<Control> All(Control c)
+        {
+            foreach (Control k in c.Controls) { yield return k; foreach (Control x in All(k)) yield return x; }
+        }
+
+        /// <summary>
+        /// Runs action while a timer answers the modal dialogs it opens: a file dialog takes name and is accepted, any
+        /// other dialog is closed. Returns how many came up.
+        /// </summary>
+        static int Answering(Action action, string name = null)
+        {
+            var seen = new HashSet<Form>();
+            using (var t = new Timer { Interval = 100 })
+            {
+                t.Tick += delegate
+                {
+                    Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Modal && x.Visible);
+                    if (f == null || !seen.Add(f)) return;
+                    Control box = All(f).FirstOrDefault(c => c is TextBox || c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown);
+                    f.BeginInvoke(box == null || f.AcceptButton == null ? (Action)f.Close : () => { box.Text = name; f.AcceptButton.PerformClick(); });
+                };
+                t.Start();
+                action();
+            }
+            return seen.Count;
+        }
+
+        [Fact]
+        public void WindowListSwitch_ThenSaveAsWritesTheDocumentInFront()
+        {
+            Ui.RunSta(() =>
+            {
+                string one = Put("one.txt", "one\t1\r\n"), copy = Path.Combine(dir, "copy.txt");
+                var main = new frmMain(new[] { one, Put("two.txt", "two\t2\r\n") });
+                main.Show();
+                Sheet.WaitFor(() => Ins.docs.Count == 2 && Ins.docs.All(d => d.opennedTabPage >= d.TabControl.TabPages.Count));
+                Document first = Ins.docs.Single(d => d.FullFileName == one);
+                Assert.NotSame(first, Ins.doc);
+                // Behind the other document its sheet keeps its size (a sheet squeezed to nothing is not shown again).
+                Assert.NotEqual(0, first.SelectedGrid.Height);
+
+                main.窗口ToolStripMenuItem.ShowDropDown();
+                ToolStripItem item = main.窗口ToolStripMenuItem.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text.EndsWith(one));
+                main.窗口ToolStripMenuItem.HideDropDown();
+                item.PerformClick();
+                Sheet.Pump(300);
+                Assert.Same(first.fGrid, main.ActiveMdiChild);
+                Assert.Same(first, Ins.doc);
+
+                Assert.Equal(1, Answering(main.另存为ToolStripMenuItem.PerformClick, copy));
+                Assert.Equal("one\t1\t\r\n", File.ReadAllText(copy, Encoding.Default));
+            });
+        }
+
+        [Fact]
+        public void DataRecovery_WithoutADatabase_TellsSoAndCloses()
+        {
+            Ui.RunSta(() =>
+            {
+                string folder = Ins.stringBackupFolder;
+                Ins.stringBackupFolder = dir;
+                try
+                {
+                    var main = new frmMain(new string[0]);
+                    main.Show();
+                    Assert.Equal(1, Answering(main.数据恢复ToolStripMenuItem.PerformClick));
+                    Sheet.Pump(200);
+                    // Closed in its Load (Mono leaves the disposed form listed in OpenForms).
+                    Assert.DoesNotContain(Application.OpenForms.OfType<frmDataRecovery>(), f => !f.IsDisposed);
+                    Assert.False(File.Exists(Path.Combine(dir, "ExcelPlus_Backup.mdb")));
+                }
+                finally { Ins.stringBackupFolder = folder; }
+            });
+        }
+
+        [Fact]
+        public void BarcodeLibrary_OpensWithItsLayout_AndAStartAndExitLeaveItUnchanged()
+        {
+            Ui.RunSta(() =>
+            {
+                string lib = Path.Combine(Application.StartupPath, "条码库.txt");
+                byte[] before = File.Exists(lib) ? File.ReadAllBytes(lib) : null;
+                string text = "支出项目\t单价\t条码\r\n\t\t\r\n午餐\t12.5\t6901234567892\r\n";
+                File.WriteAllText(lib, text, Encoding.Default);
+                try
+                {
+                    var main = new frmMain(new[] { lib });
+                    main.Show();
+                    Sheet.WaitFor(() => Ins.doc != null && Ins.doc.opennedTabPage >= 1);
+                    Assert.Equal("声音", Ins.SelectedGrid.Cell(1, 4).Text);
+                    Answering(main.Close);
+                    Assert.True(main.IsDisposed);
+                    Assert.Equal(text, File.ReadAllText(lib, Encoding.Default));
+                }
+                finally
+                {
+                    if (before == null) File.Delete(lib); else File.WriteAllBytes(lib, before);
+                }
+            });
+        }
+    }
 }
