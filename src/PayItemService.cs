@@ -249,10 +249,10 @@ namespace ExcelPlus
 
 
                 grid = new Grid();
-                // The grid takes one extra row beyond the array, and row 1 holds the file's first
-                // line. Its columns are the array's: column 0 of both is unused.
+                // The grid takes one extra row and column beyond the array, and row 1 holds the
+                // file's first line.
                 grid.Rows = ss.GetLength(0) + 1;
-                grid.Cols = ss.GetLength(1);
+                grid.Cols = ss.GetLength(1) + 1;
                 try
                 {
                     for (rows = 1; rows < ss.GetLength(0); rows++)
@@ -296,7 +296,8 @@ namespace ExcelPlus
             // OpenOrCreate keeps old content, so the file is truncated before writing.
             bw.BaseStream.SetLength(0);//清空文件
 
-            Position pos = new Position(grid.Rows - 1, grid.Cols - 1);
+            // The grid's last column is the spare one ReadTxt adds, so it is not written.
+            Position pos = new Position(grid.Rows - 1, grid.Cols - 2);
             for (int x = 1; x <= pos.Row; x++)
             {
                 for (int y = 1; y <= pos.Col; y++)
