@@ -241,6 +241,7 @@ namespace ExcelPlus
                 Undo.Push(operate);
                 opCount++;
                 FeedBackForOperate();
+                stringOldText = ActiveCell.Text == null ? "" : ActiveCell.Text;
             }
         }
 
@@ -895,7 +896,7 @@ namespace ExcelPlus
         /// </summary>
         protected internal void LastPage()
         {
-            // Scrolls so that the last row is at the top.
+            // Scrolls to the last row; the grid keeps a full last page.
             TopRow = Rows - 1;
         }
 

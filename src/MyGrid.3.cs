@@ -196,6 +196,16 @@ namespace ExcelPlus
                 this.SelectCell(base.ActiveCell.Row, this.intCrosses[0]);
         }
 
+        /// <summary>
+        /// Delete is the main window's 清除内容 key; inside the cell editor it stays the editor's
+        /// and deletes one character.
+        /// </summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if (keyData == Keys.Delete && this.ContainsFocus && !this.Focused) return false;
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
+
         public void grid_KeyDown(object Sender, KeyEventArgs e)
         {
             if (base.Locked) return;
@@ -357,6 +367,12 @@ namespace ExcelPlus
                             e.Handled = true;
                         }
                         break;
+                    case Keys.Escape:
+                        // Escape drops the input: the list closes and is not offered again for
+                        // the text the editor puts back, until the next typed character.
+                        this.box.Inputable = false;
+                        this.box.Hidden();
+                        break;
                 }
             }
         }
@@ -385,6 +401,7 @@ namespace ExcelPlus
                 // Control characters such as Enter and Backspace do not grow the grid; those are
                 // handled in grid_KeyDown.
                 if (char.IsControl(e.KeyChar)) return;
+                this.box.Inputable = true;
                 if (!this.IsFocusedCell)
                     this.IsFocusedCell = true;
                 // The grid grows only when typing in the last row above the frozen bottom rows.
@@ -414,8 +431,8 @@ namespace ExcelPlus
 
         /// <summary>
         /// Fills the suggestion box from the cache for the active column, keyed on the cell text
-        /// without leading spaces. The box is shown only when a cache list comes back; it is
-        /// reparented to this grid first so it draws over the cells.
+        /// without leading spaces. The box is shown only when a cache list comes back, else hidden;
+        /// it is reparented to this grid first so it draws over the cells.
         /// </summary>
         private bool PrecessBox()
         {
@@ -430,6 +447,7 @@ namespace ExcelPlus
                 this.box.Shown();
                 return true;
             }
+            this.box.Hidden();
             return false;
         }
 

@@ -418,6 +418,14 @@ namespace ExcelPlus
                             {
                                 rangeDrag.ColInRange = this.MouseCol;
                             }
+                            // For the whole drag the pointer is taken as many pixels over as bring
+                            // the grab point two pixels (the band's width) inside that cell: a drop
+                            // keeps the block where the pointer holds it, and moves within the band
+                            // leave it in place.
+                            Point grab = this.PointToClient(Control.MousePosition);
+                            Rectangle inner = this.Cell(rangeDrag.RowInRange, rangeDrag.ColInRange).Bounds;
+                            rangeDrag.ShiftX = Math.Min(Math.Max(grab.X, inner.Left + 2), inner.Right - 3) - grab.X;
+                            rangeDrag.ShiftY = Math.Min(Math.Max(grab.Y, inner.Top + 2), inner.Bottom - 3) - grab.Y;
 
                             // These become zero-based offsets from the selection's first cell.
                             // Example: rows 5 to 8 grabbed at row 8 give RowInRange 3 and
@@ -894,7 +902,7 @@ namespace ExcelPlus
         /// </summary>
         private Range DragTargetRange()
         {
-            Point point = this.PointToClient(new Point(rangeDrag.X, rangeDrag.Y));
+            Point point = this.PointToClient(new Point(rangeDrag.X + rangeDrag.ShiftX, rangeDrag.Y + rangeDrag.ShiftY));
             int row = this.TopRow;
             int col = this.LeftCol;
             // The last visible row and column starting before the pointer; a pointer past an edge
@@ -960,7 +968,7 @@ namespace ExcelPlus
             }
             this.AutoRedraw = false;
             if (this.Rows < target.LastRow + 2 + this.FrozenBottomRows) this.Rows = target.LastRow + 2 + this.FrozenBottomRows;
-            if (this.Cols < target.LastCol + 2) this.Cols = target.LastCol + 2;
+            if (this.Cols < target.LastCol + 1) this.Cols = target.LastCol + 2;
             op.range2 = target;
             op.arrOld2 = new string[target.Rows, target.Cols];
             for (int row = 0; row < target.Rows; row++)
@@ -980,6 +988,8 @@ namespace ExcelPlus
             Undo.Push(op);
             opCount++;
             FeedBackForOperate();
+            // The drop is the whole step: leaving the cell for the target records no input.
+            stringOldText = ActiveCell.Text == null ? "" : ActiveCell.Text;
             SelectCells(target);
             this.AutoRedraw = true;
             this.Refresh();

@@ -932,8 +932,9 @@ namespace ExcelPlus
             s = Common.GetSpellCode(s);
 
             // This walks outward from t in both directions and stops at the first entry whose
-            // spell code does not start with the spell code of s. Entry t itself is not tested.
-            int minIndex = t - 1;
+            // spell code does not start with the spell code of s. Entry t itself is tested, so a
+            // non-matching t (nothing matches) gives an empty array.
+            int minIndex = t;
             for (; minIndex >= 0; minIndex--)
             {
                 if (!Common.GetSpellCode(dicKeywords[col][minIndex]).StartsWith(s))

@@ -56,6 +56,8 @@ namespace ExcelPlus
         public Position OldLastCell;
         public  int RowInRange;
         public int ColInRange;
+        // Pixels that take the pointer two pixels inside the grab cell, for the whole drag.
+        public int ShiftX, ShiftY;
         public int TotalRows;
         public int TotalCols;
         public bool IsAddRow

@@ -242,6 +242,7 @@ namespace ExcelPlus
             // 
             this.清除内容ToolStripMenuItem.Name = "清除内容ToolStripMenuItem";
             this.清除内容ToolStripMenuItem.Text = "清除内容(&N)";
+            this.清除内容ToolStripMenuItem.ShortcutKeys = System.Windows.Forms.Keys.Delete;
             this.清除内容ToolStripMenuItem.Click += new System.EventHandler(this.清除内容ToolStripMenuItem_Click);
             // 
             // 插入日期时间ToolStripMenuItem

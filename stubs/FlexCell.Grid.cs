@@ -79,7 +79,7 @@ namespace FlexCell
         internal void LayoutChanged()
         {
             Sheet s = sheet;
-            topRow = Math.Max(1, Math.Min(topRow, Math.Max(1, LastScrollRow(s))));
+            topRow = Math.Max(1, Math.Min(topRow, MaxTopRow(s)));
             leftCol = Math.Max(1, Math.Min(leftCol, Math.Max(1, s.ColCount - 1)));
             if (!OnUiThread()) return;
             UpdateBars();
@@ -110,6 +110,18 @@ namespace FlexCell
         private int LastScrollRow(Sheet s)
         {
             return s.RowCount - 1 - FrozenCount(s);
+        }
+
+        /// <summary>Highest TopRow: the first row of the last full page of scrolling rows.</summary>
+        private int MaxTopRow(Sheet s)
+        {
+            int last = LastScrollRow(s), avail = DataBottom(s) - RowHeight(s, 0), sum = 0, r = last;
+            for (; r >= 1; r--)
+            {
+                sum += RowHeight(s, r);
+                if (sum > avail) break;
+            }
+            return Math.Max(1, Math.Min(last, r + 1));
         }
 
         private int FrozenHeight(Sheet s)
@@ -211,7 +223,7 @@ namespace FlexCell
         private void SetTopLeft(int top, int left)
         {
             Sheet s = sheet;
-            top = Math.Max(1, Math.Min(top, Math.Max(1, LastScrollRow(s))));
+            top = Math.Max(1, Math.Min(top, MaxTopRow(s)));
             left = Math.Max(1, Math.Min(left, Math.Max(1, s.ColCount - 1)));
             if (top == topRow && left == leftCol) return;
             topRow = top;
@@ -288,7 +300,7 @@ namespace FlexCell
                     int page = Math.Max(1, (DataBottom(s) - RowHeight(s, 0)) / defaultRowHeight);
                     vbar.SetBounds(cs.Width - vw, 0, vw, cs.Height - (h ? hh : 0));
                     vbar.Minimum = 1;
-                    vbar.Maximum = Math.Max(1, last) + page - 1;
+                    vbar.Maximum = MaxTopRow(s) + page - 1;
                     vbar.LargeChange = page;
                     vbar.Value = topRow;
                 }
@@ -995,6 +1007,8 @@ namespace FlexCell
         private void EditorTextChanged(object sender, EventArgs e)
         {
             if (syncing || !editing || sender != editCtl) return;
+            // The typed text stands, also when an EditRow handler writes this very cell.
+            string text = editCtl.Text;
             if (!editRowDone)
             {
                 editRowDone = true;
@@ -1002,7 +1016,7 @@ namespace FlexCell
                 if (h != null) h(this, new EditRowEventArgs(editR));
                 if (!editing) return;
             }
-            SetText(editR, editC, editCtl.Text);
+            SetText(editR, editC, text);
         }
 
         private void EditorKeyDown(object sender, KeyEventArgs e)

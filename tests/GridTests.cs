@@ -555,4 +555,107 @@ namespace ExcelPlus.Tests
             Assert.Equal(0, g.FrozenBottomRows);
         }
     }
+
+    [Collection("UI")]
+    public class GridIssue15Tests
+    {
+        static void Key(Control c, int msg, int key)
+        {
+            Message m = Message.Create(c.Handle, msg, (IntPtr)key, (IntPtr)1);
+            c.WindowTarget.OnMessage(ref m);
+        }
+
+        [Fact]
+        public void CutAndDragAreOneUndoStepEachAndDeleteClearsTheBlock()
+        {
+            Ui.RunSta(() =>
+            {
+                MyGrid g = Sheet.New();
+                g.Cell(1, 1).Text = "a1";
+                g.Cell(3, 2).Text = "b3";
+                g.SelectCells(1, 1, 3, 2);
+                // ctrl+x: the Ctrl key reaches the grid, then the menu's shortcut.
+                g.grid_KeyDown(g, new KeyEventArgs(Keys.ControlKey | Keys.Control));
+                Ins.fM.剪切ToolStripMenuItem.PerformClick();
+                g.SelectCell(5, 5);
+                Assert.Single(g.Undo);
+                g.undo_Click();
+
+                // Held a pixel right of its edge, the block follows the pointer to F7's first pixel.
+                Rectangle b = g.Cell(2, 2).Bounds;
+                Point edge = new Point(b.Right, b.Top + b.Height / 2);
+                Sheet.Send(g, 0x200, edge);
+                Sheet.Send(g, 0x201, edge);
+                Sheet.Send(g, 0x200, edge);
+                Sheet.Hooked(g, 0x200, new Point(g.Cell(7, 6).Bounds.Left, Sheet.Center(g, 7, 6).Y));
+                Assert.Equal("a1", g.Cell(6, 4).Text);
+                Assert.Equal("b3", g.Cell(8, 5).Text);
+                g.undo_Click();
+                Assert.Equal("a1", g.Cell(1, 1).Text);
+                Assert.Equal("", g.Cell(6, 4).Text);
+
+                // Delete goes through the key handling up to the main window's 清除内容.
+                Message del = Message.Create(g.Handle, 0x100, (IntPtr)Keys.Delete, IntPtr.Zero);
+                g.PreProcessMessage(ref del);
+                Assert.Equal("", g.Cell(1, 1).Text);
+                Assert.Equal("", g.Cell(3, 2).Text);
+            });
+        }
+
+        [Fact]
+        public void SuggestionListHidesWithoutAMatchAndOnEscape()
+        {
+            Ui.RunSta(() =>
+            {
+                MyGrid g = Sheet.New();
+                g.Cell(1, 1).Text = "apricot";
+                g.Cell(2, 1).Text = "banana";
+                g.RefreshKeywords(null);
+                g.SelectCell(3, 1);
+                g.ActiveCell.Text = "zz";
+                Assert.False(g.box.Visible);
+                g.ActiveCell.Text = "";
+
+                Key(g, 0x102, 'b');
+                Key(g, 0x102, 'a');
+                Assert.True(g.box.Visible);
+                foreach (Control c in g.Controls)
+                    if (c is TextBox) Key(c, 0x100, (int)Keys.Escape);
+                g.grid_KeyDown(g, new KeyEventArgs(Keys.Return));
+                Assert.False(g.box.Visible);
+                Assert.Equal("", g.Cell(3, 1).Text);
+            });
+        }
+
+        [Fact]
+        public void DateTypedIntoTheStampedCellOfANewRowStands()
+        {
+            Ui.RunSta(() =>
+            {
+                MyGrid g = Sheet.New();
+                Sheet.AddCol(g, 1, 1, "录入日期", DataTypeEnum.日期).enumHeader = DefinedHeaderEnum.RecordingDate;
+                Sheet.AddCol(g, 2, 2, "金额", DataTypeEnum.数值);
+                g.SelectCell(1, 1);
+                foreach (char ch in "2023-11-05")
+                    Key(g, 0x102, ch);
+                Assert.Equal("2023-11-05", g.Cell(1, 1).Text);
+            });
+        }
+
+        [Fact]
+        public void PreviousPageAfterLastPageMovesUpAPage()
+        {
+            Ui.RunSta(() =>
+            {
+                MyGrid g = Sheet.New();
+                g.Rows = 100;
+                Ins.fM.末页ToolStripMenuItem.PerformClick();
+                int top = g.TopRow;
+                Assert.Equal(g.Rows - 1, g.BottomRow);
+                Ins.fM.上一页ToolStripMenuItem.PerformClick();
+                // Up by one page: the old top row is still in view, at the bottom.
+                Assert.True(g.TopRow < top && g.BottomRow >= top);
+            });
+        }
+    }
 }
