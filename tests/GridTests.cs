@@ -611,7 +611,7 @@ namespace ExcelPlus.Tests
     }
 
     [Collection("UI")]
-    public class GridIssue15Tests
+    public class GridFaultTests
     {
         static void Key(Control c, int msg, int key)
         {
