@@ -549,32 +549,9 @@ namespace ExcelPlus.Tests
                 Assert.True(c.Checked);
             });
         }
-    }
 
-    /// <summary>
-    /// Issue 14, from the main window as a user starts it: switching documents through the 窗口 list, 数据恢复 before
-    /// any backup, and the barcode library beside the program.
-    /// </summary>
-    [Collection("UI")]
-    public class DocumentWindowTests : IDisposable
-    {
-        readonly string dir = Path.Combine(Path.GetTempPath(), "docwin_" + Guid.NewGuid().ToString("N"));
-
-        public DocumentWindowTests() { Directory.CreateDirectory(dir); }
-
-        public void Dispose() { try { Directory.Delete(dir, true); } catch { } }
-
-        string Put(string name, string text)
-        {
-            string p = Path.Combine(dir, name);
-            File.WriteAllText(p, text, Encoding.Default);
-            return p;
-        }
-
-        static IEnumerable<Control> All(Control c)
-        {
-            foreach (Control k in c.Controls) { yield return k; foreach (Control x in All(k)) yield return x; }
-        }
+        // Issue 14, from the main window as a user starts it: switching documents through the 窗口 list, 数据恢复
+        // before any backup, and the barcode library beside the program.
 
         /// <summary>
         /// Runs action while a timer answers the modal dialogs it opens: a file dialog takes name and is accepted, any
@@ -603,10 +580,10 @@ namespace ExcelPlus.Tests
         {
             Ui.RunSta(() =>
             {
-                string one = Put("one.txt", "one\t1\r\n"), copy = Path.Combine(dir, "copy.txt");
-                var main = new frmMain(new[] { one, Put("two.txt", "two\t2\r\n") });
+                string one = Put("one.txt", Encoding.Default.GetBytes("one\t1\r\n")), copy = Path.Combine(dir, "copy.txt");
+                var main = new frmMain(new[] { one, Put("two.txt", Encoding.Default.GetBytes("two\t2\r\n")) });
                 main.Show();
-                Sheet.WaitFor(() => Ins.docs.Count == 2 && Ins.docs.All(d => d.opennedTabPage >= d.TabControl.TabPages.Count));
+                Until(() => Ins.docs.Count == 2 && Ins.docs.All(d => d.opennedTabPage >= d.TabControl.TabPages.Count));
                 Document first = Ins.docs.Single(d => d.FullFileName == one);
                 Assert.NotSame(first, Ins.doc);
                 // Behind the other document its sheet keeps its size (a sheet squeezed to nothing is not shown again).
@@ -616,7 +593,7 @@ namespace ExcelPlus.Tests
                 ToolStripItem item = main.窗口ToolStripMenuItem.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text.EndsWith(one));
                 main.窗口ToolStripMenuItem.HideDropDown();
                 item.PerformClick();
-                Sheet.Pump(300);
+                Until(() => false, 300);
                 Assert.Same(first.fGrid, main.ActiveMdiChild);
                 Assert.Same(first, Ins.doc);
 
@@ -637,7 +614,7 @@ namespace ExcelPlus.Tests
                     var main = new frmMain(new string[0]);
                     main.Show();
                     Assert.Equal(1, Answering(main.数据恢复ToolStripMenuItem.PerformClick));
-                    Sheet.Pump(200);
+                    Until(() => false, 200);
                     // Closed in its Load (Mono leaves the disposed form listed in OpenForms).
                     Assert.DoesNotContain(Application.OpenForms.OfType<frmDataRecovery>(), f => !f.IsDisposed);
                     Assert.False(File.Exists(Path.Combine(dir, "ExcelPlus_Backup.mdb")));
@@ -659,7 +636,7 @@ namespace ExcelPlus.Tests
                 {
                     var main = new frmMain(new[] { lib });
                     main.Show();
-                    Sheet.WaitFor(() => Ins.doc != null && Ins.doc.opennedTabPage >= 1);
+                    Until(() => Ins.doc != null && Ins.doc.opennedTabPage >= 1);
                     Assert.Equal("声音", Ins.SelectedGrid.Cell(1, 4).Text);
                     Answering(main.Close);
                     Assert.True(main.IsDisposed);

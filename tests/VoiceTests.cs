@@ -17,7 +17,7 @@ namespace ExcelPlus.Tests
     [Collection("UI")]
     public class VoiceTests
     {
-        const string VoiceFile = "语音库.wav";
+        internal const string VoiceFile = "语音库.wav";
 
         static void Pump(Func<bool> until, int ms)
         {
@@ -29,7 +29,7 @@ namespace ExcelPlus.Tests
             }
         }
 
-        static frmMain StartMain(params string[] files)
+        internal static frmMain StartMain(params string[] files)
         {
             frmMain main = new frmMain(files);
             main.Show();
@@ -52,7 +52,7 @@ namespace ExcelPlus.Tests
         }
 
         /// <summary>The voice library file the start reads: 支出 (1) and 收入 (2).</summary>
-        static void WriteLibraries()
+        internal static void WriteLibraries()
         {
             File.Delete(VoiceFile);
             VoiceAssist va = new VoiceAssist();
@@ -356,21 +356,8 @@ namespace ExcelPlus.Tests
         /// <summary>The libraries 支出 (1) and 收入 (2) in the voice library file, the main window, then 开始.</summary>
         static frmMain StartListening()
         {
-            VoiceAssist va = new VoiceAssist();
-            foreach (string name in new[] { "支出", "收入" })
-            {
-                LibraryVoice lib = new LibraryVoice();
-                lib.Id = va.Libraries.Count + 1;
-                lib.Text = name;
-                Voice v = new Voice();
-                v.Text = name + "词";
-                lib.Voices.Add(v);
-                va.Libraries.Add(lib);
-            }
-            va.WriteWav();
-            frmMain main = new frmMain(new string[0]);
-            main.Show();
-            Sheet.Pump(300);
+            VoiceTests.WriteLibraries();
+            frmMain main = VoiceTests.StartMain();
             main.开始聆听ToolStripMenuItem.PerformClick();
             return main;
         }
@@ -381,7 +368,7 @@ namespace ExcelPlus.Tests
             if (Ins.isSpeechReg)
                 main.停止聆听ToolStripMenuItem.PerformClick();
             Ins.VoiceAssist = null;
-            File.Delete("语音库.wav");
+            File.Delete(VoiceTests.VoiceFile);
         }
 
         [Fact]
