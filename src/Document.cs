@@ -18,6 +18,7 @@ namespace ExcelPlus
 	{
 		#region 文档属性 
 		public int opennedTabPage ;//指示由外部文件打开时 待打开的工作表索引
+		public int SheetsCount;//由外部文件打开时的工作表数，各表格都扫描完后引发打开事件
 		private int opCount ;//记录被无撤消恢复后仍然存在于撤消栈中的操作
 		private int opCountSaved;//文件被保存时的操作计数
 		private bool isHaveBackup = false;
@@ -252,7 +253,7 @@ namespace ExcelPlus
 		/// 打开文档后执行
 		/// </summary>
 		protected internal void OpennedDocumentEvent(){
-			OverView();
+			if(Ins.doc == this) OverView();//统计概况只显示前面的文档
 		}
 		/// <summary>
 		/// 开始统计
@@ -617,7 +618,7 @@ namespace ExcelPlus
 				{br.Close();return false;}
 			}
 			br.BaseStream.Seek(128,SeekOrigin.Begin);
-			Ins.SheetsCount = sheets;
+			SheetsCount = sheets;
 			FileFormatEnum = FileFormatEnum.XSS;
 			MyGrid grid;
 			
@@ -829,7 +830,7 @@ namespace ExcelPlus
 				{br.Close();return false;}
 			}
 			br.BaseStream.Seek(128,SeekOrigin.Begin);
-			Ins.SheetsCount = sheets;
+			SheetsCount = sheets;
 			FileFormatEnum = FileFormatEnum.XSS;
 			MyGrid grid;
 			
@@ -1083,7 +1084,7 @@ namespace ExcelPlus
 				{br.Close();return false;}
 			}
 			br.BaseStream.Seek(128,SeekOrigin.Begin);
-			Ins.SheetsCount = sheets;
+			SheetsCount = sheets;
 			FileFormatEnum = FileFormatEnum.XSS;
 			MyGrid grid;
 			

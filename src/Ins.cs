@@ -92,7 +92,6 @@ namespace ExcelPlus
         /// 程序运行时为 NoError，退出时改变以结束各表格的扫描线程
         /// </summary>
         internal static ExitCodeEnum enumExitCode = ExitCodeEnum.NoError;
-        internal static int SheetsCount;
         internal static int fileVersion;
 
         private static int newNum;

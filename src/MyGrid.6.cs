@@ -649,14 +649,14 @@ namespace ExcelPlus
             }
 
             // Each grid of the document counts itself once, even after disposal. The grid that
-            // brings the count to Ins.SheetsCount raises the document-opened event. Resetting
+            // brings the count to doc.SheetsCount raises the document-opened event. Resetting
             // SheetsCount to 0 keeps later increments from matching again.
             Interlocked.Increment(ref this.doc.opennedTabPage);
-            if (this.doc.opennedTabPage == Ins.SheetsCount)//所有TabPage的Grid都已经扫描到有效数据范围了，应当更新文档形式和统计信息赋值了。
+            if (this.doc.opennedTabPage == this.doc.SheetsCount)//所有TabPage的Grid都已经扫描到有效数据范围了，应当更新文档形式和统计信息赋值了。
             {
                 doc.OpennedDocumentEvent();
 
-                Ins.SheetsCount = 0;
+                doc.SheetsCount = 0;
             }
         }
 

@@ -179,7 +179,11 @@ namespace ExcelPlus
             if (Ins.doc == doc)
                 Ins.doc = null;
             if (Ins.docs.Count == 0)
+            {
+                if (Ins.isSpeechReg)//最后一个文档关闭时语音输入如“停止”般结束
+                    Ins.fM.停止聆听ToolStripMenuItem.PerformClick();
                 Ins.fM.SetControlEnable(false);
+            }
         }
 
         /// <summary>

@@ -70,13 +70,13 @@ namespace ExcelPlus.Tests
         static MyGrid Grid(Document d, int sheet) { return d.TabControl.TabPages[sheet].Grid; }
 
         /// <summary>
-        /// Each grid's first scan counts toward Ins.SheetsCount, which all documents share, and the overview it
-        /// starts waits for the UI thread (form.Invoke). Pumping until every sheet is scanned and the overview has
-        /// run keeps one document from taking another's turn, as the program's own message loop does.
+        /// Each grid's first scan counts toward its document's SheetsCount, and the overview it starts waits for the
+        /// UI thread (form.Invoke). Pumping until every sheet is scanned and the overview has run keeps the tests in
+        /// step, as the program's own message loop does.
         /// </summary>
         static void Settle()
         {
-            Until(() => Ins.SheetsCount == 0 && Ins.docs.Cast<Document>().All(x => x.opennedTabPage >= x.TabControl.TabPages.Count), 5000);
+            Until(() => Ins.docs.Cast<Document>().All(x => x.SheetsCount == 0 && x.opennedTabPage >= x.TabControl.TabPages.Count), 5000);
         }
 
         static bool Until(Func<bool> done, int ms = 10000)
@@ -599,6 +599,24 @@ namespace ExcelPlus.Tests
 
                 Assert.Equal(1, Answering(main.另存为ToolStripMenuItem.PerformClick, copy));
                 Assert.Equal("one\t1\t\r\n", File.ReadAllText(copy, Encoding.Default));
+            });
+        }
+
+        [Fact]
+        public void StartWithSeveralFiles_TheOverviewShowsTheDocumentInFront()
+        {
+            Ui.RunSta(() =>
+            {
+                var income = new object[,] { { "日期", "项目", "金额" }, { DateTime.Today, "工资", 1000.0 } };
+                string behind = Put("ov.xss", Xss(327, 0, Sheet(327, "收入", income, Types, Headers), Payout(327, DateTime.Today)));
+                var main = new frmMain(new[] { behind, Put("one.txt", Encoding.Default.GetBytes("one\t1\r\n")) });
+                main.Show();
+                Until(() => Ins.docs.Count == 2);
+                Settle();
+                Until(() => false, 300);
+                Assert.Equal("one.txt", Path.GetFileName(Ins.doc.FullFileName));
+                Assert.Equal(string.Format("{0:N2}", 0.0), main.lbl_yearIncome.Text);
+                Assert.Equal(string.Format("{0:N2}", 0.0), main.lbl_yearPayout.Text);
             });
         }
 

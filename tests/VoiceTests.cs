@@ -391,7 +391,7 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void AddToLibrary_IsOffWithNoDocument()
+        public void ClosingTheLastDocument_StopsListeningAndWritesTheLibrary()
         {
             Ui.RunSta(() =>
             {
@@ -399,11 +399,18 @@ namespace ExcelPlus.Tests
                 try
                 {
                     Assert.True(main.添加到语音库ToolStripMenuItem.Enabled);
+                    Ins.VoiceAssist.Libraries.Add(new LibraryVoice { Id = 3, Text = "交通" });
                     main.关闭ToolStripMenuItem.PerformClick();
                     Sheet.Pump(200);
                     Assert.Null(Ins.SelectedGrid);
+                    Assert.False(Ins.isSpeechReg);
+                    Assert.Equal("停止聆听", main.lbl_Voice.Text);
+                    Assert.True(Ins.VoiceAssist.fDict.IsDisposed);
+                    Assert.False(main.继续聆听ToolStripMenuItem.Enabled || main.停止聆听ToolStripMenuItem.Enabled);
                     Assert.False(main.添加到语音库ToolStripMenuItem.Enabled);
-                    main.添加到语音库ToolStripMenuItem.PerformClick();
+                    VoiceAssist written = new VoiceAssist();
+                    written.ReadWav();
+                    Assert.NotNull(written.Libraries.GetElementById(3));
                 }
                 finally { StopListening(main); }
             });
