@@ -253,7 +253,9 @@ namespace ExcelPlus
 		/// 打开文档后执行
 		/// </summary>
 		protected internal void OpennedDocumentEvent(){
-			if(Ins.doc == this) OverView();//统计概况只显示前面的文档
+			//统计概况只显示前面的文档：在主窗口的线程上判断，启动时的文档都打开后才轮到
+			if(form.InvokeRequired){ form.BeginInvoke(new DEG(OpennedDocumentEvent)); return; }
+			if(Ins.doc == this) OverView();
 		}
 		/// <summary>
 		/// 开始统计

@@ -70,13 +70,14 @@ namespace ExcelPlus.Tests
         static MyGrid Grid(Document d, int sheet) { return d.TabControl.TabPages[sheet].Grid; }
 
         /// <summary>
-        /// Each grid's first scan counts toward its document's SheetsCount, and the overview it starts waits for the
-        /// UI thread (form.Invoke). Pumping until every sheet is scanned and the overview has run keeps the tests in
-        /// step, as the program's own message loop does.
+        /// Each grid's first scan counts toward its document's SheetsCount, and the overview it starts is posted to the
+        /// UI thread (form.BeginInvoke). Pumping until every sheet is scanned and the overview has run keeps the tests
+        /// in step, as the program's own message loop does.
         /// </summary>
         static void Settle()
         {
             Until(() => Ins.docs.Cast<Document>().All(x => x.SheetsCount == 0 && x.opennedTabPage >= x.TabControl.TabPages.Count), 5000);
+            Application.DoEvents();
         }
 
         static bool Until(Func<bool> done, int ms = 10000)
@@ -613,8 +614,17 @@ namespace ExcelPlus.Tests
                 main.Show();
                 Until(() => Ins.docs.Count == 2);
                 Settle();
+                Document back = Ins.docs.Cast<Document>().Single(x => Path.GetFileName(x.FullFileName) == "ov.xss"), front = Ins.doc;
+                Assert.NotSame(back, front);
+
+                // As at a start: the back document's scan ends while it is Ins.doc and frmMain_Load, not pumping,
+                // goes on to open the front one, which comes forward with its own overview.
+                Ins.doc = back;
+                var scan = new Thread(back.OpennedDocumentEvent);
+                scan.Start();
+                scan.Join(5000);
+                front.fGrid.ActivateDocument();
                 Until(() => false, 300);
-                Assert.Equal("one.txt", Path.GetFileName(Ins.doc.FullFileName));
                 Assert.Equal(string.Format("{0:N2}", 0.0), main.lbl_yearIncome.Text);
                 Assert.Equal(string.Format("{0:N2}", 0.0), main.lbl_yearPayout.Text);
             });
