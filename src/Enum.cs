@@ -546,7 +546,7 @@ namespace ExcelPlus
         public uint Msg;
         public IntPtr WParam;
         public IntPtr LParam;
-        public ulong time;
+        public uint time;
         public System.Drawing.Point pt;
     }
 

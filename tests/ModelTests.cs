@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 using Xunit;
 
 namespace ExcelPlus.Tests
@@ -269,6 +270,25 @@ namespace ExcelPlus.Tests
             tree.id = 3;
             trees.Add(tree);
             Assert.Equal(4, trees.GetCreateId());
+        }
+    }
+
+    public class NativeMessageTests
+    {
+        [Fact]
+        public void MSG_ReadsTimeAndPointFromANativeMessage()
+        {
+            // MSG as user32 lays it out: the time is a 4-byte DWORD, the point follows it at once.
+            int at = IntPtr.Size * 4;
+            byte[] native = new byte[at + 16];
+            BitConverter.GetBytes(1234).CopyTo(native, at);
+            BitConverter.GetBytes(5).CopyTo(native, at + 4);
+            BitConverter.GetBytes(6).CopyTo(native, at + 8);
+            GCHandle h = GCHandle.Alloc(native, GCHandleType.Pinned);
+            MSG msg = (MSG)Marshal.PtrToStructure(h.AddrOfPinnedObject(), typeof(MSG));
+            h.Free();
+            Assert.Equal(1234UL, (ulong)msg.time);
+            Assert.Equal(new System.Drawing.Point(5, 6), msg.pt);
         }
     }
 }
