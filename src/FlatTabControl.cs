@@ -259,8 +259,7 @@ namespace ExcelPlus
                 {
                     if (index != selectedIndex)
                     {
-                        selectedIndex = index;
-                        DrawTab(selectedIndex);
+                        SelectedIndex = index;
                     }
                 }
             }
@@ -306,6 +305,13 @@ namespace ExcelPlus
                 {
                     if (value != this.selectedIndex)
                     {
+                        // The old selection goes back to normal and is redrawn if it is on screen.
+                        if (this.selectedIndex != -1)
+                        {
+                            this.tabPages[this.selectedIndex].ItemState = MenuTabItem.StateNormal;
+                            if (this.selectedIndex <= this.rightIndex && this.selectedIndex >= this.leftIndex)
+                                DrawTab(this.selectedIndex);
+                        }
                         this.selectedIndex = value;
                         this.tabPages[value].ItemState = MenuTabItem.StateFocused;
                         DrawTab(value);
@@ -456,7 +462,7 @@ namespace ExcelPlus
             // earlier pixels are left behind after a scroll or resize.
             if (right == this.rightIndex)
             {
-                graphics.FillRectangle(new SolidBrush(Color.FromKnownColor(KnownColor.Control)), new Rectangle(tabPages[right].RightX, 0, this.Width - tabPages[right].RightX, titleHeight));
+                graphics.FillRectangle(SystemBrushes.Control, new Rectangle(tabPages[right].RightX, 0, this.Width - tabPages[right].RightX, titleHeight));
             }
 
             Image img;
@@ -601,6 +607,7 @@ namespace ExcelPlus
         /// </summary>
         protected override void OnMouseMove(MouseEventArgs e)
         {
+            base.OnMouseMove(e);
             int newHotTabIndex = this.HitTest(e.X);
             if (newHotTabIndex > -1)
             {
@@ -630,6 +637,7 @@ namespace ExcelPlus
         {
             MouseOut();
             oldHotTabIndex = -1;
+            base.OnMouseLeave(e);
         }
 
         /// <summary>
@@ -682,6 +690,8 @@ namespace ExcelPlus
         {
             // The Graphics object is created again because the old one is still tied to the
             // previous size.
+            if (this.graphics != null)
+                this.graphics.Dispose();
             this.graphics = this.CreateGraphics();
 
             if (tabPages != null && tabPages.Count > 0)
@@ -701,6 +711,8 @@ namespace ExcelPlus
 
                 tabPages[this.selectedIndex].Layout();
             }
+
+            base.OnSizeChanged(e);
         }
 
         protected override void OnSystemColorsChanged(EventArgs e)
@@ -793,7 +805,7 @@ namespace ExcelPlus
             this.tabPages[this.selectedIndex].BringToFront();
 
             this.ResetX();
-            this.DrawTab(this.selectedIndex, this.rightIndex);
+            this.DrawTab();
         }
 
         /// <summary>

@@ -8,7 +8,7 @@ namespace ExcelPlus
     class TabPage:Control
     {
         public const int titleHeight = 19;
-        private bool isBoldSelected = false;
+        private bool isBoldSelected = true;
         protected bool isFinishedLayout = false;
         public bool IsBoldSelected
         {
@@ -203,19 +203,25 @@ namespace ExcelPlus
             path.AddLine(-1, titleHeight + 1, -1, 9);
             path.CloseFigure();
             #endregion
+            if (imgNormal != null)
+                imgNormal.Dispose();
             imgNormal = new Bitmap(itemWidth, titleHeight);
             // This reassigns the shared static graphic, so later width measurements use the
             // Graphics of the last bitmap drawn, not this control's.
+            graphic.Dispose();
             graphic = Graphics.FromImage(imgNormal);
             graphic.Clear(Color.FromKnownColor(KnownColor.Control));
             graphic.FillPath(busrhNormal, path);
             graphic.DrawPath(borderPen, path);
             graphic.DrawString(this.Text, Font, Brushes.Black, new PointF(xFontOffset, startX - 1));
 
+            if (imgHot != null)
+                imgHot.Dispose();
             imgHot = new Bitmap(itemWidth, titleHeight);
             // This border colour stays set for the selected image drawn below, so hot and selected
             // tabs share it.
             borderPen.Color = FlatTabControl.ColorSelectedBorder;
+            graphic.Dispose();
             graphic = Graphics.FromImage(imgHot);
             graphic.Clear(Color.FromKnownColor(KnownColor.Control));
             graphic.FillPath(busrhHot, path);
@@ -244,17 +250,21 @@ namespace ExcelPlus
             path.CloseFigure();
             #endregion
             LinearGradientBrush busrhSelected = new LinearGradientBrush(new Point(x, 2), new Point(x, titleHeight), FlatTabControl.ColorSelectedTop, FlatTabControl.ColorSelectedBottom);
+            if (imgSelected != null)
+                imgSelected.Dispose();
             imgSelected = new Bitmap(itemWidth, titleHeight);
+            graphic.Dispose();
             graphic = Graphics.FromImage(imgSelected);
             graphic.Clear(Color.FromKnownColor(KnownColor.Control));
             graphic.FillPath(busrhSelected, path);
             graphic.DrawPath(borderPen, path);
-            // When IsBoldSelected is false, the caption is drawn bold and one pixel higher. When
-            // it is true, the regular font is used.
-            if (!isBoldSelected)
+            // When IsBoldSelected is true, the caption is drawn bold and one pixel higher. When
+            // it is false, the regular font is used.
+            if (isBoldSelected)
             {
-                graphic.DrawString(Text, new Font(Font.Name, Font.Size, FontStyle.Bold), Brushes.Black,
-                    new PointF(xFontOffset, startX - 2));
+                using (Font bold = new Font(Font.Name, Font.Size, FontStyle.Bold))
+                    graphic.DrawString(Text, bold, Brushes.Black,
+                        new PointF(xFontOffset, startX - 2));
             }
             else
             {
@@ -295,6 +305,8 @@ namespace ExcelPlus
             {
                 angleSelected = new Bitmap(width1, height1);
             }
+            if (graphic != null)
+                graphic.Dispose();
             graphic = Graphics.FromImage(angleSelected);
             graphic.Clear(Color.FromKnownColor(KnownColor.Control));
             graphic.FillPath(busrh1, path1);
@@ -305,6 +317,7 @@ namespace ExcelPlus
             // sizes, so this order matters.
             width1 = 11;
             height1 = 11;
+            busrh1.Dispose();
             busrh1 = new LinearGradientBrush(new Point(0, -1), new Point(0, height1),
                 FlatTabControl.ColorHotMiddle, FlatTabControl.ColorHotBottom);
             offset = 0;
@@ -318,11 +331,13 @@ namespace ExcelPlus
             {
                 angleHot = new Bitmap(width1, height1);
             }
+            graphic.Dispose();
             graphic = Graphics.FromImage(angleHot);
             graphic.Clear(Color.FromKnownColor(KnownColor.Control));
             graphic.FillPath(busrh1, path1);
             graphic.DrawLine(border1, 0, height1, width1, 0);
 
+            busrh1.Dispose();
             busrh1 = new LinearGradientBrush(new Point(0, 0), new Point(0, height1),
                 FlatTabControl.ColorNormalMiddle, FlatTabControl.ColorNormalBottom);
             path1.Reset();
@@ -334,6 +349,7 @@ namespace ExcelPlus
             {
                 angleNormal = new Bitmap(width1, height1);
             }
+            graphic.Dispose();
             graphic = Graphics.FromImage(angleNormal);
             graphic.Clear(Color.FromKnownColor(KnownColor.Control));
             graphic.FillPath(busrh1, path1);
