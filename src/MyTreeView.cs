@@ -154,7 +154,7 @@ return node1;
 
         internal static int ReadTrees(MyTreeViews trees, System.IO.BinaryReader br, byte count)
         {
-            BinaryFormatter bf = new BinaryFormatter();
+            BinaryFormatter bf = new BinaryFormatter { Binder = new TreeBinder() };
             MyTreeView t;
             ArrayList arrList;
             object trdNode = null;
@@ -209,6 +209,20 @@ return node1;
         public object SetObjectData(object obj, SerializationInfo info, StreamingContext context, ISurrogateSelector selector)
         {
             throw new NotSupportedException();
+        }
+    }
+
+    /// <summary>
+    /// Lets the tree reader make only what WriteTrees writes, the list of top nodes and the nodes;
+    /// any other type in the file stops the read as a damaged tree does.
+    /// </summary>
+    internal class TreeBinder : SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            if (typeName == typeof(ArrayList).FullName) return typeof(ArrayList);
+            if (typeName == typeof(TreeNode).FullName) return typeof(TreeNode);
+            throw new SerializationException(typeName);
         }
     }
 }

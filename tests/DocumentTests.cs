@@ -523,7 +523,7 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void Trees_ComeBackWithTheirChildrenAndTheStreamStaysInStep()
+        public void Trees_ComeBackWithTheirChildrenAndTheStreamStaysInStep_OtherTypesAreRefused()
         {
             Run(() =>
             {
@@ -548,6 +548,13 @@ namespace ExcelPlus.Tests
                 TreeNode c = back[1].Nodes[0].Nodes[0].Nodes[0];
                 Assert.Equal("c", c.Text);
                 Assert.True(c.Checked);
+
+                // A tree list holding another type is refused as a damaged tree is, not made.
+                ms = new MemoryStream();
+                ms.Write(new byte[33], 0, 33);
+                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(ms, new System.Collections.ArrayList { new System.Collections.Hashtable() });
+                ms.Position = 0;
+                using (Answer(Press("OK"))) Assert.Equal(-1, WriteReadTrees.ReadTrees(back, new BinaryReader(ms), 1));
             });
         }
 
