@@ -1337,7 +1337,7 @@ namespace ExcelPlus
 			FileStream fs;
 			try
 			{
-				fs = File.Open(stringFullFileName, FileMode.OpenOrCreate);
+				fs = File.Open(stringFullFileName, FileMode.Create);
 			}catch
 			{return false;}
 			HSSFWorkbook workbook=new HSSFWorkbook();

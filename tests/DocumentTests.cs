@@ -373,6 +373,19 @@ namespace ExcelPlus.Tests
             });
         }
 
+        [Fact]
+        public void SaveAsXlsOverALargerFile_LeavesNoOldBytes()
+        {
+            Run(() =>
+            {
+                Document d = Open(Put("src.xss", Xss(327, 0, Payout(327, new DateTime(2024, 1, 5)))));
+                string xls = Put("big.xls", new byte[300000]);
+                Ins.fM.saveFileDialog1.FilterIndex = 2;
+                using (Answer(Type(xls), Press("Yes"))) Assert.True(d.Save(true));
+                Assert.True(new FileInfo(xls).Length < 300000);
+            });
+        }
+
         static object Scalar(string sql, string file)
         {
             var sb = new SQLiteConnectionStringBuilder { DataSource = Ins.stringBackupFolder + "\\ExcelPlus_Backup.mdb" };
