@@ -504,21 +504,21 @@ namespace ExcelPlus
 			string input = sr.ReadToEnd();
 			sr.Close();
 			if(input.IndexOf('\r') < 0) input = input.Replace('\n','\r');
-			if(input[input.Length-1] != '\r' && input[input.Length-1] != '\n')
+			if(input.Length == 0 || input[input.Length-1] != '\r' && input[input.Length-1] != '\n')
 				input +='\r';
 						
 			string [,] array;
 			char ch;
-			int row,col,length=0;
+			int row,col,length=0,tabs=0;
 			MyGrid grid;
 			try
 			{
 				int j=0;
 				row = 0;col = 0 ;length = 0;
 				j=0;
-				while(input[j]=='\r' || input[j]=='\n')j++;
+				while(j < input.Length && (input[j]=='\r' || input[j]=='\n'))j++;
 				row = j;
-				while(input[row] != '\r' && input[row] != '\n')
+				while(row < input.Length && input[row] != '\r' && input[row] != '\n')
 				{
 					if(input[row]=='\t')length++;
 					row ++;
@@ -526,7 +526,8 @@ namespace ExcelPlus
 				row = j;
 				while(row < input.Length)
 				{
-					if(input[row]=='\r')col++;
+					if(input[row]=='\r'){col++;tabs=0;}
+					if(input[row]=='\t' && ++tabs >= length) length = tabs+1;//列数取最宽的行
 					row ++;
 				}
 				array = new string[col+1,length+1];
@@ -1812,12 +1813,13 @@ namespace ExcelPlus
 		/// <param name="array">输出字符串(数组存储)</param>
 		protected internal void ReadTxt(string input,ref  string[ , ] array)
 		{
+			if(input.IndexOf('\r') < 0) input = input.Replace('\n','\r');
 			if(input[input.Length-1] != '\r' && input[input.Length-1] != '\n')
 				input +='\r';
 						
 			string str;
 			char ch;
-			int row,col,length=0;
+			int row,col,length=0,tabs=0;
 			row = 0;col = 0 ;length = 0;
 			int j=0;
 			while(input[j]=='\r' || input[j]=='\n')j++;
@@ -1830,7 +1832,8 @@ namespace ExcelPlus
 			row = j;
 			while(row < input.Length)
 			{
-				if(input[row]=='\r')col++;
+				if(input[row]=='\r'){col++;tabs=0;}
+				if(input[row]=='\t' && ++tabs >= length) length = tabs+1;//列数取最宽的行
 				row ++;
 			}
 			array = new string[col,length];

@@ -164,7 +164,7 @@ namespace ExcelPlus
             sr.Close();
             // Ensures the last line ends in '\r', so the parse loop stores its final cell as it
             // does for every other line.
-            if (strAll[strAll.Length - 1] != '\r'
+            if (strAll.Length == 0 || strAll[strAll.Length - 1] != '\r'
                 && strAll[strAll.Length - 1] != '\n')
             {
                 strAll += '\r';
@@ -177,12 +177,12 @@ namespace ExcelPlus
                 int rows = 0, cols = 0, maxCols = 0;
                 int i = 0, j;
                 // Leading blank lines are skipped; the first non-blank line sets the column count.
-                while (strAll[i] == '\r' || strAll[i] == '\n')
+                while (i < strAll.Length && (strAll[i] == '\r' || strAll[i] == '\n'))
                 {
                     i++;
                 }
                 j = i;
-                while (strAll[j] != '\r' && strAll[j] != '\n')
+                while (j < strAll.Length && strAll[j] != '\r' && strAll[j] != '\n')
                 {
                     if (strAll[j] == '\t')
                         maxCols++;

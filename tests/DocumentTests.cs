@@ -269,8 +269,13 @@ namespace ExcelPlus.Tests
                 Assert.Equal("notes", txt.Parent.Text);
                 Assert.Equal("午餐", txt.Cell(2, 1).Text);
                 Assert.Equal("12.5", txt.Cell(2, 2).Text);
-                MyGrid lf = Grid(Open(Put("list.dat", Encoding.Default.GetBytes("a\tb\nc\td\n"))), 0);
+                MyGrid lf = Grid(Open(Put("list.dat", Encoding.Default.GetBytes("a\tb\nc\td\te\n"))), 0);
                 Assert.Equal("d", lf.Cell(2, 2).Text);
+                Assert.Equal("e", lf.Cell(2, 3).Text);
+                Assert.Equal("", Grid(Open(Put("empty.txt", new byte[0])), 0).Cell(1, 1).Text);
+                string[,] pasted = null;
+                d.ReadTxt("a\tb\nc\td\te\n", ref pasted);
+                Assert.Equal("e", pasted[1, 2]);
 
                 foreach (string name in new[] { "p.png", "p.jpg", "p.exe", "p.pdf" })
                     Assert.Null(Open(Put(name, new byte[] { 1, 2, 3 })));
@@ -679,9 +684,11 @@ namespace ExcelPlus.Tests
                 string lib = Path.Combine(Application.StartupPath, "条码库.txt");
                 byte[] before = File.Exists(lib) ? File.ReadAllBytes(lib) : null;
                 string text = "支出项目\t单价\t条码\r\n\t\t\r\n午餐\t12.5\t6901234567892\r\n";
-                File.WriteAllText(lib, text, Encoding.Default);
+                File.WriteAllBytes(lib, new byte[0]);
                 try
                 {
+                    new PayItemService().ReadData(); // an empty library, as at a start
+                    File.WriteAllText(lib, text, Encoding.Default);
                     var main = new frmMain(new[] { lib });
                     main.Show();
                     Until(() => Ins.doc != null && Ins.doc.opennedTabPage >= 1);
