@@ -391,6 +391,20 @@ namespace ExcelPlus.Tests
             });
         }
 
+        [Fact]
+        public void SaveAs_RefusingToReplaceAFileThenCancelling_KeepsTheDocumentsOwnName()
+        {
+            Run(() =>
+            {
+                Document d = Open(Put("mine.xss", Xss(327, 0, Payout(327, new DateTime(2024, 1, 5)))));
+                string other = Put("other.xss", new byte[] { 1 });
+                Ins.fM.saveFileDialog1.InitialDirectory = dir;
+                using (Answer(Type(other), Press("No"), f => f.Close)) Assert.False(d.Save(true));
+                Assert.True(d.Save(false));
+                Assert.Equal(1, new FileInfo(other).Length);
+            });
+        }
+
         static object Scalar(string sql, string file)
         {
             var sb = new SQLiteConnectionStringBuilder { DataSource = Ins.stringBackupFolder + "\\ExcelPlus_Backup.mdb" };
