@@ -385,6 +385,8 @@ namespace ExcelPlus.Tests
             {
                 Document d = Open(Put("src.xss", Xss(327, 0, Payout(327, new DateTime(2024, 1, 5)))));
                 string xls = Put("big.xls", new byte[300000]);
+                // Mono keeps the dialog's last folder for the next run: this one is deleted after the test.
+                Ins.fM.saveFileDialog1.RestoreDirectory = true;
                 Ins.fM.saveFileDialog1.FilterIndex = 2;
                 using (Answer(Type(xls), Press("Yes"))) Assert.True(d.Save(true));
                 Assert.True(new FileInfo(xls).Length < 300000);
@@ -398,7 +400,7 @@ namespace ExcelPlus.Tests
             {
                 Document d = Open(Put("mine.xss", Xss(327, 0, Payout(327, new DateTime(2024, 1, 5)))));
                 string other = Put("other.xss", new byte[] { 1 });
-                Ins.fM.saveFileDialog1.InitialDirectory = dir;
+                Ins.fM.saveFileDialog1.RestoreDirectory = true;
                 using (Answer(Type(other), Press("No"), f => f.Close)) Assert.False(d.Save(true));
                 Assert.True(d.Save(false));
                 Assert.Equal(1, new FileInfo(other).Length);
