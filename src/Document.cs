@@ -615,7 +615,7 @@ namespace ExcelPlus
 
 			br.BaseStream.Seek(49,SeekOrigin.Current);
 			int sheets = br.ReadByte();
-			int pwd = br.ReadInt32();
+			int pwd = intFilePwd = br.ReadInt32();
 			if(pwd != 0){
 				if(pwd != Interaction.InputBox("请键入打开此文件的密码","密码保护","请在此键入密码",SystemInformation.VirtualScreen.Width/2-229,SystemInformation.VirtualScreen.Height/2-102).GetHashCode())
 				{br.Close();return false;}
@@ -1063,6 +1063,7 @@ namespace ExcelPlus
 		protected internal bool ReadXss( bool tpl )
 		{
 			BinaryReader br=new BinaryReader(File.Open(stringFullFileName ,    FileMode.Open  ));
+			if(br.BaseStream.Length < 128){br.Close();throw new EndOfStreamException();}//文件头不全
 			int Version = br.ReadInt32();Ins.fileVersion = Version;
 			if(Version < 327 && Version > 319)
 			{
@@ -1412,6 +1413,7 @@ namespace ExcelPlus
 			Position position;
 			Col c;
 			int j;
+			try{
 			foreach (TabPageGrid t in TabControl.TabPages) {
 				grid = t.Grid;
 				if(pos.Row == -1){
@@ -1631,7 +1633,7 @@ namespace ExcelPlus
 				Backup(br);
 				isHaveBackup = true;
 			}
-			br.Close();
+			}finally{br.Close();}
 			return true;
 		}
 		void CheckBackupFile()

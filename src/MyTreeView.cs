@@ -73,7 +73,12 @@ return node1;
 
         public object Clone()
         {
-            return MemberwiseClone();
+            MyTreeView t = new MyTreeView();
+            t.id = id;
+            t.text = text;
+            foreach (TreeNode node in Nodes)
+                t.Nodes.Add((TreeNode)node.Clone());
+            return t;
         }
 
         protected internal string TextAttribute
@@ -130,8 +135,8 @@ return node1;
                 br.Write(t.id);
                 if (t.TextAttribute == null)
                     t.TextAttribute = "";
-                br.Write((byte)t.TextAttribute.Length);
-                br.Write(t.TextAttribute.ToCharArray());
+                br.Write((byte)Math.Min(t.TextAttribute.Length, 255));
+                br.Write(t.TextAttribute.ToCharArray(), 0, Math.Min(t.TextAttribute.Length, 255));
                 arrList.Clear();
                 foreach(TreeNode node in t.Nodes)
                 {
