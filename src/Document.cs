@@ -504,21 +504,21 @@ namespace ExcelPlus
 			string input = sr.ReadToEnd();
 			sr.Close();
 			if(input.IndexOf('\r') < 0) input = input.Replace('\n','\r');
-			if(input[input.Length-1] != '\r' && input[input.Length-1] != '\n')
+			if(input.Length == 0 || input[input.Length-1] != '\r' && input[input.Length-1] != '\n')
 				input +='\r';
 						
 			string [,] array;
 			char ch;
-			int row,col,length=0;
+			int row,col,length=0,tabs=0;
 			MyGrid grid;
 			try
 			{
 				int j=0;
 				row = 0;col = 0 ;length = 0;
 				j=0;
-				while(input[j]=='\r' || input[j]=='\n')j++;
+				while(j < input.Length && (input[j]=='\r' || input[j]=='\n'))j++;
 				row = j;
-				while(input[row] != '\r' && input[row] != '\n')
+				while(row < input.Length && input[row] != '\r' && input[row] != '\n')
 				{
 					if(input[row]=='\t')length++;
 					row ++;
@@ -526,7 +526,8 @@ namespace ExcelPlus
 				row = j;
 				while(row < input.Length)
 				{
-					if(input[row]=='\r')col++;
+					if(input[row]=='\r'){col++;tabs=0;}
+					if(input[row]=='\t' && ++tabs >= length) length = tabs+1;//列数取最宽的行
 					row ++;
 				}
 				array = new string[col+1,length+1];
@@ -614,7 +615,7 @@ namespace ExcelPlus
 
 			br.BaseStream.Seek(49,SeekOrigin.Current);
 			int sheets = br.ReadByte();
-			int pwd = br.ReadInt32();
+			int pwd = intFilePwd = br.ReadInt32();
 			if(pwd != 0){
 				if(pwd != Interaction.InputBox("请键入打开此文件的密码","密码保护","请在此键入密码",SystemInformation.VirtualScreen.Width/2-229,SystemInformation.VirtualScreen.Height/2-102).GetHashCode())
 				{br.Close();return false;}
@@ -1062,6 +1063,7 @@ namespace ExcelPlus
 		protected internal bool ReadXss( bool tpl )
 		{
 			BinaryReader br=new BinaryReader(File.Open(stringFullFileName ,    FileMode.Open  ));
+			if(br.BaseStream.Length < 128){br.Close();throw new EndOfStreamException();}//文件头不全
 			int Version = br.ReadInt32();Ins.fileVersion = Version;
 			if(Version < 327 && Version > 319)
 			{
@@ -1337,7 +1339,7 @@ namespace ExcelPlus
 			FileStream fs;
 			try
 			{
-				fs = File.Open(stringFullFileName, FileMode.OpenOrCreate);
+				fs = File.Open(stringFullFileName, FileMode.Create);
 			}catch
 			{return false;}
 			HSSFWorkbook workbook=new HSSFWorkbook();
@@ -1411,6 +1413,7 @@ namespace ExcelPlus
 			Position position;
 			Col c;
 			int j;
+			try{
 			foreach (TabPageGrid t in TabControl.TabPages) {
 				grid = t.Grid;
 				if(pos.Row == -1){
@@ -1630,7 +1633,7 @@ namespace ExcelPlus
 				Backup(br);
 				isHaveBackup = true;
 			}
-			br.Close();
+			}finally{br.Close();}
 			return true;
 		}
 		void CheckBackupFile()
@@ -1812,12 +1815,13 @@ namespace ExcelPlus
 		/// <param name="array">输出字符串(数组存储)</param>
 		protected internal void ReadTxt(string input,ref  string[ , ] array)
 		{
+			if(input.IndexOf('\r') < 0) input = input.Replace('\n','\r');
 			if(input[input.Length-1] != '\r' && input[input.Length-1] != '\n')
 				input +='\r';
 						
 			string str;
 			char ch;
-			int row,col,length=0;
+			int row,col,length=0,tabs=0;
 			row = 0;col = 0 ;length = 0;
 			int j=0;
 			while(input[j]=='\r' || input[j]=='\n')j++;
@@ -1830,7 +1834,8 @@ namespace ExcelPlus
 			row = j;
 			while(row < input.Length)
 			{
-				if(input[row]=='\r')col++;
+				if(input[row]=='\r'){col++;tabs=0;}
+				if(input[row]=='\t' && ++tabs >= length) length = tabs+1;//列数取最宽的行
 				row ++;
 			}
 			array = new string[col,length];

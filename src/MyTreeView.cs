@@ -73,7 +73,12 @@ return node1;
 
         public object Clone()
         {
-            return MemberwiseClone();
+            MyTreeView t = new MyTreeView();
+            t.id = id;
+            t.text = text;
+            foreach (TreeNode node in Nodes)
+                t.Nodes.Add((TreeNode)node.Clone());
+            return t;
         }
 
         protected internal string TextAttribute
@@ -130,8 +135,8 @@ return node1;
                 br.Write(t.id);
                 if (t.TextAttribute == null)
                     t.TextAttribute = "";
-                br.Write((byte)t.TextAttribute.Length);
-                br.Write(t.TextAttribute.ToCharArray());
+                br.Write((byte)Math.Min(t.TextAttribute.Length, 255));
+                br.Write(t.TextAttribute.ToCharArray(), 0, Math.Min(t.TextAttribute.Length, 255));
                 arrList.Clear();
                 foreach(TreeNode node in t.Nodes)
                 {
@@ -154,7 +159,7 @@ return node1;
 
         internal static int ReadTrees(MyTreeViews trees, System.IO.BinaryReader br, byte count)
         {
-            BinaryFormatter bf = new BinaryFormatter();
+            BinaryFormatter bf = new BinaryFormatter { Binder = new TreeBinder() };
             MyTreeView t;
             ArrayList arrList;
             object trdNode = null;
@@ -209,6 +214,20 @@ return node1;
         public object SetObjectData(object obj, SerializationInfo info, StreamingContext context, ISurrogateSelector selector)
         {
             throw new NotSupportedException();
+        }
+    }
+
+    /// <summary>
+    /// Lets the tree reader make only what WriteTrees writes, the list of top nodes and the nodes;
+    /// any other type in the file stops the read as a damaged tree does.
+    /// </summary>
+    internal class TreeBinder : SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            if (typeName == typeof(ArrayList).FullName) return typeof(ArrayList);
+            if (typeName == typeof(TreeNode).FullName) return typeof(TreeNode);
+            throw new SerializationException(typeName);
         }
     }
 }

@@ -269,8 +269,13 @@ namespace ExcelPlus.Tests
                 Assert.Equal("notes", txt.Parent.Text);
                 Assert.Equal("午餐", txt.Cell(2, 1).Text);
                 Assert.Equal("12.5", txt.Cell(2, 2).Text);
-                MyGrid lf = Grid(Open(Put("list.dat", Encoding.Default.GetBytes("a\tb\nc\td\n"))), 0);
+                MyGrid lf = Grid(Open(Put("list.dat", Encoding.Default.GetBytes("a\tb\nc\td\te\n"))), 0);
                 Assert.Equal("d", lf.Cell(2, 2).Text);
+                Assert.Equal("e", lf.Cell(2, 3).Text);
+                Assert.Equal("", Grid(Open(Put("empty.txt", new byte[0])), 0).Cell(1, 1).Text);
+                string[,] pasted = null;
+                d.ReadTxt("a\tb\nc\td\te\n", ref pasted);
+                Assert.Equal("e", pasted[1, 2]);
 
                 foreach (string name in new[] { "p.png", "p.jpg", "p.exe", "p.pdf" })
                     Assert.Null(Open(Put(name, new byte[] { 1, 2, 3 })));
@@ -370,6 +375,35 @@ namespace ExcelPlus.Tests
                 Assert.Contains("\t午餐\t" + 12.5 + "\t\r\n", txt);
                 Assert.Contains("午餐", System.Net.WebUtility.HtmlDecode(File.ReadAllText(name + ".html")));
                 Assert.StartsWith("%PDF", File.ReadAllText(name + ".pdf"));
+            });
+        }
+
+        [Fact]
+        public void SaveAsXlsOverALargerFile_LeavesNoOldBytes()
+        {
+            Run(() =>
+            {
+                Document d = Open(Put("src.xss", Xss(327, 0, Payout(327, new DateTime(2024, 1, 5)))));
+                string xls = Put("big.xls", new byte[300000]);
+                // Mono keeps the dialog's last folder for the next run: this one is deleted after the test.
+                Ins.fM.saveFileDialog1.RestoreDirectory = true;
+                Ins.fM.saveFileDialog1.FilterIndex = 2;
+                using (Answer(Type(xls), Press("Yes"))) Assert.True(d.Save(true));
+                Assert.True(new FileInfo(xls).Length < 300000);
+            });
+        }
+
+        [Fact]
+        public void SaveAs_RefusingToReplaceAFileThenCancelling_KeepsTheDocumentsOwnName()
+        {
+            Run(() =>
+            {
+                Document d = Open(Put("mine.xss", Xss(327, 0, Payout(327, new DateTime(2024, 1, 5)))));
+                string other = Put("other.xss", new byte[] { 1 });
+                Ins.fM.saveFileDialog1.RestoreDirectory = true;
+                using (Answer(Type(other), Press("No"), f => f.Close)) Assert.False(d.Save(true));
+                Assert.True(d.Save(false));
+                Assert.Equal(1, new FileInfo(other).Length);
             });
         }
 
@@ -523,7 +557,7 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void Trees_ComeBackWithTheirChildrenAndTheStreamStaysInStep()
+        public void Trees_ComeBackWithTheirChildrenAndTheStreamStaysInStep_OtherTypesAreRefused()
         {
             Run(() =>
             {
@@ -548,6 +582,13 @@ namespace ExcelPlus.Tests
                 TreeNode c = back[1].Nodes[0].Nodes[0].Nodes[0];
                 Assert.Equal("c", c.Text);
                 Assert.True(c.Checked);
+
+                // A tree list holding another type is refused as a damaged tree is, not made.
+                ms = new MemoryStream();
+                ms.Write(new byte[33], 0, 33);
+                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(ms, new System.Collections.ArrayList { new System.Collections.Hashtable() });
+                ms.Position = 0;
+                using (Answer(Press("OK"))) Assert.Equal(-1, WriteReadTrees.ReadTrees(back, new BinaryReader(ms), 1));
             });
         }
 
@@ -659,9 +700,11 @@ namespace ExcelPlus.Tests
                 string lib = Path.Combine(Application.StartupPath, "条码库.txt");
                 byte[] before = File.Exists(lib) ? File.ReadAllBytes(lib) : null;
                 string text = "支出项目\t单价\t条码\r\n\t\t\r\n午餐\t12.5\t6901234567892\r\n";
-                File.WriteAllText(lib, text, Encoding.Default);
+                File.WriteAllBytes(lib, new byte[0]);
                 try
                 {
+                    new PayItemService().ReadData(); // an empty library, as at a start
+                    File.WriteAllText(lib, text, Encoding.Default);
                     var main = new frmMain(new[] { lib });
                     main.Show();
                     Until(() => Ins.doc != null && Ins.doc.opennedTabPage >= 1);
