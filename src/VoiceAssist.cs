@@ -320,9 +320,10 @@ namespace ExcelPlus
                 {
                     temp.Add(v.Text);
                 }
-                // Libraries with no words get no grammar at all.
+                // A library with no words gets a grammar of a placeholder, as UpdateGrammar gives it, so
+                // words added later reach it by name.
                 if (temp.Count == 0)
-                    continue;
+                    temp.Add("词典中至少保留一个词");
                  choices = new Choices(temp.ToArray());
                  grammarBuilder = new GrammarBuilder(choices);
                  grammar = new Grammar(grammarBuilder);

@@ -417,6 +417,31 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
+        public void AddToLibrary_MakesTheWordHeard_InALibraryEmptyAtStart()
+        {
+            Ui.RunSta(() =>
+            {
+                File.Delete(VoiceTests.VoiceFile);
+                VoiceAssist file = new VoiceAssist();
+                file.Libraries.Add(new LibraryVoice { Id = 1, Text = "空库" });
+                file.WriteWav();
+                frmMain main = VoiceTests.StartMain();
+                main.开始聆听ToolStripMenuItem.PerformClick();
+                try
+                {
+                    MyGrid grid = Ins.SelectedGrid;
+                    Sheet.AddCol(grid, 1, 1, "晚饭", DataTypeEnum.字符串).VoiceId = 1;
+                    grid.Cell(1, 1).Text = "晚餐";
+                    grid.Cell(1, 1).SetFocus();
+                    main.添加到语音库ToolStripMenuItem.PerformClick();
+                    Assert.NotNull(Ins.VoiceAssist.SpeechRecognitionEngine.EmulateRecognize("晚餐"));
+                    Ins.VoiceAssist.SpeechRecognitionEngine.EmulateRecognize("取消");
+                }
+                finally { StopListening(main); }
+            });
+        }
+
+        [Fact]
         public void Resume_ChoosesTheGrammarOfTheColumnMovedToWhilePaused()
         {
             Ui.RunSta(() =>
