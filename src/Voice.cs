@@ -124,7 +124,7 @@ namespace ExcelPlus
         public int FrameEnd(int index)
         {
             // The last frame, FrameCount-1, ends at 200*FrameCount-100, at least 100 samples
-            // before the array end, so reading the sample after i stays in range.
+            // before the array end; only a lone frame 0 ends at 200 and may reach the array end.
             if (index == 0)
                 return frameLength;
             return frameLength * (index + 1) - frameLength / 2;
@@ -149,6 +149,8 @@ namespace ExcelPlus
             int iZeroSum;
             long fEnergy;
             int m, i;
+            frames.Clear();
+            voicePositions.Clear();
 
             for (m = 0; m < FrameCount; m++)
             {
@@ -164,8 +166,8 @@ namespace ExcelPlus
                     if (Math.Abs(soundData[i]) >= 3)
                     {
                         // A sign change adds 2 and a step to or from zero adds 1, so each full
-                        // crossing counts twice.
-                        iZeroSum += Math.Abs(Math.Sign(soundData[i]) - Math.Sign(soundData[i + 1]));
+                        // crossing counts twice. The array's last sample has no next one and adds 0.
+                        iZeroSum += Math.Abs(Math.Sign(soundData[i]) - Math.Sign(soundData[Math.Min(i + 1, soundData.Length - 1)]));
                         if (soundData[i] != 0)
                             fEnergy += (long)Math.Pow(soundData[i], 2);
                     }
@@ -186,7 +188,8 @@ namespace ExcelPlus
             long iMaxEnergyZero = 0;
             long iMaxEnergy = 0;
             int j;
-            for (j = 5; j < frames.Count; j++)
+            // The noise level is the mean of frames 5..9; the voice search starts after them, at 10.
+            for (j = 5; j < 10 && j < frames.Count; j++)
             {
                 iMaxEnergyZero = iMaxEnergyZero + frames[j].EnergyZero;
                 iMaxEnergy = iMaxEnergy + frames[j].Energy;
@@ -213,10 +216,10 @@ namespace ExcelPlus
             int iCurEnergyZero = frameIndex.Count - 1;
             // This walks the voice frames from last to first. A gap of more than 10 frames closes
             // the current segment, and iCurEnergyZero holds the index of that segment's last
-            // frame. With fewer than two voice frames the loop never runs and no segment is found.
-            for (int k = frameIndex.Count - 1; k > 0; k--)
+            // frame. The earliest segment closes at k == 0, at the first voice frame.
+            for (int k = frameIndex.Count - 1; k >= 0; k--)
             {
-                if (frameIndex[k] > frameIndex[k - 1] + 10 || k == 1)
+                if (k == 0 || frameIndex[k] > frameIndex[k - 1] + 10)
                 {
                     // Offset and length are in frames, not samples. For example, voice frames
                     // 40..52 give offset 40 and length 13.
