@@ -520,7 +520,8 @@ namespace ExcelPlus
 
                     for (j = 0; j < PCEP; j++)
                     {
-                        para[i].variance[j] = newvar[i, j] / cm[i];//方差
+                        // A zero variance (a one-member cluster) takes 0.001 as an empty cluster does.
+                        para[i].variance[j] = newvar[i, j] > 0 ? newvar[i, j] / cm[i] : 0.001;//方差
                     }
                 }
 
