@@ -31,6 +31,8 @@ namespace ExcelPlus.UserControls
                         return;
                     }
                 }
+                // Released elsewhere, or with the box hidden: the base ListBox handles it as usual.
+                base.WndProc(ref m);
             }
             else if (m.Msg == 0x204)
             {
