@@ -689,72 +689,74 @@ namespace ExcelPlus
         {
             // The layout written here must match ReadWav field for field, including every skipped
             // gap. Seeking past the end leaves those gaps as zero bytes.
-            BinaryWriter writer = new BinaryWriter(File.Open(voiceFile, FileMode.OpenOrCreate));
-            // Header: 327 at offset 8, library count at offset 12, first library at offset 32.
-            // ReadWav reads the count from 12.
-            writer.Seek(8, SeekOrigin.Begin);
-            writer.Write((int)327);
-            writer.Write((int)libraries.Count);
-            writer.Seek(32, SeekOrigin.Begin);
-            double temp;
-            foreach (LibraryVoice lv in libraries)
+            using (BinaryWriter writer = new BinaryWriter(File.Open(voiceFile, FileMode.OpenOrCreate)))
             {
-                writer.Seek(8, SeekOrigin.Current);
-                writer.Write((int)lv.Id);
-                writer.Write((int)lv.Voices.Count);
-                // Text lengths are counts of chars, not bytes. ReadChars on the other side decodes
-                // that many chars with the same default UTF-8 encoding.
-                writer.Write((int)(lv.Text.Length));
-                writer.Seek(12, SeekOrigin.Current);
-                writer.Write(lv.Text.ToCharArray());
-                foreach (Voice v in lv.Voices)
+                // Header: 327 at offset 8, library count at offset 12, first library at offset 32.
+                // ReadWav reads the count from 12.
+                writer.Seek(8, SeekOrigin.Begin);
+                writer.Write((int)327);
+                writer.Write((int)libraries.Count);
+                writer.Seek(32, SeekOrigin.Begin);
+                double temp;
+                foreach (LibraryVoice lv in libraries)
                 {
                     writer.Seek(8, SeekOrigin.Current);
-                    if (v.VoiceItems == null)
-                        writer.Write((int)0);
-                    else
-                        writer.Write((int)(v.VoiceItems.Count));
-                    writer.Seek(20, SeekOrigin.Current);
-                    writer.Write((int)(v.Text.Length));
-                    writer.Write(v.Text.ToCharArray());
-                    // Tag must be non-null here. An empty tag writes only its zero length.
-                    writer.Write((int)(v.Tag.Length));
-                    if (v.Tag.Length > 0)
+                    writer.Write((int)lv.Id);
+                    writer.Write((int)lv.Voices.Count);
+                    // Text lengths are counts of chars, not bytes. ReadChars on the other side decodes
+                    // that many chars with the same default UTF-8 encoding.
+                    writer.Write((int)(lv.Text.Length));
+                    writer.Seek(12, SeekOrigin.Current);
+                    writer.Write(lv.Text.ToCharArray());
+                    foreach (Voice v in lv.Voices)
                     {
-                        writer.Write(v.Tag.ToCharArray());
-                    }
-                    // Voice items are written only when sound data exists. ReadWav likewise reads
-                    // items only after a non-zero sample count.
-                    if (v.SoundData == null || v.SoundData.Length == 0)
-                    {
-                        writer.Write((int)0);
-                    }
-                    else
-                    {
-                        writer.Write((int)(v.SoundData.Length));
-                        foreach (short s in v.SoundData)
-                            writer.Write(s);
-                        foreach (VoiceItem item in v.VoiceItems)
+                        writer.Seek(8, SeekOrigin.Current);
+                        if (v.VoiceItems == null)
+                            writer.Write((int)0);
+                        else
+                            writer.Write((int)(v.VoiceItems.Count));
+                        writer.Seek(20, SeekOrigin.Current);
+                        writer.Write((int)(v.Text.Length));
+                        writer.Write(v.Text.ToCharArray());
+                        // Tag must be non-null here. An empty tag writes only its zero length.
+                        writer.Write((int)(v.Tag.Length));
+                        if (v.Tag.Length > 0)
                         {
-                            writer.Seek(32, SeekOrigin.Current);
-                            writer.Write((int)item.Tone);
-                            writer.Write((int)item.Offset);
-                            writer.Write((int)item.Length);
-                            // ReadWav always reads exactly 39 doubles per item, so every MfccArray
-                            // must hold 39 values or the rest of the file misaligns.
-                            foreach (double d in item.MfccArray)
+                            writer.Write(v.Tag.ToCharArray());
+                        }
+                        // Voice items are written only when sound data exists. ReadWav likewise reads
+                        // items only after a non-zero sample count.
+                        if (v.SoundData == null || v.SoundData.Length == 0)
+                        {
+                            writer.Write((int)0);
+                        }
+                        else
+                        {
+                            writer.Write((int)(v.SoundData.Length));
+                            foreach (short s in v.SoundData)
+                                writer.Write(s);
+                            foreach (VoiceItem item in v.VoiceItems)
                             {
-                                temp = (double)d;
-                                writer.Write(temp);
+                                writer.Seek(32, SeekOrigin.Current);
+                                writer.Write((int)item.Tone);
+                                writer.Write((int)item.Offset);
+                                writer.Write((int)item.Length);
+                                // ReadWav always reads exactly 39 doubles per item, so every MfccArray
+                                // must hold 39 values or the rest of the file misaligns.
+                                foreach (double d in item.MfccArray)
+                                {
+                                    temp = (double)d;
+                                    writer.Write(temp);
+                                }
+                                writer.Seek(156, SeekOrigin.Current);
                             }
-                            writer.Seek(156, SeekOrigin.Current);
                         }
                     }
                 }
+
+
+                writer.Close();
             }
-
-
-            writer.Close();
         }
         /// <summary>
         /// Rebuilds the library set from the file. A missing file leaves it empty.
@@ -769,70 +771,72 @@ namespace ExcelPlus
             {
                 return;
             }
-            BinaryReader reader = new BinaryReader(File.Open(strPaht, FileMode.Open));
-            reader.BaseStream.Seek(12, SeekOrigin.Begin);
-          int count = reader.ReadInt32();
-          reader.BaseStream.Seek(32, SeekOrigin.Begin);
-            for (int i = 0; i < count; i++)
+            using (BinaryReader reader = new BinaryReader(File.Open(strPaht, FileMode.Open)))
             {
-                reader.BaseStream.Seek(8, SeekOrigin.Current);
-                LibraryVoice lib = new LibraryVoice();
-                lib.Id =  reader.ReadInt32();
-                int voicesCount = reader.ReadInt32();
-                int textLength = reader.ReadInt32();
-                reader.BaseStream.Seek(12, SeekOrigin.Current);
-                lib.Text = new string(reader.ReadChars(textLength));
-                for (int j = 0; j < voicesCount; j++)
+                reader.BaseStream.Seek(12, SeekOrigin.Begin);
+              int count = reader.ReadInt32();
+              reader.BaseStream.Seek(32, SeekOrigin.Begin);
+                for (int i = 0; i < count; i++)
                 {
-                    Voice v = new Voice();
                     reader.BaseStream.Seek(8, SeekOrigin.Current);
-                    int voiceItemCount = reader.ReadInt32();
-                    reader.BaseStream.Seek(20, SeekOrigin.Current);
-                    textLength = reader.ReadInt32();
-                    v.Text = new string(reader.ReadChars(textLength));
-                    textLength = reader.ReadInt32();
-                    if (textLength > 0)
-                        v.Tag = new string(reader.ReadChars(textLength));
-                    int length = reader.ReadInt32();
-                    // A voice saved without sound data has no item records after its sample count,
-                    // so it is added bare.
-                    if (length == 0)
+                    LibraryVoice lib = new LibraryVoice();
+                    lib.Id =  reader.ReadInt32();
+                    int voicesCount = reader.ReadInt32();
+                    int textLength = reader.ReadInt32();
+                    reader.BaseStream.Seek(12, SeekOrigin.Current);
+                    lib.Text = new string(reader.ReadChars(textLength));
+                    for (int j = 0; j < voicesCount; j++)
                     {
-                        lib.Voices.Add(v);
-                        continue;
-                    }
-                    short[] soundData = new short[length];
-                    for (int m = 0; m < length; m++)
-                    {
-                        soundData[m] = reader.ReadInt16();
-                    }
-                    v.SoundData = soundData;
-                    VoiceItem item;
-                    double[] mfccArray;
-
-                    for (int k = 0; k < voiceItemCount; k++)
-                    {
-                        item = new VoiceItem();
-                        reader.BaseStream.Seek(32, SeekOrigin.Current);
-                        item.Tone = reader.ReadInt32();
-                        item.Offset = reader.ReadInt32();
-                        item.Length = reader.ReadInt32();
-                        // Fixed at 39 to mirror WriteWav; the item count, not the file, decides
-                        // how many arrays follow.
-                        mfccArray = new double[39];
-                        for (int count1 = 0; count1 < 39; count1++)
+                        Voice v = new Voice();
+                        reader.BaseStream.Seek(8, SeekOrigin.Current);
+                        int voiceItemCount = reader.ReadInt32();
+                        reader.BaseStream.Seek(20, SeekOrigin.Current);
+                        textLength = reader.ReadInt32();
+                        v.Text = new string(reader.ReadChars(textLength));
+                        textLength = reader.ReadInt32();
+                        if (textLength > 0)
+                            v.Tag = new string(reader.ReadChars(textLength));
+                        int length = reader.ReadInt32();
+                        // A voice saved without sound data has no item records after its sample count,
+                        // so it is added bare.
+                        if (length == 0)
                         {
-                            mfccArray[count1] = reader.ReadDouble();
+                            lib.Voices.Add(v);
+                            continue;
                         }
-                        item.MfccArray = mfccArray;
-                        reader.BaseStream.Seek(156, SeekOrigin.Current);
-                        v.VoiceItems.Add(item);
+                        short[] soundData = new short[length];
+                        for (int m = 0; m < length; m++)
+                        {
+                            soundData[m] = reader.ReadInt16();
+                        }
+                        v.SoundData = soundData;
+                        VoiceItem item;
+                        double[] mfccArray;
+
+                        for (int k = 0; k < voiceItemCount; k++)
+                        {
+                            item = new VoiceItem();
+                            reader.BaseStream.Seek(32, SeekOrigin.Current);
+                            item.Tone = reader.ReadInt32();
+                            item.Offset = reader.ReadInt32();
+                            item.Length = reader.ReadInt32();
+                            // Fixed at 39 to mirror WriteWav; the item count, not the file, decides
+                            // how many arrays follow.
+                            mfccArray = new double[39];
+                            for (int count1 = 0; count1 < 39; count1++)
+                            {
+                                mfccArray[count1] = reader.ReadDouble();
+                            }
+                            item.MfccArray = mfccArray;
+                            reader.BaseStream.Seek(156, SeekOrigin.Current);
+                            v.VoiceItems.Add(item);
+                        }
+                        lib.Voices.Add(v);
                     }
-                    lib.Voices.Add(v);
+                    libraries.Add(lib);
                 }
-                libraries.Add(lib);
+                reader.Close();
             }
-            reader.Close();
         }
     }
 }
