@@ -187,12 +187,15 @@ namespace ExcelPlus
                     try
                     {
                         // When the clipboard cannot be set, the method returns before the cell
-                        // text is changed, so the cell keeps its text.
+                        // text is changed, so the cell keeps its text and nothing is pushed.
                         System.Windows.Forms.Clipboard.SetText(ActiveCell.Text.Substring((int)SelectionStart, (int)SelectionLength));
                     }
                     catch (Exception catched)
                     {
                         CellChanging += grid_CellChanging;
+                        FeedBack();
+                        // An empty selection has nothing to cut; any other failure is the clipboard's.
+                        if (SelectionLength > 0) Ins.fM.AutoMessage("剪切失败：" + catched.Message, 3000);
                         return;
                     }
                     ActiveCell.Text = cell.strNew;

@@ -98,12 +98,11 @@ namespace ExcelPlus
                     {
                         if (cellText == s)
                         {
-                            // strings0 has node0.Level entries and arrayColNums has cindex
-                            // entries; when fewer ancestor columns exist than tree levels, indexes
-                            // past cindex read the unused zero slots of arrayColNums.
-                            for (int i2 = 0; i2 < strings0.Length; i2++)
+                            // Each ancestor column gets the ancestor of its own level:
+                            // strings0[k] is the ancestor at level node0.Level - 1 - k.
+                            for (int i2 = 0; i2 < cindex; i2++)
                             {
-                                Cell(i, arrayColNums[i2]).Text = strings0[i2];
+                                Cell(i, arrayColNums[i2]).Text = strings0[node0.Level - 1 - arrayColLevels[i2]];
                                 // rindex counts cells written, not rows matched, so one matching
                                 // row with three ancestor columns adds 3.
                                 rindex++;
@@ -183,18 +182,18 @@ namespace ExcelPlus
                 node1 = node0;
                 for (i1 = 0; i1 < strings0.Length; i1++)
                 {
-                    // The first entry is the direct parent and later entries go upward, matching
-                    // the descending level order of arrayColNums, so strings0[0] lands in the
-                    // deepest ancestor column.
+                    // The first entry is the direct parent and later entries go upward, so
+                    // strings0[k] is the ancestor at level node0.Level - 1 - k.
                     strings0[i1] = node1.Parent.Text;
                     if (node1.Parent == null) break;
                     node1 = node1.Parent;
                 }
                 cells = new List<Cell>(1);
-                for (i1 = 0; i1 < strings0.Length; i1++)
+                // Each empty ancestor column gets the ancestor of its own level.
+                for (i1 = 0; i1 < cindex; i1++)
                 {
-                    cells.Add(new Cell(new System.Drawing.Point(ActiveCell.Row, arrayColNums[i1]), Cell(ActiveCell.Row, arrayColNums[i1]).Text, strings0[i1]));
-                    Cell(ActiveCell.Row, arrayColNums[i1]).Text = strings0[i1];
+                    cells.Add(new Cell(new System.Drawing.Point(ActiveCell.Row, arrayColNums[i1]), Cell(ActiveCell.Row, arrayColNums[i1]).Text, strings0[node0.Level - 1 - arrayColLevels[i1]]));
+                    Cell(ActiveCell.Row, arrayColNums[i1]).Text = strings0[node0.Level - 1 - arrayColLevels[i1]];
 
                     // The filled column is dropped from csCopy so later navigation treats it as
                     // already entered.
@@ -203,8 +202,8 @@ namespace ExcelPlus
                 // All ancestor cells go onto the undo stack as one AutoInput step, so a single
                 // undo clears the whole auto-filled chain.
                 PushAutoInput(cells);
-                // After the loop i1 equals strings0.Length, so this returns the last column
-                // written, which is the root-level column after the descending sort.
+                // After the loop i1 equals cindex, so this returns the last column written,
+                // which is the highest-level ancestor column after the descending sort.
                 return arrayColNums[i1 - 1];
             }
             else
@@ -278,10 +277,11 @@ namespace ExcelPlus
                     node1 = node1.Parent;
                 }
                 cells = new List<Cell>(1);
-                for (i1 = 0; i1 < strings0.Length; i1++)
+                // Each empty ancestor column gets the ancestor of its own level.
+                for (i1 = 0; i1 < cindex; i1++)
                 {
-                    cells.Add(new Cell(new System.Drawing.Point(row, arrayColNums[i1]), Cell(row, arrayColNums[i1]).Text, strings0[i1]));
-                    Cell(row, arrayColNums[i1]).Text = strings0[i1];
+                    cells.Add(new Cell(new System.Drawing.Point(row, arrayColNums[i1]), Cell(row, arrayColNums[i1]).Text, strings0[node0.Level - 1 - arrayColLevels[i1]]));
+                    Cell(row, arrayColNums[i1]).Text = strings0[node0.Level - 1 - arrayColLevels[i1]];
 
                     // The filled column is removed from the pending input positions so it is
                     // skipped when moving to the next column.
@@ -339,8 +339,8 @@ namespace ExcelPlus
         private void CreateNodes(object ob)
         {
             int i, j, id, cindex;
-            // The row number is passed boxed through the thread pool callback and converted back
-            // here.
+            // Posted to the UI thread, which alone reads the row and fills the queues; the row
+            // number is passed boxed and converted back here.
             int k = Convert.ToInt32(ob);
             #region 相对k行创建新子节点
             string s = null;
@@ -498,12 +498,13 @@ namespace ExcelPlus
             }
             col0 = GetNextCol(num,false);
             // With no next column the row is complete: queued new tree values are turned into
-            // nodes on a worker thread, then the cursor wraps to the first column of the next row.
+            // nodes on the UI thread once this key is handled, then the cursor wraps to the first
+            // column of the next row.
             if (col0 == null)
             {
                 if (nNums != null && nNums.Count > 0)
                 {
-                    ThreadPool.QueueUserWorkItem(new WaitCallback(CreateNodes),
+                    BeginInvoke(new WaitCallback(CreateNodes),
                         ActiveCell.Row);
                 }
                 col0 = GetNextCol(0,false);
@@ -605,7 +606,8 @@ namespace ExcelPlus
                 switch (item.DataType)
                 {
                     case DataTypeEnum.数值:
-                        this.Column(item.Num).Mask = MaskEnum.Integral;
+                        // A column with decimal digits takes a decimal point.
+                        this.Column(item.Num).Mask = item.DecimalDigits > 0 ? MaskEnum.Number : MaskEnum.Integral;
                         this.Column(item.Num).DecimalLength = item.DecimalDigits;
                         break;
                     default:

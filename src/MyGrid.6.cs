@@ -268,8 +268,10 @@ namespace ExcelPlus
             this.mAutoScanLastDataCell = true;
 
             // The scan never returns, so it gets a thread of its own: on the pool, each open sheet
-            // would hold a pool thread for good and starve the work queued later.
-            new Thread(this.ScanLastData) { IsBackground = true }.Start();
+            // would hold a pool thread for good and starve the work queued later. A worker of an
+            // earlier start that still waits ends when it sees that it is no longer scanThread.
+            scanThread = new Thread(this.ScanLastData) { IsBackground = true };
+            scanThread.Start();
         }
 
         /// <summary>
@@ -286,9 +288,9 @@ namespace ExcelPlus
         /// </summary>
         private void ScanLastData(object obj)
         {
-            // Runs on a pool thread until StopScanLastData or an exit code ends it. Each pass
-            // finds the last row and column holding any text, then waits for the undo count to
-            // change. A fresh LastDataCell is made on every start.
+            // Runs on its own thread until StopScanLastData, a later start or an exit code ends
+            // it. Each pass finds the last row and column holding any text, then waits for the
+            // undo count to change. A fresh LastDataCell is made on every start.
             lastDataCell = new LastDataCell();
 
             // Local counters: the i and j fields are also written on the UI thread.
@@ -296,7 +298,7 @@ namespace ExcelPlus
             bool br = false;//标志是否找到
 
             //持续进行扫描
-            while (this.mAutoScanLastDataCell && Ins.enumExitCode == ExitCodeEnum.NoError)
+            while (this.mAutoScanLastDataCell && scanThread == Thread.CurrentThread && Ins.enumExitCode == ExitCodeEnum.NoError)
             {
                 // Rows are scanned bottom-up over columns 1 and up, and the first row with text
                 // wins. Row 0 is included, so a sheet with only headers gives row 0.
@@ -371,7 +373,7 @@ namespace ExcelPlus
                     isPrepareRedo = false;
                     #region 获取当前悔操作步骤数，每200毫秒对两个悔步骤数进行比较，发生变化才继续运行扫描。
                     lastDataCell.intUndosCount = Undo.Count;
-                    while ((lastDataCell.intUndosCount == Undo.Count) && this.mAutoScanLastDataCell && Ins.enumExitCode == ExitCodeEnum.NoError)
+                    while ((lastDataCell.intUndosCount == Undo.Count) && this.mAutoScanLastDataCell && scanThread == Thread.CurrentThread && Ins.enumExitCode == ExitCodeEnum.NoError)
                     {
                         Thread.Sleep(200);
                     }
@@ -382,7 +384,7 @@ namespace ExcelPlus
                 else
                 {
                     #region 非活动文档
-                    while (doc == null && this.mAutoScanLastDataCell && Ins.enumExitCode == ExitCodeEnum.NoError)
+                    while (doc == null && this.mAutoScanLastDataCell && scanThread == Thread.CurrentThread && Ins.enumExitCode == ExitCodeEnum.NoError)
                     {
                         Thread.Sleep(1000);
                     }
@@ -776,20 +778,21 @@ namespace ExcelPlus
             {
                 Ins.fM.AutoMessage(list2.Count + " 个表头名称被修改," + list.Count + " 个表头被找到", 3000);
             }
-            // Each new header gets a new id and a data type taken from the first non-empty cell
-            // found from index on, and row 0 is updated.
+            // Each new header gets a new id and a data type taken from its column's first
+            // non-empty cell in the selection from index on (none: string), and row 0 is updated.
             base.AutoRedraw = false;
             foreach (int colNum in list)//扫描找到新加的表头
             {
-                while (index <= base.Selection.LastRow && string.IsNullOrEmpty(base.Cell(index, colNum).Text))//锁定第一行非空单元格设置表头数据类型
+                int row = index;
+                while (row <= base.Selection.LastRow && string.IsNullOrEmpty(base.Cell(row, colNum).Text))//锁定第一行非空单元格设置表头数据类型
                 {
-                    index++;
+                    row++;
                 }
                 Col col = new Col();
                 col.Text = base.Cell(base.Selection.FirstRow, colNum).Text;
                 col.Num = colNum;
                 col.Id = this.cols.GetCreateId();
-                col.DataType = this.GetDataType(base.Cell(index, colNum).Text);
+                col.DataType = this.GetDataType(row <= base.Selection.LastRow ? base.Cell(row, colNum).Text : null);
                 this.cols.Add(col);
                 base.Cell(0, col.Num).Text = col.Text;
             }

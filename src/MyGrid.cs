@@ -206,6 +206,7 @@ namespace ExcelPlus
 
         #region 下拉式输入栏位切换
         private bool mAutoScanLastDataCell = true;//启动自动识别到最后填入栏位
+        private Thread scanThread;//最近启动的扫描线程；此前启动的扫描线程见到它已更换即结束
         #endregion
 
         #region 自动移动活动单元格所用的列表
@@ -1021,14 +1022,14 @@ namespace ExcelPlus
                     return new Position(base.ActiveCell.Row, csCopy[0]);
                 }
                 // When the queue is empty, the row is finished. The queue is refilled, tree nodes
-                // are built off the UI thread when node numbers exist, code and price are added
-                // for that row, and the next row starts at the first stop.
+                // are built (posted to the UI thread) when node numbers exist, code and price are
+                // added for that row, and the next row starts at the first stop.
                 csCopy.Clear();
                 csCopy.AddRange(cs);
 
                 if (nNums != null && nNums.Count > 0)
                 {
-                    ThreadPool.QueueUserWorkItem(CreateNodes, base.ActiveCell.Row);
+                    BeginInvoke(new WaitCallback(CreateNodes), base.ActiveCell.Row);
                 }
 
                 this.AddCodePrice(base.ActiveCell.Row);

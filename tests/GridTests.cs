@@ -697,6 +697,78 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
+        public void TreeColumnsGetTheAncestorOfTheirOwnLevel()
+        {
+            Ui.RunSta(() =>
+            {
+                MyGrid g = Sheet.New();
+                MyTreeView tree = new MyTreeView();
+                tree.id = 1;
+                tree.AddNode(null, "食品", 0);
+                tree.AddNode("食品", "水果", 1);
+                tree.AddNode("水果", "苹果", 2);
+                g.treeViews.Add(tree);
+                Col top = Sheet.AddCol(g, 1, 5, "大类", DataTypeEnum.字符串);
+                top.TreeId = 1;
+                Col leaf = Sheet.AddCol(g, 3, 7, "小类", DataTypeEnum.字符串);
+                leaf.TreeId = 1;
+                leaf.TreeLevel = 2;
+                // No column of level 1: typed, and as the designer fills a range.
+                Sheet.Type(g, 1, 7, "苹果");
+                g.grid_KeyDown(g, new KeyEventArgs(Keys.Return));
+                g.Cell(2, 7).Text = "苹果";
+                g.AutoCompleteNode("苹果", new RowRange(2, 2), leaf, g.treeViews);
+                // A level-1 column the user already filled is kept.
+                Sheet.AddCol(g, 2, 6, "中类", DataTypeEnum.字符串).TreeId = 1;
+                g.cols.GetColByNum(6).TreeLevel = 1;
+                g.Cell(3, 6).Text = "水果";
+                Sheet.Type(g, 3, 7, "苹果");
+                g.grid_KeyDown(g, new KeyEventArgs(Keys.Return));
+                for (int r = 1; r <= 3; r++)
+                {
+                    Assert.Equal("食品", g.Cell(r, 5).Text);
+                    Assert.Equal("", g.Cell(r, 0).Text);
+                }
+                Assert.Equal("水果", g.Cell(3, 6).Text);
+            });
+        }
+
+        [Fact]
+        public void SearchHeaderTypesEachNewColumnFromItsOwnFirstValue()
+        {
+            Ui.RunSta(() =>
+            {
+                MyGrid g = Sheet.New();
+                g.Cell(1, 1).Text = "名称";
+                g.Cell(1, 2).Text = "数量";
+                g.Cell(2, 2).Text = "5";
+                g.Cell(3, 1).Text = "x";
+                g.SelectCells(1, 1, 3, 2);
+                g.SearchHeader();
+                Assert.Equal(DataTypeEnum.字符串, g.GetColByName("名称").DataType);
+                Assert.Equal(DataTypeEnum.数值, g.GetColByName("数量").DataType);
+            });
+        }
+
+        [Fact]
+        public void CutOfNoTextInTheCellEditorLeavesUndoOff()
+        {
+            Ui.RunSta(() =>
+            {
+                MyGrid g = Sheet.New();
+                g.SelectCell(1, 1);
+                Message down = Message.Create(g.Handle, 0x100, (IntPtr)Keys.A, IntPtr.Zero);
+                g.PreProcessMessage(ref down);
+                Key(g, 0x102, 'a');
+                Assert.True(g.IsFocusedCell);
+                g.Cut();
+                Assert.Empty(g.Undo);
+                Assert.False(Ins.fM.toolStripSplitButton_undo.Enabled);
+                Assert.Equal("a", g.ActiveCell.Text);
+            });
+        }
+
+        [Fact]
         public void PreviousPageAfterLastPageMovesUpAPage()
         {
             Ui.RunSta(() =>
