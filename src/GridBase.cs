@@ -152,8 +152,11 @@ namespace ExcelPlus
 				
 				case Keys.W | Keys.Control:
 				default:
-					// Any printable key marks the cell as being edited.
-					if(char.IsControl((char)(int)msg.WParam) == false)
+					// Any key that types a character marks the cell as being edited; WParam holds
+					// a virtual-key code, so arrows, Delete, Home or F keys are told apart by it.
+					Keys key = keyData & Keys.KeyCode;
+					if((keyData & (Keys.Control | Keys.Alt)) == 0 && (key == Keys.Space || (key >= Keys.D0 && key <= Keys.Z)
+						|| (key >= Keys.NumPad0 && key <= Keys.Divide) || (key >= Keys.Oem1 && key <= Keys.Oem102)))
 					{
 						isFocusedCell = true;
 					}

@@ -29,8 +29,8 @@ namespace ExcelPlus
         {
             try
             {
-                // Row 0 and the last two rows of the navigation grid are rejected, so only rows 1
-                // to Rows-3 can position.
+                // Row 0 and the last row of the navigation grid (全部) are rejected, so only the
+                // period rows 1 to Rows-2 can position.
                 if (row < 1 || row + 2 > gridA.Rows)
                 {
                     return;

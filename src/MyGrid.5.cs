@@ -750,7 +750,7 @@ namespace ExcelPlus
                         }
                         else if (((22.5 + 45) < angel) && (angel <= (22.5 + 45 + 45)))
                         {
-                            HandVScroll(-(int)(mouseHandInfo.rate *0.7));
+                            HandVScroll(-(int)mouseHandInfo.rate);
                         }
                         else if (((22.5 + 45 + 45) < angel) && (angel <= (22.5 + 45 + 45 + 45)))
                         {
@@ -761,7 +761,7 @@ namespace ExcelPlus
                         {
                             HandHScroll(-(int)mouseHandInfo.rate);
                         }
-                        else if ((-180 < angel) && (angel < (-22 - 45 - 45 - 45))
+                        else if ((-180 < angel) && (angel < (-22.5 - 45 - 45 - 45))
                             || ((22.5 + 45 + 45 + 45) < angel) && (angel < 180))
                         {
                             HandHScroll(-(int)mouseHandInfo.rate);

@@ -127,8 +127,9 @@ namespace ExcelPlus
             {
                 if (e.Row == 0 && e.Col > 0)
                 {
+                    using (Font font = new Font("", Ins.fontHeader.Size, FontStyle.Regular))
                     e.Graphics.DrawString(e.Col.ToString(),
-                        new Font("", Ins.fontHeader.Size, FontStyle.Regular),
+                        font,
                         Brushes.Black,
                         e.Bounds.Location);
                 }
@@ -137,9 +138,10 @@ namespace ExcelPlus
             {
                 if (e.Row == 0 && e.Col > 0)
                 {
+                    using (Font font = new Font("", Ins.fontHeader.Size, FontStyle.Regular))
                     e.Graphics.DrawString(
                         Common.NumToLetter(e.Col),
-                        new Font("", Ins.fontHeader.Size, FontStyle.Regular),
+                        font,
                         Brushes.Black,
                         e.Bounds.Location);
                 }
@@ -653,8 +655,7 @@ namespace ExcelPlus
             // Each grid of the document counts itself once, even after disposal. The grid that
             // brings the count to doc.SheetsCount raises the document-opened event. Resetting
             // SheetsCount to 0 keeps later increments from matching again.
-            Interlocked.Increment(ref this.doc.opennedTabPage);
-            if (this.doc.opennedTabPage == this.doc.SheetsCount)//所有TabPage的Grid都已经扫描到有效数据范围了，应当更新文档形式和统计信息赋值了。
+            if (Interlocked.Increment(ref this.doc.opennedTabPage) == this.doc.SheetsCount)//所有TabPage的Grid都已经扫描到有效数据范围了，应当更新文档形式和统计信息赋值了。
             {
                 doc.OpennedDocumentEvent();
 
@@ -875,7 +876,7 @@ namespace ExcelPlus
                             // The trimmed name is swapped for its quoted id, e.g. "Qty" becomes
                             // "7" when that column's id is 7. An unknown name rejects the whole
                             // formula.
-                            this.int0 = this.GetColIdByName(this.string1.Trim());
+                            this.int0 = this.string1 == null ? -1 : this.GetColIdByName(this.string1.Trim());
                             if (this.int0 == -1)
                             {
                                 return null;

@@ -1285,6 +1285,7 @@ namespace ExcelPlus
                 // represents k+1 steps back.
                 foreach (ToolStripMenuItem e in this.undoItems)
                 {
+                    e.MouseEnter -= new EventHandler(toolStrip_MouseEnter);// attached once only
                     e.MouseEnter += new EventHandler(toolStrip_MouseEnter);
                     toolStripItems[int0++] = e;
                 }
@@ -1313,6 +1314,7 @@ namespace ExcelPlus
 
                 foreach (ToolStripMenuItem e in this.redoItems)
                 {
+                    e.MouseEnter -= new EventHandler(toolStrip_MouseEnter);
                     e.MouseEnter += new EventHandler(toolStrip_MouseEnter);
                     toolStripItems[int0++] = e;
                 }
