@@ -127,8 +127,9 @@ namespace ExcelPlus
             {
                 if (e.Row == 0 && e.Col > 0)
                 {
+                    using (Font font = new Font("", Ins.fontHeader.Size, FontStyle.Regular))
                     e.Graphics.DrawString(e.Col.ToString(),
-                        new Font("", Ins.fontHeader.Size, FontStyle.Regular),
+                        font,
                         Brushes.Black,
                         e.Bounds.Location);
                 }
@@ -137,9 +138,10 @@ namespace ExcelPlus
             {
                 if (e.Row == 0 && e.Col > 0)
                 {
+                    using (Font font = new Font("", Ins.fontHeader.Size, FontStyle.Regular))
                     e.Graphics.DrawString(
                         Common.NumToLetter(e.Col),
-                        new Font("", Ins.fontHeader.Size, FontStyle.Regular),
+                        font,
                         Brushes.Black,
                         e.Bounds.Location);
                 }
@@ -268,8 +270,10 @@ namespace ExcelPlus
             this.mAutoScanLastDataCell = true;
 
             // The scan never returns, so it gets a thread of its own: on the pool, each open sheet
-            // would hold a pool thread for good and starve the work queued later.
-            new Thread(this.ScanLastData) { IsBackground = true }.Start();
+            // would hold a pool thread for good and starve the work queued later. A worker of an
+            // earlier start that still waits ends when it sees that it is no longer scanThread.
+            scanThread = new Thread(this.ScanLastData) { IsBackground = true };
+            scanThread.Start();
         }
 
         /// <summary>
@@ -286,9 +290,9 @@ namespace ExcelPlus
         /// </summary>
         private void ScanLastData(object obj)
         {
-            // Runs on a pool thread until StopScanLastData or an exit code ends it. Each pass
-            // finds the last row and column holding any text, then waits for the undo count to
-            // change. A fresh LastDataCell is made on every start.
+            // Runs on its own thread until StopScanLastData, a later start or an exit code ends
+            // it. Each pass finds the last row and column holding any text, then waits for the
+            // undo count to change. A fresh LastDataCell is made on every start.
             lastDataCell = new LastDataCell();
 
             // Local counters: the i and j fields are also written on the UI thread.
@@ -296,7 +300,7 @@ namespace ExcelPlus
             bool br = false;//标志是否找到
 
             //持续进行扫描
-            while (this.mAutoScanLastDataCell && Ins.enumExitCode == ExitCodeEnum.NoError)
+            while (this.mAutoScanLastDataCell && scanThread == Thread.CurrentThread && Ins.enumExitCode == ExitCodeEnum.NoError)
             {
                 // Rows are scanned bottom-up over columns 1 and up, and the first row with text
                 // wins. Row 0 is included, so a sheet with only headers gives row 0.
@@ -371,7 +375,7 @@ namespace ExcelPlus
                     isPrepareRedo = false;
                     #region 获取当前悔操作步骤数，每200毫秒对两个悔步骤数进行比较，发生变化才继续运行扫描。
                     lastDataCell.intUndosCount = Undo.Count;
-                    while ((lastDataCell.intUndosCount == Undo.Count) && this.mAutoScanLastDataCell && Ins.enumExitCode == ExitCodeEnum.NoError)
+                    while ((lastDataCell.intUndosCount == Undo.Count) && this.mAutoScanLastDataCell && scanThread == Thread.CurrentThread && Ins.enumExitCode == ExitCodeEnum.NoError)
                     {
                         Thread.Sleep(200);
                     }
@@ -382,7 +386,7 @@ namespace ExcelPlus
                 else
                 {
                     #region 非活动文档
-                    while (doc == null && this.mAutoScanLastDataCell && Ins.enumExitCode == ExitCodeEnum.NoError)
+                    while (doc == null && this.mAutoScanLastDataCell && scanThread == Thread.CurrentThread && Ins.enumExitCode == ExitCodeEnum.NoError)
                     {
                         Thread.Sleep(1000);
                     }
@@ -651,8 +655,7 @@ namespace ExcelPlus
             // Each grid of the document counts itself once, even after disposal. The grid that
             // brings the count to doc.SheetsCount raises the document-opened event. Resetting
             // SheetsCount to 0 keeps later increments from matching again.
-            Interlocked.Increment(ref this.doc.opennedTabPage);
-            if (this.doc.opennedTabPage == this.doc.SheetsCount)//所有TabPage的Grid都已经扫描到有效数据范围了，应当更新文档形式和统计信息赋值了。
+            if (Interlocked.Increment(ref this.doc.opennedTabPage) == this.doc.SheetsCount)//所有TabPage的Grid都已经扫描到有效数据范围了，应当更新文档形式和统计信息赋值了。
             {
                 doc.OpennedDocumentEvent();
 
@@ -776,20 +779,21 @@ namespace ExcelPlus
             {
                 Ins.fM.AutoMessage(list2.Count + " 个表头名称被修改," + list.Count + " 个表头被找到", 3000);
             }
-            // Each new header gets a new id and a data type taken from the first non-empty cell
-            // found from index on, and row 0 is updated.
+            // Each new header gets a new id and a data type taken from its column's first
+            // non-empty cell in the selection from index on (none: string), and row 0 is updated.
             base.AutoRedraw = false;
             foreach (int colNum in list)//扫描找到新加的表头
             {
-                while (index <= base.Selection.LastRow && string.IsNullOrEmpty(base.Cell(index, colNum).Text))//锁定第一行非空单元格设置表头数据类型
+                int row = index;
+                while (row <= base.Selection.LastRow && string.IsNullOrEmpty(base.Cell(row, colNum).Text))//锁定第一行非空单元格设置表头数据类型
                 {
-                    index++;
+                    row++;
                 }
                 Col col = new Col();
                 col.Text = base.Cell(base.Selection.FirstRow, colNum).Text;
                 col.Num = colNum;
                 col.Id = this.cols.GetCreateId();
-                col.DataType = this.GetDataType(base.Cell(index, colNum).Text);
+                col.DataType = this.GetDataType(row <= base.Selection.LastRow ? base.Cell(row, colNum).Text : null);
                 this.cols.Add(col);
                 base.Cell(0, col.Num).Text = col.Text;
             }
@@ -872,7 +876,7 @@ namespace ExcelPlus
                             // The trimmed name is swapped for its quoted id, e.g. "Qty" becomes
                             // "7" when that column's id is 7. An unknown name rejects the whole
                             // formula.
-                            this.int0 = this.GetColIdByName(this.string1.Trim());
+                            this.int0 = this.string1 == null ? -1 : this.GetColIdByName(this.string1.Trim());
                             if (this.int0 == -1)
                             {
                                 return null;
