@@ -88,6 +88,7 @@ namespace ExcelPlus
                 else
             {
                 cmd.CommandText = "SELECT COUNT(*) FROM backup WHERE wjm LIKE @filename";
+                cmd.Parameters.Clear();
                 cmd.Parameters.AddWithValue("@filename", "%" + filename + "%");
                 reader = cmd.ExecuteReader();
                 reader.Read();
@@ -96,6 +97,7 @@ namespace ExcelPlus
                 reader.Close();
 
                 cmd.CommandText = "SELECT id,wjm,xgsj,wjdx FROM backup WHERE wjm LIKE @filename ORDER BY xgsj DESC";
+                cmd.Parameters.Clear();
                 cmd.Parameters.AddWithValue("@filename", "%" + filename + "%");
             }
             reader = cmd.ExecuteReader();
@@ -645,17 +647,19 @@ namespace ExcelPlus
         private bool StartSaveFile()
         {
             cmd.CommandText = "SELECT wjl FROM backup WHERE id = @id";
+            cmd.Parameters.Clear();
             cmd.Parameters.AddWithValue("@id", id);
             reader = cmd.ExecuteReader();
             reader.Read();
             byte[] bytes;
             bytes = reader.GetValue(0) as byte[];
-
-            BinaryWriter writer = new BinaryWriter(File.Open(stringFullFileName, FileMode.Create));
-            writer.BaseStream.Position = 0;
-            writer.Write(bytes, 0, bytes.Length);
-            writer.Close();
             reader.Close();
+
+            using (BinaryWriter writer = new BinaryWriter(File.Open(stringFullFileName, FileMode.Create)))
+            {
+                writer.BaseStream.Position = 0;
+                writer.Write(bytes, 0, bytes.Length);
+            }
 
             return true;
         }
@@ -715,13 +719,14 @@ namespace ExcelPlus
             }
 
             cmd.CommandText = "SELECT wjl FROM backup WHERE id = @id";
+            cmd.Parameters.Clear();
             cmd.Parameters.AddWithValue("@id", id);
             reader = cmd.ExecuteReader();
             reader.Read();
             byte[] bytes;
             bytes = reader.GetValue(0) as byte[];
-            MemoryStream stream = new MemoryStream(bytes);
             reader.Close();
+            MemoryStream stream = new MemoryStream(bytes);
 
             frmPreview fp = new frmPreview();
 

@@ -176,6 +176,10 @@ namespace ExcelPlus
         private void Load_tabPage_TreeView()
         {
             //清空ui
+            // Trees no longer in opTrees (replaced by a reload or deleted) are disposed, not just removed.
+            foreach (Control c in new System.Collections.ArrayList(splitContainer_tree.Panel1.Controls))
+                if (!opTrees.Contains(c as MyTreeView))
+                    c.Dispose();
             splitContainer_tree.Panel1.Controls.Clear();           
             cmb_selectMyTreeView.Items.Clear();
             lst_selectMyTreeView.Items.Clear();
@@ -1062,7 +1066,10 @@ namespace ExcelPlus
             }
 
             // This pass creates, removes or renames columns so that every named row has a Col
-            // before the field-writing pass looks it up by GetColId.
+            // before the field-writing pass looks it up by GetColId. The formula check after it
+            // reads the new names, and a formula error restores the columns saved here.
+            Cols savedCols = doc.cols.Clone();
+            Dictionary<int, int> savedRowId = new Dictionary<int, int>(dicRowId);
             for (int i = 1; i < gridBase_Header.Rows - 1; i++)
             {
                 sw = gridBase_Header.Cell(i, nName).Text.Trim();
@@ -1143,6 +1150,11 @@ namespace ExcelPlus
                     lsv_error.Items[i0 - 1].Text = i0.ToString();
                     i0++;
                 }
+                doc.cols.Clear();
+                doc.cols.AddRange(savedCols);
+                dicRowId = savedRowId;
+                foreach (Col c in savedCols)
+                    doc.SelectedGrid.Cell(0, c.Num).Text = c.Text;
 
                 pageText[0] = errors.Count + " 个错误，请更正所有的错误后再试";
 
@@ -1483,6 +1495,8 @@ namespace ExcelPlus
             // The combo box index doubles as the Panel1 control index, because
             // Load_tabPage_TreeView adds both in the same order.
             selectedTree = (MyTreeView)splitContainer_tree.Panel1.Controls[cmb_selectMyTreeView.SelectedIndex];
+            // Node edits act on the node selected in the tree now shown, not in the one left.
+            selectedNode = selectedTree.SelectedNode;
 
             int0 = 0;
             foreach (Control item in splitContainer_tree.Panel1.Controls)

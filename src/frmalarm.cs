@@ -187,8 +187,8 @@ namespace ExcelPlus
             //先遍历一次，看看有没有异常？
             string name, value;
             // Every row is parsed into a temporary dictionary first, so the stored limits are
-            // replaced only when all rows are valid. A bad number selects that row and returns
-            // false, leaving KeyValueA unchanged.
+            // replaced only when all rows are valid. A bad number, or a name already given on an
+            // earlier row, selects that row and returns false, leaving KeyValueA unchanged.
             var newKeyValue = new Dictionary<string, float>();
             {
                 float f;
@@ -202,7 +202,7 @@ namespace ExcelPlus
                     value = gridAlarm.Cell(i, 2).Text.Trim();
                     if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(value))
                         continue;
-                    if (float.TryParse(value, out f))
+                    if (float.TryParse(value, out f) && !newKeyValue.ContainsKey(name))
                     {
                         newKeyValue.Add(name, f);
                     }

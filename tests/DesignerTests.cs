@@ -499,6 +499,85 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
+        public void HeaderSave_WithABadFormula_KeepsColumnsAndCaptions_UntilTheFormulaIsRight()
+        {
+            Ui.RunSta(() =>
+            {
+                using (DesignerSession s = new DesignerSession())
+                {
+                    s.Row(1, "金额", "数值", "2");
+                    s.Call("btn_saveHeaderChange_Click");
+                    s.Row(1, "收入");
+                    s.Row(2, "合计", "数值", "3", "", "", "", "", "\"不存在\"+1");
+                    s.Call("btn_saveHeaderChange_Click");
+                    Assert.StartsWith("1 个错误", s.Label);
+                    Assert.Equal("金额", Assert.Single(s.doc.cols).Text);
+                    Assert.Equal("金额", s.doc.SelectedGrid.Cell(0, 2).Text);
+
+                    s.Row(2, "合计", "数值", "3", "", "", "", "", "\"收入\"*2");
+                    s.Call("btn_saveHeaderChange_Click");
+                    Assert.Equal("设置已经保存", s.Label);
+                    Assert.Equal(new[] { "收入", "合计" }, s.doc.cols.Select(c => c.Text));
+                }
+            });
+        }
+
+        [Fact]
+        public void TreePage_NodeEditsActOnTheTreeShown_AndMoveWithoutANodeDoesNothing()
+        {
+            Ui.RunSta(() =>
+            {
+                using (DesignerSession s = new DesignerSession())
+                {
+                    s.Row(1, "类别", "字符串", "2", "", "甲", "1");
+                    s.Row(2, "项目", "字符串", "3", "", "乙", "1");
+                    s.Call("btn_saveHeaderChange_Click");
+                    s.TreePage();
+                    s.Call("上移ToolStripMenuItem_Click");
+                    s.AddNode("收入");
+                    ComboBox trees = DesignerSession.Field<ComboBox>(s.form, "cmb_selectMyTreeView");
+                    trees.SelectedIndex = 1;
+                    DesignerSession.Field<TextBox>(s.form, "txt_nodeText").Text = "工资";
+                    s.Call("btn_saveMyTreeViewChange_Click");
+                    s.Call("btn_deleteNode_Click");
+                    trees.SelectedIndex = 0;
+                    Assert.Equal("收入", Assert.Single(s.Tree.Nodes.Cast<TreeNode>()).Text);
+                }
+            });
+        }
+
+        /// <summary>The budget window (frmAlarm) on the same document: an item named on two rows is reported.</summary>
+        [Fact]
+        public void AlarmSave_WithAnItemOnTwoRows_ReportsTheRow()
+        {
+            Ui.RunSta(() =>
+            {
+                Document doc = DesignerSession.NewDocument();
+                doc.cols.Add(new Col { Id = 1, Num = 1, Text = "项目", DataType = DataTypeEnum.字符串 });
+                doc.cols.Add(new Col { Id = 2, Num = 2, Text = "金额", DataType = DataTypeEnum.数值 });
+                Ins.doc = doc;
+                frmAlarm f = new frmAlarm();
+                f.Show();
+                foreach (string box in new[] { "comboBoxNameId", "comboBoxValueId", "comboBoxCompare", "comboBoxAuto" })
+                    DesignerSession.Field<ComboBox>(f, box).SelectedIndex = 0;
+                DesignerSession.Field<RadioButton>(f, "radioButton1").Checked = true;
+                DesignerSession.Call(f, "btn_new_Click");
+                GridBase grid = DesignerSession.Field<GridBase>(f, "gridAlarm");
+                for (int i = 1; i <= 2; i++)
+                {
+                    grid.Cell(i, 1).Text = "早餐";
+                    grid.Cell(i, 2).Text = i + "0";
+                }
+                using (Answer ok = new Answer(DialogResult.OK))
+                {
+                    DesignerSession.Call(f, "btn_save_Click");
+                    Assert.Equal(1, ok.Count);
+                }
+                f.Close();
+            });
+        }
+
+        [Fact]
         public void CopyAndPaste_WithNothingSelectedOrOnTheClipboard_DoNothing()
         {
             Ui.RunSta(() =>
