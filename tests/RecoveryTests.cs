@@ -228,8 +228,11 @@ namespace ExcelPlus.Tests
                 SaveTwice("家庭账本.xss", "午餐");
                 OpenRecovery();
                 rec.SelectRow(int.Parse(List.Cell(2, 1).Text)); // the first save
-                string outDir = Path.Combine(folder, "out");
+                // Mono keeps the dialog's last folder for the next run's dialogs, so it must stay.
+                string outDir = Path.Combine(Path.GetTempPath(), "ExcelPlusRecoveryOut");
                 Directory.CreateDirectory(outDir);
+                string saved = Path.Combine(outDir, "家庭账本.xss");
+                File.Delete(saved);
                 rec.saveFileDialog1.InitialDirectory = outDir;
 
                 // The save dialog comes up with the backup's name; its Save button is pressed.
@@ -239,7 +242,6 @@ namespace ExcelPlus.Tests
                 }
 
                 Assert.Equal(1, dialogs);
-                string saved = Path.Combine(outDir, "家庭账本.xss");
                 Assert.True(File.Exists(saved));
                 Document opened = new Document(saved);
                 Assert.True(opened.OpenOneFile());
