@@ -98,7 +98,10 @@ namespace ExcelPlus
                 // once, so the total is painted later on the UI thread.
                 // A sheet being loaded gets its handle when its window is shown.
                 while (!IsHandleCreated && !IsDisposed) Thread.Sleep(100);
-                BeginInvoke(deg);
+                // A sheet closed between the check and the call throws on this pool thread, which
+                // would end the program.
+                try { BeginInvoke(deg); }
+                catch (InvalidOperationException) { }
             }
         }
 
@@ -697,7 +700,10 @@ namespace ExcelPlus
                         }
                     }
                 };
-                base.Invoke(deg);
+                // A sheet closed between the check and the call throws on this pool thread, which
+                // would end the program.
+                try { base.Invoke(deg); }
+                catch (InvalidOperationException) { }
             }
         }
 
