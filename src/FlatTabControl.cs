@@ -69,7 +69,9 @@ namespace ExcelPlus
         {
             Size = new Size(500, 300);
             // This Graphics is tied to the control's current size, so OnSizeChanged creates it
-            // again.
+            // again; setting the size above has already made one, which is disposed here.
+            if (graphics != null)
+                graphics.Dispose();
             graphics = CreateGraphics();
 
             UpdateTheme();
