@@ -49,7 +49,7 @@ namespace ExcelPlus
         /// </summary>
         private const int xOffset = 12, titleHeight = 19;
 
-        private static Color colorNormaTop,
+        private static Color colorNormalTop,
             colorNormalBottom,
             colorNormalBorder,
             colorNormalMiddle,
@@ -91,7 +91,7 @@ namespace ExcelPlus
             {
                 #region Normal state
                 //渐变色-上1
-                FlatTabControl.colorNormaTop = Color.FromArgb(253, 253, 252); //253 253 252
+                FlatTabControl.colorNormalTop = Color.FromArgb(253, 253, 252); //253 253 252
                 //渐变色-下2
                 FlatTabControl.colorNormalBottom = Color.FromArgb(238, 236, 221);//238 236 221
                 //中色3
@@ -144,7 +144,7 @@ namespace ExcelPlus
                     };
 
                 //渐变色-上1
-                FlatTabControl.colorNormaTop = h[1].ToRGB();
+                FlatTabControl.colorNormalTop = h[1].ToRGB();
                 //渐变色-下2
                 FlatTabControl.colorNormalBottom = h[2].ToRGB();
                 //中色3
@@ -185,9 +185,9 @@ namespace ExcelPlus
 
 
 
-        public static Color ColorNormaTop
+        public static Color ColorNormalTop
         {
-            get { return FlatTabControl.colorNormaTop; }
+            get { return FlatTabControl.colorNormalTop; }
         }
         public static Color ColorNormalBottom
         {

@@ -186,7 +186,7 @@ namespace ExcelPlus
             Pen borderPen = new Pen(FlatTabControl.ColorNormalBorder);
             // Both points share x, so the gradient runs purely vertically, from the top edge at y
             // 3 down to y 19.
-            LinearGradientBrush busrhNormal = new LinearGradientBrush(new Point(x, topY), new Point(x, titleHeight), FlatTabControl.ColorNormaTop, FlatTabControl.ColorNormalBottom);
+            LinearGradientBrush busrhNormal = new LinearGradientBrush(new Point(x, topY), new Point(x, titleHeight), FlatTabControl.ColorNormalTop, FlatTabControl.ColorNormalBottom);
             LinearGradientBrush busrhHot = new LinearGradientBrush(new Point(x, topY), new Point(x, titleHeight), FlatTabControl.ColorHotTop, FlatTabControl.ColorHotBottom);
 
             #region draw normal
