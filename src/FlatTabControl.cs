@@ -169,7 +169,7 @@ namespace ExcelPlus
 
             // The shared angle images are rebuilt before any tab images so they pick up the new
             // colours.
-            RereshAngles();
+            RefreshAngles();
             // Only repaints when tabs exist, since the constructor calls this before tabPages is
             // created.
             if (tabPages != null && tabPages.Count > 0)
@@ -509,7 +509,7 @@ namespace ExcelPlus
             }
         }
 
-        public void RereshAngles()
+        public void RefreshAngles()
         {
             TabPage.RefreshAngleImages();
         }
