@@ -186,8 +186,8 @@ namespace ExcelPlus
             Pen borderPen = new Pen(FlatTabControl.ColorNormalBorder);
             // Both points share x, so the gradient runs purely vertically, from the top edge at y
             // 3 down to y 19.
-            LinearGradientBrush busrhNormal = new LinearGradientBrush(new Point(x, topY), new Point(x, titleHeight), FlatTabControl.ColorNormalTop, FlatTabControl.ColorNormalBottom);
-            LinearGradientBrush busrhHot = new LinearGradientBrush(new Point(x, topY), new Point(x, titleHeight), FlatTabControl.ColorHotTop, FlatTabControl.ColorHotBottom);
+            LinearGradientBrush brushNormal = new LinearGradientBrush(new Point(x, topY), new Point(x, titleHeight), FlatTabControl.ColorNormalTop, FlatTabControl.ColorNormalBottom);
+            LinearGradientBrush brushHot = new LinearGradientBrush(new Point(x, topY), new Point(x, titleHeight), FlatTabControl.ColorHotTop, FlatTabControl.ColorHotBottom);
 
             #region draw normal
             #region Draw path
@@ -211,7 +211,7 @@ namespace ExcelPlus
             graphic.Dispose();
             graphic = Graphics.FromImage(imgNormal);
             graphic.Clear(Color.FromKnownColor(KnownColor.Control));
-            graphic.FillPath(busrhNormal, path);
+            graphic.FillPath(brushNormal, path);
             graphic.DrawPath(borderPen, path);
             graphic.DrawString(this.Text, Font, Brushes.Black, new PointF(xFontOffset, startX - 1));
 
@@ -224,7 +224,7 @@ namespace ExcelPlus
             graphic.Dispose();
             graphic = Graphics.FromImage(imgHot);
             graphic.Clear(Color.FromKnownColor(KnownColor.Control));
-            graphic.FillPath(busrhHot, path);
+            graphic.FillPath(brushHot, path);
             graphic.DrawPath(borderPen, path);
             graphic.DrawString(this.Text, Font, Brushes.Black, new PointF(xFontOffset, startX - 1));
 
@@ -249,14 +249,14 @@ namespace ExcelPlus
             path.AddLine(offsetX - 1, titleHeight + 1, offsetX - 1, 9);
             path.CloseFigure();
             #endregion
-            LinearGradientBrush busrhSelected = new LinearGradientBrush(new Point(x, 2), new Point(x, titleHeight), FlatTabControl.ColorSelectedTop, FlatTabControl.ColorSelectedBottom);
+            LinearGradientBrush brushSelected = new LinearGradientBrush(new Point(x, 2), new Point(x, titleHeight), FlatTabControl.ColorSelectedTop, FlatTabControl.ColorSelectedBottom);
             if (imgSelected != null)
                 imgSelected.Dispose();
             imgSelected = new Bitmap(itemWidth, titleHeight);
             graphic.Dispose();
             graphic = Graphics.FromImage(imgSelected);
             graphic.Clear(Color.FromKnownColor(KnownColor.Control));
-            graphic.FillPath(busrhSelected, path);
+            graphic.FillPath(brushSelected, path);
             graphic.DrawPath(borderPen, path);
             // When IsBoldSelected is true, the caption is drawn bold and one pixel higher. When
             // it is false, the regular font is used.
@@ -272,9 +272,9 @@ namespace ExcelPlus
             }
             #endregion
             borderPen.Dispose();
-            busrhHot.Dispose();
-            busrhNormal.Dispose();
-            busrhSelected.Dispose();
+            brushHot.Dispose();
+            brushNormal.Dispose();
+            brushSelected.Dispose();
             path.Dispose();
 
 
@@ -290,7 +290,7 @@ namespace ExcelPlus
             Pen border1 = new Pen(FlatTabControl.ColorSelectedBorder);
             int width1 = 13;
             int height1 = 13;
-            LinearGradientBrush busrh1 = new LinearGradientBrush(new Point(0, 0),
+            LinearGradientBrush brush1 = new LinearGradientBrush(new Point(0, 0),
                 new Point(0, height1), FlatTabControl.ColorSelectedMiddle,
                 FlatTabControl.ColorSelectedBottom);
             int offset = 0;
@@ -309,7 +309,7 @@ namespace ExcelPlus
                 graphic.Dispose();
             graphic = Graphics.FromImage(angleSelected);
             graphic.Clear(Color.FromKnownColor(KnownColor.Control));
-            graphic.FillPath(busrh1, path1);
+            graphic.FillPath(brush1, path1);
 
             graphic.DrawLine(border1, 0, height1, width1, 0);
 
@@ -317,8 +317,8 @@ namespace ExcelPlus
             // sizes, so this order matters.
             width1 = 11;
             height1 = 11;
-            busrh1.Dispose();
-            busrh1 = new LinearGradientBrush(new Point(0, -1), new Point(0, height1),
+            brush1.Dispose();
+            brush1 = new LinearGradientBrush(new Point(0, -1), new Point(0, height1),
                 FlatTabControl.ColorHotMiddle, FlatTabControl.ColorHotBottom);
             offset = 0;
 
@@ -334,11 +334,11 @@ namespace ExcelPlus
             graphic.Dispose();
             graphic = Graphics.FromImage(angleHot);
             graphic.Clear(Color.FromKnownColor(KnownColor.Control));
-            graphic.FillPath(busrh1, path1);
+            graphic.FillPath(brush1, path1);
             graphic.DrawLine(border1, 0, height1, width1, 0);
 
-            busrh1.Dispose();
-            busrh1 = new LinearGradientBrush(new Point(0, 0), new Point(0, height1),
+            brush1.Dispose();
+            brush1 = new LinearGradientBrush(new Point(0, 0), new Point(0, height1),
                 FlatTabControl.ColorNormalMiddle, FlatTabControl.ColorNormalBottom);
             path1.Reset();
             path1.AddLine(offset, height1, width1, offset);
@@ -352,14 +352,14 @@ namespace ExcelPlus
             graphic.Dispose();
             graphic = Graphics.FromImage(angleNormal);
             graphic.Clear(Color.FromKnownColor(KnownColor.Control));
-            graphic.FillPath(busrh1, path1);
+            graphic.FillPath(brush1, path1);
             // Only the normal triangle gets the normal border colour. The selected and hot
             // triangles were drawn with the selected border colour.
             border1.Color = FlatTabControl.ColorNormalBorder;
             graphic.DrawLine(border1, 0, height1, width1, 0);
 
             border1.Dispose();
-            busrh1.Dispose();
+            brush1.Dispose();
             path1.Dispose();
             #endregion
         }
