@@ -428,18 +428,18 @@ namespace ExcelPlus
             int i = this.leftIndex;
             left = -1;
             right = -1;
-            bool find = false;
+            bool found = false;
             for (; i <= this.rightIndex; i++)
             {
                 if (tabPages[i].RightX >= r.X)
                 {
                     left = i;
-                    find = true;
+                    found = true;
                     break;
                 }
             }
 
-            if (!find)
+            if (!found)
                 return;
 
             i = this.rightIndex;
@@ -648,10 +648,10 @@ namespace ExcelPlus
         /// </summary>
         protected override void OnMouseDown(MouseEventArgs e)
         {
-            int sl = this.HitTest(e.X);
-            if (sl >= 0)
+            int clickedIndex = this.HitTest(e.X);
+            if (clickedIndex >= 0)
             {
-                if (sl == this.rightIndex)
+                if (clickedIndex == this.rightIndex)
                 {
                     if (this.rightIndex < this.tabPages.Count - 1)
                     {
@@ -659,7 +659,7 @@ namespace ExcelPlus
                         return;
                     }
                 }
-                if (sl == this.leftIndex)
+                if (clickedIndex == this.leftIndex)
                 {
                     if (this.leftIndex > 0)
                     {
@@ -668,7 +668,7 @@ namespace ExcelPlus
                     }
                 }
 
-                if (sl != this.selectedIndex)
+                if (clickedIndex != this.selectedIndex)
                 {
                     // The old selection is set back to normal, but it is only redrawn if it is
                     // currently on screen.
@@ -679,7 +679,7 @@ namespace ExcelPlus
                         this.DrawTab(this.selectedIndex);
                     }
 
-                    this.SelectedIndex = sl;
+                    this.SelectedIndex = clickedIndex;
                     this.oldHotTabIndex = -1;
                     OnSelectedIndexChanged(this, new EventArgs());
                 }
