@@ -200,7 +200,7 @@ namespace ExcelPlus
             path.AddArc(itemWidth - 7, topY, 6, 6, 270, 90);
             path.AddLine(itemWidth - 1, topY + 2, itemWidth - 1, titleHeight + 1);
             path.AddLine(itemWidth - 1, titleHeight + 1, -1, titleHeight + 1);
-            path.AddLine(-1, titleHeight + 1, -1, 9);
+            path.AddLine(-1, titleHeight + 1, -1, startY);
             path.CloseFigure();
             #endregion
             if (imgNormal != null)
@@ -246,7 +246,7 @@ namespace ExcelPlus
             path.AddArc(itemWidth - 7, topY + offsetY, 6, 6, 270, 90);
             path.AddLine(itemWidth - 1, topY + 2, itemWidth - 1, titleHeight + 1);
             path.AddLine(itemWidth - 1, titleHeight + 1, offsetX - 1, titleHeight + 1);
-            path.AddLine(offsetX - 1, titleHeight + 1, offsetX - 1, 9);
+            path.AddLine(offsetX - 1, titleHeight + 1, offsetX - 1, startY);
             path.CloseFigure();
             #endregion
             LinearGradientBrush brushSelected = new LinearGradientBrush(new Point(x, 2), new Point(x, titleHeight), FlatTabControl.ColorSelectedTop, FlatTabControl.ColorSelectedBottom);
