@@ -34,7 +34,7 @@ namespace ExcelPlus
         /// Top Y of top edge
         /// </summary>
         const int topY = 3;
-        private int itemState = 0;//normal
+        private int itemState = FlatTabControl.ItemNormalState;//normal
         #region Bigger
         private System.Drawing.Bitmap imgNormal;
         private System.Drawing.Bitmap imgSelected;
