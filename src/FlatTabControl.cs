@@ -49,7 +49,7 @@ namespace ExcelPlus
         /// </summary>
         private const int xOffset = 12, titleHeight = 19;
 
-        private static Color colorNormaTop,
+        private static Color colorNormalTop,
             colorNormalBottom,
             colorNormalBorder,
             colorNormalMiddle,
@@ -91,7 +91,7 @@ namespace ExcelPlus
             {
                 #region Normal state
                 //渐变色-上1
-                FlatTabControl.colorNormaTop = Color.FromArgb(253, 253, 252); //253 253 252
+                FlatTabControl.colorNormalTop = Color.FromArgb(253, 253, 252); //253 253 252
                 //渐变色-下2
                 FlatTabControl.colorNormalBottom = Color.FromArgb(238, 236, 221);//238 236 221
                 //中色3
@@ -144,7 +144,7 @@ namespace ExcelPlus
                     };
 
                 //渐变色-上1
-                FlatTabControl.colorNormaTop = h[1].ToRGB();
+                FlatTabControl.colorNormalTop = h[1].ToRGB();
                 //渐变色-下2
                 FlatTabControl.colorNormalBottom = h[2].ToRGB();
                 //中色3
@@ -169,7 +169,7 @@ namespace ExcelPlus
 
             // The shared angle images are rebuilt before any tab images so they pick up the new
             // colours.
-            RereshAngles();
+            RefreshAngles();
             // Only repaints when tabs exist, since the constructor calls this before tabPages is
             // created.
             if (tabPages != null && tabPages.Count > 0)
@@ -185,9 +185,9 @@ namespace ExcelPlus
 
 
 
-        public static Color ColorNormaTop
+        public static Color ColorNormalTop
         {
-            get { return FlatTabControl.colorNormaTop; }
+            get { return FlatTabControl.colorNormalTop; }
         }
         public static Color ColorNormalBottom
         {
@@ -428,18 +428,18 @@ namespace ExcelPlus
             int i = this.leftIndex;
             left = -1;
             right = -1;
-            bool find = false;
+            bool found = false;
             for (; i <= this.rightIndex; i++)
             {
                 if (tabPages[i].RightX >= r.X)
                 {
                     left = i;
-                    find = true;
+                    found = true;
                     break;
                 }
             }
 
-            if (!find)
+            if (!found)
                 return;
 
             i = this.rightIndex;
@@ -509,7 +509,7 @@ namespace ExcelPlus
             }
         }
 
-        public void RereshAngles()
+        public void RefreshAngles()
         {
             TabPage.RefreshAngleImages();
         }
@@ -648,10 +648,10 @@ namespace ExcelPlus
         /// </summary>
         protected override void OnMouseDown(MouseEventArgs e)
         {
-            int sl = this.HitTest(e.X);
-            if (sl >= 0)
+            int clickedIndex = this.HitTest(e.X);
+            if (clickedIndex >= 0)
             {
-                if (sl == this.rightIndex)
+                if (clickedIndex == this.rightIndex)
                 {
                     if (this.rightIndex < this.tabPages.Count - 1)
                     {
@@ -659,7 +659,7 @@ namespace ExcelPlus
                         return;
                     }
                 }
-                if (sl == this.leftIndex)
+                if (clickedIndex == this.leftIndex)
                 {
                     if (this.leftIndex > 0)
                     {
@@ -668,7 +668,7 @@ namespace ExcelPlus
                     }
                 }
 
-                if (sl != this.selectedIndex)
+                if (clickedIndex != this.selectedIndex)
                 {
                     // The old selection is set back to normal, but it is only redrawn if it is
                     // currently on screen.
@@ -679,7 +679,7 @@ namespace ExcelPlus
                         this.DrawTab(this.selectedIndex);
                     }
 
-                    this.SelectedIndex = sl;
+                    this.SelectedIndex = clickedIndex;
                     this.oldHotTabIndex = -1;
                     OnSelectedIndexChanged(this, new EventArgs());
                 }
