@@ -76,13 +76,11 @@ namespace ExcelPlus
         {
             get
             {
-                bool flag = true;
-                bool flag2 = this.isMore;
-                if (!flag2)
+                if (!this.isMore)
                 {
                     return "<=";
                 }
-                else if (flag2 == flag)
+                else if (this.isMore)
                 {
                     return ">=";
                 }
@@ -95,9 +93,8 @@ namespace ExcelPlus
         /// <summary>
         /// Any text other than the two operators, null included, counts as "less".
         /// </summary>
-        public bool GetIsMore(string strA)
+        public bool GetIsMore(string text)
         {
-            string text = strA;
             if (text != null)
             {
                 switch (text)
@@ -120,8 +117,7 @@ namespace ExcelPlus
             switch (alarmRank.enumPosRef)
             {
                 case PosRef.Absolute:
-                    PosUnitEnum enumAlarmUnit = alarmRank.enumAlarmUnit;
-                    switch (enumAlarmUnit)
+                    switch (alarmRank.enumAlarmUnit)
                     {
                         case PosUnitEnum.Day:
                             grid.PosRange(DateUnitEnum.ByDay, alarmRank.Date, ref rowRange, PosWhenNoneEnum.PosNear, PosRangeEnum.In);
