@@ -134,7 +134,7 @@ namespace ExcelPlus
                             grid.PosRange(DateUnitEnum.ByDay, Common.GetDateA(DateTime.Now.Date, (PeriodEnum)alarmRank.intValue), ref rowRange, PosWhenNoneEnum.PosNear, PosRangeEnum.In);
                             break;
                         case PosUnitEnum.Day:
-                            grid.PosRange(DateUnitEnum.ByDay, DateTime.Now.Date.AddDays((double)(-(double)alarmRank.intValue)), ref rowRange, PosWhenNoneEnum.PosNear, PosRangeEnum.In);
+                            grid.PosRange(DateUnitEnum.ByDay, DateTime.Now.Date.AddDays(-(double)alarmRank.intValue), ref rowRange, PosWhenNoneEnum.PosNear, PosRangeEnum.In);
                             break;
                         case PosUnitEnum.Row:
                             // intValue rows before the last one; a value of zero checks only the
