@@ -91,7 +91,7 @@ namespace ExcelPlus
                     frmMain.label_Common.Text = element.grid.cols.GetElementById(element.NameId).Text + '-' + element.grid.cols.GetElementById(element.ValueId).Text + " 达到设定值";
                     if (Ins.isAlarmSound)
                     {
-                        Ins.PlaySound(Application.StartupPath + "\\bird.wav", (IntPtr)0, 0);
+                        Ins.PlaySound(Application.StartupPath + "\\bird.wav", IntPtr.Zero, 0);
                     }
                 }
             }

@@ -91,7 +91,7 @@ namespace ExcelPlus
                 {
                     if (Ins.isAlarmSound)
                     {
-                        Ins.PlaySound(Application.StartupPath + "\\bird.wav", (IntPtr)0, 0);
+                        Ins.PlaySound(Application.StartupPath + "\\bird.wav", IntPtr.Zero, 0);
                     }
                 }
             }
