@@ -151,7 +151,7 @@ namespace ExcelPlus
         /// last data row, in which case the alarm need not fire again. Absolute ranks always count
         /// as the same window.
         /// </summary>
-        public bool IsInOneWorld(int row)
+        public bool IsInSameWindow(int row)
         {
             try
             {
@@ -287,7 +287,7 @@ namespace ExcelPlus
                 }
                 else
                 {
-                    if (!IsInOneWorld(intAlarmRow))
+                    if (!IsInSameWindow(intAlarmRow))
                     {
                         Calculate();
                         if (dicKeyValueC.ContainsValue(true) || isTotalAlarmed)
