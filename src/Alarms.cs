@@ -26,11 +26,11 @@ namespace ExcelPlus
             }
             return false;
         }
-        public virtual bool Exist(int x1, int x2, CompareEnum m, AlarmRank alarmRank)
+        public virtual bool Exist(int nameId, int valueId, CompareEnum compare, AlarmRank alarmRank)
         {
-            foreach (Alarm g in this)
+            foreach (Alarm a in this)
             {
-                if (g.NameId == x1 && g.ValueId == x2 && g.Compare == m && g.alarmRank.Equals(alarmRank))
+                if (a.NameId == nameId && a.ValueId == valueId && a.Compare == compare && a.alarmRank.Equals(alarmRank))
                 {
                     return true;
                 }

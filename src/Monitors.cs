@@ -26,11 +26,11 @@ namespace ExcelPlus
             }
             return false;
         }
-        public virtual bool Exist(int x1, int x2, DateUnitEnum d)
+        public virtual bool Exist(int nameId, int valueId, DateUnitEnum dateUnit)
         {
             foreach (Monitor m in this)
             {
-                if (m.NameId == x1 && m.ValueId == x2 && m.enumDateUnit == d)
+                if (m.NameId == nameId && m.ValueId == valueId && m.enumDateUnit == dateUnit)
                 {
                     return true;
                 }
