@@ -157,43 +157,43 @@ namespace ExcelPlus
                 periodEnum = PeriodEnum.ThisYear;
             }
 
-            DateTime date2;
-            DateTime date3;
-            Common.GetPeriod(periodEnum, out date2, out date3);
+            DateTime start;
+            DateTime end;
+            Common.GetPeriod(periodEnum, out start, out end);
 
             // Finds the rows from the period's start date up to the end of the data; when no row
             // has that date, the nearest row is used.
-            grid.PosRange(DateUnitEnum.ByDay, date2, ref rowRange, PosWhenNoneEnum.PosNear, PosRangeEnum.In);
+            grid.PosRange(DateUnitEnum.ByDay, start, ref rowRange, PosWhenNoneEnum.PosNear, PosRangeEnum.In);
 
-            Dictionary<string, float> dicRestValuesTmp = new Dictionary<string, float>();
-            grid.SubTotal(rowRange.FirstRow, rowRange.LastRow, grid.cols.GetColNumById(intNameId), grid.cols.GetColNumById(intValueId), ref dicRestValuesTmp);
+            Dictionary<string, float> subtotals = new Dictionary<string, float>();
+            grid.SubTotal(rowRange.FirstRow, rowRange.LastRow, grid.cols.GetColNumById(intNameId), grid.cols.GetColNumById(intValueId), ref subtotals);
 
             int dayInPeriod = DayInPeriod;
             // Elapsed share of the period, e.g. day 10 of a 30-day month gives 0.333, so a 300
             // limit is scaled to 100 by now.
             double portion = (double)(dayInPeriod) / Period;
-            foreach (string key in dicRestValuesTmp.Keys)
+            foreach (string key in subtotals.Keys)
             {
-                nowTotal = nowTotal + dicRestValuesTmp[key];
+                nowTotal = nowTotal + subtotals[key];
                 // Names found in the data but not being monitored are gathered as new items only
                 // when showing new items is turned on.
                 if (!dicA.ContainsKey(key) && Ins.isShowNewItem)
                 {
-                    dicNewItems.Add(key, dicRestValuesTmp[key]);
+                    dicNewItems.Add(key, subtotals[key]);
                 }
             }
 
-            foreach (string key2 in dicA.Keys)
+            foreach (string key in dicA.Keys)
             {
-                if (dicRestValuesTmp.ContainsKey(key2))
+                if (subtotals.ContainsKey(key))
                 {
-                    dicA[key2].ProgressValue = dicRestValuesTmp[key2];
+                    dicA[key].ProgressValue = subtotals[key];
                 }
                 else
                 {
                     // A monitored item with no rows in this period counts as zero spent, so values
                     // from an earlier run never carry over.
-                    dicA[key2].ProgressValue = 0;
+                    dicA[key].ProgressValue = 0;
                 }
             }
 
@@ -203,22 +203,22 @@ namespace ExcelPlus
                 dicA[key].RestValueRange = new ValueRange(dicA[key].SettingsValueRange.min - dicA[key].ProgressValue, dicA[key].SettingsValueRange.max - dicA[key].ProgressValue);
                 dicA[key].SuitableValueRange = new ValueRange(dicA[key].SettingsValueRange.min * portion, dicA[key].SettingsValueRange.max * portion);
 
-                double x, x2;
-                ValueRange futureSuitableValueRange, futureSuitableValueRange2;
+                double daysMin, daysMax;
+                ValueRange futureRangeMin, futureRangeMax;
                 // Asked for the shortest and longest expected gap between spends; the returned
                 // ranges give what may be spent over the coming days.
-                double n1 = dicA[key].DayInShortPeriod(dicA[key].HappenPeriod.min, dicA[key].Phase, out x, out futureSuitableValueRange);
-                double n2 = dicA[key].DayInShortPeriod(dicA[key].HappenPeriod.max, dicA[key].Phase, out x2, out futureSuitableValueRange2);
-                dicA[key].SuggestValueRange = new ValueRange(futureSuitableValueRange.min, futureSuitableValueRange2.max);
+                double dueMin = dicA[key].DayInShortPeriod(dicA[key].HappenPeriod.min, dicA[key].Phase, out daysMin, out futureRangeMin);
+                double dueMax = dicA[key].DayInShortPeriod(dicA[key].HappenPeriod.max, dicA[key].Phase, out daysMax, out futureRangeMax);
+                dicA[key].SuggestValueRange = new ValueRange(futureRangeMin.min, futureRangeMax.max);
                 // When both gaps give the same day count, a single number is shown instead of a
                 // span.
-                if ((int)x >= (int)x2)
+                if ((int)daysMin >= (int)daysMax)
                 {
-                    dicA[key].Suggest = "未来" + x.ToString("f0") + "天" + dicA[key].SuggestValueRange.ToString();
+                    dicA[key].Suggest = "未来" + daysMin.ToString("f0") + "天" + dicA[key].SuggestValueRange.ToString();
                 }
                 else
                 {
-                    dicA[key].Suggest = "未来" + x.ToString("f0") + "-" + x2.ToString("f0") + "天" + dicA[key].SuggestValueRange.ToString();
+                    dicA[key].Suggest = "未来" + daysMin.ToString("f0") + "-" + daysMax.ToString("f0") + "天" + dicA[key].SuggestValueRange.ToString();
                 }
 
 
@@ -239,7 +239,7 @@ namespace ExcelPlus
                 {
                     // Spending below today's share is flagged yellow only when both gap checks
                     // report that a spend is due; otherwise it is still normal.
-                    if (n1 == 1 && n2 == 1)
+                    if (dueMin == 1 && dueMax == 1)
                     {
                         dicA[key].ProgressState = LightColorEnum.Yellow;
                         isAlarmed = true;
