@@ -168,10 +168,9 @@ namespace ExcelPlus
             Dictionary<string, float> subtotals = new Dictionary<string, float>();
             grid.SubTotal(rowRange.FirstRow, rowRange.LastRow, grid.cols.GetColNumById(intNameId), grid.cols.GetColNumById(intValueId), ref subtotals);
 
-            int dayInPeriod = DayInPeriod;
             // Elapsed share of the period, e.g. day 10 of a 30-day month gives 0.333, so a 300
             // limit is scaled to 100 by now.
-            double portion = (double)(dayInPeriod) / Period;
+            double portion = (double)DayInPeriod / Period;
             foreach (string key in subtotals.Keys)
             {
                 nowTotal = nowTotal + subtotals[key];
