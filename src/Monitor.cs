@@ -13,7 +13,7 @@ namespace ExcelPlus
         private MyGrid grid;
         private string text;
         private Dictionary<string, float> dicNewItems = new Dictionary<string, float>();
-        private Dictionary<string, MonitorItem> dicA = new Dictionary<string, MonitorItem>();
+        private Dictionary<string, MonitorItem> dicItems = new Dictionary<string, MonitorItem>();
         private bool isAlarmed;
         private int intNameId;
         private int intValueId;
@@ -100,8 +100,8 @@ namespace ExcelPlus
 
         public Dictionary<string, MonitorItem> KeyValueA
         {
-            get { return dicA; }
-            set { dicA = value; }
+            get { return dicItems; }
+            set { dicItems = value; }
         }
 
         /// <summary>
@@ -176,81 +176,81 @@ namespace ExcelPlus
                 nowTotal = nowTotal + subtotals[key];
                 // Names found in the data but not being monitored are gathered as new items only
                 // when showing new items is turned on.
-                if (!dicA.ContainsKey(key) && Ins.isShowNewItem)
+                if (!dicItems.ContainsKey(key) && Ins.isShowNewItem)
                 {
                     dicNewItems.Add(key, subtotals[key]);
                 }
             }
 
-            foreach (string key in dicA.Keys)
+            foreach (string key in dicItems.Keys)
             {
                 if (subtotals.ContainsKey(key))
                 {
-                    dicA[key].ProgressValue = subtotals[key];
+                    dicItems[key].ProgressValue = subtotals[key];
                 }
                 else
                 {
                     // A monitored item with no rows in this period counts as zero spent, so values
                     // from an earlier run never carry over.
-                    dicA[key].ProgressValue = 0;
+                    dicItems[key].ProgressValue = 0;
                 }
             }
 
-            foreach (string key in dicA.Keys)
+            foreach (string key in dicItems.Keys)
             {
                 // What may still be spent before reaching the limit's lower and upper bounds.
-                dicA[key].RestValueRange = new ValueRange(dicA[key].SettingsValueRange.min - dicA[key].ProgressValue, dicA[key].SettingsValueRange.max - dicA[key].ProgressValue);
-                dicA[key].SuitableValueRange = new ValueRange(dicA[key].SettingsValueRange.min * portion, dicA[key].SettingsValueRange.max * portion);
+                dicItems[key].RestValueRange = new ValueRange(dicItems[key].SettingsValueRange.min - dicItems[key].ProgressValue, dicItems[key].SettingsValueRange.max - dicItems[key].ProgressValue);
+                dicItems[key].SuitableValueRange = new ValueRange(dicItems[key].SettingsValueRange.min * portion, dicItems[key].SettingsValueRange.max * portion);
 
                 double daysMin, daysMax;
                 ValueRange futureRangeMin, futureRangeMax;
                 // Asked for the shortest and longest expected gap between spends; the returned
                 // ranges give what may be spent over the coming days.
-                double dueMin = dicA[key].DayInShortPeriod(dicA[key].HappenPeriod.min, dicA[key].Phase, out daysMin, out futureRangeMin);
-                double dueMax = dicA[key].DayInShortPeriod(dicA[key].HappenPeriod.max, dicA[key].Phase, out daysMax, out futureRangeMax);
-                dicA[key].SuggestValueRange = new ValueRange(futureRangeMin.min, futureRangeMax.max);
+                double dueMin = dicItems[key].DayInShortPeriod(dicItems[key].HappenPeriod.min, dicItems[key].Phase, out daysMin, out futureRangeMin);
+                double dueMax = dicItems[key].DayInShortPeriod(dicItems[key].HappenPeriod.max, dicItems[key].Phase, out daysMax, out futureRangeMax);
+                dicItems[key].SuggestValueRange = new ValueRange(futureRangeMin.min, futureRangeMax.max);
                 // When both gaps give the same day count, a single number is shown instead of a
                 // span.
                 if ((int)daysMin >= (int)daysMax)
                 {
-                    dicA[key].Suggest = "未来" + daysMin.ToString("f0") + "天" + dicA[key].SuggestValueRange.ToString();
+                    dicItems[key].Suggest = "未来" + daysMin.ToString("f0") + "天" + dicItems[key].SuggestValueRange.ToString();
                 }
                 else
                 {
-                    dicA[key].Suggest = "未来" + daysMin.ToString("f0") + "-" + daysMax.ToString("f0") + "天" + dicA[key].SuggestValueRange.ToString();
+                    dicItems[key].Suggest = "未来" + daysMin.ToString("f0") + "-" + daysMax.ToString("f0") + "天" + dicItems[key].SuggestValueRange.ToString();
                 }
 
 
-                ValueRange suitableValueRange = dicA[key].SuitableValueRange;
+                ValueRange suitableValueRange = dicItems[key].SuitableValueRange;
                 // Checked from worst to mildest: over the whole-period limit is red, over the
                 // share expected by today is orange.
-                if (dicA[key].ProgressValue > dicA[key].SettingsValueRange.max)
+                if (dicItems[key].ProgressValue > dicItems[key].SettingsValueRange.max)
                 {
-                    dicA[key].ProgressState = LightColorEnum.Red;
+                    dicItems[key].ProgressState = LightColorEnum.Red;
                     isAlarmed = true;
                 }
-                else if (dicA[key].ProgressValue > suitableValueRange.max)
+                else if (dicItems[key].ProgressValue > suitableValueRange.max)
                 {
-                    dicA[key].ProgressState = LightColorEnum.Orange;
+                    dicItems[key].ProgressState = LightColorEnum.Orange;
                     isAlarmed = true;
                 }
-                else if (dicA[key].ProgressValue < suitableValueRange.min)
+                else if (dicItems[key].ProgressValue < suitableValueRange.min)
                 {
                     // Spending below today's share is flagged yellow only when both gap checks
                     // report that a spend is due; otherwise it is still normal.
                     if (dueMin == 1 && dueMax == 1)
                     {
-                        dicA[key].ProgressState = LightColorEnum.Yellow;
+                        dicItems[key].ProgressState = LightColorEnum.Yellow;
                         isAlarmed = true;
                     }
                     else
                     {
-                        dicA[key].ProgressState = LightColorEnum.Green;
+                        dicItems[key].ProgressState = LightColorEnum.Green;
                     }
                 }
                 else
                 {
-                    dicA[key].ProgressState = LightColorEnum.Green;
+                    dicItems[key].ProgressState = LightColorEnum.Green;
                 }
             }
 
