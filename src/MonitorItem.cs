@@ -116,11 +116,11 @@ namespace ExcelPlus
         public int DayInShortPeriod(double t, double p, out double x, out ValueRange v)
         {
             double n = monitor.DayInPeriod - p;
-            bool flag = false;
+            bool beforePhase = false;
             if (n < 0)
             {
                 n += t;
-                flag = true;
+                beforePhase = true;
             }
             // Places n in 1..t, e.g. day 10, phase 0, t 7: 10 % 7 = 3, so x = 7 - 3 + 1 = 5 days
             // left.
@@ -130,20 +130,20 @@ namespace ExcelPlus
                 n += t;
             }
             x = t - n + 1;
-            double m = monitor.DayInPeriod, m2 = m + x - 1;
+            double today = monitor.DayInPeriod, lookAheadDay = today + x - 1;
             // The look-ahead never runs past the end of the current period.
-            if (m2 > monitor.Period)
+            if (lookAheadDay > monitor.Period)
             {
-                m2 = monitor.Period;
+                lookAheadDay = monitor.Period;
             }
-            double m3 = m2 / monitor.Period;
+            double share = lookAheadDay / monitor.Period;
             // The limit is scaled to the share of the period reached at the look-ahead day and
             // truncated to whole units, then what has been spent is subtracted.
-            v = new ValueRange((int)(settingsValueRange.min * m3), (int)(settingsValueRange.max * m3));
+            v = new ValueRange((int)(settingsValueRange.min * share), (int)(settingsValueRange.max * share));
 
             v = new ValueRange(v.min - (int)progressValue, v.max - (int)progressValue);
 
-            if (2 * n > t || !flag)
+            if (2 * n > t || !beforePhase)
             {
                 return 1;
             }
