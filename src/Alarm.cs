@@ -131,7 +131,7 @@ namespace ExcelPlus
                     switch (alarmRank.enumAlarmUnit)
                     {
                         case PosUnitEnum.Auto:
-                            grid.PosRange(DateUnitEnum.ByDay, Common.GetDateA(DateTime.Now.Date, (PeriodEnum)alarmRank.intValue), ref rowRange, PosWhenNoneEnum.PosNear, PosRangeEnum.In);
+                            grid.PosRange(DateUnitEnum.ByDay, Common.GetPeriodStart(DateTime.Now.Date, (PeriodEnum)alarmRank.intValue), ref rowRange, PosWhenNoneEnum.PosNear, PosRangeEnum.In);
                             break;
                         case PosUnitEnum.Day:
                             grid.PosRange(DateUnitEnum.ByDay, DateTime.Now.Date.AddDays(-(double)alarmRank.intValue), ref rowRange, PosWhenNoneEnum.PosNear, PosRangeEnum.In);
@@ -169,7 +169,7 @@ namespace ExcelPlus
                                 // parsed makes the catch treat it as the same window, so the alarm
                                 // stays quiet.
                                 DateTime date = DateTime.Parse(grid.Cell(row, grid.DateNum).Text);
-                                if (Common.GetDateA(date.Date, (PeriodEnum)this.alarmRank.intValue) != Common.GetDateA(DateTime.Parse(grid.Cell(grid.LastDataRow, grid.DateNum).Text).Date, (PeriodEnum)this.alarmRank.intValue))
+                                if (Common.GetPeriodStart(date.Date, (PeriodEnum)this.alarmRank.intValue) != Common.GetPeriodStart(DateTime.Parse(grid.Cell(grid.LastDataRow, grid.DateNum).Text).Date, (PeriodEnum)this.alarmRank.intValue))
                                 {
                                     return false;
                                 }

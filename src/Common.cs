@@ -157,7 +157,7 @@ namespace ExcelPlus
         /// <summary>
         /// 相对于date的时段的开始日期，如本月为date所在月的1日，上周为上一周的周一
         /// </summary>
-        public static DateTime GetDateA(DateTime date, PeriodEnum period)
+        public static DateTime GetPeriodStart(DateTime date, PeriodEnum period)
         {
             date = date.Date;
             DateTime monday = date.AddDays(-(((int)date.DayOfWeek + 6) % 7));
@@ -192,7 +192,7 @@ namespace ExcelPlus
         /// </summary>
         public static void GetPeriod(PeriodEnum period, out DateTime start, out DateTime end)
         {
-            start = GetDateA(DateTime.Now.Date, period);
+            start = GetPeriodStart(DateTime.Now.Date, period);
             switch (period)
             {
                 case PeriodEnum.LastYear:

@@ -172,17 +172,17 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void GetDateA_AndGetPeriod_GiveThePeriodBounds()
+        public void GetPeriodStart_AndGetPeriod_GiveThePeriodBounds()
         {
             DateTime d = new DateTime(2024, 5, 15, 13, 0, 0); // a Wednesday
-            Assert.Equal(new DateTime(2023, 1, 1), Common.GetDateA(d, PeriodEnum.LastYear));
-            Assert.Equal(new DateTime(2024, 1, 1), Common.GetDateA(d, PeriodEnum.LastQuarter));
-            Assert.Equal(new DateTime(2024, 4, 1), Common.GetDateA(d, PeriodEnum.ThisQuarter));
-            Assert.Equal(new DateTime(2024, 4, 1), Common.GetDateA(d, PeriodEnum.LastMonth));
-            Assert.Equal(new DateTime(2024, 5, 13), Common.GetDateA(d, PeriodEnum.ThisWeek));
-            Assert.Equal(new DateTime(2024, 5, 6), Common.GetDateA(d, PeriodEnum.LastWeek));
-            Assert.Equal(new DateTime(2024, 5, 14), Common.GetDateA(d, PeriodEnum.Yestoday));
-            Assert.Equal(new DateTime(2024, 5, 15), Common.GetDateA(d, PeriodEnum.Today));
+            Assert.Equal(new DateTime(2023, 1, 1), Common.GetPeriodStart(d, PeriodEnum.LastYear));
+            Assert.Equal(new DateTime(2024, 1, 1), Common.GetPeriodStart(d, PeriodEnum.LastQuarter));
+            Assert.Equal(new DateTime(2024, 4, 1), Common.GetPeriodStart(d, PeriodEnum.ThisQuarter));
+            Assert.Equal(new DateTime(2024, 4, 1), Common.GetPeriodStart(d, PeriodEnum.LastMonth));
+            Assert.Equal(new DateTime(2024, 5, 13), Common.GetPeriodStart(d, PeriodEnum.ThisWeek));
+            Assert.Equal(new DateTime(2024, 5, 6), Common.GetPeriodStart(d, PeriodEnum.LastWeek));
+            Assert.Equal(new DateTime(2024, 5, 14), Common.GetPeriodStart(d, PeriodEnum.Yestoday));
+            Assert.Equal(new DateTime(2024, 5, 15), Common.GetPeriodStart(d, PeriodEnum.Today));
 
             DateTime start, end;
             Common.GetPeriod(PeriodEnum.ThisMonth, out start, out end);
