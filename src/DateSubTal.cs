@@ -191,16 +191,16 @@ namespace ExcelPlus
                         // different key makes Dictionary.Add throw ArgumentException.
                         if (tempInt == secondInt)
                         {
-                            if (staString.dicA.ContainsKey(text))
+                            if (staString.dicSum.ContainsKey(text))
                             {
-                                staString.dicA[text] = staString.dicA[text] + v;
-                                staString.dicB[text] = staString.dicB[text] + 1;
+                                staString.dicSum[text] = staString.dicSum[text] + v;
+                                staString.dicCount[text] = staString.dicCount[text] + 1;
                                 staString.Sum += v;
                             }
                             else
                             {
-                                staString.dicA.Add(text, v);
-                                staString.dicB.Add(text, 1);
+                                staString.dicSum.Add(text, v);
+                                staString.dicCount.Add(text, 1);
                                 staString.Sum += v;
                                 // count goes up only for a new secondary text inside a group that
                                 // already exists; the first text of each new group is not counted
@@ -215,8 +215,8 @@ namespace ExcelPlus
                             this.dicStaDate.Add(tempInt, staString);
                             staString = new StaA();
                             tempInt = secondInt;
-                            staString.dicA.Add(text, v);
-                            staString.dicB.Add(text, 1);
+                            staString.dicSum.Add(text, v);
+                            staString.dicCount.Add(text, 1);
                             staString.Sum = v;
                         }
                     }

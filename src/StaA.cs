@@ -35,8 +35,8 @@ namespace ExcelPlus
         }
 
 
-        public Dictionary<string, float> dicA = new Dictionary<string, float>();
-        public Dictionary<string, int> dicB = new Dictionary<string, int>();
+        public Dictionary<string, float> dicSum = new Dictionary<string, float>();
+        public Dictionary<string, int> dicCount = new Dictionary<string, int>();
 
 
     }

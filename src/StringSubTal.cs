@@ -120,16 +120,16 @@ namespace ExcelPlus
                         // different one makes Dictionary.Add throw.
                         if (join == joinB)
                         {
-                            if (staString.dicA.ContainsKey(text))
+                            if (staString.dicSum.ContainsKey(text))
                             {
-                                staString.dicA[text] = staString.dicA[text] + v;
-                                staString.dicB[text] = staString.dicB[text] + 1;
+                                staString.dicSum[text] = staString.dicSum[text] + v;
+                                staString.dicCount[text] = staString.dicCount[text] + 1;
                                 staString.Sum += v;
                             }
                             else
                             {
-                                staString.dicA.Add(text, v);
-                                staString.dicB.Add(text, 1);
+                                staString.dicSum.Add(text, v);
+                                staString.dicCount.Add(text, 1);
                                 // count goes up only for a new secondary text inside an existing
                                 // group; the first text of a group is not counted here.
                                 count = count + 1;
@@ -141,8 +141,8 @@ namespace ExcelPlus
                             this.dicStaString.Add(join, staString);
                             staString = new StaA();
                             join = joinB;
-                            staString.dicA.Add(text, v);
-                            staString.dicB.Add(text, 1);
+                            staString.dicSum.Add(text, v);
+                            staString.dicCount.Add(text, 1);
                             staString.Sum = v;
                         }
                     }
