@@ -107,20 +107,20 @@ namespace ExcelPlus
         {
             //index the data
             this.indexerA = new int[rowRange.Rows];
-            int intPrimary;
-            grid.InitDateIndexer(out intPrimary, ref indexerA, this.intPrimaryCol, this.rowRange, false);
+            int validLength;
+            grid.InitDateIndexer(out validLength, ref indexerA, this.intPrimaryCol, this.rowRange, false);
             count = 1;
 
             this.floatTotalAll = 0;
             this.dicStaDate.Clear();
             int i, r;
-            string text;
+            string secondaryText;
             DateTime value;
             float v;
-            int tempInt; int secondInt;
-            StaA staString = new StaA();
-            tempInt = 0;
-            text = null;
+            int groupKey; int rowKey;
+            StaA staDate = new StaA();
+            groupKey = 0;
+            secondaryText = null;
             for (i = 0; i < this.indexerA.Length; i++)
             {
                 
@@ -137,11 +137,11 @@ namespace ExcelPlus
                 // A zero entry in the indexer is skipped and never treated as a grid row.
                 if (r != 0)
                 {
-                    text = grid.Cell(r, this.intSecondaryCol).Text;
+                    secondaryText = grid.Cell(r, this.intSecondaryCol).Text;
                     // A row counts only when its secondary cell is not empty and its value cell
                     // parses as a float; such a row adds to the grand total even if its date falls
                     // outside every unit.
-                    if (text.Length != 0 && float.TryParse(grid.Cell(r, this.intValueCol).Text, out v))
+                    if (secondaryText.Length != 0 && float.TryParse(grid.Cell(r, this.intValueCol).Text, out v))
                     {
                         this.floatTotalAll += v;
                         
@@ -152,12 +152,12 @@ namespace ExcelPlus
                                 // The OLE Automation date is cut to its whole day, so every time
                                 // on one day shares one key, for example any time on 1900-01-01
                                 // gives key 2.
-                                secondInt = (int)dt.ToOADate();
+                                rowKey = (int)dt.ToOADate();
                                 break;
 
                             case DateUnitEnum.Week:
                                 value = DateTime.Parse(grid.Cell(r, this.intPrimaryCol).Text);
-                                secondInt = (int)Common.GetWeekOfYear(value);
+                                rowKey = (int)Common.GetWeekOfYear(value);
                                 break;
 
                             case DateUnitEnum.Month:
@@ -166,42 +166,42 @@ namespace ExcelPlus
                                 // number is taken, so all days of a month share the key of its
                                 // first day.
                                 DateTime dt2 = value.AddDays(1 - value.Day);
-                                secondInt = (int)dt2.ToOADate();
+                                rowKey = (int)dt2.ToOADate();
                                 break;
 
                             case DateUnitEnum.Quarter:
                                 value = DateTime.Parse(grid.Cell(r, this.intPrimaryCol).Text);
-                                secondInt = (int)Common.GetQuarterOfYear(value);
+                                rowKey = (int)Common.GetQuarterOfYear(value);
                                 break;
 
                             case DateUnitEnum.Year:
                                 value = DateTime.Parse(grid.Cell(r, this.intPrimaryCol).Text);
                                 // The date is moved back to 1 January of its year, so every date
                                 // in a year shares that day's OA number as its key.
-                                secondInt = (int)(value.AddDays(1 - value.DayOfYear).ToOADate());
+                                rowKey = (int)(value.AddDays(1 - value.DayOfYear).ToOADate());
                                 break;
                             default:
-                                // Key 0 is the value tempInt starts with and is removed after the
+                                // Key 0 is the value groupKey starts with and is removed after the
                                 // loop, so an unknown unit adds to TotalAll but leaves no group.
-                                secondInt = 0;
+                                rowKey = 0;
                                 break;
                         }
                         // Grouping compares each key only with the one before it, so rows must
                         // arrive with equal keys next to each other; a key that comes back after a
                         // different key makes Dictionary.Add throw ArgumentException.
-                        if (tempInt == secondInt)
+                        if (groupKey == rowKey)
                         {
-                            if (staString.dicSum.ContainsKey(text))
+                            if (staDate.dicSum.ContainsKey(secondaryText))
                             {
-                                staString.dicSum[text] = staString.dicSum[text] + v;
-                                staString.dicCount[text] = staString.dicCount[text] + 1;
-                                staString.Sum += v;
+                                staDate.dicSum[secondaryText] = staDate.dicSum[secondaryText] + v;
+                                staDate.dicCount[secondaryText] = staDate.dicCount[secondaryText] + 1;
+                                staDate.Sum += v;
                             }
                             else
                             {
-                                staString.dicSum.Add(text, v);
-                                staString.dicCount.Add(text, 1);
-                                staString.Sum += v;
+                                staDate.dicSum.Add(secondaryText, v);
+                                staDate.dicCount.Add(secondaryText, 1);
+                                staDate.Sum += v;
                                 // count goes up only for a new secondary text inside a group that
                                 // already exists; the first text of each new group is not counted
                                 // here.
@@ -212,17 +212,17 @@ namespace ExcelPlus
                         {
                             // The group being closed is stored under the previous key, so on the
                             // first row an empty group goes in under key 0.
-                            this.dicStaDate.Add(tempInt, staString);
-                            staString = new StaA();
-                            tempInt = secondInt;
-                            staString.dicSum.Add(text, v);
-                            staString.dicCount.Add(text, 1);
-                            staString.Sum = v;
+                            this.dicStaDate.Add(groupKey, staDate);
+                            staDate = new StaA();
+                            groupKey = rowKey;
+                            staDate.dicSum.Add(secondaryText, v);
+                            staDate.dicCount.Add(secondaryText, 1);
+                            staDate.Sum = v;
                         }
                     }
                 }
             }
-            this.dicStaDate.Add(tempInt, staString);
+            this.dicStaDate.Add(groupKey, staDate);
             // This removes the placeholder group under key 0 together with any real rows whose
             // unit number was 0.
             this.dicStaDate.Remove(0);
