@@ -83,21 +83,21 @@ namespace ExcelPlus
         {
             //index the data
             this.indexerA = new int[rowRange.Rows];
-            int intPrimary;
-            // The first row adds an empty group under the placeholder key "." because join starts
+            int validLength;
+            // The first row adds an empty group under the placeholder key "." because groupText starts
             // as "."; that group is removed once the loop ends.
-            grid.InitStringIndexer(out intPrimary, ref indexerA, this.intPrimaryCol, this.rowRange, false, true);
+            grid.InitStringIndexer(out validLength, ref indexerA, this.intPrimaryCol, this.rowRange, false, true);
             count = 1;
 
             this.floatTotalAll = 0;
             this.dicStaString.Clear();
             int i, r;
-            string text;
+            string secondaryText;
             float v;
-            string join, joinB;
+            string groupText, primaryText;
             StaA staString = new StaA();
-            join = ".";
-            text = null;
+            groupText = ".";
+            secondaryText = null;
             for (i = 0; i < this.indexerA.Length; i++)
             {
                 if (this.stringSort == "ascending")
@@ -110,26 +110,26 @@ namespace ExcelPlus
                 }
                 if (r != 0)
                 {
-                    text = grid.Cell(r, this.intSecondaryCol).Text;
-                    if (text.Length != 0 && float.TryParse(grid.Cell(r, this.intValueCol).Text, out v))
+                    secondaryText = grid.Cell(r, this.intSecondaryCol).Text;
+                    if (secondaryText.Length != 0 && float.TryParse(grid.Cell(r, this.intValueCol).Text, out v))
                     {
                         this.floatTotalAll += v;
-                        joinB = grid.Cell(r, this.intPrimaryCol).Text;
+                        primaryText = grid.Cell(r, this.intPrimaryCol).Text;
                         // Only neighbouring rows are compared, so the indexer has to put equal
                         // primary texts next to each other; a primary text that comes back after a
                         // different one makes Dictionary.Add throw.
-                        if (join == joinB)
+                        if (groupText == primaryText)
                         {
-                            if (staString.dicSum.ContainsKey(text))
+                            if (staString.dicSum.ContainsKey(secondaryText))
                             {
-                                staString.dicSum[text] = staString.dicSum[text] + v;
-                                staString.dicCount[text] = staString.dicCount[text] + 1;
+                                staString.dicSum[secondaryText] = staString.dicSum[secondaryText] + v;
+                                staString.dicCount[secondaryText] = staString.dicCount[secondaryText] + 1;
                                 staString.Sum += v;
                             }
                             else
                             {
-                                staString.dicSum.Add(text, v);
-                                staString.dicCount.Add(text, 1);
+                                staString.dicSum.Add(secondaryText, v);
+                                staString.dicCount.Add(secondaryText, 1);
                                 // count goes up only for a new secondary text inside an existing
                                 // group; the first text of a group is not counted here.
                                 count = count + 1;
@@ -138,11 +138,11 @@ namespace ExcelPlus
                         }
                         else
                         {
-                            this.dicStaString.Add(join, staString);
+                            this.dicStaString.Add(groupText, staString);
                             staString = new StaA();
-                            join = joinB;
-                            staString.dicSum.Add(text, v);
-                            staString.dicCount.Add(text, 1);
+                            groupText = primaryText;
+                            staString.dicSum.Add(secondaryText, v);
+                            staString.dicCount.Add(secondaryText, 1);
                             staString.Sum = v;
                         }
                     }
@@ -152,7 +152,7 @@ namespace ExcelPlus
             // group is lost, while TotalAll still includes its values.
             try
             {
-                this.dicStaString.Add(join, staString);
+                this.dicStaString.Add(groupText, staString);
             }
             catch
             {
