@@ -148,11 +148,10 @@ namespace ExcelPlus
                         switch (this.enumDateUnit)
                         {
                             case DateUnitEnum.Day:
-                                DateTime dt = DateTime.Parse(grid.Cell(r, this.intPrimaryCol).Text);
                                 // The OLE Automation date is cut to its whole day, so every time
                                 // on one day shares one key, for example any time on 1900-01-01
                                 // gives key 2.
-                                rowKey = (int)dt.ToOADate();
+                                rowKey = (int)DateTime.Parse(grid.Cell(r, this.intPrimaryCol).Text).ToOADate();
                                 break;
 
                             case DateUnitEnum.Week:
@@ -165,8 +164,7 @@ namespace ExcelPlus
                                 // The date is moved back to day 1 of its month before the OA
                                 // number is taken, so all days of a month share the key of its
                                 // first day.
-                                DateTime dt2 = value.AddDays(1 - value.Day);
-                                rowKey = (int)dt2.ToOADate();
+                                rowKey = (int)value.AddDays(1 - value.Day).ToOADate();
                                 break;
 
                             case DateUnitEnum.Quarter:
