@@ -65,7 +65,7 @@ namespace ExcelPlus
             set { rowRange = value; }
         }
         
-        internal MyGrid Grid1
+        internal MyGrid Grid
         {
             get { return grid; }
             set { grid = value; }

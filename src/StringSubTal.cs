@@ -44,7 +44,7 @@ namespace ExcelPlus
             get { return rowRange; }
             set { rowRange = value; }
         }
-        internal MyGrid Grid1
+        internal MyGrid Grid
         {
             get { return grid; }
             set { grid = value; }
