@@ -16,7 +16,7 @@ namespace ExcelPlus
         private float floatTotalAll; //the total value of all items
         private string stringSort = "ascending"; //the order of diamond array, dependins on comboSort2
 
-        private int[] indexerA; //the diamond array for this column
+        private int[] indexer; //the diamond array for this column
         private Dictionary<int, StaA> dicStaDate; //save the sta. result. Key: the date unit's number; Value: Sta
 
         public string Text
@@ -106,9 +106,9 @@ namespace ExcelPlus
         protected internal bool BeginSubTotal(out int count)
         {
             //index the data
-            this.indexerA = new int[rowRange.Rows];
+            this.indexer = new int[rowRange.Rows];
             int validLength;
-            grid.InitDateIndexer(out validLength, ref indexerA, this.intPrimaryCol, this.rowRange, false);
+            grid.InitDateIndexer(out validLength, ref indexer, this.intPrimaryCol, this.rowRange, false);
             count = 1;
 
             this.floatTotalAll = 0;
@@ -121,18 +121,18 @@ namespace ExcelPlus
             StaA staDate = new StaA();
             groupKey = 0;
             secondaryText = null;
-            for (i = 0; i < this.indexerA.Length; i++)
+            for (i = 0; i < this.indexer.Length; i++)
             {
                 
                 if (this.stringSort == "ascending")
                 {
                     // With "ascending" the indexer is read from its end, so rows come out in the
                     // reverse of the indexer's stored order.
-                    r = this.indexerA[this.indexerA.Length - 1 - i];
+                    r = this.indexer[this.indexer.Length - 1 - i];
                 }
                 else
                 {
-                    r = this.indexerA[i];
+                    r = this.indexer[i];
                 }
                 // A zero entry in the indexer is skipped and never treated as a grid row.
                 if (r != 0)

@@ -13,7 +13,7 @@ namespace ExcelPlus
         private float floatTotalAll; //the total value of all items
         private string stringSort = "ascending"; //the order of diamond array, dependins on comboSort2
 
-        private int[] indexerA; //the diamond array for this column
+        private int[] indexer; //the diamond array for this column
         private Dictionary<string, StaA> dicStaString; //save the sta. result. Key: the joined stringA; Value: Sta
 
         //string subtotal
@@ -73,7 +73,7 @@ namespace ExcelPlus
             this.intSecondaryCol = colSecondary;
             this.intValueCol = colValue;
             this.rowRange = rowRange;
-            this.indexerA = new int[rowRange.Rows];
+            this.indexer = new int[rowRange.Rows];
         }
         /// <summary>
         /// Rebuilds StaString and TotalAll from the grid and returns true only when at least one
@@ -82,11 +82,11 @@ namespace ExcelPlus
         protected internal bool BeginSubTotal(out int count)
         {
             //index the data
-            this.indexerA = new int[rowRange.Rows];
+            this.indexer = new int[rowRange.Rows];
             int validLength;
             // The first row adds an empty group under the placeholder key "." because groupText starts
             // as "."; that group is removed once the loop ends.
-            grid.InitStringIndexer(out validLength, ref indexerA, this.intPrimaryCol, this.rowRange, false, true);
+            grid.InitStringIndexer(out validLength, ref indexer, this.intPrimaryCol, this.rowRange, false, true);
             count = 1;
 
             this.floatTotalAll = 0;
@@ -98,15 +98,15 @@ namespace ExcelPlus
             StaA staString = new StaA();
             groupText = ".";
             secondaryText = null;
-            for (i = 0; i < this.indexerA.Length; i++)
+            for (i = 0; i < this.indexer.Length; i++)
             {
                 if (this.stringSort == "ascending")
                 {
-                    r = this.indexerA[this.indexerA.Length - 1 - i];
+                    r = this.indexer[this.indexer.Length - 1 - i];
                 }
                 else
                 {
-                    r = this.indexerA[i];
+                    r = this.indexer[i];
                 }
                 if (r != 0)
                 {
