@@ -76,13 +76,11 @@ namespace ExcelPlus
         {
             get
             {
-                bool flag = true;
-                bool flag2 = this.isMore;
-                if (!flag2)
+                if (!this.isMore)
                 {
                     return "<=";
                 }
-                else if (flag2 == flag)
+                else if (this.isMore)
                 {
                     return ">=";
                 }
@@ -95,9 +93,8 @@ namespace ExcelPlus
         /// <summary>
         /// Any text other than the two operators, null included, counts as "less".
         /// </summary>
-        public bool GetIsMore(string strA)
+        public bool GetIsMore(string text)
         {
-            string text = strA;
             if (text != null)
             {
                 switch (text)
@@ -120,8 +117,7 @@ namespace ExcelPlus
             switch (alarmRank.enumPosRef)
             {
                 case PosRef.Absolute:
-                    PosUnitEnum enumAlarmUnit = alarmRank.enumAlarmUnit;
-                    switch (enumAlarmUnit)
+                    switch (alarmRank.enumAlarmUnit)
                     {
                         case PosUnitEnum.Day:
                             grid.PosRange(DateUnitEnum.ByDay, alarmRank.Date, ref rowRange, PosWhenNoneEnum.PosNear, PosRangeEnum.In);
@@ -135,10 +131,10 @@ namespace ExcelPlus
                     switch (alarmRank.enumAlarmUnit)
                     {
                         case PosUnitEnum.Auto:
-                            grid.PosRange(DateUnitEnum.ByDay, Common.GetDateA(DateTime.Now.Date, (PeriodEnum)alarmRank.intValue), ref rowRange, PosWhenNoneEnum.PosNear, PosRangeEnum.In);
+                            grid.PosRange(DateUnitEnum.ByDay, Common.GetPeriodStart(DateTime.Now.Date, (PeriodEnum)alarmRank.intValue), ref rowRange, PosWhenNoneEnum.PosNear, PosRangeEnum.In);
                             break;
                         case PosUnitEnum.Day:
-                            grid.PosRange(DateUnitEnum.ByDay, DateTime.Now.Date.AddDays((double)(-(double)alarmRank.intValue)), ref rowRange, PosWhenNoneEnum.PosNear, PosRangeEnum.In);
+                            grid.PosRange(DateUnitEnum.ByDay, DateTime.Now.Date.AddDays(-(double)alarmRank.intValue), ref rowRange, PosWhenNoneEnum.PosNear, PosRangeEnum.In);
                             break;
                         case PosUnitEnum.Row:
                             // intValue rows before the last one; a value of zero checks only the
@@ -155,7 +151,7 @@ namespace ExcelPlus
         /// last data row, in which case the alarm need not fire again. Absolute ranks always count
         /// as the same window.
         /// </summary>
-        public bool IsInOneWorld(int row)
+        public bool IsInSameWindow(int row)
         {
             try
             {
@@ -173,7 +169,7 @@ namespace ExcelPlus
                                 // parsed makes the catch treat it as the same window, so the alarm
                                 // stays quiet.
                                 DateTime date = DateTime.Parse(grid.Cell(row, grid.DateNum).Text);
-                                if (Common.GetDateA(date.Date, (PeriodEnum)this.alarmRank.intValue) != Common.GetDateA(DateTime.Parse(grid.Cell(grid.LastDataRow, grid.DateNum).Text).Date, (PeriodEnum)this.alarmRank.intValue))
+                                if (Common.GetPeriodStart(date.Date, (PeriodEnum)this.alarmRank.intValue) != Common.GetPeriodStart(DateTime.Parse(grid.Cell(grid.LastDataRow, grid.DateNum).Text).Date, (PeriodEnum)this.alarmRank.intValue))
                                 {
                                     return false;
                                 }
@@ -291,7 +287,7 @@ namespace ExcelPlus
                 }
                 else
                 {
-                    if (!IsInOneWorld(intAlarmRow))
+                    if (!IsInSameWindow(intAlarmRow))
                     {
                         Calculate();
                         if (dicKeyValueC.ContainsValue(true) || isTotalAlarmed)

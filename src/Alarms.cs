@@ -26,11 +26,11 @@ namespace ExcelPlus
             }
             return false;
         }
-        public virtual bool Exist(int x1, int x2, CompareEnum m, AlarmRank alarmRank)
+        public virtual bool Exist(int nameId, int valueId, CompareEnum compare, AlarmRank alarmRank)
         {
-            foreach (Alarm g in this)
+            foreach (Alarm a in this)
             {
-                if (g.NameId == x1 && g.ValueId == x2 && g.Compare == m && g.alarmRank.Equals(alarmRank))
+                if (a.NameId == nameId && a.ValueId == valueId && a.Compare == compare && a.alarmRank.Equals(alarmRank))
                 {
                     return true;
                 }
@@ -91,7 +91,7 @@ namespace ExcelPlus
                     frmMain.label_Common.Text = element.grid.cols.GetElementById(element.NameId).Text + '-' + element.grid.cols.GetElementById(element.ValueId).Text + " 达到设定值";
                     if (Ins.isAlarmSound)
                     {
-                        Ins.PlaySound(Application.StartupPath + "\\bird.wav", (IntPtr)0, (int)0);
+                        Ins.PlaySound(Application.StartupPath + "\\bird.wav", IntPtr.Zero, 0);
                     }
                 }
             }

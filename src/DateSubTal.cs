@@ -16,7 +16,7 @@ namespace ExcelPlus
         private float floatTotalAll; //the total value of all items
         private string stringSort = "ascending"; //the order of diamond array, dependins on comboSort2
 
-        private int[] indexerA; //the diamond array for this column
+        private int[] indexer; //the diamond array for this column
         private Dictionary<int, StaA> dicStaDate; //save the sta. result. Key: the date unit's number; Value: Sta
 
         public string Text
@@ -65,7 +65,7 @@ namespace ExcelPlus
             set { rowRange = value; }
         }
         
-        internal MyGrid Grid1
+        internal MyGrid Grid
         {
             get { return grid; }
             set { grid = value; }
@@ -106,58 +106,57 @@ namespace ExcelPlus
         protected internal bool BeginSubTotal(out int count)
         {
             //index the data
-            this.indexerA = new int[rowRange.Rows];
-            int intPrimary;
-            grid.InitDateIndexer(out intPrimary, ref indexerA, this.intPrimaryCol, this.rowRange, false);
+            this.indexer = new int[rowRange.Rows];
+            int validLength;
+            grid.InitDateIndexer(out validLength, ref indexer, this.intPrimaryCol, this.rowRange, false);
             count = 1;
 
             this.floatTotalAll = 0;
             this.dicStaDate.Clear();
             int i, r;
-            string text;
+            string secondaryText;
             DateTime value;
             float v;
-            int tempInt; int secondInt;
-            StaA staString = new StaA();
-            tempInt = 0;
-            text = null;
-            for (i = 0; i < this.indexerA.Length; i++)
+            int groupKey; int rowKey;
+            StaA staDate = new StaA();
+            groupKey = 0;
+            secondaryText = null;
+            for (i = 0; i < this.indexer.Length; i++)
             {
                 
                 if (this.stringSort == "ascending")
                 {
                     // With "ascending" the indexer is read from its end, so rows come out in the
                     // reverse of the indexer's stored order.
-                    r = this.indexerA[this.indexerA.Length - 1 - i];
+                    r = this.indexer[this.indexer.Length - 1 - i];
                 }
                 else
                 {
-                    r = this.indexerA[i];
+                    r = this.indexer[i];
                 }
                 // A zero entry in the indexer is skipped and never treated as a grid row.
                 if (r != 0)
                 {
-                    text = grid.Cell(r, this.intSecondaryCol).Text;
+                    secondaryText = grid.Cell(r, this.intSecondaryCol).Text;
                     // A row counts only when its secondary cell is not empty and its value cell
                     // parses as a float; such a row adds to the grand total even if its date falls
                     // outside every unit.
-                    if (text.Length != 0 && float.TryParse(grid.Cell(r, this.intValueCol).Text, out v))
+                    if (secondaryText.Length != 0 && float.TryParse(grid.Cell(r, this.intValueCol).Text, out v))
                     {
                         this.floatTotalAll += v;
                         
                         switch (this.enumDateUnit)
                         {
                             case DateUnitEnum.Day:
-                                DateTime dt = DateTime.Parse(grid.Cell(r, this.intPrimaryCol).Text);
                                 // The OLE Automation date is cut to its whole day, so every time
                                 // on one day shares one key, for example any time on 1900-01-01
                                 // gives key 2.
-                                secondInt = (int)dt.ToOADate();
+                                rowKey = (int)DateTime.Parse(grid.Cell(r, this.intPrimaryCol).Text).ToOADate();
                                 break;
 
                             case DateUnitEnum.Week:
                                 value = DateTime.Parse(grid.Cell(r, this.intPrimaryCol).Text);
-                                secondInt = (int)Common.GetWeekOfYear(value);
+                                rowKey = (int)Common.GetWeekOfYear(value);
                                 break;
 
                             case DateUnitEnum.Month:
@@ -165,43 +164,42 @@ namespace ExcelPlus
                                 // The date is moved back to day 1 of its month before the OA
                                 // number is taken, so all days of a month share the key of its
                                 // first day.
-                                DateTime dt2 = value.AddDays(1 - value.Day);
-                                secondInt = (int)dt2.ToOADate();
+                                rowKey = (int)value.AddDays(1 - value.Day).ToOADate();
                                 break;
 
                             case DateUnitEnum.Quarter:
                                 value = DateTime.Parse(grid.Cell(r, this.intPrimaryCol).Text);
-                                secondInt = (int)Common.GetQuarterOfYear(value);
+                                rowKey = (int)Common.GetQuarterOfYear(value);
                                 break;
 
                             case DateUnitEnum.Year:
                                 value = DateTime.Parse(grid.Cell(r, this.intPrimaryCol).Text);
                                 // The date is moved back to 1 January of its year, so every date
                                 // in a year shares that day's OA number as its key.
-                                secondInt = (int)(value.AddDays(1 - value.DayOfYear).ToOADate());
+                                rowKey = (int)(value.AddDays(1 - value.DayOfYear).ToOADate());
                                 break;
                             default:
-                                // Key 0 is the value tempInt starts with and is removed after the
+                                // Key 0 is the value groupKey starts with and is removed after the
                                 // loop, so an unknown unit adds to TotalAll but leaves no group.
-                                secondInt = 0;
+                                rowKey = 0;
                                 break;
                         }
                         // Grouping compares each key only with the one before it, so rows must
                         // arrive with equal keys next to each other; a key that comes back after a
                         // different key makes Dictionary.Add throw ArgumentException.
-                        if (tempInt == secondInt)
+                        if (groupKey == rowKey)
                         {
-                            if (staString.dicA.ContainsKey(text))
+                            if (staDate.dicSum.ContainsKey(secondaryText))
                             {
-                                staString.dicA[text] = staString.dicA[text] + v;
-                                staString.dicB[text] = staString.dicB[text] + 1;
-                                staString.Sum += v;
+                                staDate.dicSum[secondaryText] = staDate.dicSum[secondaryText] + v;
+                                staDate.dicCount[secondaryText] = staDate.dicCount[secondaryText] + 1;
+                                staDate.Sum += v;
                             }
                             else
                             {
-                                staString.dicA.Add(text, v);
-                                staString.dicB.Add(text, 1);
-                                staString.Sum += v;
+                                staDate.dicSum.Add(secondaryText, v);
+                                staDate.dicCount.Add(secondaryText, 1);
+                                staDate.Sum += v;
                                 // count goes up only for a new secondary text inside a group that
                                 // already exists; the first text of each new group is not counted
                                 // here.
@@ -212,17 +210,17 @@ namespace ExcelPlus
                         {
                             // The group being closed is stored under the previous key, so on the
                             // first row an empty group goes in under key 0.
-                            this.dicStaDate.Add(tempInt, staString);
-                            staString = new StaA();
-                            tempInt = secondInt;
-                            staString.dicA.Add(text, v);
-                            staString.dicB.Add(text, 1);
-                            staString.Sum = v;
+                            this.dicStaDate.Add(groupKey, staDate);
+                            staDate = new StaA();
+                            groupKey = rowKey;
+                            staDate.dicSum.Add(secondaryText, v);
+                            staDate.dicCount.Add(secondaryText, 1);
+                            staDate.Sum = v;
                         }
                     }
                 }
             }
-            this.dicStaDate.Add(tempInt, staString);
+            this.dicStaDate.Add(groupKey, staDate);
             // This removes the placeholder group under key 0 together with any real rows whose
             // unit number was 0.
             this.dicStaDate.Remove(0);

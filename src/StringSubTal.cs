@@ -13,7 +13,7 @@ namespace ExcelPlus
         private float floatTotalAll; //the total value of all items
         private string stringSort = "ascending"; //the order of diamond array, dependins on comboSort2
 
-        private int[] indexerA; //the diamond array for this column
+        private int[] indexer; //the diamond array for this column
         private Dictionary<string, StaA> dicStaString; //save the sta. result. Key: the joined stringA; Value: Sta
 
         //string subtotal
@@ -44,7 +44,7 @@ namespace ExcelPlus
             get { return rowRange; }
             set { rowRange = value; }
         }
-        internal MyGrid Grid1
+        internal MyGrid Grid
         {
             get { return grid; }
             set { grid = value; }
@@ -73,7 +73,7 @@ namespace ExcelPlus
             this.intSecondaryCol = colSecondary;
             this.intValueCol = colValue;
             this.rowRange = rowRange;
-            this.indexerA = new int[rowRange.Rows];
+            this.indexer = new int[rowRange.Rows];
         }
         /// <summary>
         /// Rebuilds StaString and TotalAll from the grid and returns true only when at least one
@@ -82,54 +82,54 @@ namespace ExcelPlus
         protected internal bool BeginSubTotal(out int count)
         {
             //index the data
-            this.indexerA = new int[rowRange.Rows];
-            int intPrimary;
-            // The first row adds an empty group under the placeholder key "." because join starts
+            this.indexer = new int[rowRange.Rows];
+            int validLength;
+            // The first row adds an empty group under the placeholder key "." because groupText starts
             // as "."; that group is removed once the loop ends.
-            grid.InitStringIndexer(out intPrimary, ref indexerA, this.intPrimaryCol, this.rowRange, false, true);
+            grid.InitStringIndexer(out validLength, ref indexer, this.intPrimaryCol, this.rowRange, false, true);
             count = 1;
 
             this.floatTotalAll = 0;
             this.dicStaString.Clear();
             int i, r;
-            string text;
+            string secondaryText;
             float v;
-            string join, joinB;
+            string groupText, primaryText;
             StaA staString = new StaA();
-            join = ".";
-            text = null;
-            for (i = 0; i < this.indexerA.Length; i++)
+            groupText = ".";
+            secondaryText = null;
+            for (i = 0; i < this.indexer.Length; i++)
             {
                 if (this.stringSort == "ascending")
                 {
-                    r = this.indexerA[this.indexerA.Length - 1 - i];
+                    r = this.indexer[this.indexer.Length - 1 - i];
                 }
                 else
                 {
-                    r = this.indexerA[i];
+                    r = this.indexer[i];
                 }
                 if (r != 0)
                 {
-                    text = grid.Cell(r, this.intSecondaryCol).Text;
-                    if (text.Length != 0 && float.TryParse(grid.Cell(r, this.intValueCol).Text, out v))
+                    secondaryText = grid.Cell(r, this.intSecondaryCol).Text;
+                    if (secondaryText.Length != 0 && float.TryParse(grid.Cell(r, this.intValueCol).Text, out v))
                     {
                         this.floatTotalAll += v;
-                        joinB = grid.Cell(r, this.intPrimaryCol).Text;
+                        primaryText = grid.Cell(r, this.intPrimaryCol).Text;
                         // Only neighbouring rows are compared, so the indexer has to put equal
                         // primary texts next to each other; a primary text that comes back after a
                         // different one makes Dictionary.Add throw.
-                        if (join == joinB)
+                        if (groupText == primaryText)
                         {
-                            if (staString.dicA.ContainsKey(text))
+                            if (staString.dicSum.ContainsKey(secondaryText))
                             {
-                                staString.dicA[text] = staString.dicA[text] + v;
-                                staString.dicB[text] = staString.dicB[text] + 1;
+                                staString.dicSum[secondaryText] = staString.dicSum[secondaryText] + v;
+                                staString.dicCount[secondaryText] = staString.dicCount[secondaryText] + 1;
                                 staString.Sum += v;
                             }
                             else
                             {
-                                staString.dicA.Add(text, v);
-                                staString.dicB.Add(text, 1);
+                                staString.dicSum.Add(secondaryText, v);
+                                staString.dicCount.Add(secondaryText, 1);
                                 // count goes up only for a new secondary text inside an existing
                                 // group; the first text of a group is not counted here.
                                 count = count + 1;
@@ -138,11 +138,11 @@ namespace ExcelPlus
                         }
                         else
                         {
-                            this.dicStaString.Add(join, staString);
+                            this.dicStaString.Add(groupText, staString);
                             staString = new StaA();
-                            join = joinB;
-                            staString.dicA.Add(text, v);
-                            staString.dicB.Add(text, 1);
+                            groupText = primaryText;
+                            staString.dicSum.Add(secondaryText, v);
+                            staString.dicCount.Add(secondaryText, 1);
                             staString.Sum = v;
                         }
                     }
@@ -152,7 +152,7 @@ namespace ExcelPlus
             // group is lost, while TotalAll still includes its values.
             try
             {
-                this.dicStaString.Add(join, staString);
+                this.dicStaString.Add(groupText, staString);
             }
             catch
             {
