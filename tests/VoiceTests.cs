@@ -10,7 +10,7 @@ using Xunit;
 namespace ExcelPlus.Tests
 {
     /// <summary>
-    /// The voice jobs of issue 10, driven as the main window joins them: the main window with its
+    /// Voice input, driven as the main window joins it: the main window with its
     /// document, VoiceAssist started on the active sheet, speech given through the recognizer
     /// stand-in's EmulateRecognize.
     /// </summary>
@@ -347,7 +347,7 @@ namespace ExcelPlus.Tests
     }
 
     /// <summary>
-    /// Issue 16, through the main window's 工具 → 语音输入 items: the first Enter after 开始, 添加到语音库 with no
+    /// Voice input through the main window's 工具 → 语音输入 items: the first Enter after 开始, 添加到语音库 with no
     /// document, 继续 after moving to another column while paused.
     /// </summary>
     [Collection("UI")]
