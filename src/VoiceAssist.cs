@@ -766,12 +766,12 @@ namespace ExcelPlus
             libraries.Clear();
             // Must name the same file as voiceFile in WriteWav. Being relative, it resolves
             // against the current working directory.
-            string strPaht = "语音库.wav";
-            if(!File.Exists(strPaht))
+            string strPath = "语音库.wav";
+            if(!File.Exists(strPath))
             {
                 return;
             }
-            using (BinaryReader reader = new BinaryReader(File.Open(strPaht, FileMode.Open)))
+            using (BinaryReader reader = new BinaryReader(File.Open(strPath, FileMode.Open)))
             {
                 reader.BaseStream.Seek(12, SeekOrigin.Begin);
               int count = reader.ReadInt32();
