@@ -694,32 +694,31 @@ namespace ExcelPlus
                 // Header: 327 at offset 8, library count at offset 12, first library at offset 32.
                 // ReadWav reads the count from 12.
                 writer.Seek(8, SeekOrigin.Begin);
-                writer.Write((int)327);
-                writer.Write((int)libraries.Count);
+                writer.Write(327);
+                writer.Write(libraries.Count);
                 writer.Seek(32, SeekOrigin.Begin);
-                double temp;
                 foreach (LibraryVoice lv in libraries)
                 {
                     writer.Seek(8, SeekOrigin.Current);
-                    writer.Write((int)lv.Id);
-                    writer.Write((int)lv.Voices.Count);
+                    writer.Write(lv.Id);
+                    writer.Write(lv.Voices.Count);
                     // Text lengths are counts of chars, not bytes. ReadChars on the other side decodes
                     // that many chars with the same default UTF-8 encoding.
-                    writer.Write((int)(lv.Text.Length));
+                    writer.Write(lv.Text.Length);
                     writer.Seek(12, SeekOrigin.Current);
                     writer.Write(lv.Text.ToCharArray());
                     foreach (Voice v in lv.Voices)
                     {
                         writer.Seek(8, SeekOrigin.Current);
                         if (v.VoiceItems == null)
-                            writer.Write((int)0);
+                            writer.Write(0);
                         else
-                            writer.Write((int)(v.VoiceItems.Count));
+                            writer.Write(v.VoiceItems.Count);
                         writer.Seek(20, SeekOrigin.Current);
-                        writer.Write((int)(v.Text.Length));
+                        writer.Write(v.Text.Length);
                         writer.Write(v.Text.ToCharArray());
                         // Tag must be non-null here. An empty tag writes only its zero length.
-                        writer.Write((int)(v.Tag.Length));
+                        writer.Write(v.Tag.Length);
                         if (v.Tag.Length > 0)
                         {
                             writer.Write(v.Tag.ToCharArray());
@@ -728,25 +727,24 @@ namespace ExcelPlus
                         // items only after a non-zero sample count.
                         if (v.SoundData == null || v.SoundData.Length == 0)
                         {
-                            writer.Write((int)0);
+                            writer.Write(0);
                         }
                         else
                         {
-                            writer.Write((int)(v.SoundData.Length));
+                            writer.Write(v.SoundData.Length);
                             foreach (short s in v.SoundData)
                                 writer.Write(s);
                             foreach (VoiceItem item in v.VoiceItems)
                             {
                                 writer.Seek(32, SeekOrigin.Current);
-                                writer.Write((int)item.Tone);
-                                writer.Write((int)item.Offset);
-                                writer.Write((int)item.Length);
+                                writer.Write(item.Tone);
+                                writer.Write(item.Offset);
+                                writer.Write(item.Length);
                                 // ReadWav always reads exactly 39 doubles per item, so every MfccArray
                                 // must hold 39 values or the rest of the file misaligns.
                                 foreach (double d in item.MfccArray)
                                 {
-                                    temp = (double)d;
-                                    writer.Write(temp);
+                                    writer.Write(d);
                                 }
                                 writer.Seek(156, SeekOrigin.Current);
                             }
