@@ -481,22 +481,22 @@ namespace ExcelPlus
         /// </summary>
         public List<string> MergeResult()
         {
-            bool isMark=false;
+            bool isDuplicate=false;
             List<RecognizedPhrase> result = new List<RecognizedPhrase>();
             // Duplicates are dropped by text, keeping the first occurrence. Phrases with empty
             // text are never counted as duplicates, so all of them are kept.
             foreach (RecognizedPhrase recog in recognizedResults)
             {
-                isMark=false;
+                isDuplicate=false;
                 for (int i = 0; i < result.Count; i++)
                 {
                     if(!string.IsNullOrEmpty(recog.Text)&&result[i].Text == recog.Text)
                     {
-                        isMark = true;
+                        isDuplicate = true;
                         break;
                     }
                 }
-                if (!isMark)
+                if (!isDuplicate)
                 {
                     result.Add(recog); 
                     continue;
@@ -608,7 +608,7 @@ namespace ExcelPlus
          public  void UpdateVoiceLibrary(MyGrid grid,int firstRow, int lastRow, int firstCol, int lastCol, LibraryVoice lib)
          {
              string text;
-             bool isMark;
+             bool isDuplicate;
              // Both bounds are inclusive. Trimmed non-empty cell texts not already in lib are
              // added. New voices carry no sound data.
              for (int i = firstRow; i <= lastRow; i++)
@@ -619,19 +619,19 @@ namespace ExcelPlus
                     text = grid.Cell(i, j).Text.Trim();
                     if (string.IsNullOrEmpty(text))
                         continue; ;
-                    isMark = false;
+                    isDuplicate = false;
                     foreach (Voice v in lib.Voices)
                     {
                         // Voices added earlier in this loop are also found here, so repeats within
                         // the range are added only once.
                         if (v.Text == text)
                         {
-                            isMark = true;
+                            isDuplicate = true;
                             break;
                         }
                     }
 
-                    if (isMark)
+                    if (isDuplicate)
                         continue;
                     Voice voice = new Voice();
                     voice.Text = text;
