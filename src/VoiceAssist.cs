@@ -551,7 +551,7 @@ namespace ExcelPlus
         /// <summary>
         /// 等待一段时间自动输入对话框内相应数目内容或按钮点击事件
         /// </summary>
-        public void WaitAutoInput(object ob)
+        public void WaitAutoInput(object state)
         {
 
             // The worker runs on a pool thread, so progress bar updates are marshalled to the
@@ -560,7 +560,7 @@ namespace ExcelPlus
             {
                 fDict.progressBar1.Value = Math.Min(fDict.progressBar1.Value + stepValue, fDict.progressBar1.Maximum);
             });
-            int temp=(int)ob;
+            int queuedStep=(int)state;
             while (progressValue < Ins.intWaitTime)
             {
                 if (!fDict.IsDisposed && fDict.IsHandleCreated)
@@ -571,7 +571,7 @@ namespace ExcelPlus
                 Thread.Sleep(stepValue);
                 // Checked after sleeping so a superseded or cancelled countdown stops before it
                 // can input anything.
-                if (temp != step)
+                if (queuedStep != step)
                     return;
             }
             ExecuteInputResult();
