@@ -238,14 +238,14 @@ namespace ExcelPlus
                     {
                         if (lv.Text == name)
                         {
-                            List<string> temp = new List<string>();
+                            List<string> phrases = new List<string>();
                             foreach (Voice v in lv.Voices)
                             {
-                                temp.Add(v.Text);
+                                phrases.Add(v.Text);
                             }
-                            if (temp.Count == 0)
-                                temp.Add("词典中至少保留一个词");
-                            Choices choices = new Choices(temp.ToArray());
+                            if (phrases.Count == 0)
+                                phrases.Add("词典中至少保留一个词");
+                            Choices choices = new Choices(phrases.ToArray());
                             GrammarBuilder grammarBuilder = new GrammarBuilder(choices);
                             Grammar grammar = new Grammar(grammarBuilder);
                             grammar.Name = lv.Text;
@@ -304,7 +304,7 @@ namespace ExcelPlus
         {
            
 
-            List<string> temp = new List<string>();
+            List<string> phrases = new List<string>();
             Choices choices = new Choices(commands );
             GrammarBuilder grammarBuilder = new GrammarBuilder(choices);
             Grammar grammar = new Grammar(grammarBuilder);
@@ -315,16 +315,16 @@ namespace ExcelPlus
             speechRecognitionEngine.LoadGrammar(grammar);
             foreach (LibraryVoice lv in libraries)
             {
-                 temp.Clear();
+                 phrases.Clear();
                 foreach (Voice v in lv.Voices)
                 {
-                    temp.Add(v.Text);
+                    phrases.Add(v.Text);
                 }
                 // A library with no words gets a grammar of a placeholder, as UpdateGrammar gives it, so
                 // words added later reach it by name.
-                if (temp.Count == 0)
-                    temp.Add("词典中至少保留一个词");
-                 choices = new Choices(temp.ToArray());
+                if (phrases.Count == 0)
+                    phrases.Add("词典中至少保留一个词");
+                 choices = new Choices(phrases.ToArray());
                  grammarBuilder = new GrammarBuilder(choices);
                  grammar = new Grammar(grammarBuilder);
                 grammar.Name = lv.Text;
