@@ -821,9 +821,9 @@ namespace ExcelPlus
                             // Fixed at 39 to mirror WriteWav; the item count, not the file, decides
                             // how many arrays follow.
                             mfccArray = new double[39];
-                            for (int count1 = 0; count1 < 39; count1++)
+                            for (int n = 0; n < 39; n++)
                             {
-                                mfccArray[count1] = reader.ReadDouble();
+                                mfccArray[n] = reader.ReadDouble();
                             }
                             item.MfccArray = mfccArray;
                             reader.BaseStream.Seek(156, SeekOrigin.Current);
