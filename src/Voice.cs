@@ -185,17 +185,17 @@ namespace ExcelPlus
             }
             #endregion
             #region 噪音检测
-            long iMaxEnergyZero = 0;
-            long iMaxEnergy = 0;
+            long iSumEnergyZero = 0;
+            long iSumEnergy = 0;
             int j;
             // The noise level is the mean of frames 5..9; the voice search starts after them, at 10.
             for (j = 5; j < 10 && j < frames.Count; j++)
             {
-                iMaxEnergyZero = iMaxEnergyZero + frames[j].EnergyZero;
-                iMaxEnergy = iMaxEnergy + frames[j].Energy;
+                iSumEnergyZero = iSumEnergyZero + frames[j].EnergyZero;
+                iSumEnergy = iSumEnergy + frames[j].Energy;
             }
-            noiseFrame.Energy = iMaxEnergy / 5;
-            noiseFrame.EnergyZero = iMaxEnergyZero / 5;
+            noiseFrame.Energy = iSumEnergy / 5;
+            noiseFrame.EnergyZero = iSumEnergyZero / 5;
             #endregion
             #region 提取语音点
             // Frames that fall between one and two times the noise level are not assigned a state
