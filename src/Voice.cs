@@ -213,9 +213,9 @@ namespace ExcelPlus
                 if (frames[l].VoiceState == VoiceStateEnum.Voice)
                     frameIndex.Add(l);
             }
-            int iCurEnergyZero = frameIndex.Count - 1;
+            int iSegmentEnd = frameIndex.Count - 1;
             // This walks the voice frames from last to first. A gap of more than 10 frames closes
-            // the current segment, and iCurEnergyZero holds the index of that segment's last
+            // the current segment, and iSegmentEnd holds the index of that segment's last
             // frame. The earliest segment closes at k == 0, at the first voice frame.
             for (int k = frameIndex.Count - 1; k >= 0; k--)
             {
@@ -223,11 +223,11 @@ namespace ExcelPlus
                 {
                     // Offset and length are in frames, not samples. For example, voice frames
                     // 40..52 give offset 40 and length 13.
-                    VoicePosition startEndPosition = new VoicePosition(VoiceStateEnum.Voice, frameIndex[k], frameIndex[iCurEnergyZero] - frameIndex[k] + 1);
+                    VoicePosition startEndPosition = new VoicePosition(VoiceStateEnum.Voice, frameIndex[k], frameIndex[iSegmentEnd] - frameIndex[k] + 1);
                     // Only segments longer than 5 frames are kept.
                     if (startEndPosition.length > 5)
                         voicePositions.Add(startEndPosition);
-                    iCurEnergyZero = k - 1;
+                    iSegmentEnd = k - 1;
                 }
 
             }
