@@ -378,10 +378,9 @@ namespace ExcelPlus
                 w.Write(this.soundData.Length * 2);
                 foreach (short item in this.soundData)
                     w.Write(BitConverter.GetBytes(item));
-                byte[] b = stream.ToArray();
                 // Copying into a new stream gives the caller a stream positioned at the start of
                 // the header. The writer's stream is left at its end.
-                stream = new MemoryStream(b);
+                stream = new MemoryStream(stream.ToArray());
                 return stream;
             }
         }
