@@ -21,8 +21,7 @@ namespace ExcelPlus
 
         protected override void  WndProc(ref Message m)
         {
- 	         int msg = (int)m.Msg;
-            switch (msg)
+            switch (m.Msg)
             {
 
                 //鼠标双击
