@@ -10,12 +10,12 @@ namespace ExcelPlus
     /// </summary>
     class SpeekGrid : GridBase
     {
-        public delegate void MouseDbHanble(MouseEventArgs sender);
-        public event MouseDbHanble mousse;
+        public delegate void MouseDbHandle(MouseEventArgs sender);
+        public event MouseDbHandle mouse;
         public SpeekGrid()
         {
             // The event starts out bound to this grid's own double-click handler.
-            mousse = new MouseDbHanble(OnMouseDoubleClick);
+            mouse = new MouseDbHandle(OnMouseDoubleClick);
 
         }
 
