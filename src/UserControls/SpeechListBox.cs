@@ -18,10 +18,9 @@ namespace ExcelPlus.UserControls
             if (m.Msg == 0x205)
             {
                 Point point = PointToClient(MousePosition);
-                Point _location = this.Location;
                 // Adding Location turns client coordinates into parent coordinates, the same space
                 // as Bounds.
-                point.Offset(_location.X,this.Location.Y);
+                point.Offset(this.Location.X,this.Location.Y);
                 if (grid.box.Visual)
                 {
                     if (this.Bounds.Contains(point))
