@@ -7,12 +7,12 @@ namespace ExcelPlus
     /// </summary>
     class RecognizedResult
     {
-      private  double different;
+      private  double difference;
       private string text;
-        public double Different
+        public double Difference
         {
-            get { return different; }
-            set { different = value; }
+            get { return difference; }
+            set { difference = value; }
         }
         public string Text
         {
@@ -21,7 +21,7 @@ namespace ExcelPlus
         }
         public RecognizedResult(double d,string t)
         {
-            this.different = d;
+            this.difference = d;
             this.text = t;
         }
     }
@@ -32,9 +32,9 @@ namespace ExcelPlus
     {
         public int Compare(RecognizedResult x, RecognizedResult y)
         {
-            if (x.Different < y.Different)
+            if (x.Difference < y.Difference)
                 return -1;
-            else if (x.Different == y.Different)
+            else if (x.Difference == y.Difference)
                 return 0;
             else return 1;
         }
