@@ -70,7 +70,7 @@ namespace ExcelPlus
             for (int i = 0; i < FrmLen; i++)
             {
                 // Standard Hamming window: 0.08 at both ends and 1.0 at the middle of the frame.
-                Hamming[i] = (double)(0.54 - 0.46 * (Math.Cos(i * a / (FrmLen - 1))));//320=FrmLen长度
+                Hamming[i] = 0.54 - 0.46 * (Math.Cos(i * a / (FrmLen - 1)));//320=FrmLen长度
             }
         }
         private void HammingWindow(short[] buf, double[] data)//汉明窗化后的语音的数据
@@ -328,7 +328,7 @@ namespace ExcelPlus
                 for (j = 1; j <= FiltNum; j++)
                 {
                     // DCT over the log energies of bands 1..25. The divisor 25 equals FiltNum.
-                    ce[i] = ce[i] + En[j] * (double)Math.Cos((double)((i + 1) * (j - 0.5f) * PI / 25.0f));
+                    ce[i] = ce[i] + En[j] * Math.Cos((i + 1) * (j - 0.5f) * PI / 25.0f);
                 }
                 ce[i] = ce[i] / 10;
                 xishu.Add(ce[i]);
@@ -360,7 +360,7 @@ namespace ExcelPlus
                 for (j = 0; j < PCEP; j++)
                 {
                     paranum = i * PCEP + j;
-                    center[i, j] = (double)(xishu[paranum]);
+                    center[i, j] = xishu[paranum];
                 }
             }
 
@@ -601,13 +601,13 @@ namespace ExcelPlus
                             temp1 = dis * dis;
                             temp1 /= (2 * para[j].variance[k]);
                             temp -= temp1;
-                            fenmu /= (double)Math.Sqrt(para[j].variance[k]);
+                            fenmu /= Math.Sqrt(para[j].variance[k]);
 
                         }
-                        temp = (double)(Math.Exp(temp) * fenmu);
+                        temp = Math.Exp(temp) * fenmu;
                         // Divides by √(2π) only once rather than once per dimension.
                         // CalculateLikelihood does the same, so the two stay consistent.
-                        temp = (double)(temp / Math.Sqrt(value));
+                        temp = temp / Math.Sqrt(value);
 
                         // An underflowed density is raised to 1e-100, so M_step stays above zero
                         // and the division below is safe.
@@ -637,11 +637,11 @@ namespace ExcelPlus
                 for (i = 0; i < GmmNum; i++)
                 {
                     // The new weight is the average responsibility over all frames.
-                    para[i].weight = (double)(Sum[i] / len);
+                    para[i].weight = Sum[i] / len;
                     for (j = 0; j < PCEP; j++)
                     {
-                        para[i].mean[j] = (double)(Mean[i, j] / Sum[i]);
-                        para[i].variance[j] = (double)(Variance[i, j] / Sum[i]);
+                        para[i].mean[j] = Mean[i, j] / Sum[i];
+                        para[i].variance[j] = Variance[i, j] / Sum[i];
 
                     }
                 }               
@@ -677,11 +677,11 @@ namespace ExcelPlus
                         double temp = c * c;
                         temp /= (2 * para[j].variance[k]);
                         e -= temp;
-                        f /= (double)Math.Sqrt(para[j].variance[k]);                        
+                        f /= Math.Sqrt(para[j].variance[k]);                        
 
                     }
-                    e = (double)(Math.Exp(e) * f);
-                    e = (double)(e / Math.Sqrt(twoPI));
+                    e = Math.Exp(e) * f;
+                    e = e / Math.Sqrt(twoPI);
 
                     if (e == 0) e = T_small;
 
