@@ -20,11 +20,11 @@ namespace ExcelPlus
         /// <summary>
         /// Static and shared by every instance; GetMFCC rebuilds it on each call.
         /// </summary>
-        public static double[] Hamming = new double[320];//Hamming窗的系数
+        public static double[] Hamming = new double[FrmLen];//Hamming窗的系数
         /// <summary>
         /// The 8 slots start out null, so cluster and EM need every slot filled before they run.
         /// </summary>
-        public static _GmmPara[] para=new _GmmPara[8];
+        public static _GmmPara[] para=new _GmmPara[GmmNum];
         /// <summary>
         /// Grows by 13 values on each GetMFCC call and is never cleared here, so it holds every
         /// frame seen so far, 13 values per frame in a row.
@@ -105,7 +105,7 @@ namespace ExcelPlus
         {
             int po = data[0];
             int zcr = 0;
-            for (int i = 1; i < 320; i++)
+            for (int i = 1; i < FrmLen; i++)
             {
                 if ((po > 0 && data[i] < 0) || (po < 0 && data[i] > 0))
                     zcr += 1;
@@ -328,7 +328,7 @@ namespace ExcelPlus
                 for (j = 1; j <= FiltNum; j++)
                 {
                     // DCT over the log energies of bands 1..25. The divisor 25 equals FiltNum.
-                    ce[i] = ce[i] + En[j] * Math.Cos((i + 1) * (j - 0.5f) * PI / 25.0f);
+                    ce[i] = ce[i] + En[j] * Math.Cos((i + 1) * (j - 0.5f) * PI / FiltNum);
                 }
                 ce[i] = ce[i] / 10;
                 xishu.Add(ce[i]);
@@ -562,10 +562,10 @@ namespace ExcelPlus
             double temp1;
             // 2π.
             double value=8*Math.Atan(1);
-            double[] E_step = new double[8];
-            double[] Sum = new double[8];
-            double[,] Mean = new double[8, PCEP];
-            double[,] Variance = new double[8, PCEP];
+            double[] E_step = new double[GmmNum];
+            double[] Sum = new double[GmmNum];
+            double[,] Mean = new double[GmmNum, PCEP];
+            double[,] Variance = new double[GmmNum, PCEP];
             double T_small = 1e-100;
 
             // Runs until the average change in log-likelihood per frame falls to 0.0005 or below.
