@@ -269,14 +269,14 @@ namespace ExcelPlus
         /// <summary>
         /// 语音信号分词
         /// </summary>
-        public void SeperateWord()
+        public void SeparateWord()
         {
         }
 
         /// <summary>
         /// 字符分割
         /// </summary>
-        public void SeperateCharacter()
+        public void SeparateCharacter()
         {
         }
 
