@@ -185,17 +185,17 @@ namespace ExcelPlus
             }
             #endregion
             #region 噪音检测
-            long iMaxEnergyZero = 0;
-            long iMaxEnergy = 0;
+            long iSumEnergyZero = 0;
+            long iSumEnergy = 0;
             int j;
             // The noise level is the mean of frames 5..9; the voice search starts after them, at 10.
             for (j = 5; j < 10 && j < frames.Count; j++)
             {
-                iMaxEnergyZero = iMaxEnergyZero + frames[j].EnergyZero;
-                iMaxEnergy = iMaxEnergy + frames[j].Energy;
+                iSumEnergyZero = iSumEnergyZero + frames[j].EnergyZero;
+                iSumEnergy = iSumEnergy + frames[j].Energy;
             }
-            noiseFrame.Energy = iMaxEnergy / 5;
-            noiseFrame.EnergyZero = iMaxEnergyZero / 5;
+            noiseFrame.Energy = iSumEnergy / 5;
+            noiseFrame.EnergyZero = iSumEnergyZero / 5;
             #endregion
             #region 提取语音点
             // Frames that fall between one and two times the noise level are not assigned a state
@@ -213,9 +213,9 @@ namespace ExcelPlus
                 if (frames[l].VoiceState == VoiceStateEnum.Voice)
                     frameIndex.Add(l);
             }
-            int iCurEnergyZero = frameIndex.Count - 1;
+            int iSegmentEnd = frameIndex.Count - 1;
             // This walks the voice frames from last to first. A gap of more than 10 frames closes
-            // the current segment, and iCurEnergyZero holds the index of that segment's last
+            // the current segment, and iSegmentEnd holds the index of that segment's last
             // frame. The earliest segment closes at k == 0, at the first voice frame.
             for (int k = frameIndex.Count - 1; k >= 0; k--)
             {
@@ -223,11 +223,11 @@ namespace ExcelPlus
                 {
                     // Offset and length are in frames, not samples. For example, voice frames
                     // 40..52 give offset 40 and length 13.
-                    VoicePosition startEndPosition = new VoicePosition(VoiceStateEnum.Voice, frameIndex[k], frameIndex[iCurEnergyZero] - frameIndex[k] + 1);
+                    VoicePosition startEndPosition = new VoicePosition(VoiceStateEnum.Voice, frameIndex[k], frameIndex[iSegmentEnd] - frameIndex[k] + 1);
                     // Only segments longer than 5 frames are kept.
                     if (startEndPosition.length > 5)
                         voicePositions.Add(startEndPosition);
-                    iCurEnergyZero = k - 1;
+                    iSegmentEnd = k - 1;
                 }
 
             }
@@ -269,14 +269,14 @@ namespace ExcelPlus
         /// <summary>
         /// 语音信号分词
         /// </summary>
-        public void SeperateWord()
+        public void SeparateWord()
         {
         }
 
         /// <summary>
         /// 字符分割
         /// </summary>
-        public void SeperateCharacter()
+        public void SeparateCharacter()
         {
         }
 
@@ -378,10 +378,9 @@ namespace ExcelPlus
                 w.Write(this.soundData.Length * 2);
                 foreach (short item in this.soundData)
                     w.Write(BitConverter.GetBytes(item));
-                byte[] b = stream.ToArray();
                 // Copying into a new stream gives the caller a stream positioned at the start of
                 // the header. The writer's stream is left at its end.
-                stream = new MemoryStream(b);
+                stream = new MemoryStream(stream.ToArray());
                 return stream;
             }
         }

@@ -238,14 +238,14 @@ namespace ExcelPlus
                     {
                         if (lv.Text == name)
                         {
-                            List<string> temp = new List<string>();
+                            List<string> phrases = new List<string>();
                             foreach (Voice v in lv.Voices)
                             {
-                                temp.Add(v.Text);
+                                phrases.Add(v.Text);
                             }
-                            if (temp.Count == 0)
-                                temp.Add("词典中至少保留一个词");
-                            Choices choices = new Choices(temp.ToArray());
+                            if (phrases.Count == 0)
+                                phrases.Add("词典中至少保留一个词");
+                            Choices choices = new Choices(phrases.ToArray());
                             GrammarBuilder grammarBuilder = new GrammarBuilder(choices);
                             Grammar grammar = new Grammar(grammarBuilder);
                             grammar.Name = lv.Text;
@@ -304,7 +304,7 @@ namespace ExcelPlus
         {
            
 
-            List<string> temp = new List<string>();
+            List<string> phrases = new List<string>();
             Choices choices = new Choices(commands );
             GrammarBuilder grammarBuilder = new GrammarBuilder(choices);
             Grammar grammar = new Grammar(grammarBuilder);
@@ -315,16 +315,16 @@ namespace ExcelPlus
             speechRecognitionEngine.LoadGrammar(grammar);
             foreach (LibraryVoice lv in libraries)
             {
-                 temp.Clear();
+                 phrases.Clear();
                 foreach (Voice v in lv.Voices)
                 {
-                    temp.Add(v.Text);
+                    phrases.Add(v.Text);
                 }
                 // A library with no words gets a grammar of a placeholder, as UpdateGrammar gives it, so
                 // words added later reach it by name.
-                if (temp.Count == 0)
-                    temp.Add("词典中至少保留一个词");
-                 choices = new Choices(temp.ToArray());
+                if (phrases.Count == 0)
+                    phrases.Add("词典中至少保留一个词");
+                 choices = new Choices(phrases.ToArray());
                  grammarBuilder = new GrammarBuilder(choices);
                  grammar = new Grammar(grammarBuilder);
                 grammar.Name = lv.Text;
@@ -481,22 +481,22 @@ namespace ExcelPlus
         /// </summary>
         public List<string> MergeResult()
         {
-            bool isMark=false;
+            bool isDuplicate=false;
             List<RecognizedPhrase> result = new List<RecognizedPhrase>();
             // Duplicates are dropped by text, keeping the first occurrence. Phrases with empty
             // text are never counted as duplicates, so all of them are kept.
             foreach (RecognizedPhrase recog in recognizedResults)
             {
-                isMark=false;
+                isDuplicate=false;
                 for (int i = 0; i < result.Count; i++)
                 {
                     if(!string.IsNullOrEmpty(recog.Text)&&result[i].Text == recog.Text)
                     {
-                        isMark = true;
+                        isDuplicate = true;
                         break;
                     }
                 }
-                if (!isMark)
+                if (!isDuplicate)
                 {
                     result.Add(recog); 
                     continue;
@@ -551,7 +551,7 @@ namespace ExcelPlus
         /// <summary>
         /// 等待一段时间自动输入对话框内相应数目内容或按钮点击事件
         /// </summary>
-        public void WaitAutoInput(object ob)
+        public void WaitAutoInput(object state)
         {
 
             // The worker runs on a pool thread, so progress bar updates are marshalled to the
@@ -560,7 +560,7 @@ namespace ExcelPlus
             {
                 fDict.progressBar1.Value = Math.Min(fDict.progressBar1.Value + stepValue, fDict.progressBar1.Maximum);
             });
-            int temp=(int)ob;
+            int queuedStep=(int)state;
             while (progressValue < Ins.intWaitTime)
             {
                 if (!fDict.IsDisposed && fDict.IsHandleCreated)
@@ -571,7 +571,7 @@ namespace ExcelPlus
                 Thread.Sleep(stepValue);
                 // Checked after sleeping so a superseded or cancelled countdown stops before it
                 // can input anything.
-                if (temp != step)
+                if (queuedStep != step)
                     return;
             }
             ExecuteInputResult();
@@ -608,7 +608,7 @@ namespace ExcelPlus
          public  void UpdateVoiceLibrary(MyGrid grid,int firstRow, int lastRow, int firstCol, int lastCol, LibraryVoice lib)
          {
              string text;
-             bool isMark;
+             bool isDuplicate;
              // Both bounds are inclusive. Trimmed non-empty cell texts not already in lib are
              // added. New voices carry no sound data.
              for (int i = firstRow; i <= lastRow; i++)
@@ -619,19 +619,19 @@ namespace ExcelPlus
                     text = grid.Cell(i, j).Text.Trim();
                     if (string.IsNullOrEmpty(text))
                         continue; ;
-                    isMark = false;
+                    isDuplicate = false;
                     foreach (Voice v in lib.Voices)
                     {
                         // Voices added earlier in this loop are also found here, so repeats within
                         // the range are added only once.
                         if (v.Text == text)
                         {
-                            isMark = true;
+                            isDuplicate = true;
                             break;
                         }
                     }
 
-                    if (isMark)
+                    if (isDuplicate)
                         continue;
                     Voice voice = new Voice();
                     voice.Text = text;
@@ -694,32 +694,31 @@ namespace ExcelPlus
                 // Header: 327 at offset 8, library count at offset 12, first library at offset 32.
                 // ReadWav reads the count from 12.
                 writer.Seek(8, SeekOrigin.Begin);
-                writer.Write((int)327);
-                writer.Write((int)libraries.Count);
+                writer.Write(327);
+                writer.Write(libraries.Count);
                 writer.Seek(32, SeekOrigin.Begin);
-                double temp;
                 foreach (LibraryVoice lv in libraries)
                 {
                     writer.Seek(8, SeekOrigin.Current);
-                    writer.Write((int)lv.Id);
-                    writer.Write((int)lv.Voices.Count);
+                    writer.Write(lv.Id);
+                    writer.Write(lv.Voices.Count);
                     // Text lengths are counts of chars, not bytes. ReadChars on the other side decodes
                     // that many chars with the same default UTF-8 encoding.
-                    writer.Write((int)(lv.Text.Length));
+                    writer.Write(lv.Text.Length);
                     writer.Seek(12, SeekOrigin.Current);
                     writer.Write(lv.Text.ToCharArray());
                     foreach (Voice v in lv.Voices)
                     {
                         writer.Seek(8, SeekOrigin.Current);
                         if (v.VoiceItems == null)
-                            writer.Write((int)0);
+                            writer.Write(0);
                         else
-                            writer.Write((int)(v.VoiceItems.Count));
+                            writer.Write(v.VoiceItems.Count);
                         writer.Seek(20, SeekOrigin.Current);
-                        writer.Write((int)(v.Text.Length));
+                        writer.Write(v.Text.Length);
                         writer.Write(v.Text.ToCharArray());
                         // Tag must be non-null here. An empty tag writes only its zero length.
-                        writer.Write((int)(v.Tag.Length));
+                        writer.Write(v.Tag.Length);
                         if (v.Tag.Length > 0)
                         {
                             writer.Write(v.Tag.ToCharArray());
@@ -728,25 +727,24 @@ namespace ExcelPlus
                         // items only after a non-zero sample count.
                         if (v.SoundData == null || v.SoundData.Length == 0)
                         {
-                            writer.Write((int)0);
+                            writer.Write(0);
                         }
                         else
                         {
-                            writer.Write((int)(v.SoundData.Length));
+                            writer.Write(v.SoundData.Length);
                             foreach (short s in v.SoundData)
                                 writer.Write(s);
                             foreach (VoiceItem item in v.VoiceItems)
                             {
                                 writer.Seek(32, SeekOrigin.Current);
-                                writer.Write((int)item.Tone);
-                                writer.Write((int)item.Offset);
-                                writer.Write((int)item.Length);
+                                writer.Write(item.Tone);
+                                writer.Write(item.Offset);
+                                writer.Write(item.Length);
                                 // ReadWav always reads exactly 39 doubles per item, so every MfccArray
                                 // must hold 39 values or the rest of the file misaligns.
                                 foreach (double d in item.MfccArray)
                                 {
-                                    temp = (double)d;
-                                    writer.Write(temp);
+                                    writer.Write(d);
                                 }
                                 writer.Seek(156, SeekOrigin.Current);
                             }
@@ -766,12 +764,12 @@ namespace ExcelPlus
             libraries.Clear();
             // Must name the same file as voiceFile in WriteWav. Being relative, it resolves
             // against the current working directory.
-            string strPaht = "语音库.wav";
-            if(!File.Exists(strPaht))
+            string strPath = "语音库.wav";
+            if(!File.Exists(strPath))
             {
                 return;
             }
-            using (BinaryReader reader = new BinaryReader(File.Open(strPaht, FileMode.Open)))
+            using (BinaryReader reader = new BinaryReader(File.Open(strPath, FileMode.Open)))
             {
                 reader.BaseStream.Seek(12, SeekOrigin.Begin);
               int count = reader.ReadInt32();
@@ -823,9 +821,9 @@ namespace ExcelPlus
                             // Fixed at 39 to mirror WriteWav; the item count, not the file, decides
                             // how many arrays follow.
                             mfccArray = new double[39];
-                            for (int count1 = 0; count1 < 39; count1++)
+                            for (int n = 0; n < 39; n++)
                             {
-                                mfccArray[count1] = reader.ReadDouble();
+                                mfccArray[n] = reader.ReadDouble();
                             }
                             item.MfccArray = mfccArray;
                             reader.BaseStream.Seek(156, SeekOrigin.Current);
