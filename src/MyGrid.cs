@@ -76,7 +76,7 @@ namespace ExcelPlus
             }
 
             // The service comes from the main form at load time, not at construction.
-            payService = Ins.fM.payItmeService;
+            payService = Ins.fM.payItemService;
 
             RefreshColumnNum();//刷新当前列记录情况
         }

@@ -17,7 +17,7 @@ namespace ExcelPlus
         /// <summary>
         /// 条码库（条码→支出项目，支出项目→单价）
         /// </summary>
-        internal PayItemService payItmeService;
+        internal PayItemService payItemService;
         /// <summary>
         /// 只在有文档时可用的菜单项和按钮
         /// </summary>
@@ -57,9 +57,9 @@ namespace ExcelPlus
                 }
             }
 
-            payItmeService = new PayItemService();
+            payItemService = new PayItemService();
             if (File.Exists(Application.StartupPath + "\\条码库.txt"))
-                payItmeService.ReadData();
+                payItemService.ReadData();
             // Mono runs Load while it makes the window's handle, before the window knows its thread, so work that the
             // documents opened in Load queue on the pool would take this window for theirs; made here, it knows.
             CreateHandle();
@@ -91,7 +91,7 @@ namespace ExcelPlus
             }
             try
             {
-                payItmeService.WriteData();
+                payItemService.WriteData();
             }
             catch { }
         }

@@ -127,8 +127,8 @@ namespace ExcelPlus.Tests
                 g.formulas.Add(new Formula(FormulaTypeEnum.Recorder, 1, "\"3\"*2"));
                 g.RefreshColumnNum();
                 g.UpdatePayoutNum(0);
-                Ins.fM.payItmeService.codeItems[123] = "苹果";
-                Ins.fM.payItmeService.itemPrices["苹果"] = 2.5f;
+                Ins.fM.payItemService.codeItems[123] = "苹果";
+                Ins.fM.payItemService.itemPrices["苹果"] = 2.5f;
                 Ins.isTrimSpace = true;
                 Ins.isAutoRecording = true;
                 try
@@ -149,8 +149,8 @@ namespace ExcelPlus.Tests
                 {
                     Ins.isTrimSpace = true;
                     Ins.isAutoRecording = true;
-                    Ins.fM.payItmeService.codeItems.Remove(123);
-                    Ins.fM.payItmeService.itemPrices.Remove("苹果");
+                    Ins.fM.payItemService.codeItems.Remove(123);
+                    Ins.fM.payItemService.itemPrices.Remove("苹果");
                 }
             });
         }

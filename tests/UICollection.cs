@@ -76,7 +76,7 @@ namespace ExcelPlus.Tests
                 // The barcode library's watcher lives as long as the program; here it ends with its window.
                 if (f is frmMain)
                     ((IDisposable)typeof(PayItemService).GetField("fileWatcher", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .GetValue(((frmMain)f).payItmeService)).Dispose();
+                        .GetValue(((frmMain)f).payItemService)).Dispose();
             }
             foreach (Form f in forms)
             {

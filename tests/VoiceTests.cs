@@ -329,8 +329,8 @@ namespace ExcelPlus.Tests
                     Assert.Equal("5.5", grid.Cell(1, 3).Text);
 
                     // A barcode with no priced item is written on its own row, whole.
-                    main.payItmeService.codeItems.Add(6901234567893, "午餐");
-                    main.payItmeService.WriteData();
+                    main.payItemService.codeItems.Add(6901234567893, "午餐");
+                    main.payItemService.WriteData();
                     PayItemService again = new PayItemService();
                     again.ReadData();
                     Assert.Equal("午餐", again.codeItems[6901234567893]);
