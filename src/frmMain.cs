@@ -114,7 +114,7 @@ namespace ExcelPlus
         internal bool OpenFile(string fileName)
         {
             Document d = null;
-            bool flag;
+            bool loaded;
             try
             {
                 string fullFileName = Path.GetFullPath(fileName);
@@ -125,14 +125,14 @@ namespace ExcelPlus
                     return true;
                 }
                 d = new Document(fullFileName);
-                flag = d.OpenOneFile();
+                loaded = d.OpenOneFile();
             }
             catch (Exception ex)
             {
                 MessageBox.Show(this, ex.Message, "ExcelPlus", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                flag = false;
+                loaded = false;
             }
-            if (!flag)
+            if (!loaded)
             {
                 if (d != null && d.fGrid != null)
                 {
