@@ -69,7 +69,7 @@ namespace ExcelPlus
                 LoadAlarms();
         }
 
-        private void SetControlEnable1(bool enable)
+        private void SetGroupsEnable(bool enable)
         {
             foreach (Control ctrl in this.groupBox_SelectCol.Controls)
                 ctrl.Enabled = enable;
@@ -104,7 +104,7 @@ namespace ExcelPlus
             // numeric column.
             if (comboBoxNameId.Items.Count > 0
                 && comboBoxValueId.Items.Count > 0)
-                SetControlEnable1(true);
+                SetGroupsEnable(true);
         }
 
         //加载报警列表
@@ -248,7 +248,7 @@ namespace ExcelPlus
                 return;
 
             this.gridAlarm.Rows = 1;
-            SetControlEnable2(false);
+            SetButtonsEnable(false);
 
             LoadAlarms();
             // After a save the grid's own alarm state and the overview are refreshed so they
@@ -348,7 +348,7 @@ namespace ExcelPlus
                 return;
 
             intSelectedAlarmId = 0;
-            SetControlEnable2(false);
+            SetButtonsEnable(false);
 
             Dictionary<string, float> dictNameValues = new Dictionary<string, float>(100);
             // Subtotals over data rows 1 through LastDataRow, grouped by the chosen name column
@@ -395,11 +395,11 @@ namespace ExcelPlus
                     doc.OverView();
                     this.label1.Text = "已保存的项";
                 }
-                SetControlEnable2(false);
+                SetButtonsEnable(false);
             }
         }
 
-        private void SetControlEnable2(bool enable)
+        private void SetButtonsEnable(bool enable)
         {
             button_Delete.Enabled = enable;
             button_View.Enabled = enable;
@@ -455,7 +455,7 @@ namespace ExcelPlus
             // so a later save rewrites the same settings.
             comboBoxCompare.SelectedIndex = (byte)alarm.Compare - 1;
             numericUpDownTotal.Value = alarm.intTotal;
-            SetControlEnable2(true);
+            SetButtonsEnable(true);
 
             switch (alarm.alarmRank.enumPosRef)
             {
