@@ -255,7 +255,7 @@ namespace ExcelPlus
 			this.gridAlarm.Size = new System.Drawing.Size(566, 496);
 			this.gridAlarm.TabIndex = 0;
 			this.gridAlarm.UncheckedImage = ((System.Drawing.Bitmap)(resources.GetObject("gridAlarm.UncheckedImage")));
-			this.gridAlarm.KeyPress += new FlexCell.Grid.KeyPressEventHandler(this.grid_sltx_KeyPress);
+			this.gridAlarm.KeyPress += new FlexCell.Grid.KeyPressEventHandler(this.gridAlarm_KeyPress);
 			// 
 			// contextMenuStrip1
 			// 

@@ -494,7 +494,7 @@ namespace ExcelPlus
             this.label1.Text = "单击“查看”以了解详细情况。";
         }
 
-        private void grid_sltx_KeyPress(object Sender, KeyPressEventArgs e)
+        private void gridAlarm_KeyPress(object Sender, KeyPressEventArgs e)
         {
             gridAlarm.ExtendRowsByKeyChar(e.KeyChar);
         }
