@@ -13,7 +13,7 @@ namespace ExcelPlus
     /// </summary>
     partial class frmAlarm : Form
     {
-		int i;
+		int row;
 		List<int> namesId;
         List<int> valuesId;
         Document doc;
@@ -358,7 +358,7 @@ namespace ExcelPlus
                 doc.cols.GetElementById(valuesId[comboBoxValueId.SelectedIndex]).Num,
                 ref dictNameValues);
 
-            i = 1;
+            row = 1;
             gridAlarm.AutoRedraw = false;
             gridAlarm.Rows = 1; //清空数据
             // Setting Rows to 1 first clears the old content. The extra rows give space to type
@@ -367,9 +367,9 @@ namespace ExcelPlus
 
             foreach (string key in dictNameValues.Keys)
             {
-                gridAlarm.Cell(i, 1).Text = key;
-                gridAlarm.Cell(i, 3).Text = dictNameValues[key].ToString("f2");
-                i++;
+                gridAlarm.Cell(row, 1).Text = key;
+                gridAlarm.Cell(row, 3).Text = dictNameValues[key].ToString("f2");
+                row++;
             }
             gridAlarm.AutoRedraw = true;
             gridAlarm.Refresh();
@@ -436,16 +436,16 @@ namespace ExcelPlus
             if (alarm == null)
                 return;
 
-            i = 1;
+            row = 1;
             this.gridAlarm.AutoRedraw = false;
             this.gridAlarm.Rows = 1; //清空数据
             this.gridAlarm.Rows = alarm.KeyValueA.Count + 50; //需要比原值大1.
 
             foreach (string key in alarm.KeyValueA.Keys)
             {
-                gridAlarm.Cell(i, 1).Text = key;
-                gridAlarm.Cell(i, 2).Text = alarm.KeyValueA[key].ToString();
-                i++;
+                gridAlarm.Cell(row, 1).Text = key;
+                gridAlarm.Cell(row, 2).Text = alarm.KeyValueA[key].ToString();
+                row++;
             }
             gridAlarm.AutoRedraw = true;
             gridAlarm.Refresh();
@@ -544,7 +544,7 @@ namespace ExcelPlus
 
             int j = 1;
             {
-                int k = 0;
+                int alarmCount = 0;
 
                 gridAlarm.Rows = 1;
                 // The extra 50 rows leave blank rows after all groups, so the count here must
@@ -563,9 +563,9 @@ namespace ExcelPlus
                         gridAlarm.Cell(j, 2).Text = alarm.KeyValueA[key].ToString();
                         gridAlarm.Cell(j, 3).Text = alarm.KeyValueB[key].ToString("f2");
                         gridAlarm.Cell(j, 4).Text = "报警";
-                        // k counts only alarming items, and that count is what the status text
+                        // alarmCount counts only alarming items, and that count is what the status text
                         // reports.
-                        k++;
+                        alarmCount++;
                         j++;
                     }
                 }
@@ -618,9 +618,9 @@ namespace ExcelPlus
                 // The current total is shown with two decimals in both cases. Only the prefix
                 // changes when the total line is crossed.
                 if (alarm.isTotalAlarmed)
-                    this.label1.Text = "总量已超控制线 当前总量 " + alarm.floatCurrentTotal.ToString("f2") + " 报警项数 " + k;
+                    this.label1.Text = "总量已超控制线 当前总量 " + alarm.floatCurrentTotal.ToString("f2") + " 报警项数 " + alarmCount;
                 else
-                    this.label1.Text = "当前总量 " + alarm.floatCurrentTotal.ToString("f2") + " 报警项数 " + k;
+                    this.label1.Text = "当前总量 " + alarm.floatCurrentTotal.ToString("f2") + " 报警项数 " + alarmCount;
             }
         }
 
