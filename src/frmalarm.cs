@@ -629,8 +629,8 @@ namespace ExcelPlus
         {
             if (gridAlarm.IsFocusedCell)
             {
-                Clipboard.SetText(gridAlarm.ActiveCell.Text.Substring((int)gridAlarm.SelectionStart, (int)gridAlarm.SelectionLength));
-                gridAlarm.ActiveCell.Text = gridAlarm.ActiveCell.Text.Substring(0, (int)gridAlarm.SelectionStart) + gridAlarm.ActiveCell.Text.Substring(gridAlarm.SelectionStart + gridAlarm.SelectionLength);
+                Clipboard.SetText(gridAlarm.ActiveCell.Text.Substring(gridAlarm.SelectionStart, gridAlarm.SelectionLength));
+                gridAlarm.ActiveCell.Text = gridAlarm.ActiveCell.Text.Substring(0, gridAlarm.SelectionStart) + gridAlarm.ActiveCell.Text.Substring(gridAlarm.SelectionStart + gridAlarm.SelectionLength);
             }
             else
                 gridAlarm.Selection.CutData();
@@ -639,7 +639,7 @@ namespace ExcelPlus
         private void 复制CToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (gridAlarm.IsFocusedCell)
-                Clipboard.SetText(gridAlarm.ActiveCell.Text.Substring((int)gridAlarm.SelectionStart, (int)gridAlarm.SelectionLength));
+                Clipboard.SetText(gridAlarm.ActiveCell.Text.Substring(gridAlarm.SelectionStart, gridAlarm.SelectionLength));
             else
                 gridAlarm.Selection.CopyData();
         }
@@ -647,7 +647,7 @@ namespace ExcelPlus
         private void 粘贴VToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (gridAlarm.IsFocusedCell)
-                gridAlarm.ActiveCell.Text = gridAlarm.ActiveCell.Text.Substring(0, (int)gridAlarm.SelectionStart) + Clipboard.GetText() + gridAlarm.ActiveCell.Text.Substring(gridAlarm.SelectionStart + gridAlarm.SelectionLength);
+                gridAlarm.ActiveCell.Text = gridAlarm.ActiveCell.Text.Substring(0, gridAlarm.SelectionStart) + Clipboard.GetText() + gridAlarm.ActiveCell.Text.Substring(gridAlarm.SelectionStart + gridAlarm.SelectionLength);
             else
                 gridAlarm.ActiveCell.PasteData();
         }
