@@ -134,8 +134,7 @@ namespace ExcelPlus
         /// </summary>
         private void frmCustomize_Load(object sender, EventArgs e)
         {
-            MenuStyle temp = Ins.enumMenuStyle;
-            if (temp == MenuStyle.VS2008)
+            if (Ins.enumMenuStyle == MenuStyle.VS2008)
             {
                 cm_Header.Renderer = Ins.niceRenderer;
                 cm_Tree.Renderer = Ins.niceRenderer;

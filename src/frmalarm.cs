@@ -45,8 +45,7 @@ namespace ExcelPlus
         //初始化控件并加上必要数据
         private void frmAlarmLoad(object sender, EventArgs e)
         {
-            MenuStyle enumMenuStyle = Ins.enumMenuStyle;
-            if (enumMenuStyle == MenuStyle.VS2008)
+            if (Ins.enumMenuStyle == MenuStyle.VS2008)
                 this.contextMenuStrip1.Renderer = Ins.niceRenderer;
 
             // Column 3 holds the actual values written with two decimals.
