@@ -164,7 +164,7 @@ namespace ExcelPlus
 
             oldCols = doc.cols.Clone();
             gridColCount = doc.SelectedGrid.Cols;
-            InitiA();
+            InitHeaderGrid();
             LoadHeaders();
             Load_tabPage_TreeView();
         }
@@ -424,7 +424,7 @@ namespace ExcelPlus
         }
 
 
-        private void InitiA()
+        private void InitHeaderGrid()
         {
 
             gridBase_Header.Range(0, 1, 0, 3).FontBold = true;
@@ -1412,7 +1412,7 @@ namespace ExcelPlus
         {
             if (selectedNode == null || selectedNode.TreeView == null)
                 return;
-            MoveNodesUp(true);
+            MoveNode(true);
         }
         /// <summary>
         /// 节点下移
@@ -1421,7 +1421,7 @@ namespace ExcelPlus
         {
             if (selectedNode == null || selectedNode.TreeView == null)
                 return;
-            MoveNodesUp(false);
+            MoveNode(false);
         }
 
         /// <summary>
@@ -1718,7 +1718,7 @@ namespace ExcelPlus
         /// bUp true moves the selected node up one place and false moves it down. At either end of
         /// its level nothing happens.
         /// </summary>
-        private void MoveNodesUp(bool bUp)
+        private void MoveNode(bool bUp)
         {
             if (selectedTree == null)
                 return;
@@ -1780,12 +1780,12 @@ namespace ExcelPlus
 
         private void btn_upNode_Click(object sender, EventArgs e)
         {
-            MoveNodesUp(true);
+            MoveNode(true);
         }
 
         private void btn_down_Click(object sender, EventArgs e)
         {
-            MoveNodesUp(false);
+            MoveNode(false);
         }
 
         private void 全部展开ToolStripMenuItem_Click(object sender, EventArgs e)
