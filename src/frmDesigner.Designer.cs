@@ -727,8 +727,8 @@ namespace ExcelPlus
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "表设计器";
-            this.Load += new System.EventHandler(this.frmCustomize_Load);
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmCustomize_FormClosing);
+            this.Load += new System.EventHandler(this.frmDesigner_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmDesigner_FormClosing);
             this.tabControl1.ResumeLayout(false);
             this.tabPage_header.ResumeLayout(false);
             this.splitContainer1.Panel1.ResumeLayout(false);

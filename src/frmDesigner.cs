@@ -132,7 +132,7 @@ namespace ExcelPlus
         /// Order matters here: both tree copies and the column snapshot are taken before the grids
         /// and tree page are filled, so later edits act on copies and either page can be reverted.
         /// </summary>
-        private void frmCustomize_Load(object sender, EventArgs e)
+        private void frmDesigner_Load(object sender, EventArgs e)
         {
             if (Ins.enumMenuStyle == MenuStyle.VS2008)
             {
@@ -1898,7 +1898,7 @@ namespace ExcelPlus
         /// <summary>
         /// 点击右上角按钮关闭界面
         /// </summary>
-        private void frmCustomize_FormClosing(object sender, FormClosingEventArgs e)
+        private void frmDesigner_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Adds the number of header and tree saves since the last revert of each page.
             doc.SelectedGrid.opCount += hCount + tCount;
