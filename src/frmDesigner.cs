@@ -93,7 +93,7 @@ namespace ExcelPlus
         /// <summary>
         /// Counts DragOver events to pace auto-scroll.
         /// </summary>
-        int x;
+        int dragOverCount;
         int gridColCount;
         /// <summary>
         /// A shared scratch integer, overwritten by several handlers.
@@ -256,14 +256,14 @@ namespace ExcelPlus
                 }
                 TreeNode nodeFirstVisible = senderTemp.TopNode;
                 // Scrolls one node when the pointer is within 9 pixels of the top or bottom edge.
-                // The x % 9 test limits this to every ninth DragOver event, so the list does not
+                // The dragOverCount % 9 test limits this to every ninth DragOver event, so the list does not
                 // race past. Only root-level nodes are stepped through, since the index goes into
                 // senderTemp.Nodes.
-                if (p.Y < 9 && x % 9 == 0 && senderTemp.TopNode != null && senderTemp.TopNode.Index > 0)
+                if (p.Y < 9 && dragOverCount % 9 == 0 && senderTemp.TopNode != null && senderTemp.TopNode.Index > 0)
                 {
                     senderTemp.TopNode = senderTemp.Nodes[senderTemp.TopNode.Index - 1];
                 }
-                else if (p.Y + 9 > senderTemp.Bottom && x % 9 == 0 && senderTemp.TopNode != null && senderTemp.TopNode.Index + 1 < senderTemp.Nodes.Count)
+                else if (p.Y + 9 > senderTemp.Bottom && dragOverCount % 9 == 0 && senderTemp.TopNode != null && senderTemp.TopNode.Index + 1 < senderTemp.Nodes.Count)
                 {
                     senderTemp.TopNode = senderTemp.Nodes[senderTemp.TopNode.Index + 1];
                 }
@@ -272,10 +272,10 @@ namespace ExcelPlus
             {
                 e.Effect = System.Windows.Forms.DragDropEffects.None;
             }
-            // x only paces scrolling, and it wraps at 10000 so it stays bounded.
-            x++;
-            if (x > 10000)
-                x = 0;
+            // dragOverCount only paces scrolling, and it wraps at 10000 so it stays bounded.
+            dragOverCount++;
+            if (dragOverCount > 10000)
+                dragOverCount = 0;
         }
         private void c_ItemDrag(object sender, ItemDragEventArgs e)
         {
