@@ -247,25 +247,25 @@ namespace ExcelPlus
             {
                 e.Effect = DragDropEffects.Move;
                 System.Windows.Forms.TreeNode nodeTarget;
-                MyTreeView senderTemp = sender as MyTreeView;
-                System.Drawing.Point p = senderTemp.PointToClient(new Point(e.X, e.Y));
-                nodeTarget = senderTemp.GetNodeAt(p);
+                MyTreeView tree = sender as MyTreeView;
+                System.Drawing.Point p = tree.PointToClient(new Point(e.X, e.Y));
+                nodeTarget = tree.GetNodeAt(p);
                 if (nodeTarget != null && nodeTarget.Nodes.Count > 0)
                 {
                     nodeTarget.Expand();
                 }
-                TreeNode nodeFirstVisible = senderTemp.TopNode;
+                TreeNode nodeFirstVisible = tree.TopNode;
                 // Scrolls one node when the pointer is within 9 pixels of the top or bottom edge.
                 // The dragOverCount % 9 test limits this to every ninth DragOver event, so the list does not
                 // race past. Only root-level nodes are stepped through, since the index goes into
-                // senderTemp.Nodes.
-                if (p.Y < 9 && dragOverCount % 9 == 0 && senderTemp.TopNode != null && senderTemp.TopNode.Index > 0)
+                // tree.Nodes.
+                if (p.Y < 9 && dragOverCount % 9 == 0 && tree.TopNode != null && tree.TopNode.Index > 0)
                 {
-                    senderTemp.TopNode = senderTemp.Nodes[senderTemp.TopNode.Index - 1];
+                    tree.TopNode = tree.Nodes[tree.TopNode.Index - 1];
                 }
-                else if (p.Y + 9 > senderTemp.Bottom && dragOverCount % 9 == 0 && senderTemp.TopNode != null && senderTemp.TopNode.Index + 1 < senderTemp.Nodes.Count)
+                else if (p.Y + 9 > tree.Bottom && dragOverCount % 9 == 0 && tree.TopNode != null && tree.TopNode.Index + 1 < tree.Nodes.Count)
                 {
-                    senderTemp.TopNode = senderTemp.Nodes[senderTemp.TopNode.Index + 1];
+                    tree.TopNode = tree.Nodes[tree.TopNode.Index + 1];
                 }
             }
             else
@@ -288,13 +288,13 @@ namespace ExcelPlus
         }
         private void c_DragDrop(object sender, System.Windows.Forms.DragEventArgs e)
         {
-            MyTreeView senderTemp = sender as MyTreeView;
+            MyTreeView tree = sender as MyTreeView;
             TreeNode dropNode;
             TreeNode selectedNode = e.Data.GetData(typeof(TreeNode)) as TreeNode;
 
-            Point p = senderTemp.PointToClient(new Point(e.X, e.Y));
+            Point p = tree.PointToClient(new Point(e.X, e.Y));
             //计算目标节点
-            dropNode = senderTemp.GetNodeAt(p);
+            dropNode = tree.GetNodeAt(p);
             // Dropping on empty space, on the node itself, or on its current parent would change
             // nothing, so these are ignored.
             if (dropNode == null || dropNode.Equals(selectedNode) || dropNode == selectedNode.Parent)
@@ -312,7 +312,7 @@ namespace ExcelPlus
 
             //将该节点作为目标节点的子结点
             dropNode.Nodes.Insert(dropNode.Nodes.Count, newNode);
-            senderTemp.SelectedNode = newNode;
+            tree.SelectedNode = newNode;
             dropNode.Expand();
             // The level is taken from the old position before Remove detaches the node.
             // ApplyNodeChange then looks up the column bound to that old level.
