@@ -254,7 +254,6 @@ namespace ExcelPlus
                 {
                     nodeTarget.Expand();
                 }
-                TreeNode nodeFirstVisible = tree.TopNode;
                 // Scrolls one node when the pointer is within 9 pixels of the top or bottom edge.
                 // The dragOverCount % 9 test limits this to every ninth DragOver event, so the list does not
                 // race past. Only root-level nodes are stepped through, since the index goes into
@@ -1743,7 +1742,6 @@ namespace ExcelPlus
                     {
                         nCurIndex = bUp ? nCurIndex - 1 : nCurIndex + 1;
                         TreeNode parentNodes = current.Parent;
-                        TreeNode temp = parentNodes.Nodes[nCurIndex];
                         // Remove then Insert at the neighbour's index swaps the two nodes. For
                         // children A,B,C, moving C up removes C from index 2 and inserts it at 1,
                         // giving A,C,B.
@@ -1769,7 +1767,6 @@ namespace ExcelPlus
                             return;
                     }
                     nCurIndex = bUp ? nCurIndex - 1 : nCurIndex + 1;
-                    TreeNode temp = selectedTree.Nodes[nCurIndex];
                     selectedTree.SelectedNode.Remove();
                     selectedTree.Nodes.Insert(nCurIndex, current);
                     selectedTree.SelectedNode = current;
