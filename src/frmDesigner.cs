@@ -1862,8 +1862,8 @@ namespace ExcelPlus
             {
                 formulaInternal = null;
             }
-            frmFormula form2 = new frmFormula(doc,formulaInternal);
-            form2.Show();
+            frmFormula editor = new frmFormula(doc,formulaInternal);
+            editor.Show();
         }
 
 
@@ -1872,12 +1872,12 @@ namespace ExcelPlus
             if (doc.cols.Count > 0 && DialogResult.OK == MessageBox.Show("确定要清除所有的表头吗？", "ExcelPlus", MessageBoxButtons.OKCancel, MessageBoxIcon.Question))
             {
 
-                int temp = gridBase_Header.Rows;
+                int rows = gridBase_Header.Rows;
                 gridBase_Header.AutoRedraw = false;
                 // Resizing to one row and back empties the grid. The columns are then removed from
                 // the document at once, not at save.
                 gridBase_Header.Rows = 1;
-                gridBase_Header.Rows = temp;
+                gridBase_Header.Rows = rows;
                 doc.cols.Clear();
                 dicRowId.Clear();
                 
