@@ -1287,28 +1287,28 @@ namespace ExcelPlus
                 }
             }
             //保存公式
-            List<ushort> list = new List<ushort>(5);
+            List<ushort> usedFormulaIds = new List<ushort>(5);
             // The main grid keeps at least MaxNum + 2 columns and never fewer than 19. For
             // example, MaxNum 25 gives 27 columns and MaxNum 5 gives 19.
-            int ss = doc.cols.MaxNum + 2;
-            if (ss < 19)
+            int minCols = doc.cols.MaxNum + 2;
+            if (minCols < 19)
             {
-                ss = 19;
+                minCols = 19;
             }
-            if (doc.SelectedGrid.Cols < ss)
+            if (doc.SelectedGrid.Cols < minCols)
             {
-                doc.SelectedGrid.Cols = ss;
+                doc.SelectedGrid.Cols = minCols;
             }
             foreach (Col col1 in doc.cols)
             {
 
 
                 doc.SelectedGrid.Cell(0, col1.Num).Text = col1.Text;
-                // list ends up holding each formula id still referenced by a column, once. When no
+                // usedFormulaIds ends up holding each formula id still referenced by a column, once. When no
                 // column has a formula, RemoveElement is not called.
-                if (col1.FormulaId != 0 && !list.Contains(col1.FormulaId))
+                if (col1.FormulaId != 0 && !usedFormulaIds.Contains(col1.FormulaId))
                 {
-                    list.Add(col1.FormulaId);
+                    usedFormulaIds.Add(col1.FormulaId);
                 }
             }
             //应该保留的公式
@@ -1316,12 +1316,12 @@ namespace ExcelPlus
 
                 #region 清理垃圾公式（如果有的话）
                 //清除内存仍占用的无用公式
-                if (list.Count > 0)
+                if (usedFormulaIds.Count > 0)
                 {
-                    ushort[] wordsW = new ushort[list.Count];
+                    ushort[] usedIds = new ushort[usedFormulaIds.Count];
 
-                    list.CopyTo(wordsW);
-                    doc.formulas.RemoveElement(wordsW);
+                    usedFormulaIds.CopyTo(usedIds);
+                    doc.formulas.RemoveElement(usedIds);
                 }
                 #endregion
                 //小数位数的格式
@@ -1339,10 +1339,10 @@ namespace ExcelPlus
                 oldTrees.Clear();
                 CloneTrees(doc.treeViews, oldTrees);
                 Load_tabPage_TreeView();
-                // LastDataCol is raised to at least ss - 2. That is MaxNum when MaxNum + 2 exceeds
+                // LastDataCol is raised to at least minCols - 2. That is MaxNum when MaxNum + 2 exceeds
                 // 19, and 17 otherwise.
-                if (doc.SelectedGrid.LastDataCol + 2 < ss)
-                    doc.SelectedGrid.LastDataCol = ss - 2;
+                if (doc.SelectedGrid.LastDataCol + 2 < minCols)
+                    doc.SelectedGrid.LastDataCol = minCols - 2;
                 doc.SelectedGrid.UpdatePayoutNum(0);
                 doc.SelectedGrid.ResetAmountNum(0);
                 grid.AutoColumnWidth();
