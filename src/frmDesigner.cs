@@ -907,13 +907,13 @@ namespace ExcelPlus
 
 
             string sw;
-            byte n;
-            int intCol, colNum;
-            Dictionary<int, int> dic = new Dictionary<int, int>(20);
+            byte digits;
+            int id, colNum;
+            Dictionary<int, int> rowByNum = new Dictionary<int, int>(20);
 
-            // des and dic detect duplicates. Dictionary.Add throws on a repeated key, and the
+            // rowByName and rowByNum detect duplicates. Dictionary.Add throws on a repeated key, and the
             // catch turns that into an error for the later row.
-            Dictionary<string, int> des = new Dictionary<string, int>(20);
+            Dictionary<string, int> rowByName = new Dictionary<string, int>(20);
             // Only rows with a non-blank name are checked. Blank rows are free to hold leftover
             // values.
             for (int i = 1; i < gridBase_Header.Rows; i++)
@@ -929,7 +929,7 @@ namespace ExcelPlus
                             case nName:
                                 try
                                 {
-                                    des.Add(sw, i);
+                                    rowByName.Add(sw, i);
                                 }
                                 catch
                                 {
@@ -943,7 +943,7 @@ namespace ExcelPlus
 
                                     try
                                     {
-                                        dic.Add(colNum, i);
+                                        rowByNum.Add(colNum, i);
                                     }
                                     catch
                                     {
@@ -1023,7 +1023,7 @@ namespace ExcelPlus
                                 // parse as a byte from 0 to 15.
                                 if (!string.IsNullOrEmpty(sw))
                                 {
-                                    if (!byte.TryParse(sw, out n) || n < 0 || n > 15)
+                                    if (!byte.TryParse(sw, out digits) || digits < 0 || digits > 15)
                                     {
                                         errors.AddElement("小数位数超出范围[0-15]", i, j);
                                     }
@@ -1200,25 +1200,25 @@ namespace ExcelPlus
 
                             // A tree name not yet in doc.treeViews, such as one added with 新建 on
                             // this page, becomes a new empty tree here with a new id.
-                            intCol = doc.treeViews.ExistsElement(sw);
+                            id = doc.treeViews.ExistsElement(sw);
                             // The level was validated as 1–254 above, so the byte arithmetic stays
                             // in range.
                             col.TreeLevel = (byte)(byte.Parse(gridBase_Header.Cell(i, nTreeLevel).Text) - 1);
-                            switch (intCol)
+                            switch (id)
                             {
                                 case -1:
-                                    intCol = doc.treeViews.GetCreateId();
-                                    col.TreeId = (byte)intCol;
+                                    id = doc.treeViews.GetCreateId();
+                                    col.TreeId = (byte)id;
                                     MyTreeView addTree = new MyTreeView();
                                     addTree.TextAttribute = sw;
                                     addTree.HideSelection = false;
                                     addTree.LabelEdit = true;
-                                    addTree.id = (byte)intCol;
+                                    addTree.id = (byte)id;
                                     doc.treeViews.Add(addTree);
 
                                     break;
                                 default:
-                                    col.TreeId = (byte)intCol;
+                                    col.TreeId = (byte)id;
                                     break;
 
                             }
@@ -1248,16 +1248,16 @@ namespace ExcelPlus
                                 // ushort id.
                                 string0 = doc.SelectedGrid.TransformToInternal(FormulaTypeEnum.Recorder, sw);      //在 doc.formulas.GetFormula中也做了一些处理
                             }
-                            intCol = doc.formulas.ExistsElement(string0);
-                            if (intCol == -1)
+                            id = doc.formulas.ExistsElement(string0);
+                            if (id == -1)
                             {
-                                intCol = doc.formulas.GetCreateId();
-                                col.FormulaId = (ushort)intCol;
-                                doc.formulas.Add(new Formula(FormulaTypeEnum.Recorder, (ushort)intCol, string0));
+                                id = doc.formulas.GetCreateId();
+                                col.FormulaId = (ushort)id;
+                                doc.formulas.Add(new Formula(FormulaTypeEnum.Recorder, (ushort)id, string0));
                             }
                             else
                             {
-                                col.FormulaId = (ushort)intCol;
+                                col.FormulaId = (ushort)id;
                             }
                             break;
                         case nVoice:
