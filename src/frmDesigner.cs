@@ -470,14 +470,14 @@ namespace ExcelPlus
             {
                 // Index 0 is （无） (stored as VoiceId -1), index 1 is （文档词典） (VoiceId 0), and
                 // libraries follow from index 2. That is why library i - 2 goes into slot i.
-                string[] sw = new string[Ins.VoiceAssist.Libraries.Count + 2];
-                sw[0] = "（无）";
-                sw[1] = "（文档词典）";
-                for (int i = 2; i < sw.Length; i++)
+                string[] voiceNames = new string[Ins.VoiceAssist.Libraries.Count + 2];
+                voiceNames[0] = "（无）";
+                voiceNames[1] = "（文档词典）";
+                for (int i = 2; i < voiceNames.Length; i++)
                 {
-                    sw[i] = Ins.VoiceAssist.Libraries[i - 2].Text;
+                    voiceNames[i] = Ins.VoiceAssist.Libraries[i - 2].Text;
                 }
-                gridBase_Header.ComboBox(nVoice).Items.AddRange(sw);
+                gridBase_Header.ComboBox(nVoice).Items.AddRange(voiceNames);
             }
             #endregion
         }
@@ -637,12 +637,12 @@ namespace ExcelPlus
             {
                 if (string.IsNullOrEmpty(Clipboard.GetText()))
                     return;
-                string[,] sw = null;
-                Common.ReadTxt(Clipboard.GetText(), ref sw);
+                string[,] table = null;
+                Common.ReadTxt(Clipboard.GetText(), ref table);
 
-                if (gridBase_Header.Selection.FirstRow + sw.GetLength(0) + 1 > gridBase_Header.Rows)
+                if (gridBase_Header.Selection.FirstRow + table.GetLength(0) + 1 > gridBase_Header.Rows)
                 {
-                    gridBase_Header.Rows = gridBase_Header.Selection.FirstRow + sw.GetLength(0) + 1;
+                    gridBase_Header.Rows = gridBase_Header.Selection.FirstRow + table.GetLength(0) + 1;
                 }
                 gridBase_Header.Selection.PasteData();
             }
@@ -906,7 +906,7 @@ namespace ExcelPlus
             }
 
 
-            string sw;
+            string text;
             byte digits;
             int id, colNum;
             Dictionary<int, int> rowByNum = new Dictionary<int, int>(20);
@@ -918,18 +918,18 @@ namespace ExcelPlus
             // values.
             for (int i = 1; i < gridBase_Header.Rows; i++)
             {
-                sw = gridBase_Header.Cell(i, nName).Text.Trim();
-                if (sw.Length > 0)
+                text = gridBase_Header.Cell(i, nName).Text.Trim();
+                if (text.Length > 0)
                 {
                     for (int j = 1; j < gridBase_Header.Cols; j++)
                     {
-                        sw = gridBase_Header.Cell(i, j).Text.Trim();
+                        text = gridBase_Header.Cell(i, j).Text.Trim();
                         switch (j)
                         {
                             case nName:
                                 try
                                 {
-                                    rowByName.Add(sw, i);
+                                    rowByName.Add(text, i);
                                 }
                                 catch
                                 {
@@ -937,7 +937,7 @@ namespace ExcelPlus
                                 }
                                 break;
                             case nNum://处理Col
-                                if (Common.TestColNum(sw, out colNum))
+                                if (Common.TestColNum(text, out colNum))
                                 {
 
 
@@ -960,7 +960,7 @@ namespace ExcelPlus
                                 // of the same row was already checked. These strings must be
                                 // DataTypeEnum member names, because the save pass parses them
                                 // with Enum.Parse.
-                                switch (sw)
+                                switch (text)
                                 {
                                     case "录入日期":
                                         gridBase_Header.Cell(i, nDataType).Text = "日期";
@@ -975,9 +975,9 @@ namespace ExcelPlus
                                 break;
                             case nDataType:
                                 // An empty type is set by a 录入 attribute, which is read after it.
-                                if (string.IsNullOrEmpty(sw) && gridBase_Header.Cell(i, nAttribute).Text.Trim().StartsWith("录入"))
+                                if (string.IsNullOrEmpty(text) && gridBase_Header.Cell(i, nAttribute).Text.Trim().StartsWith("录入"))
                                     break;
-                                if (string.IsNullOrEmpty(sw))
+                                if (string.IsNullOrEmpty(text))
                                 {
                                     errors.AddElement("缺少数据类型", i, j);
                                     continue;
@@ -989,7 +989,7 @@ namespace ExcelPlus
                                 }
                                 break;
                             case nTreeName:
-                                if (sw.Length == 0)
+                                if (text.Length == 0)
                                     continue;
                                 if (int.TryParse(gridBase_Header.Cell(i, nTreeLevel).Text, out int0))
                                 {
@@ -1002,10 +1002,10 @@ namespace ExcelPlus
                                         // tree.
                                         if (testTrees == null)
                                             testTrees = new TestTrees();
-                                        if (!testTrees.Exists(sw))
-                                            testTrees.Add(new TestTree(sw, int0, i));
+                                        if (!testTrees.Exists(text))
+                                            testTrees.Add(new TestTree(text, int0, i));
                                         else
-                                            testTrees.Add(sw, int0, i);
+                                            testTrees.Add(text, int0, i);
                                     }
                                     else
                                     {
@@ -1021,9 +1021,9 @@ namespace ExcelPlus
                             case nDigit:
                                 // A blank digit count is allowed and saved as 0. Otherwise it must
                                 // parse as a byte from 0 to 15.
-                                if (!string.IsNullOrEmpty(sw))
+                                if (!string.IsNullOrEmpty(text))
                                 {
-                                    if (!byte.TryParse(sw, out digits) || digits < 0 || digits > 15)
+                                    if (!byte.TryParse(text, out digits) || digits < 0 || digits > 15)
                                     {
                                         errors.AddElement("小数位数超出范围[0-15]", i, j);
                                     }
@@ -1070,17 +1070,17 @@ namespace ExcelPlus
             Dictionary<int, int> savedRowId = new Dictionary<int, int>(dicRowId);
             for (int i = 1; i < gridBase_Header.Rows - 1; i++)
             {
-                sw = gridBase_Header.Cell(i, nName).Text.Trim();
+                text = gridBase_Header.Cell(i, nName).Text.Trim();
                 i0 = GetColId(i);
                 // A row with a name but no mapped Id is new. It gets a fresh Id and is added to
                 // dicRowId so later passes find it.
-                if (i0 == -1 && sw.Length > 0)
+                if (i0 == -1 && text.Length > 0)
                 {
                     col = new Col();
                     col.Id = doc.cols.GetCreateId();
                     col.SetNum(gridBase_Header.Cell(i, nNum).Text);
 
-                    col.Text = sw;
+                    col.Text = text;
                     // The type is set here too, so the formula check below sees numeric columns.
                     col.DataType = (DataTypeEnum)Enum.Parse(typeof(DataTypeEnum), gridBase_Header.Cell(i, nDataType).Text.Trim());
                     doc.cols.Add(col);
@@ -1090,7 +1090,7 @@ namespace ExcelPlus
                 {
                     // A mapped row whose name was cleared deletes the column and blanks its
                     // caption in the main grid.
-                    if (sw.Length == 0)
+                    if (text.Length == 0)
                     {
                         doc.SelectedGrid.Cell(0, doc.cols.GetElementById(i0).Num).Text = string.Empty;
                         doc.cols.Remove(i0);
@@ -1099,7 +1099,7 @@ namespace ExcelPlus
                     else
                     {
                         Col col0 = doc.cols.GetElementById(i0);
-                        col0.Text = sw;
+                        col0.Text = text;
                         col0.DataType = (DataTypeEnum)Enum.Parse(typeof(DataTypeEnum), gridBase_Header.Cell(i, nDataType).Text.Trim());
                         doc.SelectedGrid.Cell(0, col0.Num).Text = null;
                         col0.SetNum(gridBase_Header.Cell(i, nNum).Text);
@@ -1164,8 +1164,8 @@ namespace ExcelPlus
 
             for (int i = 1; i < gridBase_Header.Rows - 1; i++)
             {
-                sw = gridBase_Header.Cell(i, nName).Text.Trim();
-                if (sw.Length == 0)
+                text = gridBase_Header.Cell(i, nName).Text.Trim();
+                if (text.Length == 0)
                 {
                     continue;
                 }
@@ -1174,24 +1174,24 @@ namespace ExcelPlus
                 col = doc.cols.GetElementById(GetColId(i));
                 for (int j = 1; j < gridBase_Header.Cols; j++)
                 {
-                    sw = gridBase_Header.Cell(i, j).Text.Trim();
+                    text = gridBase_Header.Cell(i, j).Text.Trim();
                     switch (j)
                     {
                         case nAttribute:
-                            if (sw.Length == 0)
+                            if (text.Length == 0)
                             {
                                 col.enumHeader = DefinedHeaderEnum.None;
                             }
                             else
                             {
-                                col.enumHeader = doc.GetDefinedHeader(sw);
+                                col.enumHeader = doc.GetDefinedHeader(text);
                             }
                             break;
                         case nDataType:
-                            col.DataType = (DataTypeEnum)Enum.Parse(typeof(DataTypeEnum), sw);
+                            col.DataType = (DataTypeEnum)Enum.Parse(typeof(DataTypeEnum), text);
                             break;
                         case nTreeName:
-                            if (sw.Length == 0)
+                            if (text.Length == 0)
                             {
                                 col.TreeId = 0;
                                 continue;
@@ -1200,7 +1200,7 @@ namespace ExcelPlus
 
                             // A tree name not yet in doc.treeViews, such as one added with 新建 on
                             // this page, becomes a new empty tree here with a new id.
-                            id = doc.treeViews.ExistsElement(sw);
+                            id = doc.treeViews.ExistsElement(text);
                             // The level was validated as 1–254 above, so the byte arithmetic stays
                             // in range.
                             col.TreeLevel = (byte)(byte.Parse(gridBase_Header.Cell(i, nTreeLevel).Text) - 1);
@@ -1210,7 +1210,7 @@ namespace ExcelPlus
                                     id = doc.treeViews.GetCreateId();
                                     col.TreeId = (byte)id;
                                     MyTreeView addTree = new MyTreeView();
-                                    addTree.TextAttribute = sw;
+                                    addTree.TextAttribute = text;
                                     addTree.HideSelection = false;
                                     addTree.LabelEdit = true;
                                     addTree.id = (byte)id;
@@ -1225,18 +1225,18 @@ namespace ExcelPlus
                             break;
                         case nDigit:
 
-                            if (sw.Length == 0)
+                            if (text.Length == 0)
                             {
                                 col.DecimalDigits = 0;
                                 continue;
                             }
                             else
                             {
-                                col.DecimalDigits = byte.Parse(sw);
+                                col.DecimalDigits = byte.Parse(text);
                             }
                             break;
                         case nFormula:
-                            if (sw.Length == 0)
+                            if (text.Length == 0)
                             {
                                 col.FormulaId = 0;
                                 continue;
@@ -1246,7 +1246,7 @@ namespace ExcelPlus
                                 // Formulas are stored in internal form. An identical existing
                                 // formula is reused by id, otherwise a new one is added with a new
                                 // ushort id.
-                                string0 = doc.SelectedGrid.TransformToInternal(FormulaTypeEnum.Recorder, sw);      //在 doc.formulas.GetFormula中也做了一些处理
+                                string0 = doc.SelectedGrid.TransformToInternal(FormulaTypeEnum.Recorder, text);      //在 doc.formulas.GetFormula中也做了一些处理
                             }
                             id = doc.formulas.ExistsElement(string0);
                             if (id == -1)
@@ -1265,21 +1265,21 @@ namespace ExcelPlus
                             {
                                 // Blank and （文档词典） both map to VoiceId 0, （无） maps to -1, and any
                                 // other text maps to the library id found by name.
-                                if (string.IsNullOrEmpty(sw))
+                                if (string.IsNullOrEmpty(text))
                                 {
                                     col.VoiceId = 0;
                                 }
-                                else if (sw == "（文档词典）")
+                                else if (text == "（文档词典）")
                                 {
                                     col.VoiceId = 0;
                                 }
-                                else if (sw == "（无）")
+                                else if (text == "（无）")
                                 {
                                     col.VoiceId = -1;
                                 }
                                 else
                                 {
-                                    col.VoiceId = (sbyte)Ins.VoiceAssist.Libraries.GetIdByName(sw);
+                                    col.VoiceId = (sbyte)Ins.VoiceAssist.Libraries.GetIdByName(text);
                                 }
                             }
                             break;
