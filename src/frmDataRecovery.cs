@@ -395,14 +395,14 @@ namespace ExcelPlus
                         monitor.controlTotal = binaryReader.ReadDouble();
                         monitor.enumDateUnit = (DateUnitEnum)(byte)binaryReader.ReadInt32();
 
-                        int referencedMonitorItemsClassABCD = binaryReader.ReadInt32();
+                        int monitorItemCount = binaryReader.ReadInt32();
 
                         //条件汇总
                         binaryReader.BaseStream.Seek(4L, SeekOrigin.Current);
 
                         monitor.Text = new string(binaryReader.ReadChars(binaryReader.ReadInt32()));
 
-                        for (int j = 0; j < referencedMonitorItemsClassABCD; j++)
+                        for (int j = 0; j < monitorItemCount; j++)
                         {
                             MonitorItem monitorItem = new MonitorItem(monitor);
 
