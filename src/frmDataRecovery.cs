@@ -70,7 +70,7 @@ namespace ExcelPlus
                 childForm.Close();
             }
 
-            int i = 0, j = 0;
+            int count = 0, row = 0;
             grid1.AutoRedraw = false;
 
             grid1.Rows = 1;
@@ -79,8 +79,8 @@ namespace ExcelPlus
                 cmd.CommandText = "SELECT COUNT(*) FROM backup ";
                 reader = cmd.ExecuteReader();
                 reader.Read();
-                i = Convert.ToInt32(reader.GetValue(0));
-                grid1.Rows = i + 2;
+                count = Convert.ToInt32(reader.GetValue(0));
+                grid1.Rows = count + 2;
                 reader.Close();
 
                 cmd.CommandText = "SELECT id,wjm,xgsj,wjdx FROM backup ORDER BY xgsj DESC";
@@ -92,8 +92,8 @@ namespace ExcelPlus
                 cmd.Parameters.AddWithValue("@filename", "%" + filename + "%");
                 reader = cmd.ExecuteReader();
                 reader.Read();
-                i = Convert.ToInt32(reader.GetValue(0));
-                grid1.Rows = i + 2;
+                count = Convert.ToInt32(reader.GetValue(0));
+                grid1.Rows = count + 2;
                 reader.Close();
 
                 cmd.CommandText = "SELECT id,wjm,xgsj,wjdx FROM backup WHERE wjm LIKE @filename ORDER BY xgsj DESC";
@@ -102,16 +102,16 @@ namespace ExcelPlus
             }
             reader = cmd.ExecuteReader();
 
-            j = 1;
+            row = 1;
             while (reader.Read())
             {
-                grid1.Cell(j, 1).Text = reader.GetValue(0).ToString();
-                grid1.Cell(j, 2).Text = reader.GetValue(1).ToString();
+                grid1.Cell(row, 1).Text = reader.GetValue(0).ToString();
+                grid1.Cell(row, 2).Text = reader.GetValue(1).ToString();
                 DateTime dt = DateTime.FromOADate(Double.Parse(reader.GetValue(2).ToString()));
-                grid1.Cell(j, 3).Text = dt.ToShortDateString()+ " " + dt.ToLongTimeString();
+                grid1.Cell(row, 3).Text = dt.ToShortDateString()+ " " + dt.ToLongTimeString();
                 int filesize = Convert.ToInt32(reader.GetValue(3).ToString());
-                grid1.Cell(j, 4).Text = FileSize(filesize);
-                j++;
+                grid1.Cell(row, 4).Text = FileSize(filesize);
+                row++;
             }
             reader.Close();
 
