@@ -127,17 +127,17 @@ namespace ExcelPlus
             {
                 if (size >= f * f * f)
                 {
-                    double dSize = Math.Round(Convert.ToDouble(size / (f * f * f * 1.0)), 2);
+                    double dSize = Math.Round(size / (f * f * f * 1.0), 2);
                     strFileSize = dSize.ToString("f2") + "GB";
                 }
                 else if (size >= f * f)
                 {
-                    double dSize = Math.Round(Convert.ToDouble(size / (f * f * 1.0)), 2);
+                    double dSize = Math.Round(size / (f * f * 1.0), 2);
                     strFileSize = dSize.ToString("f2") + "MB";
                 }
                 else if (size >= f)
                 {
-                    double dSize = Math.Round(Convert.ToDouble(size / (f * 1.0)), 2);
+                    double dSize = Math.Round(size / (f * 1.0), 2);
                     strFileSize = dSize.ToString("f2") + "KB";
                 }
                 else
@@ -533,7 +533,7 @@ namespace ExcelPlus
                 {
                     for (int i = 1; i < Ins.tempGridInfo.colWidths.Length; i++)
                     {
-                        grid.Column(i).Alignment = (FlexCell.AlignmentEnum)(int)Ins.tempGridInfo.colAligments[i];
+                        grid.Column(i).Alignment = (FlexCell.AlignmentEnum)Ins.tempGridInfo.colAligments[i];
                         grid.Column(i).Width = (Ins.tempGridInfo.colWidths[i] == 0 ? (short)80 : Ins.tempGridInfo.colWidths[i]);
                     }
 
