@@ -204,17 +204,17 @@ namespace ExcelPlus
                 tree.Size = new System.Drawing.Size(632, 465);
                 tree.TabIndex = 0;
                 // A tree save or delete loads the same trees again, so their handlers are removed first.
-                tree.AfterSelect -= new TreeViewEventHandler(c_AfterSelect);
-                tree.MouseDown -= new MouseEventHandler(c_MouseDown);
-                tree.ItemDrag -= new ItemDragEventHandler(c_ItemDrag);
-                tree.DragOver -= new DragEventHandler(c_DragOver);
-                tree.DragDrop -= new DragEventHandler(c_DragDrop);
-                tree.AfterSelect += new TreeViewEventHandler(c_AfterSelect);
-                tree.MouseDown += new MouseEventHandler(c_MouseDown);
+                tree.AfterSelect -= new TreeViewEventHandler(tree_AfterSelect);
+                tree.MouseDown -= new MouseEventHandler(tree_MouseDown);
+                tree.ItemDrag -= new ItemDragEventHandler(tree_ItemDrag);
+                tree.DragOver -= new DragEventHandler(tree_DragOver);
+                tree.DragDrop -= new DragEventHandler(tree_DragDrop);
+                tree.AfterSelect += new TreeViewEventHandler(tree_AfterSelect);
+                tree.MouseDown += new MouseEventHandler(tree_MouseDown);
                 tree.AllowDrop = true;
-                tree.ItemDrag += new ItemDragEventHandler(c_ItemDrag);
-                tree.DragOver += new DragEventHandler(c_DragOver);
-                tree.DragDrop += new DragEventHandler(c_DragDrop);
+                tree.ItemDrag += new ItemDragEventHandler(tree_ItemDrag);
+                tree.DragOver += new DragEventHandler(tree_DragOver);
+                tree.DragDrop += new DragEventHandler(tree_DragDrop);
                 // The default name is set only after lst_selectMyTreeView and the grid combo box
                 // have taken the name, so an unnamed tree shows empty there and as 未命名树 in
                 // cmb_selectMyTreeView.
@@ -239,7 +239,7 @@ namespace ExcelPlus
         /// opens nodes that have children so the user can drop deeper, and scrolls when the pointer
         /// nears an edge.
         /// </summary>
-        private void c_DragOver(object sender, System.Windows.Forms.DragEventArgs e)
+        private void tree_DragOver(object sender, System.Windows.Forms.DragEventArgs e)
         {
 
 
@@ -276,7 +276,7 @@ namespace ExcelPlus
             if (dragOverCount > 10000)
                 dragOverCount = 0;
         }
-        private void c_ItemDrag(object sender, ItemDragEventArgs e)
+        private void tree_ItemDrag(object sender, ItemDragEventArgs e)
         {
             if (e.Button == MouseButtons.Left)
             {
@@ -285,7 +285,7 @@ namespace ExcelPlus
                 this.DoDragDrop(e.Item, DragDropEffects.Move);
             }
         }
-        private void c_DragDrop(object sender, System.Windows.Forms.DragEventArgs e)
+        private void tree_DragDrop(object sender, System.Windows.Forms.DragEventArgs e)
         {
             MyTreeView tree = sender as MyTreeView;
             TreeNode dropNode;
@@ -393,7 +393,7 @@ namespace ExcelPlus
         /// A right click first selects the node under the pointer, so the context menu acts on that
         /// node.
         /// </summary>
-        private void c_MouseDown(object sender, MouseEventArgs e)
+        private void tree_MouseDown(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Right)
             {
@@ -410,7 +410,7 @@ namespace ExcelPlus
                 }
             }
         }
-        private void c_AfterSelect(object sender, TreeViewEventArgs e)
+        private void tree_AfterSelect(object sender, TreeViewEventArgs e)
         {
             try
             {
