@@ -1098,11 +1098,11 @@ namespace ExcelPlus
                     }
                     else
                     {
-                        Col col0 = doc.cols.GetElementById(i0);
-                        col0.Text = text;
-                        col0.DataType = (DataTypeEnum)Enum.Parse(typeof(DataTypeEnum), gridBase_Header.Cell(i, nDataType).Text.Trim());
-                        doc.SelectedGrid.Cell(0, col0.Num).Text = null;
-                        col0.SetNum(gridBase_Header.Cell(i, nNum).Text);
+                        Col existing = doc.cols.GetElementById(i0);
+                        existing.Text = text;
+                        existing.DataType = (DataTypeEnum)Enum.Parse(typeof(DataTypeEnum), gridBase_Header.Cell(i, nDataType).Text.Trim());
+                        doc.SelectedGrid.Cell(0, existing.Num).Text = null;
+                        existing.SetNum(gridBase_Header.Cell(i, nNum).Text);
                     }
                 }
             }
@@ -1299,16 +1299,16 @@ namespace ExcelPlus
             {
                 doc.SelectedGrid.Cols = minCols;
             }
-            foreach (Col col1 in doc.cols)
+            foreach (Col c in doc.cols)
             {
 
 
-                doc.SelectedGrid.Cell(0, col1.Num).Text = col1.Text;
+                doc.SelectedGrid.Cell(0, c.Num).Text = c.Text;
                 // usedFormulaIds ends up holding each formula id still referenced by a column, once. When no
                 // column has a formula, RemoveElement is not called.
-                if (col1.FormulaId != 0 && !usedFormulaIds.Contains(col1.FormulaId))
+                if (c.FormulaId != 0 && !usedFormulaIds.Contains(c.FormulaId))
                 {
-                    usedFormulaIds.Add(col1.FormulaId);
+                    usedFormulaIds.Add(c.FormulaId);
                 }
             }
             //应该保留的公式
