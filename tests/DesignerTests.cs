@@ -145,7 +145,7 @@ namespace ExcelPlus.Tests
     }
 
     [Collection("UI")]
-    public class DesignerJobTests
+    public class DesignerTests
     {
         [Fact]
         public void HeaderPage_SaveWritesColumnsIntoTheSheet_AndCountsAsChange()
