@@ -93,7 +93,7 @@ namespace ExcelPlus
         /// <summary>
         /// Counts DragOver events to pace auto-scroll.
         /// </summary>
-        int x;
+        int dragOverCount;
         int gridColCount;
         /// <summary>
         /// A shared scratch integer, overwritten by several handlers.
@@ -132,10 +132,9 @@ namespace ExcelPlus
         /// Order matters here: both tree copies and the column snapshot are taken before the grids
         /// and tree page are filled, so later edits act on copies and either page can be reverted.
         /// </summary>
-        private void frmCustomize_Load(object sender, EventArgs e)
+        private void frmDesigner_Load(object sender, EventArgs e)
         {
-            MenuStyle temp = Ins.enumMenuStyle;
-            if (temp == MenuStyle.VS2008)
+            if (Ins.enumMenuStyle == MenuStyle.VS2008)
             {
                 cm_Header.Renderer = Ins.niceRenderer;
                 cm_Tree.Renderer = Ins.niceRenderer;
@@ -165,7 +164,7 @@ namespace ExcelPlus
 
             oldCols = doc.cols.Clone();
             gridColCount = doc.SelectedGrid.Cols;
-            InitiA();
+            InitHeaderGrid();
             LoadHeaders();
             Load_tabPage_TreeView();
         }
@@ -205,17 +204,17 @@ namespace ExcelPlus
                 tree.Size = new System.Drawing.Size(632, 465);
                 tree.TabIndex = 0;
                 // A tree save or delete loads the same trees again, so their handlers are removed first.
-                tree.AfterSelect -= new TreeViewEventHandler(c_AfterSelect);
-                tree.MouseDown -= new MouseEventHandler(c_MouseDown);
-                tree.ItemDrag -= new ItemDragEventHandler(c_ItemDrag);
-                tree.DragOver -= new DragEventHandler(c_DragOver);
-                tree.DragDrop -= new DragEventHandler(c_DragDrop);
-                tree.AfterSelect += new TreeViewEventHandler(c_AfterSelect);
-                tree.MouseDown += new MouseEventHandler(c_MouseDown);
+                tree.AfterSelect -= new TreeViewEventHandler(tree_AfterSelect);
+                tree.MouseDown -= new MouseEventHandler(tree_MouseDown);
+                tree.ItemDrag -= new ItemDragEventHandler(tree_ItemDrag);
+                tree.DragOver -= new DragEventHandler(tree_DragOver);
+                tree.DragDrop -= new DragEventHandler(tree_DragDrop);
+                tree.AfterSelect += new TreeViewEventHandler(tree_AfterSelect);
+                tree.MouseDown += new MouseEventHandler(tree_MouseDown);
                 tree.AllowDrop = true;
-                tree.ItemDrag += new ItemDragEventHandler(c_ItemDrag);
-                tree.DragOver += new DragEventHandler(c_DragOver);
-                tree.DragDrop += new DragEventHandler(c_DragDrop);
+                tree.ItemDrag += new ItemDragEventHandler(tree_ItemDrag);
+                tree.DragOver += new DragEventHandler(tree_DragOver);
+                tree.DragDrop += new DragEventHandler(tree_DragDrop);
                 // The default name is set only after lst_selectMyTreeView and the grid combo box
                 // have taken the name, so an unnamed tree shows empty there and as 未命名树 in
                 // cmb_selectMyTreeView.
@@ -240,7 +239,7 @@ namespace ExcelPlus
         /// opens nodes that have children so the user can drop deeper, and scrolls when the pointer
         /// nears an edge.
         /// </summary>
-        private void c_DragOver(object sender, System.Windows.Forms.DragEventArgs e)
+        private void tree_DragOver(object sender, System.Windows.Forms.DragEventArgs e)
         {
 
 
@@ -248,37 +247,36 @@ namespace ExcelPlus
             {
                 e.Effect = DragDropEffects.Move;
                 System.Windows.Forms.TreeNode nodeTarget;
-                MyTreeView senderTemp = sender as MyTreeView;
-                System.Drawing.Point p = senderTemp.PointToClient(new Point(e.X, e.Y));
-                nodeTarget = senderTemp.GetNodeAt(p);
+                MyTreeView tree = sender as MyTreeView;
+                System.Drawing.Point p = tree.PointToClient(new Point(e.X, e.Y));
+                nodeTarget = tree.GetNodeAt(p);
                 if (nodeTarget != null && nodeTarget.Nodes.Count > 0)
                 {
                     nodeTarget.Expand();
                 }
-                TreeNode nodeFirstVisible = senderTemp.TopNode;
                 // Scrolls one node when the pointer is within 9 pixels of the top or bottom edge.
-                // The x % 9 test limits this to every ninth DragOver event, so the list does not
+                // The dragOverCount % 9 test limits this to every ninth DragOver event, so the list does not
                 // race past. Only root-level nodes are stepped through, since the index goes into
-                // senderTemp.Nodes.
-                if (p.Y < 9 && x % 9 == 0 && senderTemp.TopNode != null && senderTemp.TopNode.Index > 0)
+                // tree.Nodes.
+                if (p.Y < 9 && dragOverCount % 9 == 0 && tree.TopNode != null && tree.TopNode.Index > 0)
                 {
-                    senderTemp.TopNode = senderTemp.Nodes[senderTemp.TopNode.Index - 1];
+                    tree.TopNode = tree.Nodes[tree.TopNode.Index - 1];
                 }
-                else if (p.Y + 9 > senderTemp.Bottom && x % 9 == 0 && senderTemp.TopNode != null && senderTemp.TopNode.Index + 1 < senderTemp.Nodes.Count)
+                else if (p.Y + 9 > tree.Bottom && dragOverCount % 9 == 0 && tree.TopNode != null && tree.TopNode.Index + 1 < tree.Nodes.Count)
                 {
-                    senderTemp.TopNode = senderTemp.Nodes[senderTemp.TopNode.Index + 1];
+                    tree.TopNode = tree.Nodes[tree.TopNode.Index + 1];
                 }
             }
             else
             {
                 e.Effect = System.Windows.Forms.DragDropEffects.None;
             }
-            // x only paces scrolling, and it wraps at 10000 so it stays bounded.
-            x++;
-            if (x > 10000)
-                x = 0;
+            // dragOverCount only paces scrolling, and it wraps at 10000 so it stays bounded.
+            dragOverCount++;
+            if (dragOverCount > 10000)
+                dragOverCount = 0;
         }
-        private void c_ItemDrag(object sender, ItemDragEventArgs e)
+        private void tree_ItemDrag(object sender, ItemDragEventArgs e)
         {
             if (e.Button == MouseButtons.Left)
             {
@@ -287,15 +285,15 @@ namespace ExcelPlus
                 this.DoDragDrop(e.Item, DragDropEffects.Move);
             }
         }
-        private void c_DragDrop(object sender, System.Windows.Forms.DragEventArgs e)
+        private void tree_DragDrop(object sender, System.Windows.Forms.DragEventArgs e)
         {
-            MyTreeView senderTemp = sender as MyTreeView;
+            MyTreeView tree = sender as MyTreeView;
             TreeNode dropNode;
             TreeNode selectedNode = e.Data.GetData(typeof(TreeNode)) as TreeNode;
 
-            Point p = senderTemp.PointToClient(new Point(e.X, e.Y));
+            Point p = tree.PointToClient(new Point(e.X, e.Y));
             //计算目标节点
-            dropNode = senderTemp.GetNodeAt(p);
+            dropNode = tree.GetNodeAt(p);
             // Dropping on empty space, on the node itself, or on its current parent would change
             // nothing, so these are ignored.
             if (dropNode == null || dropNode.Equals(selectedNode) || dropNode == selectedNode.Parent)
@@ -313,7 +311,7 @@ namespace ExcelPlus
 
             //将该节点作为目标节点的子结点
             dropNode.Nodes.Insert(dropNode.Nodes.Count, newNode);
-            senderTemp.SelectedNode = newNode;
+            tree.SelectedNode = newNode;
             dropNode.Expand();
             // The level is taken from the old position before Remove detaches the node.
             // ApplyNodeChange then looks up the column bound to that old level.
@@ -395,7 +393,7 @@ namespace ExcelPlus
         /// A right click first selects the node under the pointer, so the context menu acts on that
         /// node.
         /// </summary>
-        private void c_MouseDown(object sender, MouseEventArgs e)
+        private void tree_MouseDown(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Right)
             {
@@ -412,7 +410,7 @@ namespace ExcelPlus
                 }
             }
         }
-        private void c_AfterSelect(object sender, TreeViewEventArgs e)
+        private void tree_AfterSelect(object sender, TreeViewEventArgs e)
         {
             try
             {
@@ -425,7 +423,7 @@ namespace ExcelPlus
         }
 
 
-        private void InitiA()
+        private void InitHeaderGrid()
         {
 
             gridBase_Header.Range(0, 1, 0, 3).FontBold = true;
@@ -472,14 +470,14 @@ namespace ExcelPlus
             {
                 // Index 0 is （无） (stored as VoiceId -1), index 1 is （文档词典） (VoiceId 0), and
                 // libraries follow from index 2. That is why library i - 2 goes into slot i.
-                string[] sw = new string[Ins.VoiceAssist.Libraries.Count + 2];
-                sw[0] = "（无）";
-                sw[1] = "（文档词典）";
-                for (int i = 2; i < sw.Length; i++)
+                string[] voiceNames = new string[Ins.VoiceAssist.Libraries.Count + 2];
+                voiceNames[0] = "（无）";
+                voiceNames[1] = "（文档词典）";
+                for (int i = 2; i < voiceNames.Length; i++)
                 {
-                    sw[i] = Ins.VoiceAssist.Libraries[i - 2].Text;
+                    voiceNames[i] = Ins.VoiceAssist.Libraries[i - 2].Text;
                 }
-                gridBase_Header.ComboBox(nVoice).Items.AddRange(sw);
+                gridBase_Header.ComboBox(nVoice).Items.AddRange(voiceNames);
             }
             #endregion
         }
@@ -639,12 +637,12 @@ namespace ExcelPlus
             {
                 if (string.IsNullOrEmpty(Clipboard.GetText()))
                     return;
-                string[,] sw = null;
-                Common.ReadTxt(Clipboard.GetText(), ref sw);
+                string[,] table = null;
+                Common.ReadTxt(Clipboard.GetText(), ref table);
 
-                if (gridBase_Header.Selection.FirstRow + sw.GetLength(0) + 1 > gridBase_Header.Rows)
+                if (gridBase_Header.Selection.FirstRow + table.GetLength(0) + 1 > gridBase_Header.Rows)
                 {
-                    gridBase_Header.Rows = gridBase_Header.Selection.FirstRow + sw.GetLength(0) + 1;
+                    gridBase_Header.Rows = gridBase_Header.Selection.FirstRow + table.GetLength(0) + 1;
                 }
                 gridBase_Header.Selection.PasteData();
             }
@@ -908,30 +906,30 @@ namespace ExcelPlus
             }
 
 
-            string sw;
-            byte n;
-            int intCol, colNum;
-            Dictionary<int, int> dic = new Dictionary<int, int>(20);
+            string text;
+            byte digits;
+            int id, colNum;
+            Dictionary<int, int> rowByNum = new Dictionary<int, int>(20);
 
-            // des and dic detect duplicates. Dictionary.Add throws on a repeated key, and the
+            // rowByName and rowByNum detect duplicates. Dictionary.Add throws on a repeated key, and the
             // catch turns that into an error for the later row.
-            Dictionary<string, int> des = new Dictionary<string, int>(20);
+            Dictionary<string, int> rowByName = new Dictionary<string, int>(20);
             // Only rows with a non-blank name are checked. Blank rows are free to hold leftover
             // values.
             for (int i = 1; i < gridBase_Header.Rows; i++)
             {
-                sw = gridBase_Header.Cell(i, nName).Text.Trim();
-                if (sw.Length > 0)
+                text = gridBase_Header.Cell(i, nName).Text.Trim();
+                if (text.Length > 0)
                 {
                     for (int j = 1; j < gridBase_Header.Cols; j++)
                     {
-                        sw = gridBase_Header.Cell(i, j).Text.Trim();
+                        text = gridBase_Header.Cell(i, j).Text.Trim();
                         switch (j)
                         {
                             case nName:
                                 try
                                 {
-                                    des.Add(sw, i);
+                                    rowByName.Add(text, i);
                                 }
                                 catch
                                 {
@@ -939,13 +937,13 @@ namespace ExcelPlus
                                 }
                                 break;
                             case nNum://处理Col
-                                if (Common.TestColNum(sw, out colNum))
+                                if (Common.TestColNum(text, out colNum))
                                 {
 
 
                                     try
                                     {
-                                        dic.Add(colNum, i);
+                                        rowByNum.Add(colNum, i);
                                     }
                                     catch
                                     {
@@ -962,7 +960,7 @@ namespace ExcelPlus
                                 // of the same row was already checked. These strings must be
                                 // DataTypeEnum member names, because the save pass parses them
                                 // with Enum.Parse.
-                                switch (sw)
+                                switch (text)
                                 {
                                     case "录入日期":
                                         gridBase_Header.Cell(i, nDataType).Text = "日期";
@@ -977,9 +975,9 @@ namespace ExcelPlus
                                 break;
                             case nDataType:
                                 // An empty type is set by a 录入 attribute, which is read after it.
-                                if (string.IsNullOrEmpty(sw) && gridBase_Header.Cell(i, nAttribute).Text.Trim().StartsWith("录入"))
+                                if (string.IsNullOrEmpty(text) && gridBase_Header.Cell(i, nAttribute).Text.Trim().StartsWith("录入"))
                                     break;
-                                if (string.IsNullOrEmpty(sw))
+                                if (string.IsNullOrEmpty(text))
                                 {
                                     errors.AddElement("缺少数据类型", i, j);
                                     continue;
@@ -991,7 +989,7 @@ namespace ExcelPlus
                                 }
                                 break;
                             case nTreeName:
-                                if (sw.Length == 0)
+                                if (text.Length == 0)
                                     continue;
                                 if (int.TryParse(gridBase_Header.Cell(i, nTreeLevel).Text, out int0))
                                 {
@@ -1004,10 +1002,10 @@ namespace ExcelPlus
                                         // tree.
                                         if (testTrees == null)
                                             testTrees = new TestTrees();
-                                        if (!testTrees.Exists(sw))
-                                            testTrees.Add(new TestTree(sw, int0, i));
+                                        if (!testTrees.Exists(text))
+                                            testTrees.Add(new TestTree(text, int0, i));
                                         else
-                                            testTrees.Add(sw, int0, i);
+                                            testTrees.Add(text, int0, i);
                                     }
                                     else
                                     {
@@ -1023,9 +1021,9 @@ namespace ExcelPlus
                             case nDigit:
                                 // A blank digit count is allowed and saved as 0. Otherwise it must
                                 // parse as a byte from 0 to 15.
-                                if (!string.IsNullOrEmpty(sw))
+                                if (!string.IsNullOrEmpty(text))
                                 {
-                                    if (!byte.TryParse(sw, out n) || n < 0 || n > 15)
+                                    if (!byte.TryParse(text, out digits) || digits < 0 || digits > 15)
                                     {
                                         errors.AddElement("小数位数超出范围[0-15]", i, j);
                                     }
@@ -1072,17 +1070,17 @@ namespace ExcelPlus
             Dictionary<int, int> savedRowId = new Dictionary<int, int>(dicRowId);
             for (int i = 1; i < gridBase_Header.Rows - 1; i++)
             {
-                sw = gridBase_Header.Cell(i, nName).Text.Trim();
+                text = gridBase_Header.Cell(i, nName).Text.Trim();
                 i0 = GetColId(i);
                 // A row with a name but no mapped Id is new. It gets a fresh Id and is added to
                 // dicRowId so later passes find it.
-                if (i0 == -1 && sw.Length > 0)
+                if (i0 == -1 && text.Length > 0)
                 {
                     col = new Col();
                     col.Id = doc.cols.GetCreateId();
                     col.SetNum(gridBase_Header.Cell(i, nNum).Text);
 
-                    col.Text = sw;
+                    col.Text = text;
                     // The type is set here too, so the formula check below sees numeric columns.
                     col.DataType = (DataTypeEnum)Enum.Parse(typeof(DataTypeEnum), gridBase_Header.Cell(i, nDataType).Text.Trim());
                     doc.cols.Add(col);
@@ -1092,7 +1090,7 @@ namespace ExcelPlus
                 {
                     // A mapped row whose name was cleared deletes the column and blanks its
                     // caption in the main grid.
-                    if (sw.Length == 0)
+                    if (text.Length == 0)
                     {
                         doc.SelectedGrid.Cell(0, doc.cols.GetElementById(i0).Num).Text = string.Empty;
                         doc.cols.Remove(i0);
@@ -1100,11 +1098,11 @@ namespace ExcelPlus
                     }
                     else
                     {
-                        Col col0 = doc.cols.GetElementById(i0);
-                        col0.Text = sw;
-                        col0.DataType = (DataTypeEnum)Enum.Parse(typeof(DataTypeEnum), gridBase_Header.Cell(i, nDataType).Text.Trim());
-                        doc.SelectedGrid.Cell(0, col0.Num).Text = null;
-                        col0.SetNum(gridBase_Header.Cell(i, nNum).Text);
+                        Col existing = doc.cols.GetElementById(i0);
+                        existing.Text = text;
+                        existing.DataType = (DataTypeEnum)Enum.Parse(typeof(DataTypeEnum), gridBase_Header.Cell(i, nDataType).Text.Trim());
+                        doc.SelectedGrid.Cell(0, existing.Num).Text = null;
+                        existing.SetNum(gridBase_Header.Cell(i, nNum).Text);
                     }
                 }
             }
@@ -1166,8 +1164,8 @@ namespace ExcelPlus
 
             for (int i = 1; i < gridBase_Header.Rows - 1; i++)
             {
-                sw = gridBase_Header.Cell(i, nName).Text.Trim();
-                if (sw.Length == 0)
+                text = gridBase_Header.Cell(i, nName).Text.Trim();
+                if (text.Length == 0)
                 {
                     continue;
                 }
@@ -1176,24 +1174,24 @@ namespace ExcelPlus
                 col = doc.cols.GetElementById(GetColId(i));
                 for (int j = 1; j < gridBase_Header.Cols; j++)
                 {
-                    sw = gridBase_Header.Cell(i, j).Text.Trim();
+                    text = gridBase_Header.Cell(i, j).Text.Trim();
                     switch (j)
                     {
                         case nAttribute:
-                            if (sw.Length == 0)
+                            if (text.Length == 0)
                             {
                                 col.enumHeader = DefinedHeaderEnum.None;
                             }
                             else
                             {
-                                col.enumHeader = doc.GetDefinedHeader(sw);
+                                col.enumHeader = doc.GetDefinedHeader(text);
                             }
                             break;
                         case nDataType:
-                            col.DataType = (DataTypeEnum)Enum.Parse(typeof(DataTypeEnum), sw);
+                            col.DataType = (DataTypeEnum)Enum.Parse(typeof(DataTypeEnum), text);
                             break;
                         case nTreeName:
-                            if (sw.Length == 0)
+                            if (text.Length == 0)
                             {
                                 col.TreeId = 0;
                                 continue;
@@ -1202,43 +1200,43 @@ namespace ExcelPlus
 
                             // A tree name not yet in doc.treeViews, such as one added with 新建 on
                             // this page, becomes a new empty tree here with a new id.
-                            intCol = doc.treeViews.ExistsElement(sw);
+                            id = doc.treeViews.ExistsElement(text);
                             // The level was validated as 1–254 above, so the byte arithmetic stays
                             // in range.
                             col.TreeLevel = (byte)(byte.Parse(gridBase_Header.Cell(i, nTreeLevel).Text) - 1);
-                            switch (intCol)
+                            switch (id)
                             {
                                 case -1:
-                                    intCol = doc.treeViews.GetCreateId();
-                                    col.TreeId = (byte)intCol;
+                                    id = doc.treeViews.GetCreateId();
+                                    col.TreeId = (byte)id;
                                     MyTreeView addTree = new MyTreeView();
-                                    addTree.TextAttribute = sw;
+                                    addTree.TextAttribute = text;
                                     addTree.HideSelection = false;
                                     addTree.LabelEdit = true;
-                                    addTree.id = (byte)intCol;
+                                    addTree.id = (byte)id;
                                     doc.treeViews.Add(addTree);
 
                                     break;
                                 default:
-                                    col.TreeId = (byte)intCol;
+                                    col.TreeId = (byte)id;
                                     break;
 
                             }
                             break;
                         case nDigit:
 
-                            if (sw.Length == 0)
+                            if (text.Length == 0)
                             {
                                 col.DecimalDigits = 0;
                                 continue;
                             }
                             else
                             {
-                                col.DecimalDigits = byte.Parse(sw);
+                                col.DecimalDigits = byte.Parse(text);
                             }
                             break;
                         case nFormula:
-                            if (sw.Length == 0)
+                            if (text.Length == 0)
                             {
                                 col.FormulaId = 0;
                                 continue;
@@ -1248,18 +1246,18 @@ namespace ExcelPlus
                                 // Formulas are stored in internal form. An identical existing
                                 // formula is reused by id, otherwise a new one is added with a new
                                 // ushort id.
-                                string0 = doc.SelectedGrid.TransformToInternal(FormulaTypeEnum.Recorder, sw);      //在 doc.formulas.GetFormula中也做了一些处理
+                                string0 = doc.SelectedGrid.TransformToInternal(FormulaTypeEnum.Recorder, text);      //在 doc.formulas.GetFormula中也做了一些处理
                             }
-                            intCol = doc.formulas.ExistsElement(string0);
-                            if (intCol == -1)
+                            id = doc.formulas.ExistsElement(string0);
+                            if (id == -1)
                             {
-                                intCol = doc.formulas.GetCreateId();
-                                col.FormulaId = (ushort)intCol;
-                                doc.formulas.Add(new Formula(FormulaTypeEnum.Recorder, (ushort)intCol, string0));
+                                id = doc.formulas.GetCreateId();
+                                col.FormulaId = (ushort)id;
+                                doc.formulas.Add(new Formula(FormulaTypeEnum.Recorder, (ushort)id, string0));
                             }
                             else
                             {
-                                col.FormulaId = (ushort)intCol;
+                                col.FormulaId = (ushort)id;
                             }
                             break;
                         case nVoice:
@@ -1267,21 +1265,21 @@ namespace ExcelPlus
                             {
                                 // Blank and （文档词典） both map to VoiceId 0, （无） maps to -1, and any
                                 // other text maps to the library id found by name.
-                                if (string.IsNullOrEmpty(sw))
+                                if (string.IsNullOrEmpty(text))
                                 {
                                     col.VoiceId = 0;
                                 }
-                                else if (sw == "（文档词典）")
+                                else if (text == "（文档词典）")
                                 {
                                     col.VoiceId = 0;
                                 }
-                                else if (sw == "（无）")
+                                else if (text == "（无）")
                                 {
                                     col.VoiceId = -1;
                                 }
                                 else
                                 {
-                                    col.VoiceId = (sbyte)Ins.VoiceAssist.Libraries.GetIdByName(sw);
+                                    col.VoiceId = (sbyte)Ins.VoiceAssist.Libraries.GetIdByName(text);
                                 }
                             }
                             break;
@@ -1289,28 +1287,28 @@ namespace ExcelPlus
                 }
             }
             //保存公式
-            List<ushort> list = new List<ushort>(5);
+            List<ushort> usedFormulaIds = new List<ushort>(5);
             // The main grid keeps at least MaxNum + 2 columns and never fewer than 19. For
             // example, MaxNum 25 gives 27 columns and MaxNum 5 gives 19.
-            int ss = doc.cols.MaxNum + 2;
-            if (ss < 19)
+            int minCols = doc.cols.MaxNum + 2;
+            if (minCols < 19)
             {
-                ss = 19;
+                minCols = 19;
             }
-            if (doc.SelectedGrid.Cols < ss)
+            if (doc.SelectedGrid.Cols < minCols)
             {
-                doc.SelectedGrid.Cols = ss;
+                doc.SelectedGrid.Cols = minCols;
             }
-            foreach (Col col1 in doc.cols)
+            foreach (Col c in doc.cols)
             {
 
 
-                doc.SelectedGrid.Cell(0, col1.Num).Text = col1.Text;
-                // list ends up holding each formula id still referenced by a column, once. When no
+                doc.SelectedGrid.Cell(0, c.Num).Text = c.Text;
+                // usedFormulaIds ends up holding each formula id still referenced by a column, once. When no
                 // column has a formula, RemoveElement is not called.
-                if (col1.FormulaId != 0 && !list.Contains(col1.FormulaId))
+                if (c.FormulaId != 0 && !usedFormulaIds.Contains(c.FormulaId))
                 {
-                    list.Add(col1.FormulaId);
+                    usedFormulaIds.Add(c.FormulaId);
                 }
             }
             //应该保留的公式
@@ -1318,12 +1316,12 @@ namespace ExcelPlus
 
                 #region 清理垃圾公式（如果有的话）
                 //清除内存仍占用的无用公式
-                if (list.Count > 0)
+                if (usedFormulaIds.Count > 0)
                 {
-                    ushort[] wordsW = new ushort[list.Count];
+                    ushort[] usedIds = new ushort[usedFormulaIds.Count];
 
-                    list.CopyTo(wordsW);
-                    doc.formulas.RemoveElement(wordsW);
+                    usedFormulaIds.CopyTo(usedIds);
+                    doc.formulas.RemoveElement(usedIds);
                 }
                 #endregion
                 //小数位数的格式
@@ -1341,10 +1339,10 @@ namespace ExcelPlus
                 oldTrees.Clear();
                 CloneTrees(doc.treeViews, oldTrees);
                 Load_tabPage_TreeView();
-                // LastDataCol is raised to at least ss - 2. That is MaxNum when MaxNum + 2 exceeds
+                // LastDataCol is raised to at least minCols - 2. That is MaxNum when MaxNum + 2 exceeds
                 // 19, and 17 otherwise.
-                if (doc.SelectedGrid.LastDataCol + 2 < ss)
-                    doc.SelectedGrid.LastDataCol = ss - 2;
+                if (doc.SelectedGrid.LastDataCol + 2 < minCols)
+                    doc.SelectedGrid.LastDataCol = minCols - 2;
                 doc.SelectedGrid.UpdatePayoutNum(0);
                 doc.SelectedGrid.ResetAmountNum(0);
                 grid.AutoColumnWidth();
@@ -1413,7 +1411,7 @@ namespace ExcelPlus
         {
             if (selectedNode == null || selectedNode.TreeView == null)
                 return;
-            MoveNodesUp(true);
+            MoveNode(true);
         }
         /// <summary>
         /// 节点下移
@@ -1422,7 +1420,7 @@ namespace ExcelPlus
         {
             if (selectedNode == null || selectedNode.TreeView == null)
                 return;
-            MoveNodesUp(false);
+            MoveNode(false);
         }
 
         /// <summary>
@@ -1719,7 +1717,7 @@ namespace ExcelPlus
         /// bUp true moves the selected node up one place and false moves it down. At either end of
         /// its level nothing happens.
         /// </summary>
-        private void MoveNodesUp(bool bUp)
+        private void MoveNode(bool bUp)
         {
             if (selectedTree == null)
                 return;
@@ -1744,7 +1742,6 @@ namespace ExcelPlus
                     {
                         nCurIndex = bUp ? nCurIndex - 1 : nCurIndex + 1;
                         TreeNode parentNodes = current.Parent;
-                        TreeNode temp = parentNodes.Nodes[nCurIndex];
                         // Remove then Insert at the neighbour's index swaps the two nodes. For
                         // children A,B,C, moving C up removes C from index 2 and inserts it at 1,
                         // giving A,C,B.
@@ -1770,7 +1767,6 @@ namespace ExcelPlus
                             return;
                     }
                     nCurIndex = bUp ? nCurIndex - 1 : nCurIndex + 1;
-                    TreeNode temp = selectedTree.Nodes[nCurIndex];
                     selectedTree.SelectedNode.Remove();
                     selectedTree.Nodes.Insert(nCurIndex, current);
                     selectedTree.SelectedNode = current;
@@ -1781,12 +1777,12 @@ namespace ExcelPlus
 
         private void btn_upNode_Click(object sender, EventArgs e)
         {
-            MoveNodesUp(true);
+            MoveNode(true);
         }
 
         private void btn_down_Click(object sender, EventArgs e)
         {
-            MoveNodesUp(false);
+            MoveNode(false);
         }
 
         private void 全部展开ToolStripMenuItem_Click(object sender, EventArgs e)
@@ -1866,8 +1862,8 @@ namespace ExcelPlus
             {
                 formulaInternal = null;
             }
-            frmFormula form2 = new frmFormula(doc,formulaInternal);
-            form2.Show();
+            frmFormula editor = new frmFormula(doc,formulaInternal);
+            editor.Show();
         }
 
 
@@ -1876,12 +1872,12 @@ namespace ExcelPlus
             if (doc.cols.Count > 0 && DialogResult.OK == MessageBox.Show("确定要清除所有的表头吗？", "ExcelPlus", MessageBoxButtons.OKCancel, MessageBoxIcon.Question))
             {
 
-                int temp = gridBase_Header.Rows;
+                int rows = gridBase_Header.Rows;
                 gridBase_Header.AutoRedraw = false;
                 // Resizing to one row and back empties the grid. The columns are then removed from
                 // the document at once, not at save.
                 gridBase_Header.Rows = 1;
-                gridBase_Header.Rows = temp;
+                gridBase_Header.Rows = rows;
                 doc.cols.Clear();
                 dicRowId.Clear();
                 
@@ -1899,7 +1895,7 @@ namespace ExcelPlus
         /// <summary>
         /// 点击右上角按钮关闭界面
         /// </summary>
-        private void frmCustomize_FormClosing(object sender, FormClosingEventArgs e)
+        private void frmDesigner_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Adds the number of header and tree saves since the last revert of each page.
             doc.SelectedGrid.opCount += hCount + tCount;

@@ -17,7 +17,7 @@ namespace ExcelPlus
         /// <summary>
         /// 条码库（条码→支出项目，支出项目→单价）
         /// </summary>
-        internal PayItemService payItmeService;
+        internal PayItemService payItemService;
         /// <summary>
         /// 只在有文档时可用的菜单项和按钮
         /// </summary>
@@ -57,9 +57,9 @@ namespace ExcelPlus
                 }
             }
 
-            payItmeService = new PayItemService();
+            payItemService = new PayItemService();
             if (File.Exists(Application.StartupPath + "\\条码库.txt"))
-                payItmeService.ReadData();
+                payItemService.ReadData();
             // Mono runs Load while it makes the window's handle, before the window knows its thread, so work that the
             // documents opened in Load queue on the pool would take this window for theirs; made here, it knows.
             CreateHandle();
@@ -91,7 +91,7 @@ namespace ExcelPlus
             }
             try
             {
-                payItmeService.WriteData();
+                payItemService.WriteData();
             }
             catch { }
         }
@@ -114,7 +114,7 @@ namespace ExcelPlus
         internal bool OpenFile(string fileName)
         {
             Document d = null;
-            bool flag;
+            bool loaded;
             try
             {
                 string fullFileName = Path.GetFullPath(fileName);
@@ -125,14 +125,14 @@ namespace ExcelPlus
                     return true;
                 }
                 d = new Document(fullFileName);
-                flag = d.OpenOneFile();
+                loaded = d.OpenOneFile();
             }
             catch (Exception ex)
             {
                 MessageBox.Show(this, ex.Message, "ExcelPlus", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                flag = false;
+                loaded = false;
             }
-            if (!flag)
+            if (!loaded)
             {
                 if (d != null && d.fGrid != null)
                 {

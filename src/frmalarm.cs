@@ -13,7 +13,7 @@ namespace ExcelPlus
     /// </summary>
     partial class frmAlarm : Form
     {
-		int i;
+		int row;
 		List<int> namesId;
         List<int> valuesId;
         Document doc;
@@ -45,8 +45,7 @@ namespace ExcelPlus
         //初始化控件并加上必要数据
         private void frmAlarmLoad(object sender, EventArgs e)
         {
-            MenuStyle enumMenuStyle = Ins.enumMenuStyle;
-            if (enumMenuStyle == MenuStyle.VS2008)
+            if (Ins.enumMenuStyle == MenuStyle.VS2008)
                 this.contextMenuStrip1.Renderer = Ins.niceRenderer;
 
             // Column 3 holds the actual values written with two decimals.
@@ -69,7 +68,7 @@ namespace ExcelPlus
                 LoadAlarms();
         }
 
-        private void SetControlEnable1(bool enable)
+        private void SetGroupsEnable(bool enable)
         {
             foreach (Control ctrl in this.groupBox_SelectCol.Controls)
                 ctrl.Enabled = enable;
@@ -104,7 +103,7 @@ namespace ExcelPlus
             // numeric column.
             if (comboBoxNameId.Items.Count > 0
                 && comboBoxValueId.Items.Count > 0)
-                SetControlEnable1(true);
+                SetGroupsEnable(true);
         }
 
         //加载报警列表
@@ -248,7 +247,7 @@ namespace ExcelPlus
                 return;
 
             this.gridAlarm.Rows = 1;
-            SetControlEnable2(false);
+            SetButtonsEnable(false);
 
             LoadAlarms();
             // After a save the grid's own alarm state and the overview are refreshed so they
@@ -348,7 +347,7 @@ namespace ExcelPlus
                 return;
 
             intSelectedAlarmId = 0;
-            SetControlEnable2(false);
+            SetButtonsEnable(false);
 
             Dictionary<string, float> dictNameValues = new Dictionary<string, float>(100);
             // Subtotals over data rows 1 through LastDataRow, grouped by the chosen name column
@@ -358,7 +357,7 @@ namespace ExcelPlus
                 doc.cols.GetElementById(valuesId[comboBoxValueId.SelectedIndex]).Num,
                 ref dictNameValues);
 
-            i = 1;
+            row = 1;
             gridAlarm.AutoRedraw = false;
             gridAlarm.Rows = 1; //清空数据
             // Setting Rows to 1 first clears the old content. The extra rows give space to type
@@ -367,9 +366,9 @@ namespace ExcelPlus
 
             foreach (string key in dictNameValues.Keys)
             {
-                gridAlarm.Cell(i, 1).Text = key;
-                gridAlarm.Cell(i, 3).Text = dictNameValues[key].ToString("f2");
-                i++;
+                gridAlarm.Cell(row, 1).Text = key;
+                gridAlarm.Cell(row, 3).Text = dictNameValues[key].ToString("f2");
+                row++;
             }
             gridAlarm.AutoRedraw = true;
             gridAlarm.Refresh();
@@ -395,11 +394,11 @@ namespace ExcelPlus
                     doc.OverView();
                     this.label1.Text = "已保存的项";
                 }
-                SetControlEnable2(false);
+                SetButtonsEnable(false);
             }
         }
 
-        private void SetControlEnable2(bool enable)
+        private void SetButtonsEnable(bool enable)
         {
             button_Delete.Enabled = enable;
             button_View.Enabled = enable;
@@ -436,16 +435,16 @@ namespace ExcelPlus
             if (alarm == null)
                 return;
 
-            i = 1;
+            row = 1;
             this.gridAlarm.AutoRedraw = false;
             this.gridAlarm.Rows = 1; //清空数据
             this.gridAlarm.Rows = alarm.KeyValueA.Count + 50; //需要比原值大1.
 
             foreach (string key in alarm.KeyValueA.Keys)
             {
-                gridAlarm.Cell(i, 1).Text = key;
-                gridAlarm.Cell(i, 2).Text = alarm.KeyValueA[key].ToString();
-                i++;
+                gridAlarm.Cell(row, 1).Text = key;
+                gridAlarm.Cell(row, 2).Text = alarm.KeyValueA[key].ToString();
+                row++;
             }
             gridAlarm.AutoRedraw = true;
             gridAlarm.Refresh();
@@ -455,7 +454,7 @@ namespace ExcelPlus
             // so a later save rewrites the same settings.
             comboBoxCompare.SelectedIndex = (byte)alarm.Compare - 1;
             numericUpDownTotal.Value = alarm.intTotal;
-            SetControlEnable2(true);
+            SetButtonsEnable(true);
 
             switch (alarm.alarmRank.enumPosRef)
             {
@@ -494,7 +493,7 @@ namespace ExcelPlus
             this.label1.Text = "单击“查看”以了解详细情况。";
         }
 
-        private void grid_sltx_KeyPress(object Sender, KeyPressEventArgs e)
+        private void gridAlarm_KeyPress(object Sender, KeyPressEventArgs e)
         {
             gridAlarm.ExtendRowsByKeyChar(e.KeyChar);
         }
@@ -544,7 +543,7 @@ namespace ExcelPlus
 
             int j = 1;
             {
-                int k = 0;
+                int alarmCount = 0;
 
                 gridAlarm.Rows = 1;
                 // The extra 50 rows leave blank rows after all groups, so the count here must
@@ -563,9 +562,9 @@ namespace ExcelPlus
                         gridAlarm.Cell(j, 2).Text = alarm.KeyValueA[key].ToString();
                         gridAlarm.Cell(j, 3).Text = alarm.KeyValueB[key].ToString("f2");
                         gridAlarm.Cell(j, 4).Text = "报警";
-                        // k counts only alarming items, and that count is what the status text
+                        // alarmCount counts only alarming items, and that count is what the status text
                         // reports.
-                        k++;
+                        alarmCount++;
                         j++;
                     }
                 }
@@ -618,9 +617,9 @@ namespace ExcelPlus
                 // The current total is shown with two decimals in both cases. Only the prefix
                 // changes when the total line is crossed.
                 if (alarm.isTotalAlarmed)
-                    this.label1.Text = "总量已超控制线 当前总量 " + alarm.floatCurrentTotal.ToString("f2") + " 报警项数 " + k;
+                    this.label1.Text = "总量已超控制线 当前总量 " + alarm.floatCurrentTotal.ToString("f2") + " 报警项数 " + alarmCount;
                 else
-                    this.label1.Text = "当前总量 " + alarm.floatCurrentTotal.ToString("f2") + " 报警项数 " + k;
+                    this.label1.Text = "当前总量 " + alarm.floatCurrentTotal.ToString("f2") + " 报警项数 " + alarmCount;
             }
         }
 
@@ -629,8 +628,8 @@ namespace ExcelPlus
         {
             if (gridAlarm.IsFocusedCell)
             {
-                Clipboard.SetText(gridAlarm.ActiveCell.Text.Substring((int)gridAlarm.SelectionStart, (int)gridAlarm.SelectionLength));
-                gridAlarm.ActiveCell.Text = gridAlarm.ActiveCell.Text.Substring(0, (int)gridAlarm.SelectionStart) + gridAlarm.ActiveCell.Text.Substring(gridAlarm.SelectionStart + gridAlarm.SelectionLength);
+                Clipboard.SetText(gridAlarm.ActiveCell.Text.Substring(gridAlarm.SelectionStart, gridAlarm.SelectionLength));
+                gridAlarm.ActiveCell.Text = gridAlarm.ActiveCell.Text.Substring(0, gridAlarm.SelectionStart) + gridAlarm.ActiveCell.Text.Substring(gridAlarm.SelectionStart + gridAlarm.SelectionLength);
             }
             else
                 gridAlarm.Selection.CutData();
@@ -639,7 +638,7 @@ namespace ExcelPlus
         private void 复制CToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (gridAlarm.IsFocusedCell)
-                Clipboard.SetText(gridAlarm.ActiveCell.Text.Substring((int)gridAlarm.SelectionStart, (int)gridAlarm.SelectionLength));
+                Clipboard.SetText(gridAlarm.ActiveCell.Text.Substring(gridAlarm.SelectionStart, gridAlarm.SelectionLength));
             else
                 gridAlarm.Selection.CopyData();
         }
@@ -647,7 +646,7 @@ namespace ExcelPlus
         private void 粘贴VToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (gridAlarm.IsFocusedCell)
-                gridAlarm.ActiveCell.Text = gridAlarm.ActiveCell.Text.Substring(0, (int)gridAlarm.SelectionStart) + Clipboard.GetText() + gridAlarm.ActiveCell.Text.Substring(gridAlarm.SelectionStart + gridAlarm.SelectionLength);
+                gridAlarm.ActiveCell.Text = gridAlarm.ActiveCell.Text.Substring(0, gridAlarm.SelectionStart) + Clipboard.GetText() + gridAlarm.ActiveCell.Text.Substring(gridAlarm.SelectionStart + gridAlarm.SelectionLength);
             else
                 gridAlarm.ActiveCell.PasteData();
         }
