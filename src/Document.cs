@@ -509,51 +509,51 @@ namespace ExcelPlus
 						
 			string [,] array;
 			char ch;
-			int row,col,length=0,tabs=0;
+			int pos,row,col=0,tabs=0;
 			MyGrid grid;
 			try
 			{
 				int j=0;
-				row = 0;col = 0 ;length = 0;
+				pos = 0;row = 0 ;col = 0;
 				j=0;
 				while(j < input.Length && (input[j]=='\r' || input[j]=='\n'))j++;
-				row = j;
-				while(row < input.Length && input[row] != '\r' && input[row] != '\n')
+				pos = j;
+				while(pos < input.Length && input[pos] != '\r' && input[pos] != '\n')
 				{
-					if(input[row]=='\t')length++;
-					row ++;
-				}	length++;
-				row = j;
-				while(row < input.Length)
+					if(input[pos]=='\t')col++;
+					pos ++;
+				}	col++;
+				pos = j;
+				while(pos < input.Length)
 				{
-					if(input[row]=='\r'){col++;tabs=0;}
-					if(input[row]=='\t' && ++tabs >= length) length = tabs+1;//列数取最宽的行
-					row ++;
+					if(input[pos]=='\r'){row++;tabs=0;}
+					if(input[pos]=='\t' && ++tabs >= col) col = tabs+1;//列数取最宽的行
+					pos ++;
 				}
-				array = new string[col+1,length+1];
-				row=j;
-				col = 1;length=1;
+				array = new string[row+1,col+1];
+				pos=j;
+				row = 1;col=1;
 				str = null;
-				while(row < input.Length)
+				while(pos < input.Length)
 				{
-					ch = input[row];
+					ch = input[pos];
 					switch (ch) {
 						case '\r':
-							try{array[col,length]=str;}catch{}
-							col++;length=1;
+							try{array[row,col]=str;}catch{}
+							row++;col=1;
 							str = null;
 							break;
 						case '\n':
 							break;
 						case '\t':
-							try{array[col,length]=str;}catch{}
-							length++;
+							try{array[row,col]=str;}catch{}
+							col++;
 							str = null;
 							break;
 						default:str+=ch;
 							break;
 					}
-						row ++;
+						pos ++;
 				}
 				Ins.tempGridInfo.title = FileName;
 				Ins.tempGridInfo.Rows = array.GetLength(0)+1 ;
@@ -566,18 +566,18 @@ namespace ExcelPlus
 				AddTabPageGrid(false,grid);
 				try
 				{
-					col = 1;
-					length=1;
+					row = 1;
 					col=1;
-					while(col<array.GetLength(0))
+					row=1;
+					while(row<array.GetLength(0))
 					{
-						length = 1;
-						while(length < array.GetLength(1))
+						col = 1;
+						while(col < array.GetLength(1))
 						{
-							grid.Cell(col,length).Text = array[col,length];
-							length ++;
+							grid.Cell(row,col).Text = array[row,col];
+							col ++;
 						}
-						col++;
+						row++;
 					}
 					array = null;
 				}
@@ -1821,48 +1821,48 @@ namespace ExcelPlus
 						
 			string str;
 			char ch;
-			int row,col,length=0,tabs=0;
-			row = 0;col = 0 ;length = 0;
+			int pos,row,col=0,tabs=0;
+			pos = 0;row = 0 ;col = 0;
 			int j=0;
 			while(input[j]=='\r' || input[j]=='\n')j++;
-			row = j;
-			while(input[row] != '\r' && input[row] != '\n')
+			pos = j;
+			while(input[pos] != '\r' && input[pos] != '\n')
 			{
-				if(input[row]=='\t')length++;
-				row ++;
-			}	length++;
-			row = j;
-			while(row < input.Length)
+				if(input[pos]=='\t')col++;
+				pos ++;
+			}	col++;
+			pos = j;
+			while(pos < input.Length)
 			{
-				if(input[row]=='\r'){col++;tabs=0;}
-				if(input[row]=='\t' && ++tabs >= length) length = tabs+1;//列数取最宽的行
-				row ++;
+				if(input[pos]=='\r'){row++;tabs=0;}
+				if(input[pos]=='\t' && ++tabs >= col) col = tabs+1;//列数取最宽的行
+				pos ++;
 			}
-			array = new string[col,length];
-			row=j;
-			col = 0;
-			length=0;
+			array = new string[row,col];
+			pos=j;
+			row = 0;
+			col=0;
 			str = null;
-			while(row < input.Length)
+			while(pos < input.Length)
 			{
-				ch = input[row];
+				ch = input[pos];
 				switch (ch) {
 					case '\r':
-						array[col,length]=str;
-						col++;length=0;
+						array[row,col]=str;
+						row++;col=0;
 						str = null;
 						break;
 					case '\n':
 						break;
 					case '\t':
-						array[col,length]=str;
-						length++;
+						array[row,col]=str;
+						col++;
 						str = null;
 						break;
 					default:str+=ch;
 						break;
 				}
-				row ++;
+				pos ++;
 			}
 		}
 
