@@ -1502,9 +1502,9 @@ namespace ExcelPlus
 									
 									try{
 										DateTime dt = DateTime.Parse(text);
-										num = (double)dt.ToOADate();
+										num = dt.ToOADate();
 										br.Write((byte)11);
-										br.Write((double)num);
+										br.Write(num);
 									}
 									catch{WriteString(br,text);}
 								}
@@ -1516,9 +1516,9 @@ namespace ExcelPlus
 									
 									try{
 										DateTime dt = DateTime.Parse(text);
-										num = (double)dt.ToOADate();
+										num = dt.ToOADate();
 										br.Write((byte)12);
-										br.Write((double)num);
+										br.Write(num);
 									}
 									catch{	WriteString(br,text);}
 								}break;
@@ -1528,9 +1528,9 @@ namespace ExcelPlus
 										text = grid.Cell(k,j).Text;
 										
 										try{
-											num = (double)DateTime.Parse(text).ToOADate();
+											num = DateTime.Parse(text).ToOADate();
 											br.Write((byte)13);
-											br.Write((double)num);
+											br.Write(num);
 										}
 										catch{	WriteString(br,text);}
 									}
@@ -1550,7 +1550,7 @@ namespace ExcelPlus
 										try{
 											num = double.Parse(text);
 											br.Write((byte)3);
-											br.Write((double)num);
+											br.Write(num);
 										}
 										catch{WriteString(br,text);}
 									}
