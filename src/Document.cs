@@ -1503,7 +1503,7 @@ namespace ExcelPlus
 									try{
 										DateTime dt = DateTime.Parse(text);
 										num = dt.ToOADate();
-										br.Write((byte)11);
+										br.Write((byte)DataTypeEnum.日期);
 										br.Write(num);
 									}
 									catch{WriteString(br,text);}
@@ -1517,7 +1517,7 @@ namespace ExcelPlus
 									try{
 										DateTime dt = DateTime.Parse(text);
 										num = dt.ToOADate();
-										br.Write((byte)12);
+										br.Write((byte)DataTypeEnum.时间);
 										br.Write(num);
 									}
 									catch{	WriteString(br,text);}
@@ -1529,7 +1529,7 @@ namespace ExcelPlus
 										
 										try{
 											num = DateTime.Parse(text).ToOADate();
-											br.Write((byte)13);
+											br.Write((byte)DataTypeEnum.日期和时间);
 											br.Write(num);
 										}
 										catch{	WriteString(br,text);}
@@ -1549,7 +1549,7 @@ namespace ExcelPlus
 										
 										try{
 											num = double.Parse(text);
-											br.Write((byte)3);
+											br.Write((byte)DataTypeEnum.数值);
 											br.Write(num);
 										}
 										catch{WriteString(br,text);}
