@@ -400,7 +400,7 @@ namespace ExcelPlus
 						 if(lastCellNum >lastCellNumMax) lastCellNumMax = lastCellNum;
 						for (int j = 0; j < lastCellNum; j++)
 						{
-							ICell cell = (ICell) row.GetCell(j);
+							ICell cell = row.GetCell(j);
 							if (cell != null)
 							{
 								switch (cell.CellType)
@@ -1566,7 +1566,7 @@ namespace ExcelPlus
 					{
 						br.BaseStream.Seek(12,SeekOrigin.Current);
 						br.Write((byte)grid.formulas[k].Type);
-						br.Write((ushort)grid.formulas[k].Id);
+						br.Write(grid.formulas[k].Id);
 						br.BaseStream.Seek(15,SeekOrigin.Current);
 						br.Write((ushort)grid.formulas[k].Text.Length);
 						br.Write(grid.formulas[k].Text.ToCharArray());
@@ -1739,7 +1739,7 @@ namespace ExcelPlus
 				cmd.CommandText = "SELECT id FROM backup WHERE wjm = @stringFullFileName ORDER BY xgsj ASC";
 				read = cmd.ExecuteReader();
 				read.Read();
-				backupAddress=((SQLiteDataReader)read).GetInt32(0);
+				backupAddress=read.GetInt32(0);
 				read.Close();
 				//覆盖最早的数据库记录
 				cmd.CommandText = "UPDATE backup SET xgsj = @t,wjdx =@s,wjl = @buffer WHERE id = @n ";

@@ -168,7 +168,7 @@ return node1;
                 t = new MyTreeView();
                 br.BaseStream.Seek(31, SeekOrigin.Current);
                 t.id = br.ReadByte();
-                t.TextAttribute = new string(br.ReadChars((int)br.ReadByte()));
+                t.TextAttribute = new string(br.ReadChars(br.ReadByte()));
                 try
                 {
                     trdNode = bf.Deserialize(br.BaseStream);
