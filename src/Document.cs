@@ -194,27 +194,27 @@ namespace ExcelPlus
 			fGrid = new frmGrid(this);
 			fGrid.tabControl1.ContextMenuStrip = form.contextMenuStrip_FlatTabControl;
 			fGrid.MdiParent = form;
-			bool flag;
+			bool opened;
 			switch (fi.Extension.ToLower()){
 				case ".xss":
 					isNamed = true;
 					FileFormatEnum = FileFormatEnum.XSS;
-					flag = ReadXss(false);
+					opened = ReadXss(false);
 					break;
 				case ".tpl":
 					isNamed = false;
 					FileFormatEnum = FileFormatEnum.XSS;
-					flag = ReadXss(true);
+					opened = ReadXss(true);
 					break;
 				case ".xls":
 					isNamed = true;
 					FileFormatEnum = FileFormatEnum.XLS;
-					flag = ReadXls();
+					opened = ReadXls();
 					break;
 					case ".txt":
 					isNamed = true;
 					FileFormatEnum = FileFormatEnum.TXT;
-					flag=ReadTxt();
+					opened=ReadTxt();
 					break;
 					case ".bmp":
 					case ".jpg":
@@ -226,17 +226,17 @@ namespace ExcelPlus
 					case ".dll":
 					case ".pdf":
 					case ".ico":
-					flag = false;
+					opened = false;
 					break;
 				default:
 					if(fi.Length <1048576){
 						isNamed = false;
 						FileFormatEnum = FileFormatEnum.None;
-						flag = ReadTxt();
-						} else flag = false;
+						opened = ReadTxt();
+						} else opened = false;
 					break;
 				}
-				if(flag){
+				if(opened){
 					fGrid.Text = stringFullFileName;
 					fGrid.Show();
 				OpenningDocumentEvent(0);
