@@ -1899,12 +1899,12 @@ namespace ExcelPlus
 		/// <summary>
 		/// 保存文件
 		/// </summary>
-		/// <param name="flag">如果为true，文件另存为文件对话框；如果为false,如果文件已被命名，则不显示另存为文件对话框</param>
-		protected internal bool Save(bool flag){
+		/// <param name="saveAs">如果为true，文件另存为文件对话框；如果为false,如果文件已被命名，则不显示另存为文件对话框</param>
+		protected internal bool Save(bool saveAs){
 
 			EndCurrentEdit();
 
-			if(SaveFile(flag))
+			if(SaveFile(saveAs))
 			{
 				foreach (TabPageGrid tab in TabControl.TabPages) {
 					tab.Grid.opCountSaved =tab.Grid.opCount ;
@@ -2010,9 +2010,9 @@ namespace ExcelPlus
 				((SaveFileDialog)sender).FileOk -= new System.ComponentModel.CancelEventHandler(this.saveFileDialog1_FileOk);
 			}
 		}
-		private bool SaveFile(bool flag)
+		private bool SaveFile(bool saveAs)
 		{
-			if(isNamed == false || flag)
+			if(isNamed == false || saveAs)
 			{
 				form.saveFileDialog1.FileOk += new CancelEventHandler(saveFileDialog1_FileOk);
 				form.saveFileDialog1.FileName = GetFileName(stringFullFileName).Replace(GetFileExtendName("."+stringFullFileName ),"");
