@@ -632,7 +632,7 @@ namespace ExcelPlus
 			byte treesLength,monitorLength;
 			Col col;
 			int j,k,colLen,RecordingFirstRow;
-			object ob=null;
+			object value=null;
 			int counter,k0;
 			Formula formula;
 			Alarms alarms;
@@ -708,25 +708,25 @@ namespace ExcelPlus
 								case DataTypeEnum.None:continue;
 								case DataTypeEnum.富文本:continue;
 								case DataTypeEnum.字符串:
-									ob = new string(br.ReadChars(br.ReadUInt16()));
+									value = new string(br.ReadChars(br.ReadUInt16()));
 									break;
 								case DataTypeEnum.日期:
-									ob = DateTime.FromOADate(br.ReadDouble()).ToShortDateString();
+									value = DateTime.FromOADate(br.ReadDouble()).ToShortDateString();
 									break;
 								case DataTypeEnum.时间:
 									time = DateTime.FromOADate(br.ReadDouble());
-									ob = time.ToLongTimeString();
+									value = time.ToLongTimeString();
 									break;
 								case DataTypeEnum.日期和时间:
 									time = DateTime.FromOADate(br.ReadDouble());
-									ob = time.ToShortDateString() + ' ' + time.ToLongTimeString();
+									value = time.ToShortDateString() + ' ' + time.ToLongTimeString();
 									break;
 								case DataTypeEnum.数值:
-									ob = br.ReadDouble();
+									value = br.ReadDouble();
 									break;
 								default:continue;
 							}
-							array[j,k] = ob;
+							array[j,k] = value;
 						}
 					}
 					
@@ -844,7 +844,7 @@ namespace ExcelPlus
 			byte treesLength,monitorLength,subTalCondLength;
 			Col col;
 			int j,k,colLen,RecordingFirstRow;
-			object ob=null;
+			object value=null;
 			int counter,k0;
 			Formula formula;
 			Monitor monitor;
@@ -922,25 +922,25 @@ namespace ExcelPlus
 								case DataTypeEnum.None:continue;
 								case DataTypeEnum.富文本:continue;
 								case DataTypeEnum.字符串:
-									ob = new string(br.ReadChars(br.ReadUInt16()));
+									value = new string(br.ReadChars(br.ReadUInt16()));
 									break;
 								case DataTypeEnum.日期:
-									ob = DateTime.FromOADate(br.ReadDouble()).ToShortDateString();
+									value = DateTime.FromOADate(br.ReadDouble()).ToShortDateString();
 									break;
 								case DataTypeEnum.时间:
 									time = DateTime.FromOADate(br.ReadDouble());
-									ob = time.ToLongTimeString();
+									value = time.ToLongTimeString();
 									break;
 								case DataTypeEnum.日期和时间:
 									time = DateTime.FromOADate(br.ReadDouble());
-									ob = time.ToShortDateString() + ' ' + time.ToLongTimeString();
+									value = time.ToShortDateString() + ' ' + time.ToLongTimeString();
 									break;
 								case DataTypeEnum.数值:
-									ob = br.ReadDouble();
+									value = br.ReadDouble();
 									break;
 								default:continue;
 							}
-							array[j,k] = ob;
+							array[j,k] = value;
 						}
 						
 
@@ -1099,7 +1099,7 @@ namespace ExcelPlus
 			byte treesLength,monitorLength,subTalCondLength;
 			Col col;
 			int j,k,colLen,RecordingFirstRow;
-			object ob=null;
+			object value=null;
 			int counter,k0;
 			Formula formula;
 			Monitor monitor;
@@ -1179,25 +1179,25 @@ namespace ExcelPlus
 								case DataTypeEnum.None:continue;
 								case DataTypeEnum.富文本:continue;
 								case DataTypeEnum.字符串:
-									ob = new string(br.ReadChars(br.ReadUInt16()));
+									value = new string(br.ReadChars(br.ReadUInt16()));
 									break;
 								case DataTypeEnum.日期:
-									ob = DateTime.FromOADate(br.ReadDouble()).ToShortDateString();
+									value = DateTime.FromOADate(br.ReadDouble()).ToShortDateString();
 									break;
 								case DataTypeEnum.时间:
 									time = DateTime.FromOADate(br.ReadDouble());
-									ob = time.ToLongTimeString();
+									value = time.ToLongTimeString();
 									break;
 								case DataTypeEnum.日期和时间:
 									time = DateTime.FromOADate(br.ReadDouble());
-									ob = time.ToShortDateString() + ' ' + time.ToLongTimeString();
+									value = time.ToShortDateString() + ' ' + time.ToLongTimeString();
 									break;
 								case DataTypeEnum.数值:
-									ob = br.ReadDouble();
+									value = br.ReadDouble();
 									break;
 								default:continue;
 							}
-							array[j,k] = ob;
+							array[j,k] = value;
 						}
 					}
 					if(treesLength>0)
