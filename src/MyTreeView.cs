@@ -10,7 +10,7 @@ namespace ExcelPlus
 {
     public class MyTreeView : System.Windows.Forms.TreeView, ICloneable
     {
-        TreeNode node0, node1;
+        TreeNode found, match;
 
         protected internal byte id;
         string text;
@@ -28,9 +28,9 @@ namespace ExcelPlus
                     return node;
                 if (node.Level < level && node.Nodes.Count > 0)
                 {
-                    node0 = GetTreeNode(node, level, text);
-                    if (node0 != null)
-                        return node0;
+                    found = GetTreeNode(node, level, text);
+                    if (found != null)
+                        return found;
                 }
             }
             return null;
@@ -42,14 +42,14 @@ if (node == null)
 return null;
 if (node.Text == text && node.Level == level)
 return node;
-node1 = null;
-foreach(TreeNode node2 in node.Nodes)
+match = null;
+foreach(TreeNode child in node.Nodes)
 {
-node1 = GetTreeNode(node2, level, text);
-if (node1 != null)
+match = GetTreeNode(child, level, text);
+if (match != null)
 break;
 }
-return node1;
+return match;
 }
 
 

@@ -5,8 +5,8 @@ namespace ExcelPlus
 {
     internal class MyTreeViews : List<MyTreeView>
     {
-        System.Windows.Forms.TreeNode node1;
-        System.Windows.Forms.TreeNode node0;
+        System.Windows.Forms.TreeNode match;
+        System.Windows.Forms.TreeNode found;
         /// <summary>
         /// Depth-first search for the first node at that level with that text; only branches above
         /// the level are searched further.
@@ -21,12 +21,12 @@ namespace ExcelPlus
                 }
                 else if (node.Level < level && node.Nodes.Count > 0)
                 {
-                    // node0 and node1 are shared fields, so these searches cannot run in parallel
+                    // found and match are shared fields, so these searches cannot run in parallel
                     // or overlap.
-                    node0 = GetTreeNode(node, level, text);
-                    if (node0 != null)
+                    found = GetTreeNode(node, level, text);
+                    if (found != null)
                     {
-                        return node0;
+                        return found;
                     }
                 }
             }
@@ -45,10 +45,10 @@ namespace ExcelPlus
                 }
                 else if (node.Level < level && node.Nodes.Count > 0)
                 {
-                    node0 = GetTreeNode(node, level, text);
-                    if (node0 != null)
+                    found = GetTreeNode(node, level, text);
+                    if (found != null)
                     {
-                        return node0;
+                        return found;
                     }
                 }
             }
@@ -67,16 +67,16 @@ namespace ExcelPlus
             }
             else
             {
-                node1 = null;
-                foreach (System.Windows.Forms.TreeNode node2 in node.Nodes)
+                match = null;
+                foreach (System.Windows.Forms.TreeNode child in node.Nodes)
                 {
-                    node1 = GetTreeNode(node2, level, text);
-                    if (node1 != null)
+                    match = GetTreeNode(child, level, text);
+                    if (match != null)
                     {
                         break;
                     }
                 }
-                return node1;
+                return match;
             }
 
 
