@@ -124,7 +124,7 @@ return match;
     {
         protected internal static int WriteTrees(MyTreeViews trees, System.IO.BinaryWriter br)
         {
-            ArrayList arrList = new ArrayList();
+            ArrayList topNodes = new ArrayList();
             BinaryFormatter bf = new BinaryFormatter();
             SurrogateSelector ss = new SurrogateSelector();
             ss.AddSurrogate(typeof(TreeNode), new StreamingContext(StreamingContextStates.All), new TreeNodeSurrogate());
@@ -137,14 +137,14 @@ return match;
                     t.TextAttribute = "";
                 br.Write((byte)Math.Min(t.TextAttribute.Length, 255));
                 br.Write(t.TextAttribute.ToCharArray(), 0, Math.Min(t.TextAttribute.Length, 255));
-                arrList.Clear();
+                topNodes.Clear();
                 foreach(TreeNode node in t.Nodes)
                 {
-                    arrList.Add(node);
+                    topNodes.Add(node);
                 }
                 try
                 {
-                    bf.Serialize(br.BaseStream, arrList);
+                    bf.Serialize(br.BaseStream, topNodes);
                 }
                 catch(SerializationException e)
                 {
@@ -161,8 +161,8 @@ return match;
         {
             BinaryFormatter bf = new BinaryFormatter { Binder = new TreeBinder() };
             MyTreeView t;
-            ArrayList arrList;
-            object trdNode = null;
+            ArrayList topNodes;
+            object deserialized = null;
             for(int i = 0; i < count; i++)
             {
                 t = new MyTreeView();
@@ -171,7 +171,7 @@ return match;
                 t.TextAttribute = new string(br.ReadChars(br.ReadByte()));
                 try
                 {
-                    trdNode = bf.Deserialize(br.BaseStream);
+                    deserialized = bf.Deserialize(br.BaseStream);
                 }
                 catch(SerializationException e)
                 {
@@ -179,8 +179,8 @@ return match;
                      MessageBoxIcon.Question);
                     return -1;
                 }
-                arrList = trdNode as ArrayList;
-                foreach(TreeNode node in arrList)
+                topNodes = deserialized as ArrayList;
+                foreach(TreeNode node in topNodes)
                 {
                     t.Nodes.Add(node);
                 }

@@ -36,8 +36,8 @@ namespace ExcelPlus
         protected internal TreeNode GetNode(byte treeId, int level, string text)
         {
             // An unknown tree id makes a null here, and reading its Nodes then throws.
-            MyTreeView a = GetElementById(treeId);
-            foreach (System.Windows.Forms.TreeNode node in a.Nodes)
+            MyTreeView treeView = GetElementById(treeId);
+            foreach (System.Windows.Forms.TreeNode node in treeView.Nodes)
             {
                 if (node.Level == level && node.Text == text)
                 {
