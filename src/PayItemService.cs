@@ -96,11 +96,11 @@ namespace ExcelPlus
             int Repeat = 0;
             // Works on a copy so that barcodes matched to an item can be removed, which leaves
             // only the barcodes with no priced item.
-            dics = new Dictionary<double, string>(codeItems.Count);
+            unmatchedCodes = new Dictionary<double, string>(codeItems.Count);
             foreach (double k in codeItems.Keys)
             {
                 realKey = k;
-                dics.Add(realKey, codeItems[realKey]);
+                unmatchedCodes.Add(realKey, codeItems[realKey]);
             }
             // Shrinking to 1 first clears old cell contents before resizing.
             grid.Rows = 1;
@@ -108,7 +108,7 @@ namespace ExcelPlus
             // per price, one per barcode and 3 spare rows. Matched barcodes share their item's row
             // and are subtracted below. For example, 5 items and 4 barcodes with 3 matched give 12
             // rows, reduced to 9.
-            grid.Rows = itemPrices.Count + dics.Count + 3;
+            grid.Rows = itemPrices.Count + unmatchedCodes.Count + 3;
 
 
             grid.Cell(1, 1).Text = "支出项目";
@@ -121,14 +121,14 @@ namespace ExcelPlus
                 if (ContainsCodeKey(s, out key))
                 {
                     grid.Cell(j, 3).Text = key.ToString();
-                    dics.Remove(key);
+                    unmatchedCodes.Remove(key);
                     Repeat++;
                 }
                 j++;
             }
-            foreach (double k in dics.Keys)
+            foreach (double k in unmatchedCodes.Keys)
             {
-                grid.Cell(j, 1).Text = dics[k];
+                grid.Cell(j, 1).Text = unmatchedCodes[k];
                 grid.Cell(j, 3).Text = k.ToString();
                 j++;
             }
@@ -136,7 +136,7 @@ namespace ExcelPlus
             grid.Rows = grid.Rows - Repeat;
 
         }
-        Dictionary<double, string> dics;
+        Dictionary<double, string> unmatchedCodes;
 
         /// <summary>
         /// Returns the first barcode whose item name equals s, scanning the unmatched barcodes.
@@ -145,10 +145,10 @@ namespace ExcelPlus
         {
             key = 0;
             double realKey;
-            foreach (double k in dics.Keys)
+            foreach (double k in unmatchedCodes.Keys)
             {
                 realKey = k;
-                if (dics[realKey] == s)
+                if (unmatchedCodes[realKey] == s)
                 {
                     key = realKey;
                     return true;
@@ -173,7 +173,7 @@ namespace ExcelPlus
             try
             {
                 string str = null;
-                char word;
+                char ch;
                 int rows = 0, cols = 0, maxCols = 0;
                 int i = 0, j;
                 // Leading blank lines are skipped; the first non-blank line sets the column count.
@@ -201,14 +201,14 @@ namespace ExcelPlus
                 }
                 // Index 0 of both dimensions stays unused so cells map to 1-based grid positions.
                 // For "a\tb\r\n", rows = 1 and maxCols = 2, giving a [2,3] array.
-                string[,] ss = new string[rows + 1, maxCols + 1];
+                string[,] cells = new string[rows + 1, maxCols + 1];
                 j = i;
                 rows = 1;
                 cols = 1;
                 while (j < strAll.Length)
                 {
-                    word = strAll[j];
-                    switch (word)
+                    ch = strAll[j];
+                    switch (ch)
                     {
                         // '\n' is ignored and only '\r' ends a row, so CRLF and CR line endings
                         // both parse.
@@ -220,7 +220,7 @@ namespace ExcelPlus
                             {
                                 // Cells past the first line's column count fall outside the array
                                 // and are dropped by this catch.
-                                ss[rows, cols] = str;
+                                cells[rows, cols] = str;
                             }
                             catch (Exception)
                             { }
@@ -232,7 +232,7 @@ namespace ExcelPlus
                         case '\t':
                             try
                             {
-                                ss[rows, cols] = str;
+                                cells[rows, cols] = str;
                             }
                             catch (Exception)
                             { }
@@ -241,7 +241,7 @@ namespace ExcelPlus
                             str = null;
                             continue;
                         default:
-                            str += word;
+                            str += ch;
                             j++;
                             continue;
                     }
@@ -251,24 +251,24 @@ namespace ExcelPlus
                 grid = new Grid();
                 // The grid takes one extra row and column beyond the array, and row 1 holds the
                 // file's first line.
-                grid.Rows = ss.GetLength(0) + 1;
-                grid.Cols = ss.GetLength(1) + 1;
+                grid.Rows = cells.GetLength(0) + 1;
+                grid.Cols = cells.GetLength(1) + 1;
                 try
                 {
-                    for (rows = 1; rows < ss.GetLength(0); rows++)
+                    for (rows = 1; rows < cells.GetLength(0); rows++)
                     {
-                        for (cols = 1; cols < ss.GetLength(1); cols++)
+                        for (cols = 1; cols < cells.GetLength(1); cols++)
                         {
-                            grid.Cell(rows, cols).Text = ss[rows, cols];
+                            grid.Cell(rows, cols).Text = cells[rows, cols];
                         }
                     }
-                    ss = null;
+                    cells = null;
                 }
                 catch (Exception ex)
                 {
                     MessageBox.Show(ex.ToString(), "Excel记账本", MessageBoxButtons.OK,
                                 MessageBoxIcon.Question);
-                    ss = null;
+                    cells = null;
                     return false;
                 }
             }
