@@ -92,15 +92,13 @@ namespace ExcelPlus
         {
             int j = 3;
             double key;
-            double realKey;
             int Repeat = 0;
             // Works on a copy so that barcodes matched to an item can be removed, which leaves
             // only the barcodes with no priced item.
             unmatchedCodes = new Dictionary<double, string>(codeItems.Count);
             foreach (double k in codeItems.Keys)
             {
-                realKey = k;
-                unmatchedCodes.Add(realKey, codeItems[realKey]);
+                unmatchedCodes.Add(k, codeItems[k]);
             }
             // Shrinking to 1 first clears old cell contents before resizing.
             grid.Rows = 1;
@@ -144,13 +142,11 @@ namespace ExcelPlus
         private bool ContainsCodeKey(string s,out double key)
         {
             key = 0;
-            double realKey;
             foreach (double k in unmatchedCodes.Keys)
             {
-                realKey = k;
-                if (unmatchedCodes[realKey] == s)
+                if (unmatchedCodes[k] == s)
                 {
-                    key = realKey;
+                    key = k;
                     return true;
                 }
             }
