@@ -14,7 +14,7 @@ using Timer = System.Windows.Forms.Timer;
 namespace ExcelPlus.Tests
 {
     /// <summary>
-    /// The jobs of Document (issue 7), driven as frmMain joins them: new Document(...) / OpenOneFile() and the
+    /// What Document does, driven as frmMain joins them: new Document(...) / OpenOneFile() and the
     /// document's own Save/SaveAs/InsertSheet/DeleteSheet. Dialogs the code opens (password InputBox, save dialog,
     /// message boxes) are answered from a WinForms timer, since they run their own modal loop.
     /// </summary>
@@ -137,7 +137,7 @@ namespace ExcelPlus.Tests
         }
 
         /// <summary>
-        /// One sheet block laid out as gaps/document.md §2.2 says. cells[r, c] fill grid row r, column c+1 (null,
+        /// One sheet block of an .xss file, laid out as Document's readers read it. cells[r, c] fill grid row r, column c+1 (null,
         /// string, double or DateTime); types[c]/headers[c] make column c+1's definition (type 0: none). alarm adds
         /// the v315 alarm record.
         /// </summary>
@@ -207,7 +207,7 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void Job1_NewDocumentHasThreeNamedSheetsOf36By18()
+        public void NewDocumentHasThreeNamedSheetsOf36By18()
         {
             Run(() =>
             {
@@ -222,7 +222,7 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void Job2_OpensXssOfEachReaderVersionAndTemplates_AndRefusesAWrongPassword()
+        public void OpensXssOfEachReaderVersionAndTemplates_AndRefusesAWrongPassword()
         {
             Run(() =>
             {
@@ -244,7 +244,7 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void Job3_OpensXlsAndTextFiles_RefusesImagesAndPrograms()
+        public void OpensXlsAndTextFiles_RefusesImagesAndPrograms()
         {
             Run(() =>
             {
@@ -283,7 +283,7 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void Job4_SaveAndReopenKeepsCellsColumnsTreesFormulasMonitorsAndSubTotals()
+        public void SaveAndReopenKeepsCellsColumnsTreesFormulasMonitorsAndSubTotals()
         {
             Run(() =>
             {
@@ -352,7 +352,7 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void Job5_SaveAsXlsTxtHtmlAndPdfHoldTheCells()
+        public void SaveAsXlsTxtHtmlAndPdfHoldTheCells()
         {
             Run(() =>
             {
@@ -420,7 +420,7 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void Job6_EachXssSaveStoresABackup_AtMostTenPerFile()
+        public void EachXssSaveStoresABackup_AtMostTenPerFile()
         {
             Run(() =>
             {
@@ -441,7 +441,7 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void Job7_InsertsASheetBeforeTheCurrentAndDeletesTheCurrent_ButNotTheLast()
+        public void InsertsASheetBeforeTheCurrentAndDeletesTheCurrent_ButNotTheLast()
         {
             Run(() =>
             {
@@ -470,7 +470,7 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void Job8_OverviewLabelsAreFilledFromIncomeAndPayoutSheetsAfterOpening()
+        public void OverviewLabelsAreFilledFromIncomeAndPayoutSheetsAfterOpening()
         {
             Run(() =>
             {
@@ -491,7 +491,7 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void Job9_ClosingAsksToSave_SavingWithoutANameAsksForOne_DollarAndHashRefused()
+        public void ClosingAsksToSave_SavingWithoutANameAsksForOne_DollarAndHashRefused()
         {
             Run(() =>
             {
@@ -592,7 +592,7 @@ namespace ExcelPlus.Tests
             });
         }
 
-        // Issue 14, from the main window as a user starts it: switching documents through the 窗口 list, 数据恢复
+        // From the main window as a user starts it: switching documents through the 窗口 list, 数据恢复
         // before any backup, and the barcode library beside the program.
 
         /// <summary>
