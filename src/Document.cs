@@ -373,7 +373,7 @@ namespace ExcelPlus
 		
 		protected internal bool ReadXls()
 		{
-			string[,] array;
+			string[,] cells;
 			HSSFWorkbook workbook;
 			try
 			{
@@ -389,10 +389,10 @@ namespace ExcelPlus
 				for (int counter = 0; counter < i; counter++)
 				{
 					ISheet isheet = workbook.GetSheetAt(counter);
-					array = new string [isheet.LastRowNum + 5,256];
+					cells = new string [isheet.LastRowNum + 5,256];
 					System.Collections.IEnumerator rows = isheet.GetRowEnumerator();
 					int RowCounter=1,lastCellNumMax = 0;
-					int [] digits = new int [array.Length];
+					int [] digits = new int [cells.Length];
 					while ( rows.MoveNext())
 					{
 						IRow row = (IRow) rows.Current;
@@ -406,16 +406,16 @@ namespace ExcelPlus
 								switch (cell.CellType)
 								{
 									case CellType.String:
-										array[RowCounter,j+1]= cell.StringCellValue;
+										cells[RowCounter,j+1]= cell.StringCellValue;
 										break;
 									case CellType.Numeric:
 										string format = cell.CellStyle.GetDataFormatString();
 										if(format .Contains("m")){
 											
-											array[RowCounter,j+1]= DateTime.FromOADate(cell.NumericCellValue).ToShortDateString();
+											cells[RowCounter,j+1]= DateTime.FromOADate(cell.NumericCellValue).ToShortDateString();
 										}
 										else {
-											array[RowCounter,j+1]= cell.NumericCellValue.ToString();
+											cells[RowCounter,j+1]= cell.NumericCellValue.ToString();
 											if(digits[j+1] ==0)
 												{
 												int digit = GetDigits(format);
@@ -447,12 +447,12 @@ namespace ExcelPlus
 					
 					MyGrid grid = new MyGrid(this);
 					AddTabPageGrid(false,grid);
-					for (int j = 1; j < array.GetLength(0); j++)
+					for (int j = 1; j < cells.GetLength(0); j++)
 					{
-						for (int k = 1; k < array.GetLength(1); k++)
+						for (int k = 1; k < cells.GetLength(1); k++)
 						{
-							if (array[j, k] != null)
-								grid.Cell(j, k).Text = array[j, k];
+							if (cells[j, k] != null)
+								grid.Cell(j, k).Text = cells[j, k];
 						}
 					}
 					for(int j = 1 ; j< lastCellNumMax + 1 ; j++)
@@ -507,7 +507,7 @@ namespace ExcelPlus
 			if(input.Length == 0 || input[input.Length-1] != '\r' && input[input.Length-1] != '\n')
 				input +='\r';
 						
-			string [,] array;
+			string [,] cells;
 			char ch;
 			int pos,row,col=0,tabs=0;
 			MyGrid grid;
@@ -530,7 +530,7 @@ namespace ExcelPlus
 					if(input[pos]=='\t' && ++tabs >= col) col = tabs+1;//列数取最宽的行
 					pos ++;
 				}
-				array = new string[row+1,col+1];
+				cells = new string[row+1,col+1];
 				pos=j;
 				row = 1;col=1;
 				str = null;
@@ -539,14 +539,14 @@ namespace ExcelPlus
 					ch = input[pos];
 					switch (ch) {
 						case '\r':
-							try{array[row,col]=str;}catch{}
+							try{cells[row,col]=str;}catch{}
 							row++;col=1;
 							str = null;
 							break;
 						case '\n':
 							break;
 						case '\t':
-							try{array[row,col]=str;}catch{}
+							try{cells[row,col]=str;}catch{}
 							col++;
 							str = null;
 							break;
@@ -556,8 +556,8 @@ namespace ExcelPlus
 						pos ++;
 				}
 				Ins.tempGridInfo.title = FileName;
-				Ins.tempGridInfo.Rows = array.GetLength(0)+1 ;
-				Ins.tempGridInfo.Cols = array.GetLength(1)+1 ;
+				Ins.tempGridInfo.Rows = cells.GetLength(0)+1 ;
+				Ins.tempGridInfo.Cols = cells.GetLength(1)+1 ;
 				if(Ins.tempGridInfo.Rows < 36)
 					Ins.tempGridInfo.Rows = 36;
 				if(Ins.tempGridInfo.Cols < 18)
@@ -569,21 +569,21 @@ namespace ExcelPlus
 					row = 1;
 					col=1;
 					row=1;
-					while(row<array.GetLength(0))
+					while(row<cells.GetLength(0))
 					{
 						col = 1;
-						while(col < array.GetLength(1))
+						while(col < cells.GetLength(1))
 						{
-							grid.Cell(row,col).Text = array[row,col];
+							grid.Cell(row,col).Text = cells[row,col];
 							col ++;
 						}
 						row++;
 					}
-					array = null;
+					cells = null;
 				}
 				catch(Exception ex)
 				{MessageBox.Show(ex.ToString(),"ExcelPlus",MessageBoxButtons.OK,MessageBoxIcon.Question);
-					array = null;
+					cells = null;
 				return false;}
 				
 				grid.AfterLoadData();
@@ -605,7 +605,7 @@ namespace ExcelPlus
 				
 			}catch(Exception ex)
 			{MessageBox.Show(ex.ToString(),"ExcelPlus",MessageBoxButtons.OK,MessageBoxIcon.Question);
-			array = null;
+			cells = null;
 			return false;}
 			return true;
 		}
@@ -627,7 +627,7 @@ namespace ExcelPlus
 			
 			DateTime time;
 			int rows,cols;
-			object[,] array;
+			object[,] cells;
 			ushort formulaLength;
 			byte treesLength,monitorLength;
 			Col col;
@@ -697,7 +697,7 @@ namespace ExcelPlus
 					
 					AddTabPageGrid(tpl,grid);
 					
-					array = new object[rows,cols];	
+					cells = new object[rows,cols];	
 					for( k = 1; k < cols ; k++)
 					{
 						for( j = 0; j < rows ; j++)
@@ -726,7 +726,7 @@ namespace ExcelPlus
 									break;
 								default:continue;
 							}
-							array[j,k] = value;
+							cells[j,k] = value;
 						}
 					}
 					
@@ -797,12 +797,12 @@ namespace ExcelPlus
 						{
 							for(k = 1;k<cols;k++)
 							{
-								if(array[j,k] != null){grid.Cell(j,k).Text = Convert.ToString(array[j,k]);}
+								if(cells[j,k] != null){grid.Cell(j,k).Text = Convert.ToString(cells[j,k]);}
 							}
 						}
 					}catch(Exception ex)
 					{
-						array = null;
+						cells = null;
 						br.Close();
 						MessageBox.Show(ex.ToString(),"ExcelPlus",MessageBoxButtons.OK,MessageBoxIcon.Question);
 						return false;
@@ -811,12 +811,12 @@ namespace ExcelPlus
 				}
 			}catch(Exception ex)
 			{
-				array = null;
+				cells = null;
 				br.Close();
 				MessageBox.Show(ex.ToString(),"ExcelPlus",MessageBoxButtons.OK,MessageBoxIcon.Question);
 				return false;
 			}
-			array = null;
+			cells = null;
 			br.Close();
 			return true;
 
@@ -839,7 +839,7 @@ namespace ExcelPlus
 			
 			DateTime time;
 			int rows,cols;
-			object[,] array;
+			object[,] cells;
 			ushort formulaLength;
 			byte treesLength,monitorLength,subTalCondLength;
 			Col col;
@@ -911,7 +911,7 @@ namespace ExcelPlus
 					
 					AddTabPageGrid(tpl,grid);
 					
-					array = new object[rows,cols];	
+					cells = new object[rows,cols];	
 					for( k = 1; k < cols ; k++)
 					{
 						for( j = 0; j < rows ; j++)
@@ -940,7 +940,7 @@ namespace ExcelPlus
 									break;
 								default:continue;
 							}
-							array[j,k] = value;
+							cells[j,k] = value;
 						}
 						
 
@@ -1036,12 +1036,12 @@ namespace ExcelPlus
 						{
 							for(k = 1;k<cols;k++)
 							{
-								if(array[j,k] != null){grid.Cell(j,k).Text = Convert.ToString(array[j,k]);}
+								if(cells[j,k] != null){grid.Cell(j,k).Text = Convert.ToString(cells[j,k]);}
 							}
 						}
 					}catch(Exception ex)
 					{
-						array = null;
+						cells = null;
 						br.Close();
 						MessageBox.Show(ex.ToString(),"ExcelPlus",MessageBoxButtons.OK,MessageBoxIcon.Question);
 						return false;
@@ -1050,12 +1050,12 @@ namespace ExcelPlus
 				}
 			}catch(Exception ex)
 			{
-				array = null;
+				cells = null;
 				br.Close();
 				MessageBox.Show(ex.ToString(),"ExcelPlus",MessageBoxButtons.OK,MessageBoxIcon.Question);
 				return false;
 			}
-			array = null;
+			cells = null;
 			br.Close();
 			return true;
 		}
@@ -1094,7 +1094,7 @@ namespace ExcelPlus
 			
 			DateTime time;
 			int rows,cols;
-			object[,] array;
+			object[,] cells;
 			ushort formulaLength;
 			byte treesLength,monitorLength,subTalCondLength;
 			Col col;
@@ -1169,7 +1169,7 @@ namespace ExcelPlus
 
 					AddTabPageGrid(tpl,grid);
 					
-					array = new object[rows,cols];	
+					cells = new object[rows,cols];	
 					for( k = 1; k < cols ; k++)
 					{
 						for( j = 0; j < rows ; j++)
@@ -1197,7 +1197,7 @@ namespace ExcelPlus
 									break;
 								default:continue;
 							}
-							array[j,k] = value;
+							cells[j,k] = value;
 						}
 					}
 					if(treesLength>0)
@@ -1290,12 +1290,12 @@ namespace ExcelPlus
 						{
 							for(k = 1;k<cols;k++)
 							{
-								if(array[j,k] != null){grid.Cell(j,k).Text = Convert.ToString(array[j,k]);}
+								if(cells[j,k] != null){grid.Cell(j,k).Text = Convert.ToString(cells[j,k]);}
 							}
 						}
 					}catch(Exception ex)
 					{
-						array = null;
+						cells = null;
 						br.Close();
 						MessageBox.Show(ex.ToString(),"ExcelPlus",MessageBoxButtons.OK,MessageBoxIcon.Question);
 						return false;
@@ -1304,13 +1304,13 @@ namespace ExcelPlus
 				}
 			}catch(Exception ex)
 			{
-				array = null;
+				cells = null;
 				br.Close();
 				MessageBox.Show(ex.ToString(),"ExcelPlus",MessageBoxButtons.OK,MessageBoxIcon.Question);
 				return false;
 			}	
 			
-			array = null;
+			cells = null;
 			br.Close();
 			return true;
 		}
@@ -1812,8 +1812,8 @@ namespace ExcelPlus
 		/// 读取分隔符文本文件
 		/// </summary>
 		/// <param name="input">输入字符串</param>
-		/// <param name="array">输出字符串(数组存储)</param>
-		protected internal void ReadTxt(string input,ref  string[ , ] array)
+		/// <param name="cells">输出字符串(数组存储)</param>
+		protected internal void ReadTxt(string input,ref  string[ , ] cells)
 		{
 			if(input.IndexOf('\r') < 0) input = input.Replace('\n','\r');
 			if(input[input.Length-1] != '\r' && input[input.Length-1] != '\n')
@@ -1838,7 +1838,7 @@ namespace ExcelPlus
 				if(input[pos]=='\t' && ++tabs >= col) col = tabs+1;//列数取最宽的行
 				pos ++;
 			}
-			array = new string[row,col];
+			cells = new string[row,col];
 			pos=j;
 			row = 0;
 			col=0;
@@ -1848,14 +1848,14 @@ namespace ExcelPlus
 				ch = input[pos];
 				switch (ch) {
 					case '\r':
-						array[row,col]=str;
+						cells[row,col]=str;
 						row++;col=0;
 						str = null;
 						break;
 					case '\n':
 						break;
 					case '\t':
-						array[row,col]=str;
+						cells[row,col]=str;
 						col++;
 						str = null;
 						break;
