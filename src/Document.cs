@@ -633,7 +633,7 @@ namespace ExcelPlus
 			Col col;
 			int j,k,colLen,RecordingFirstRow;
 			object value=null;
-			int counter,k0;
+			int counter,itemCount;
 			Formula formula;
 			Alarms alarms;
 			Alarm Alarm;
@@ -767,8 +767,8 @@ namespace ExcelPlus
 							Alarm.alarmRank.enumAlarmUnit = (PosUnitEnum)br.ReadByte();
 							Alarm.alarmRank.intValue = br.ReadInt32();
 							br.BaseStream.Seek(12,SeekOrigin.Current);
-							k0 = br.ReadInt32();
-							for(k=0;k<k0;k++)
+							itemCount = br.ReadInt32();
+							for(k=0;k<itemCount;k++)
 							{
 								Alarm.KeyValueA.Add(new string(
 									br.ReadChars(br.ReadUInt16())),br.ReadSingle());
@@ -845,7 +845,7 @@ namespace ExcelPlus
 			Col col;
 			int j,k,colLen,RecordingFirstRow;
 			object value=null;
-			int counter,k0;
+			int counter,itemCount;
 			Formula formula;
 			Monitor monitor;
 			MonitorItem monitorItem;
@@ -978,10 +978,10 @@ namespace ExcelPlus
 							monitor.ValueId = br.ReadInt32();
 							monitor.controlTotal = br.ReadDouble();
 							monitor.enumDateUnit = (DateUnitEnum)br.ReadInt32();
-							k0 = br.ReadInt32();
+							itemCount = br.ReadInt32();
 							br.BaseStream.Seek(4,SeekOrigin.Current);
 							monitor.Text = new string(br.ReadChars(br.ReadInt32()));
-							for(k=0;k<k0;k++)
+							for(k=0;k<itemCount;k++)
 							{
 								monitorItem = new MonitorItem(monitor);
 								monitorItem.HappenPeriod = new ValueRange(
@@ -1100,7 +1100,7 @@ namespace ExcelPlus
 			Col col;
 			int j,k,colLen,RecordingFirstRow;
 			object value=null;
-			int counter,k0;
+			int counter,itemCount;
 			Formula formula;
 			Monitor monitor;
 			MonitorItem monitorItem;
@@ -1232,10 +1232,10 @@ namespace ExcelPlus
 							monitor.ValueId = br.ReadInt32();
 							monitor.controlTotal = br.ReadDouble();
 							monitor.enumDateUnit = (DateUnitEnum)br.ReadInt32();
-							k0 = br.ReadInt32();
+							itemCount = br.ReadInt32();
 							br.BaseStream.Seek(4,SeekOrigin.Current);
 							monitor.Text = new string(br.ReadChars(br.ReadInt32()));
-							for(k=0;k<k0;k++)
+							for(k=0;k<itemCount;k++)
 							{
 								monitorItem = new MonitorItem(monitor);
 								monitorItem.HappenPeriod = new ValueRange(
