@@ -631,7 +631,7 @@ namespace ExcelPlus
 			ushort formulaLength;
 			byte treesLength,monitorLength;
 			Col col;
-			int j,k,colLen,RecordingFirstRow;
+			int j,k,colLen,recordingFirstRow;
 			object value=null;
 			int counter,itemCount;
 			Formula formula;
@@ -647,7 +647,7 @@ namespace ExcelPlus
 					CheckCount(br, rows, Math.Max(cols - 1, 1));
 					Ins.tempGridInfo.Rows = rows>36?rows+1:36;
 					Ins.tempGridInfo.Cols = cols>18?cols+1:18;
-					RecordingFirstRow = br.ReadInt32();
+					recordingFirstRow = br.ReadInt32();
 					colLen = br.ReadInt32();
 					treesLength = br.ReadByte();
 					formulaLength = br.ReadUInt16();
@@ -675,7 +675,7 @@ namespace ExcelPlus
 					
 					grid = new MyGrid(this);
 					
-					grid.RecordingFirstRow = RecordingFirstRow;
+					grid.RecordingFirstRow = recordingFirstRow;
 					
 					for(j=0;j<colLen;j++)
 					{
@@ -843,7 +843,7 @@ namespace ExcelPlus
 			ushort formulaLength;
 			byte treesLength,monitorLength,subTalCondLength;
 			Col col;
-			int j,k,colLen,RecordingFirstRow;
+			int j,k,colLen,recordingFirstRow;
 			object value=null;
 			int counter,itemCount;
 			Formula formula;
@@ -861,7 +861,7 @@ namespace ExcelPlus
 					CheckCount(br, cols, 1);
 					CheckCount(br, rows, Math.Max(cols - 1, 1));
 
-					RecordingFirstRow = br.ReadInt32();
+					recordingFirstRow = br.ReadInt32();
 					colLen = br.ReadInt32();
 					treesLength = br.ReadByte();
 					formulaLength = br.ReadUInt16();
@@ -889,7 +889,7 @@ namespace ExcelPlus
 					
 					grid = new MyGrid(this);
 					
-					grid.RecordingFirstRow = RecordingFirstRow;
+					grid.RecordingFirstRow = recordingFirstRow;
 					
 					for(j=0;j<colLen;j++)
 					{
@@ -1098,7 +1098,7 @@ namespace ExcelPlus
 			ushort formulaLength;
 			byte treesLength,monitorLength,subTalCondLength;
 			Col col;
-			int j,k,colLen,RecordingFirstRow;
+			int j,k,colLen,recordingFirstRow;
 			object value=null;
 			int counter,itemCount;
 			Formula formula;
@@ -1113,7 +1113,7 @@ namespace ExcelPlus
 					cols = br.ReadInt32();
 					Ins.tempGridInfo.Rows = rows>36?rows+1:36;
 					Ins.tempGridInfo.Cols = cols>18?cols+1:18;
-					RecordingFirstRow = br.ReadInt32();
+					recordingFirstRow = br.ReadInt32();
 					colLen = br.ReadInt32();
 					treesLength = br.ReadByte();
 					formulaLength = br.ReadUInt16();
@@ -1147,7 +1147,7 @@ namespace ExcelPlus
 					
 					grid = new MyGrid(this);
 					
-					grid.RecordingFirstRow = RecordingFirstRow;
+					grid.RecordingFirstRow = recordingFirstRow;
 					
 					for(j=0;j<colLen;j++)
 					{
