@@ -261,12 +261,12 @@ namespace ExcelPlus
 		/// 开始统计
 		/// </summary>
 		protected internal void OverView(){
-			double dwage=0;
-			double floatYearPayout = 0;
+			double yearIncome=0;
+			double yearPayout = 0;
 			double  monthPayout = 0;
-			double dYear;
-			double dMonth;
-			double mYear;
+			double avgDay;
+			double dayPayout;
+			double avgMonth;
 			double TotalPayout = 0;
 			double TotalIncome = 0;
 			try
@@ -294,9 +294,9 @@ namespace ExcelPlus
 					
 					if(tab.Text.Contains("支出")){
 						
-						floatYearPayout = tab.Grid.GetSum;
-						tab.Grid.TotalSum = floatYearPayout;
-						TotalPayout += floatYearPayout;
+						yearPayout = tab.Grid.GetSum;
+						tab.Grid.TotalSum = yearPayout;
+						TotalPayout += yearPayout;
 						RowRange rr = new RowRange(tab.Grid.FirstDataRow,tab.Grid.LastDataRow);
 						DateTime date1 = DateTime.Now;
 						DateTime date2 = date1.AddDays(1 - date1.Day);
@@ -333,9 +333,9 @@ namespace ExcelPlus
 						
 					}else if(tab.Text.Contains("收入"))
 					{
-						dwage = tab.Grid.GetSum;
-						tab.Grid.TotalSum = dwage;
-						TotalIncome+=dwage ;
+						yearIncome = tab.Grid.GetSum;
+						tab.Grid.TotalSum = yearIncome;
+						TotalIncome+=yearIncome ;
 					}
 				}
 				
@@ -346,16 +346,16 @@ namespace ExcelPlus
 				                                 if(yearBalance < 0) this.form.lbl_yearBalance.ForeColor = Color.Red;
 				                                 else this.form.lbl_yearBalance.ForeColor = Color.Green;
 				                                 
-				                                 mYear = floatYearPayout / DateTime.Now.Month;
-				                                 this.form.lbl_avgMonth.Text = String.Format("{0:N2}",mYear);
-				                                 dYear = floatYearPayout / DateTime.Now.DayOfYear;
-				                                 this.form.lbl_avgDay.Text = String.Format("{0:N2}",dYear);
+				                                 avgMonth = yearPayout / DateTime.Now.Month;
+				                                 this.form.lbl_avgMonth.Text = String.Format("{0:N2}",avgMonth);
+				                                 avgDay = yearPayout / DateTime.Now.DayOfYear;
+				                                 this.form.lbl_avgDay.Text = String.Format("{0:N2}",avgDay);
 				                                 this.form.lbl_monthPayout.Text = String.Format("{0:N2}",monthPayout);
-				                                 dMonth = monthPayout / DateTime.Now.Day;
-				                                 this.form.lbl_dayPayout.Text = String.Format("{0:N2}",dMonth);
-				                                 if(dMonth > dYear) form.lbl_dayPayout.ForeColor = Color.Red;
+				                                 dayPayout = monthPayout / DateTime.Now.Day;
+				                                 this.form.lbl_dayPayout.Text = String.Format("{0:N2}",dayPayout);
+				                                 if(dayPayout > avgDay) form.lbl_dayPayout.ForeColor = Color.Red;
 				                                 else form.lbl_dayPayout.ForeColor = Color.Green;
-				                                 if(monthPayout > mYear)
+				                                 if(monthPayout > avgMonth)
 				                                 {
 				                                 	form.lbl_monthPayout.ForeColor = Color.Red;
 				                                 } else form.lbl_monthPayout.ForeColor = Color.Green;
