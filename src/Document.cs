@@ -2135,18 +2135,18 @@ namespace ExcelPlus
 			if(selec.Width-selec.X+2 == SelectedGrid.Rows && selec.Height-selec.Y + 2 == SelectedGrid.Cols)
 			{
 
-				SetContentMenum2(false);
+				SetInsertDeleteEnabled(false);
 
 			}else if(selec.Width-selec.X+2 == SelectedGrid.Rows || selec.Height-selec.Y + 2 == SelectedGrid.Cols)
 			{
 
-				SetContentMenum2(true);
+				SetInsertDeleteEnabled(true);
 
 			}else {
 
-				SetContentMenum2(false);}
+				SetInsertDeleteEnabled(false);}
 		}
-		private void SetContentMenum2(bool enable)
+		private void SetInsertDeleteEnabled(bool enable)
 		{
 
 			form.插入ToolStripMenuItem.Enabled = enable;
