@@ -2131,13 +2131,13 @@ namespace ExcelPlus
 			}else form.contextMenuStrip_Main.Enabled = true;
 
 
-			Rectangle selec = new Rectangle(SelectedGrid.Selection.FirstRow,SelectedGrid.Selection.FirstCol,SelectedGrid.Selection.LastRow,SelectedGrid.Selection.LastCol);
-			if(selec.Width-selec.X+2 == SelectedGrid.Rows && selec.Height-selec.Y + 2 == SelectedGrid.Cols)
+			Rectangle selection = new Rectangle(SelectedGrid.Selection.FirstRow,SelectedGrid.Selection.FirstCol,SelectedGrid.Selection.LastRow,SelectedGrid.Selection.LastCol);
+			if(selection.Width-selection.X+2 == SelectedGrid.Rows && selection.Height-selection.Y + 2 == SelectedGrid.Cols)
 			{
 
 				SetInsertDeleteEnabled(false);
 
-			}else if(selec.Width-selec.X+2 == SelectedGrid.Rows || selec.Height-selec.Y + 2 == SelectedGrid.Cols)
+			}else if(selection.Width-selection.X+2 == SelectedGrid.Rows || selection.Height-selection.Y + 2 == SelectedGrid.Cols)
 			{
 
 				SetInsertDeleteEnabled(true);
