@@ -636,7 +636,7 @@ namespace ExcelPlus
 			int counter,itemCount;
 			Formula formula;
 			Alarms alarms;
-			Alarm Alarm;
+			Alarm alarm;
 			int crossLength,noCrossLength;
 			try{
 				for(counter = 0;counter<sheets;counter++){
@@ -756,24 +756,24 @@ namespace ExcelPlus
 						alarms = new Alarms();
 						for(j = 0 ; j < monitorLength ; j++)
 						{
-							Alarm=new Alarm(grid);
-							Alarm.Id = br.ReadByte();
-							Alarm.NameId = br.ReadUInt16();
-							Alarm.ValueId = br.ReadUInt16();
-							Alarm.intTotal = br.ReadInt32();
-							Alarm.IsMore = br.ReadBoolean();
-							Alarm.AlarmedRow = br.ReadInt32();
-							Alarm.alarmRank.enumPosRef = (PosRef)br.ReadByte();
-							Alarm.alarmRank.enumAlarmUnit = (PosUnitEnum)br.ReadByte();
-							Alarm.alarmRank.intValue = br.ReadInt32();
+							alarm=new Alarm(grid);
+							alarm.Id = br.ReadByte();
+							alarm.NameId = br.ReadUInt16();
+							alarm.ValueId = br.ReadUInt16();
+							alarm.intTotal = br.ReadInt32();
+							alarm.IsMore = br.ReadBoolean();
+							alarm.AlarmedRow = br.ReadInt32();
+							alarm.alarmRank.enumPosRef = (PosRef)br.ReadByte();
+							alarm.alarmRank.enumAlarmUnit = (PosUnitEnum)br.ReadByte();
+							alarm.alarmRank.intValue = br.ReadInt32();
 							br.BaseStream.Seek(12,SeekOrigin.Current);
 							itemCount = br.ReadInt32();
 							for(k=0;k<itemCount;k++)
 							{
-								Alarm.KeyValueA.Add(new string(
+								alarm.KeyValueA.Add(new string(
 									br.ReadChars(br.ReadUInt16())),br.ReadSingle());
 							}
-							alarms.Add(Alarm);
+							alarms.Add(alarm);
 						}
 						grid.alarms = alarms;
 					}
