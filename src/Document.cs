@@ -849,7 +849,7 @@ namespace ExcelPlus
 			Formula formula;
 			Monitor monitor;
 			MonitorItem monitorItem;
-			SubTalCondition SubTalCondition;
+			SubTalCondition subTalCondition;
 			int crossLength,noCrossLength;
 			try{
 				for(counter = 0;counter<sheets;counter++){
@@ -1004,18 +1004,18 @@ namespace ExcelPlus
 						grid.subTals = new SubTals();
 						for(j=0;j<subTalCondLength;j++)
 						{
-							SubTalCondition = new SubTalCondition();
-							SubTalCondition.C1 = br.ReadInt32();
-							SubTalCondition.C2 = br.ReadInt32();
-							SubTalCondition.C3 = br.ReadInt32();
-							SubTalCondition.C4 = br.ReadInt32();
-							SubTalCondition.Int1 = br.ReadInt32();
-							SubTalCondition.Int2 = br.ReadInt32();
-							SubTalCondition.IsAscending = br.ReadBoolean();
-							SubTalCondition.EnumSubTalRange = (SubTalRangeEnum)br.ReadInt32();
+							subTalCondition = new SubTalCondition();
+							subTalCondition.C1 = br.ReadInt32();
+							subTalCondition.C2 = br.ReadInt32();
+							subTalCondition.C3 = br.ReadInt32();
+							subTalCondition.C4 = br.ReadInt32();
+							subTalCondition.Int1 = br.ReadInt32();
+							subTalCondition.Int2 = br.ReadInt32();
+							subTalCondition.IsAscending = br.ReadBoolean();
+							subTalCondition.EnumSubTalRange = (SubTalRangeEnum)br.ReadInt32();
 							br.BaseStream.Seek(35,SeekOrigin.Current);
-							SubTalCondition.Text = new string(br.ReadChars(br.ReadInt32()));
-							grid.subTals.Add(SubTalCondition);
+							subTalCondition.Text = new string(br.ReadChars(br.ReadInt32()));
+							grid.subTals.Add(subTalCondition);
 						}
 					}
 					
@@ -1104,7 +1104,7 @@ namespace ExcelPlus
 			Formula formula;
 			Monitor monitor;
 			MonitorItem monitorItem;
-			SubTalCondition SubTalCondition;
+			SubTalCondition subTalCondition;
 			int crossLength,noCrossLength;
 			try{
 				for(counter = 0;counter<sheets;counter++){
@@ -1258,18 +1258,18 @@ namespace ExcelPlus
 						grid.subTals = new SubTals();
 						for(j=0;j<subTalCondLength;j++)
 						{
-							SubTalCondition = new SubTalCondition();
-							SubTalCondition.C1 = br.ReadInt32();
-							SubTalCondition.C2 = br.ReadInt32();
-							SubTalCondition.C3 = br.ReadInt32();
-							SubTalCondition.C4 = br.ReadInt32();
-							SubTalCondition.Int1 = br.ReadInt32();
-							SubTalCondition.Int2 = br.ReadInt32();
-							SubTalCondition.IsAscending = br.ReadBoolean();
-							SubTalCondition.EnumSubTalRange = (SubTalRangeEnum)br.ReadInt32();
+							subTalCondition = new SubTalCondition();
+							subTalCondition.C1 = br.ReadInt32();
+							subTalCondition.C2 = br.ReadInt32();
+							subTalCondition.C3 = br.ReadInt32();
+							subTalCondition.C4 = br.ReadInt32();
+							subTalCondition.Int1 = br.ReadInt32();
+							subTalCondition.Int2 = br.ReadInt32();
+							subTalCondition.IsAscending = br.ReadBoolean();
+							subTalCondition.EnumSubTalRange = (SubTalRangeEnum)br.ReadInt32();
 							br.BaseStream.Seek(35,SeekOrigin.Current);
-							SubTalCondition.Text = new string(br.ReadChars(br.ReadInt32()));
-							grid.subTals.Add(SubTalCondition);
+							subTalCondition.Text = new string(br.ReadChars(br.ReadInt32()));
+							grid.subTals.Add(subTalCondition);
 						}
 					}
 					
