@@ -385,8 +385,8 @@ namespace ExcelPlus
 			{ MessageBox.Show("文件正被其它应用程序以独占方式打开或有密码保护，无法读取文件","ExcelPlus",MessageBoxButtons.OK,MessageBoxIcon.Question);return false;}
 			try
 			{
-				int i = workbook.NumberOfSheets;
-				for (int counter = 0; counter < i; counter++)
+				int sheetCount = workbook.NumberOfSheets;
+				for (int counter = 0; counter < sheetCount; counter++)
 				{
 					ISheet isheet = workbook.GetSheetAt(counter);
 					cells = new string [isheet.LastRowNum + 5,256];
@@ -1064,14 +1064,14 @@ namespace ExcelPlus
 		{
 			BinaryReader br=new BinaryReader(File.Open(stringFullFileName ,    FileMode.Open  ));
 			if(br.BaseStream.Length < 128){br.Close();throw new EndOfStreamException();}//文件头不全
-			int Version = br.ReadInt32();Ins.fileVersion = Version;
-			if(Version < 327 && Version > 319)
+			int version = br.ReadInt32();Ins.fileVersion = version;
+			if(version < 327 && version > 319)
 			{
 				return ReadXss320(tpl,br);
-			}else if( Version < 320 && Version > 312)
+			}else if( version < 320 && version > 312)
 			{
 				return ReadXss315(tpl,br);
-			}else if(Version >327)
+			}else if(version >327)
 			{
 				br.Close();
 				MessageBox.Show("此文件由较高版本的 ExcelPlus 所创建，请用最新版本的 ExcelPlus 打开此文件","ExcelPlus",MessageBoxButtons.OK,MessageBoxIcon.Question);
