@@ -56,10 +56,10 @@ namespace ExcelPlus
         }
         private void ReadKeys()
         {
-            string s;
+            string item;
             string text;
             double key;
-            float f;
+            float price;
             itemPrices.Clear();
             codeItems.Clear();
             // Starts at row 2 because row 1 holds the header line. For a repeated item name only
@@ -67,21 +67,21 @@ namespace ExcelPlus
             // price does not parse can still add its barcode.
             for (int i = 2; i < grid.Rows; i++)
             {
-                s = grid.Cell(i, 1).Text;
-                if (!string.IsNullOrEmpty(s))
+                item = grid.Cell(i, 1).Text;
+                if (!string.IsNullOrEmpty(item))
                 {
-                    if (!itemPrices.ContainsKey(s))
+                    if (!itemPrices.ContainsKey(item))
                     {
                         text = grid.Cell(i, 2).Text;
-                        if (float.TryParse(text, out f))
+                        if (float.TryParse(text, out price))
                         {
-                            itemPrices.Add(s, f);
+                            itemPrices.Add(item, price);
                         }
 
                         text = grid.Cell(i, 3).Text;
                         if (double.TryParse(text, out key) && !codeItems.ContainsKey(key))
                         {
-                            codeItems.Add(key, s);
+                            codeItems.Add(key, item);
                         }
                     }
                 }
@@ -92,7 +92,7 @@ namespace ExcelPlus
         {
             int j = 3;
             double key;
-            int Repeat = 0;
+            int matched = 0;
             // Works on a copy so that barcodes matched to an item can be removed, which leaves
             // only the barcodes with no priced item.
             unmatchedCodes = new Dictionary<double, string>(codeItems.Count);
@@ -112,15 +112,15 @@ namespace ExcelPlus
             grid.Cell(1, 1).Text = "支出项目";
             grid.Cell(1, 2).Text = "单价";
             grid.Cell(1, 3).Text = "条码";
-            foreach (string s in itemPrices.Keys)
+            foreach (string item in itemPrices.Keys)
             {
-                grid.Cell(j, 1).Text = s;
-                grid.Cell(j, 2).Text = itemPrices[s].ToString();
-                if (ContainsCodeKey(s, out key))
+                grid.Cell(j, 1).Text = item;
+                grid.Cell(j, 2).Text = itemPrices[item].ToString();
+                if (ContainsCodeKey(item, out key))
                 {
                     grid.Cell(j, 3).Text = key.ToString();
                     unmatchedCodes.Remove(key);
-                    Repeat++;
+                    matched++;
                 }
                 j++;
             }
@@ -131,7 +131,7 @@ namespace ExcelPlus
                 j++;
             }
 
-            grid.Rows = grid.Rows - Repeat;
+            grid.Rows = grid.Rows - matched;
 
         }
         Dictionary<double, string> unmatchedCodes;
