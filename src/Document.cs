@@ -1364,10 +1364,10 @@ namespace ExcelPlus
 						{
 							cell = (HSSFCell)row.CreateCell(j);
 							cell = new HSSFCell(workbook, hssfsheet, i, j);
-							double num;
+							double value;
 							DateTime time;
-							if(double.TryParse(text,out num))
-							{cell.SetCellValue(num);}
+							if(double.TryParse(text,out value))
+							{cell.SetCellValue(value);}
 							else if( DateTime.TryParse(text,out time))
 							{
 								cell.SetCellValue(time);
@@ -1408,7 +1408,7 @@ namespace ExcelPlus
 			br.Seek(128,SeekOrigin.Begin);
 			int k;
 			string text;
-			double num;
+			double value;
 			MyGrid grid;
 			Position position;
 			Col c;
@@ -1502,9 +1502,9 @@ namespace ExcelPlus
 									
 									try{
 										DateTime dt = DateTime.Parse(text);
-										num = dt.ToOADate();
+										value = dt.ToOADate();
 										br.Write((byte)DataTypeEnum.日期);
-										br.Write(num);
+										br.Write(value);
 									}
 									catch{WriteString(br,text);}
 								}
@@ -1516,9 +1516,9 @@ namespace ExcelPlus
 									
 									try{
 										DateTime dt = DateTime.Parse(text);
-										num = dt.ToOADate();
+										value = dt.ToOADate();
 										br.Write((byte)DataTypeEnum.时间);
-										br.Write(num);
+										br.Write(value);
 									}
 									catch{	WriteString(br,text);}
 								}break;
@@ -1528,9 +1528,9 @@ namespace ExcelPlus
 										text = grid.Cell(k,j).Text;
 										
 										try{
-											num = DateTime.Parse(text).ToOADate();
+											value = DateTime.Parse(text).ToOADate();
 											br.Write((byte)DataTypeEnum.日期和时间);
-											br.Write(num);
+											br.Write(value);
 										}
 										catch{	WriteString(br,text);}
 									}
@@ -1548,9 +1548,9 @@ namespace ExcelPlus
 									text = grid.Cell(k,j).Text;
 										
 										try{
-											num = double.Parse(text);
+											value = double.Parse(text);
 											br.Write((byte)DataTypeEnum.数值);
-											br.Write(num);
+											br.Write(value);
 										}
 										catch{WriteString(br,text);}
 									}
