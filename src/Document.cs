@@ -1720,17 +1720,17 @@ namespace ExcelPlus
 			}
 			read.Close();
 			byte[] buffer;
-			double t=DateTime.Now.ToOADate();
-			int n=(int)br.BaseStream.Length;//备份文件大小
+			double time=DateTime.Now.ToOADate();
+			int size=(int)br.BaseStream.Length;//备份文件大小
 			BinaryReader brRead=new BinaryReader(br.BaseStream);//打开excelplus存储流进行读操作
 			br.BaseStream.Position=0;
-			buffer=brRead.ReadBytes(n);//读取整个excelplus存储流
+			buffer=brRead.ReadBytes(size);//读取整个excelplus存储流
 			if(backupAddress<10){//数据库中存在备份记录小于10
 				//插入文件信息及文件本身至数据库中
 				cmd.CommandText = "INSERT INTO backup(wjm,xgsj,wjdx,wjl) VALUES(@stringFullFileName,@t,@s,@buffer)";
 				cmd.Parameters.AddWithValue("@stringFullFileName",stringFullFileName);
-				cmd.Parameters.AddWithValue("@t",t);
-				cmd.Parameters.AddWithValue("@s",n);
+				cmd.Parameters.AddWithValue("@t",time);
+				cmd.Parameters.AddWithValue("@s",size);
 				cmd.Parameters.AddWithValue("@buffer",buffer);
 				cmd.ExecuteNonQuery();
 				conn.Close();
@@ -1743,8 +1743,8 @@ namespace ExcelPlus
 				read.Close();
 				//覆盖最早的数据库记录
 				cmd.CommandText = "UPDATE backup SET xgsj = @t,wjdx =@s,wjl = @buffer WHERE id = @n ";
-				cmd.Parameters.AddWithValue("@t",t);
-				cmd.Parameters.AddWithValue("@s",n);
+				cmd.Parameters.AddWithValue("@t",time);
+				cmd.Parameters.AddWithValue("@s",size);
 				cmd.Parameters.AddWithValue("@buffer",buffer);				
 				cmd.Parameters.AddWithValue("@n",backupAddress);		
 				cmd.ExecuteNonQuery();
