@@ -194,27 +194,27 @@ namespace ExcelPlus
 			fGrid = new frmGrid(this);
 			fGrid.tabControl1.ContextMenuStrip = form.contextMenuStrip_FlatTabControl;
 			fGrid.MdiParent = form;
-			bool flag;
+			bool opened;
 			switch (fi.Extension.ToLower()){
 				case ".xss":
 					isNamed = true;
 					FileFormatEnum = FileFormatEnum.XSS;
-					flag = ReadXss(false);
+					opened = ReadXss(false);
 					break;
 				case ".tpl":
 					isNamed = false;
 					FileFormatEnum = FileFormatEnum.XSS;
-					flag = ReadXss(true);
+					opened = ReadXss(true);
 					break;
 				case ".xls":
 					isNamed = true;
 					FileFormatEnum = FileFormatEnum.XLS;
-					flag = ReadXls();
+					opened = ReadXls();
 					break;
 					case ".txt":
 					isNamed = true;
 					FileFormatEnum = FileFormatEnum.TXT;
-					flag=ReadTxt();
+					opened=ReadTxt();
 					break;
 					case ".bmp":
 					case ".jpg":
@@ -226,17 +226,17 @@ namespace ExcelPlus
 					case ".dll":
 					case ".pdf":
 					case ".ico":
-					flag = false;
+					opened = false;
 					break;
 				default:
 					if(fi.Length <1048576){
 						isNamed = false;
 						FileFormatEnum = FileFormatEnum.None;
-						flag = ReadTxt();
-						} else flag = false;
+						opened = ReadTxt();
+						} else opened = false;
 					break;
 				}
-				if(flag){
+				if(opened){
 					fGrid.Text = stringFullFileName;
 					fGrid.Show();
 				OpenningDocumentEvent(0);
@@ -261,12 +261,12 @@ namespace ExcelPlus
 		/// 开始统计
 		/// </summary>
 		protected internal void OverView(){
-			double dwage=0;
-			double floatYearPayout = 0;
+			double yearIncome=0;
+			double yearPayout = 0;
 			double  monthPayout = 0;
-			double dYear;
-			double dMonth;
-			double mYear;
+			double avgDay;
+			double dayPayout;
+			double avgMonth;
 			double TotalPayout = 0;
 			double TotalIncome = 0;
 			try
@@ -294,9 +294,9 @@ namespace ExcelPlus
 					
 					if(tab.Text.Contains("支出")){
 						
-						floatYearPayout = tab.Grid.GetSum;
-						tab.Grid.TotalSum = floatYearPayout;
-						TotalPayout += floatYearPayout;
+						yearPayout = tab.Grid.GetSum;
+						tab.Grid.TotalSum = yearPayout;
+						TotalPayout += yearPayout;
 						RowRange rr = new RowRange(tab.Grid.FirstDataRow,tab.Grid.LastDataRow);
 						DateTime date1 = DateTime.Now;
 						DateTime date2 = date1.AddDays(1 - date1.Day);
@@ -333,9 +333,9 @@ namespace ExcelPlus
 						
 					}else if(tab.Text.Contains("收入"))
 					{
-						dwage = tab.Grid.GetSum;
-						tab.Grid.TotalSum = dwage;
-						TotalIncome+=dwage ;
+						yearIncome = tab.Grid.GetSum;
+						tab.Grid.TotalSum = yearIncome;
+						TotalIncome+=yearIncome ;
 					}
 				}
 				
@@ -346,16 +346,16 @@ namespace ExcelPlus
 				                                 if(yearBalance < 0) this.form.lbl_yearBalance.ForeColor = Color.Red;
 				                                 else this.form.lbl_yearBalance.ForeColor = Color.Green;
 				                                 
-				                                 mYear = floatYearPayout / DateTime.Now.Month;
-				                                 this.form.lbl_avgMonth.Text = String.Format("{0:N2}",mYear);
-				                                 dYear = floatYearPayout / DateTime.Now.DayOfYear;
-				                                 this.form.lbl_avgDay.Text = String.Format("{0:N2}",dYear);
+				                                 avgMonth = yearPayout / DateTime.Now.Month;
+				                                 this.form.lbl_avgMonth.Text = String.Format("{0:N2}",avgMonth);
+				                                 avgDay = yearPayout / DateTime.Now.DayOfYear;
+				                                 this.form.lbl_avgDay.Text = String.Format("{0:N2}",avgDay);
 				                                 this.form.lbl_monthPayout.Text = String.Format("{0:N2}",monthPayout);
-				                                 dMonth = monthPayout / DateTime.Now.Day;
-				                                 this.form.lbl_dayPayout.Text = String.Format("{0:N2}",dMonth);
-				                                 if(dMonth > dYear) form.lbl_dayPayout.ForeColor = Color.Red;
+				                                 dayPayout = monthPayout / DateTime.Now.Day;
+				                                 this.form.lbl_dayPayout.Text = String.Format("{0:N2}",dayPayout);
+				                                 if(dayPayout > avgDay) form.lbl_dayPayout.ForeColor = Color.Red;
 				                                 else form.lbl_dayPayout.ForeColor = Color.Green;
-				                                 if(monthPayout > mYear)
+				                                 if(monthPayout > avgMonth)
 				                                 {
 				                                 	form.lbl_monthPayout.ForeColor = Color.Red;
 				                                 } else form.lbl_monthPayout.ForeColor = Color.Green;
@@ -373,7 +373,7 @@ namespace ExcelPlus
 		
 		protected internal bool ReadXls()
 		{
-			string[,] array;
+			string[,] cells;
 			HSSFWorkbook workbook;
 			try
 			{
@@ -385,14 +385,14 @@ namespace ExcelPlus
 			{ MessageBox.Show("文件正被其它应用程序以独占方式打开或有密码保护，无法读取文件","ExcelPlus",MessageBoxButtons.OK,MessageBoxIcon.Question);return false;}
 			try
 			{
-				int i = workbook.NumberOfSheets;
-				for (int counter = 0; counter < i; counter++)
+				int sheetCount = workbook.NumberOfSheets;
+				for (int counter = 0; counter < sheetCount; counter++)
 				{
 					ISheet isheet = workbook.GetSheetAt(counter);
-					array = new string [isheet.LastRowNum + 5,256];
+					cells = new string [isheet.LastRowNum + 5,256];
 					System.Collections.IEnumerator rows = isheet.GetRowEnumerator();
 					int RowCounter=1,lastCellNumMax = 0;
-					int [] digits = new int [array.Length];
+					int [] digits = new int [cells.Length];
 					while ( rows.MoveNext())
 					{
 						IRow row = (IRow) rows.Current;
@@ -400,22 +400,22 @@ namespace ExcelPlus
 						 if(lastCellNum >lastCellNumMax) lastCellNumMax = lastCellNum;
 						for (int j = 0; j < lastCellNum; j++)
 						{
-							ICell cell = (ICell) row.GetCell(j);
+							ICell cell = row.GetCell(j);
 							if (cell != null)
 							{
 								switch (cell.CellType)
 								{
 									case CellType.String:
-										array[RowCounter,j+1]= cell.StringCellValue;
+										cells[RowCounter,j+1]= cell.StringCellValue;
 										break;
 									case CellType.Numeric:
 										string format = cell.CellStyle.GetDataFormatString();
 										if(format .Contains("m")){
 											
-											array[RowCounter,j+1]= DateTime.FromOADate(cell.NumericCellValue).ToShortDateString();
+											cells[RowCounter,j+1]= DateTime.FromOADate(cell.NumericCellValue).ToShortDateString();
 										}
 										else {
-											array[RowCounter,j+1]= cell.NumericCellValue.ToString();
+											cells[RowCounter,j+1]= cell.NumericCellValue.ToString();
 											if(digits[j+1] ==0)
 												{
 												int digit = GetDigits(format);
@@ -447,12 +447,12 @@ namespace ExcelPlus
 					
 					MyGrid grid = new MyGrid(this);
 					AddTabPageGrid(false,grid);
-					for (int j = 1; j < array.GetLength(0); j++)
+					for (int j = 1; j < cells.GetLength(0); j++)
 					{
-						for (int k = 1; k < array.GetLength(1); k++)
+						for (int k = 1; k < cells.GetLength(1); k++)
 						{
-							if (array[j, k] != null)
-								grid.Cell(j, k).Text = array[j, k];
+							if (cells[j, k] != null)
+								grid.Cell(j, k).Text = cells[j, k];
 						}
 					}
 					for(int j = 1 ; j< lastCellNumMax + 1 ; j++)
@@ -507,57 +507,57 @@ namespace ExcelPlus
 			if(input.Length == 0 || input[input.Length-1] != '\r' && input[input.Length-1] != '\n')
 				input +='\r';
 						
-			string [,] array;
+			string [,] cells;
 			char ch;
-			int row,col,length=0,tabs=0;
+			int pos,row,col=0,tabs=0;
 			MyGrid grid;
 			try
 			{
 				int j=0;
-				row = 0;col = 0 ;length = 0;
+				pos = 0;row = 0 ;col = 0;
 				j=0;
 				while(j < input.Length && (input[j]=='\r' || input[j]=='\n'))j++;
-				row = j;
-				while(row < input.Length && input[row] != '\r' && input[row] != '\n')
+				pos = j;
+				while(pos < input.Length && input[pos] != '\r' && input[pos] != '\n')
 				{
-					if(input[row]=='\t')length++;
-					row ++;
-				}	length++;
-				row = j;
-				while(row < input.Length)
+					if(input[pos]=='\t')col++;
+					pos ++;
+				}	col++;
+				pos = j;
+				while(pos < input.Length)
 				{
-					if(input[row]=='\r'){col++;tabs=0;}
-					if(input[row]=='\t' && ++tabs >= length) length = tabs+1;//列数取最宽的行
-					row ++;
+					if(input[pos]=='\r'){row++;tabs=0;}
+					if(input[pos]=='\t' && ++tabs >= col) col = tabs+1;//列数取最宽的行
+					pos ++;
 				}
-				array = new string[col+1,length+1];
-				row=j;
-				col = 1;length=1;
+				cells = new string[row+1,col+1];
+				pos=j;
+				row = 1;col=1;
 				str = null;
-				while(row < input.Length)
+				while(pos < input.Length)
 				{
-					ch = input[row];
+					ch = input[pos];
 					switch (ch) {
 						case '\r':
-							try{array[col,length]=str;}catch{}
-							col++;length=1;
+							try{cells[row,col]=str;}catch{}
+							row++;col=1;
 							str = null;
 							break;
 						case '\n':
 							break;
 						case '\t':
-							try{array[col,length]=str;}catch{}
-							length++;
+							try{cells[row,col]=str;}catch{}
+							col++;
 							str = null;
 							break;
 						default:str+=ch;
 							break;
 					}
-						row ++;
+						pos ++;
 				}
 				Ins.tempGridInfo.title = FileName;
-				Ins.tempGridInfo.Rows = array.GetLength(0)+1 ;
-				Ins.tempGridInfo.Cols = array.GetLength(1)+1 ;
+				Ins.tempGridInfo.Rows = cells.GetLength(0)+1 ;
+				Ins.tempGridInfo.Cols = cells.GetLength(1)+1 ;
 				if(Ins.tempGridInfo.Rows < 36)
 					Ins.tempGridInfo.Rows = 36;
 				if(Ins.tempGridInfo.Cols < 18)
@@ -566,24 +566,24 @@ namespace ExcelPlus
 				AddTabPageGrid(false,grid);
 				try
 				{
-					col = 1;
-					length=1;
+					row = 1;
 					col=1;
-					while(col<array.GetLength(0))
+					row=1;
+					while(row<cells.GetLength(0))
 					{
-						length = 1;
-						while(length < array.GetLength(1))
+						col = 1;
+						while(col < cells.GetLength(1))
 						{
-							grid.Cell(col,length).Text = array[col,length];
-							length ++;
+							grid.Cell(row,col).Text = cells[row,col];
+							col ++;
 						}
-						col++;
+						row++;
 					}
-					array = null;
+					cells = null;
 				}
 				catch(Exception ex)
 				{MessageBox.Show(ex.ToString(),"ExcelPlus",MessageBoxButtons.OK,MessageBoxIcon.Question);
-					array = null;
+					cells = null;
 				return false;}
 				
 				grid.AfterLoadData();
@@ -605,7 +605,7 @@ namespace ExcelPlus
 				
 			}catch(Exception ex)
 			{MessageBox.Show(ex.ToString(),"ExcelPlus",MessageBoxButtons.OK,MessageBoxIcon.Question);
-			array = null;
+			cells = null;
 			return false;}
 			return true;
 		}
@@ -627,16 +627,16 @@ namespace ExcelPlus
 			
 			DateTime time;
 			int rows,cols;
-			object[,] array;
+			object[,] cells;
 			ushort formulaLength;
 			byte treesLength,monitorLength;
 			Col col;
-			int j,k,colLen,RecordingFirstRow;
-			object ob=null;
-			int counter,k0;
+			int j,k,colLen,recordingFirstRow;
+			object value=null;
+			int counter,itemCount;
 			Formula formula;
 			Alarms alarms;
-			Alarm Alarm;
+			Alarm alarm;
 			int crossLength,noCrossLength;
 			try{
 				for(counter = 0;counter<sheets;counter++){
@@ -647,7 +647,7 @@ namespace ExcelPlus
 					CheckCount(br, rows, Math.Max(cols - 1, 1));
 					Ins.tempGridInfo.Rows = rows>36?rows+1:36;
 					Ins.tempGridInfo.Cols = cols>18?cols+1:18;
-					RecordingFirstRow = br.ReadInt32();
+					recordingFirstRow = br.ReadInt32();
 					colLen = br.ReadInt32();
 					treesLength = br.ReadByte();
 					formulaLength = br.ReadUInt16();
@@ -675,7 +675,7 @@ namespace ExcelPlus
 					
 					grid = new MyGrid(this);
 					
-					grid.RecordingFirstRow = RecordingFirstRow;
+					grid.RecordingFirstRow = recordingFirstRow;
 					
 					for(j=0;j<colLen;j++)
 					{
@@ -697,7 +697,7 @@ namespace ExcelPlus
 					
 					AddTabPageGrid(tpl,grid);
 					
-					array = new object[rows,cols];	
+					cells = new object[rows,cols];	
 					for( k = 1; k < cols ; k++)
 					{
 						for( j = 0; j < rows ; j++)
@@ -708,25 +708,25 @@ namespace ExcelPlus
 								case DataTypeEnum.None:continue;
 								case DataTypeEnum.富文本:continue;
 								case DataTypeEnum.字符串:
-									ob = new string(br.ReadChars(br.ReadUInt16()));
+									value = new string(br.ReadChars(br.ReadUInt16()));
 									break;
 								case DataTypeEnum.日期:
-									ob = DateTime.FromOADate(br.ReadDouble()).ToShortDateString();
+									value = DateTime.FromOADate(br.ReadDouble()).ToShortDateString();
 									break;
 								case DataTypeEnum.时间:
 									time = DateTime.FromOADate(br.ReadDouble());
-									ob = time.ToLongTimeString();
+									value = time.ToLongTimeString();
 									break;
 								case DataTypeEnum.日期和时间:
 									time = DateTime.FromOADate(br.ReadDouble());
-									ob = time.ToShortDateString() + ' ' + time.ToLongTimeString();
+									value = time.ToShortDateString() + ' ' + time.ToLongTimeString();
 									break;
 								case DataTypeEnum.数值:
-									ob = br.ReadDouble();
+									value = br.ReadDouble();
 									break;
 								default:continue;
 							}
-							array[j,k] = ob;
+							cells[j,k] = value;
 						}
 					}
 					
@@ -756,24 +756,24 @@ namespace ExcelPlus
 						alarms = new Alarms();
 						for(j = 0 ; j < monitorLength ; j++)
 						{
-							Alarm=new Alarm(grid);
-							Alarm.Id = br.ReadByte();
-							Alarm.NameId = br.ReadUInt16();
-							Alarm.ValueId = br.ReadUInt16();
-							Alarm.intTotal = br.ReadInt32();
-							Alarm.IsMore = br.ReadBoolean();
-							Alarm.AlarmedRow = br.ReadInt32();
-							Alarm.alarmRank.enumPosRef = (PosRef)br.ReadByte();
-							Alarm.alarmRank.enumAlarmUnit = (PosUnitEnum)br.ReadByte();
-							Alarm.alarmRank.intValue = br.ReadInt32();
+							alarm=new Alarm(grid);
+							alarm.Id = br.ReadByte();
+							alarm.NameId = br.ReadUInt16();
+							alarm.ValueId = br.ReadUInt16();
+							alarm.intTotal = br.ReadInt32();
+							alarm.IsMore = br.ReadBoolean();
+							alarm.AlarmedRow = br.ReadInt32();
+							alarm.alarmRank.enumPosRef = (PosRef)br.ReadByte();
+							alarm.alarmRank.enumAlarmUnit = (PosUnitEnum)br.ReadByte();
+							alarm.alarmRank.intValue = br.ReadInt32();
 							br.BaseStream.Seek(12,SeekOrigin.Current);
-							k0 = br.ReadInt32();
-							for(k=0;k<k0;k++)
+							itemCount = br.ReadInt32();
+							for(k=0;k<itemCount;k++)
 							{
-								Alarm.KeyValueA.Add(new string(
+								alarm.KeyValueA.Add(new string(
 									br.ReadChars(br.ReadUInt16())),br.ReadSingle());
 							}
-							alarms.Add(Alarm);
+							alarms.Add(alarm);
 						}
 						grid.alarms = alarms;
 					}
@@ -797,12 +797,12 @@ namespace ExcelPlus
 						{
 							for(k = 1;k<cols;k++)
 							{
-								if(array[j,k] != null){grid.Cell(j,k).Text = Convert.ToString(array[j,k]);}
+								if(cells[j,k] != null){grid.Cell(j,k).Text = Convert.ToString(cells[j,k]);}
 							}
 						}
 					}catch(Exception ex)
 					{
-						array = null;
+						cells = null;
 						br.Close();
 						MessageBox.Show(ex.ToString(),"ExcelPlus",MessageBoxButtons.OK,MessageBoxIcon.Question);
 						return false;
@@ -811,12 +811,12 @@ namespace ExcelPlus
 				}
 			}catch(Exception ex)
 			{
-				array = null;
+				cells = null;
 				br.Close();
 				MessageBox.Show(ex.ToString(),"ExcelPlus",MessageBoxButtons.OK,MessageBoxIcon.Question);
 				return false;
 			}
-			array = null;
+			cells = null;
 			br.Close();
 			return true;
 
@@ -839,17 +839,17 @@ namespace ExcelPlus
 			
 			DateTime time;
 			int rows,cols;
-			object[,] array;
+			object[,] cells;
 			ushort formulaLength;
 			byte treesLength,monitorLength,subTalCondLength;
 			Col col;
-			int j,k,colLen,RecordingFirstRow;
-			object ob=null;
-			int counter,k0;
+			int j,k,colLen,recordingFirstRow;
+			object value=null;
+			int counter,itemCount;
 			Formula formula;
 			Monitor monitor;
 			MonitorItem monitorItem;
-			SubTalCondition SubTalCondition;
+			SubTalCondition subTalCondition;
 			int crossLength,noCrossLength;
 			try{
 				for(counter = 0;counter<sheets;counter++){
@@ -861,7 +861,7 @@ namespace ExcelPlus
 					CheckCount(br, cols, 1);
 					CheckCount(br, rows, Math.Max(cols - 1, 1));
 
-					RecordingFirstRow = br.ReadInt32();
+					recordingFirstRow = br.ReadInt32();
 					colLen = br.ReadInt32();
 					treesLength = br.ReadByte();
 					formulaLength = br.ReadUInt16();
@@ -889,7 +889,7 @@ namespace ExcelPlus
 					
 					grid = new MyGrid(this);
 					
-					grid.RecordingFirstRow = RecordingFirstRow;
+					grid.RecordingFirstRow = recordingFirstRow;
 					
 					for(j=0;j<colLen;j++)
 					{
@@ -911,7 +911,7 @@ namespace ExcelPlus
 					
 					AddTabPageGrid(tpl,grid);
 					
-					array = new object[rows,cols];	
+					cells = new object[rows,cols];	
 					for( k = 1; k < cols ; k++)
 					{
 						for( j = 0; j < rows ; j++)
@@ -922,25 +922,25 @@ namespace ExcelPlus
 								case DataTypeEnum.None:continue;
 								case DataTypeEnum.富文本:continue;
 								case DataTypeEnum.字符串:
-									ob = new string(br.ReadChars(br.ReadUInt16()));
+									value = new string(br.ReadChars(br.ReadUInt16()));
 									break;
 								case DataTypeEnum.日期:
-									ob = DateTime.FromOADate(br.ReadDouble()).ToShortDateString();
+									value = DateTime.FromOADate(br.ReadDouble()).ToShortDateString();
 									break;
 								case DataTypeEnum.时间:
 									time = DateTime.FromOADate(br.ReadDouble());
-									ob = time.ToLongTimeString();
+									value = time.ToLongTimeString();
 									break;
 								case DataTypeEnum.日期和时间:
 									time = DateTime.FromOADate(br.ReadDouble());
-									ob = time.ToShortDateString() + ' ' + time.ToLongTimeString();
+									value = time.ToShortDateString() + ' ' + time.ToLongTimeString();
 									break;
 								case DataTypeEnum.数值:
-									ob = br.ReadDouble();
+									value = br.ReadDouble();
 									break;
 								default:continue;
 							}
-							array[j,k] = ob;
+							cells[j,k] = value;
 						}
 						
 
@@ -978,10 +978,10 @@ namespace ExcelPlus
 							monitor.ValueId = br.ReadInt32();
 							monitor.controlTotal = br.ReadDouble();
 							monitor.enumDateUnit = (DateUnitEnum)br.ReadInt32();
-							k0 = br.ReadInt32();
+							itemCount = br.ReadInt32();
 							br.BaseStream.Seek(4,SeekOrigin.Current);
 							monitor.Text = new string(br.ReadChars(br.ReadInt32()));
-							for(k=0;k<k0;k++)
+							for(k=0;k<itemCount;k++)
 							{
 								monitorItem = new MonitorItem(monitor);
 								monitorItem.HappenPeriod = new ValueRange(
@@ -1004,18 +1004,18 @@ namespace ExcelPlus
 						grid.subTals = new SubTals();
 						for(j=0;j<subTalCondLength;j++)
 						{
-							SubTalCondition = new SubTalCondition();
-							SubTalCondition.C1 = br.ReadInt32();
-							SubTalCondition.C2 = br.ReadInt32();
-							SubTalCondition.C3 = br.ReadInt32();
-							SubTalCondition.C4 = br.ReadInt32();
-							SubTalCondition.Int1 = br.ReadInt32();
-							SubTalCondition.Int2 = br.ReadInt32();
-							SubTalCondition.IsAscending = br.ReadBoolean();
-							SubTalCondition.EnumSubTalRange = (SubTalRangeEnum)br.ReadInt32();
+							subTalCondition = new SubTalCondition();
+							subTalCondition.C1 = br.ReadInt32();
+							subTalCondition.C2 = br.ReadInt32();
+							subTalCondition.C3 = br.ReadInt32();
+							subTalCondition.C4 = br.ReadInt32();
+							subTalCondition.Int1 = br.ReadInt32();
+							subTalCondition.Int2 = br.ReadInt32();
+							subTalCondition.IsAscending = br.ReadBoolean();
+							subTalCondition.EnumSubTalRange = (SubTalRangeEnum)br.ReadInt32();
 							br.BaseStream.Seek(35,SeekOrigin.Current);
-							SubTalCondition.Text = new string(br.ReadChars(br.ReadInt32()));
-							grid.subTals.Add(SubTalCondition);
+							subTalCondition.Text = new string(br.ReadChars(br.ReadInt32()));
+							grid.subTals.Add(subTalCondition);
 						}
 					}
 					
@@ -1036,12 +1036,12 @@ namespace ExcelPlus
 						{
 							for(k = 1;k<cols;k++)
 							{
-								if(array[j,k] != null){grid.Cell(j,k).Text = Convert.ToString(array[j,k]);}
+								if(cells[j,k] != null){grid.Cell(j,k).Text = Convert.ToString(cells[j,k]);}
 							}
 						}
 					}catch(Exception ex)
 					{
-						array = null;
+						cells = null;
 						br.Close();
 						MessageBox.Show(ex.ToString(),"ExcelPlus",MessageBoxButtons.OK,MessageBoxIcon.Question);
 						return false;
@@ -1050,12 +1050,12 @@ namespace ExcelPlus
 				}
 			}catch(Exception ex)
 			{
-				array = null;
+				cells = null;
 				br.Close();
 				MessageBox.Show(ex.ToString(),"ExcelPlus",MessageBoxButtons.OK,MessageBoxIcon.Question);
 				return false;
 			}
-			array = null;
+			cells = null;
 			br.Close();
 			return true;
 		}
@@ -1064,14 +1064,14 @@ namespace ExcelPlus
 		{
 			BinaryReader br=new BinaryReader(File.Open(stringFullFileName ,    FileMode.Open  ));
 			if(br.BaseStream.Length < 128){br.Close();throw new EndOfStreamException();}//文件头不全
-			int Version = br.ReadInt32();Ins.fileVersion = Version;
-			if(Version < 327 && Version > 319)
+			int version = br.ReadInt32();Ins.fileVersion = version;
+			if(version < 327 && version > 319)
 			{
 				return ReadXss320(tpl,br);
-			}else if( Version < 320 && Version > 312)
+			}else if( version < 320 && version > 312)
 			{
 				return ReadXss315(tpl,br);
-			}else if(Version >327)
+			}else if(version >327)
 			{
 				br.Close();
 				MessageBox.Show("此文件由较高版本的 ExcelPlus 所创建，请用最新版本的 ExcelPlus 打开此文件","ExcelPlus",MessageBoxButtons.OK,MessageBoxIcon.Question);
@@ -1094,17 +1094,17 @@ namespace ExcelPlus
 			
 			DateTime time;
 			int rows,cols;
-			object[,] array;
+			object[,] cells;
 			ushort formulaLength;
 			byte treesLength,monitorLength,subTalCondLength;
 			Col col;
-			int j,k,colLen,RecordingFirstRow;
-			object ob=null;
-			int counter,k0;
+			int j,k,colLen,recordingFirstRow;
+			object value=null;
+			int counter,itemCount;
 			Formula formula;
 			Monitor monitor;
 			MonitorItem monitorItem;
-			SubTalCondition SubTalCondition;
+			SubTalCondition subTalCondition;
 			int crossLength,noCrossLength;
 			try{
 				for(counter = 0;counter<sheets;counter++){
@@ -1113,7 +1113,7 @@ namespace ExcelPlus
 					cols = br.ReadInt32();
 					Ins.tempGridInfo.Rows = rows>36?rows+1:36;
 					Ins.tempGridInfo.Cols = cols>18?cols+1:18;
-					RecordingFirstRow = br.ReadInt32();
+					recordingFirstRow = br.ReadInt32();
 					colLen = br.ReadInt32();
 					treesLength = br.ReadByte();
 					formulaLength = br.ReadUInt16();
@@ -1147,7 +1147,7 @@ namespace ExcelPlus
 					
 					grid = new MyGrid(this);
 					
-					grid.RecordingFirstRow = RecordingFirstRow;
+					grid.RecordingFirstRow = recordingFirstRow;
 					
 					for(j=0;j<colLen;j++)
 					{
@@ -1169,7 +1169,7 @@ namespace ExcelPlus
 
 					AddTabPageGrid(tpl,grid);
 					
-					array = new object[rows,cols];	
+					cells = new object[rows,cols];	
 					for( k = 1; k < cols ; k++)
 					{
 						for( j = 0; j < rows ; j++)
@@ -1179,25 +1179,25 @@ namespace ExcelPlus
 								case DataTypeEnum.None:continue;
 								case DataTypeEnum.富文本:continue;
 								case DataTypeEnum.字符串:
-									ob = new string(br.ReadChars(br.ReadUInt16()));
+									value = new string(br.ReadChars(br.ReadUInt16()));
 									break;
 								case DataTypeEnum.日期:
-									ob = DateTime.FromOADate(br.ReadDouble()).ToShortDateString();
+									value = DateTime.FromOADate(br.ReadDouble()).ToShortDateString();
 									break;
 								case DataTypeEnum.时间:
 									time = DateTime.FromOADate(br.ReadDouble());
-									ob = time.ToLongTimeString();
+									value = time.ToLongTimeString();
 									break;
 								case DataTypeEnum.日期和时间:
 									time = DateTime.FromOADate(br.ReadDouble());
-									ob = time.ToShortDateString() + ' ' + time.ToLongTimeString();
+									value = time.ToShortDateString() + ' ' + time.ToLongTimeString();
 									break;
 								case DataTypeEnum.数值:
-									ob = br.ReadDouble();
+									value = br.ReadDouble();
 									break;
 								default:continue;
 							}
-							array[j,k] = ob;
+							cells[j,k] = value;
 						}
 					}
 					if(treesLength>0)
@@ -1232,10 +1232,10 @@ namespace ExcelPlus
 							monitor.ValueId = br.ReadInt32();
 							monitor.controlTotal = br.ReadDouble();
 							monitor.enumDateUnit = (DateUnitEnum)br.ReadInt32();
-							k0 = br.ReadInt32();
+							itemCount = br.ReadInt32();
 							br.BaseStream.Seek(4,SeekOrigin.Current);
 							monitor.Text = new string(br.ReadChars(br.ReadInt32()));
-							for(k=0;k<k0;k++)
+							for(k=0;k<itemCount;k++)
 							{
 								monitorItem = new MonitorItem(monitor);
 								monitorItem.HappenPeriod = new ValueRange(
@@ -1258,18 +1258,18 @@ namespace ExcelPlus
 						grid.subTals = new SubTals();
 						for(j=0;j<subTalCondLength;j++)
 						{
-							SubTalCondition = new SubTalCondition();
-							SubTalCondition.C1 = br.ReadInt32();
-							SubTalCondition.C2 = br.ReadInt32();
-							SubTalCondition.C3 = br.ReadInt32();
-							SubTalCondition.C4 = br.ReadInt32();
-							SubTalCondition.Int1 = br.ReadInt32();
-							SubTalCondition.Int2 = br.ReadInt32();
-							SubTalCondition.IsAscending = br.ReadBoolean();
-							SubTalCondition.EnumSubTalRange = (SubTalRangeEnum)br.ReadInt32();
+							subTalCondition = new SubTalCondition();
+							subTalCondition.C1 = br.ReadInt32();
+							subTalCondition.C2 = br.ReadInt32();
+							subTalCondition.C3 = br.ReadInt32();
+							subTalCondition.C4 = br.ReadInt32();
+							subTalCondition.Int1 = br.ReadInt32();
+							subTalCondition.Int2 = br.ReadInt32();
+							subTalCondition.IsAscending = br.ReadBoolean();
+							subTalCondition.EnumSubTalRange = (SubTalRangeEnum)br.ReadInt32();
 							br.BaseStream.Seek(35,SeekOrigin.Current);
-							SubTalCondition.Text = new string(br.ReadChars(br.ReadInt32()));
-							grid.subTals.Add(SubTalCondition);
+							subTalCondition.Text = new string(br.ReadChars(br.ReadInt32()));
+							grid.subTals.Add(subTalCondition);
 						}
 					}
 					
@@ -1290,12 +1290,12 @@ namespace ExcelPlus
 						{
 							for(k = 1;k<cols;k++)
 							{
-								if(array[j,k] != null){grid.Cell(j,k).Text = Convert.ToString(array[j,k]);}
+								if(cells[j,k] != null){grid.Cell(j,k).Text = Convert.ToString(cells[j,k]);}
 							}
 						}
 					}catch(Exception ex)
 					{
-						array = null;
+						cells = null;
 						br.Close();
 						MessageBox.Show(ex.ToString(),"ExcelPlus",MessageBoxButtons.OK,MessageBoxIcon.Question);
 						return false;
@@ -1304,13 +1304,13 @@ namespace ExcelPlus
 				}
 			}catch(Exception ex)
 			{
-				array = null;
+				cells = null;
 				br.Close();
 				MessageBox.Show(ex.ToString(),"ExcelPlus",MessageBoxButtons.OK,MessageBoxIcon.Question);
 				return false;
 			}	
 			
-			array = null;
+			cells = null;
 			br.Close();
 			return true;
 		}
@@ -1364,10 +1364,10 @@ namespace ExcelPlus
 						{
 							cell = (HSSFCell)row.CreateCell(j);
 							cell = new HSSFCell(workbook, hssfsheet, i, j);
-							double num;
+							double value;
 							DateTime time;
-							if(double.TryParse(text,out num))
-							{cell.SetCellValue(num);}
+							if(double.TryParse(text,out value))
+							{cell.SetCellValue(value);}
 							else if( DateTime.TryParse(text,out time))
 							{
 								cell.SetCellValue(time);
@@ -1408,7 +1408,7 @@ namespace ExcelPlus
 			br.Seek(128,SeekOrigin.Begin);
 			int k;
 			string text;
-			double num;
+			double value;
 			MyGrid grid;
 			Position position;
 			Col c;
@@ -1502,9 +1502,9 @@ namespace ExcelPlus
 									
 									try{
 										DateTime dt = DateTime.Parse(text);
-										num = (double)dt.ToOADate();
-										br.Write((byte)11);
-										br.Write((double)num);
+										value = dt.ToOADate();
+										br.Write((byte)DataTypeEnum.日期);
+										br.Write(value);
 									}
 									catch{WriteString(br,text);}
 								}
@@ -1516,9 +1516,9 @@ namespace ExcelPlus
 									
 									try{
 										DateTime dt = DateTime.Parse(text);
-										num = (double)dt.ToOADate();
-										br.Write((byte)12);
-										br.Write((double)num);
+										value = dt.ToOADate();
+										br.Write((byte)DataTypeEnum.时间);
+										br.Write(value);
 									}
 									catch{	WriteString(br,text);}
 								}break;
@@ -1528,9 +1528,9 @@ namespace ExcelPlus
 										text = grid.Cell(k,j).Text;
 										
 										try{
-											num = (double)DateTime.Parse(text).ToOADate();
-											br.Write((byte)13);
-											br.Write((double)num);
+											value = DateTime.Parse(text).ToOADate();
+											br.Write((byte)DataTypeEnum.日期和时间);
+											br.Write(value);
 										}
 										catch{	WriteString(br,text);}
 									}
@@ -1548,9 +1548,9 @@ namespace ExcelPlus
 									text = grid.Cell(k,j).Text;
 										
 										try{
-											num = double.Parse(text);
-											br.Write((byte)3);
-											br.Write((double)num);
+											value = double.Parse(text);
+											br.Write((byte)DataTypeEnum.数值);
+											br.Write(value);
 										}
 										catch{WriteString(br,text);}
 									}
@@ -1566,7 +1566,7 @@ namespace ExcelPlus
 					{
 						br.BaseStream.Seek(12,SeekOrigin.Current);
 						br.Write((byte)grid.formulas[k].Type);
-						br.Write((ushort)grid.formulas[k].Id);
+						br.Write(grid.formulas[k].Id);
 						br.BaseStream.Seek(15,SeekOrigin.Current);
 						br.Write((ushort)grid.formulas[k].Text.Length);
 						br.Write(grid.formulas[k].Text.ToCharArray());
@@ -1720,17 +1720,17 @@ namespace ExcelPlus
 			}
 			read.Close();
 			byte[] buffer;
-			double t=DateTime.Now.ToOADate();
-			int n=(int)br.BaseStream.Length;//备份文件大小
+			double time=DateTime.Now.ToOADate();
+			int size=(int)br.BaseStream.Length;//备份文件大小
 			BinaryReader brRead=new BinaryReader(br.BaseStream);//打开excelplus存储流进行读操作
 			br.BaseStream.Position=0;
-			buffer=brRead.ReadBytes(n);//读取整个excelplus存储流
+			buffer=brRead.ReadBytes(size);//读取整个excelplus存储流
 			if(backupAddress<10){//数据库中存在备份记录小于10
 				//插入文件信息及文件本身至数据库中
 				cmd.CommandText = "INSERT INTO backup(wjm,xgsj,wjdx,wjl) VALUES(@stringFullFileName,@t,@s,@buffer)";
 				cmd.Parameters.AddWithValue("@stringFullFileName",stringFullFileName);
-				cmd.Parameters.AddWithValue("@t",t);
-				cmd.Parameters.AddWithValue("@s",n);
+				cmd.Parameters.AddWithValue("@t",time);
+				cmd.Parameters.AddWithValue("@s",size);
 				cmd.Parameters.AddWithValue("@buffer",buffer);
 				cmd.ExecuteNonQuery();
 				conn.Close();
@@ -1739,12 +1739,12 @@ namespace ExcelPlus
 				cmd.CommandText = "SELECT id FROM backup WHERE wjm = @stringFullFileName ORDER BY xgsj ASC";
 				read = cmd.ExecuteReader();
 				read.Read();
-				backupAddress=((SQLiteDataReader)read).GetInt32(0);
+				backupAddress=read.GetInt32(0);
 				read.Close();
 				//覆盖最早的数据库记录
 				cmd.CommandText = "UPDATE backup SET xgsj = @t,wjdx =@s,wjl = @buffer WHERE id = @n ";
-				cmd.Parameters.AddWithValue("@t",t);
-				cmd.Parameters.AddWithValue("@s",n);
+				cmd.Parameters.AddWithValue("@t",time);
+				cmd.Parameters.AddWithValue("@s",size);
 				cmd.Parameters.AddWithValue("@buffer",buffer);				
 				cmd.Parameters.AddWithValue("@n",backupAddress);		
 				cmd.ExecuteNonQuery();
@@ -1812,8 +1812,8 @@ namespace ExcelPlus
 		/// 读取分隔符文本文件
 		/// </summary>
 		/// <param name="input">输入字符串</param>
-		/// <param name="array">输出字符串(数组存储)</param>
-		protected internal void ReadTxt(string input,ref  string[ , ] array)
+		/// <param name="cells">输出字符串(数组存储)</param>
+		protected internal void ReadTxt(string input,ref  string[ , ] cells)
 		{
 			if(input.IndexOf('\r') < 0) input = input.Replace('\n','\r');
 			if(input[input.Length-1] != '\r' && input[input.Length-1] != '\n')
@@ -1821,48 +1821,48 @@ namespace ExcelPlus
 						
 			string str;
 			char ch;
-			int row,col,length=0,tabs=0;
-			row = 0;col = 0 ;length = 0;
+			int pos,row,col=0,tabs=0;
+			pos = 0;row = 0 ;col = 0;
 			int j=0;
 			while(input[j]=='\r' || input[j]=='\n')j++;
-			row = j;
-			while(input[row] != '\r' && input[row] != '\n')
+			pos = j;
+			while(input[pos] != '\r' && input[pos] != '\n')
 			{
-				if(input[row]=='\t')length++;
-				row ++;
-			}	length++;
-			row = j;
-			while(row < input.Length)
+				if(input[pos]=='\t')col++;
+				pos ++;
+			}	col++;
+			pos = j;
+			while(pos < input.Length)
 			{
-				if(input[row]=='\r'){col++;tabs=0;}
-				if(input[row]=='\t' && ++tabs >= length) length = tabs+1;//列数取最宽的行
-				row ++;
+				if(input[pos]=='\r'){row++;tabs=0;}
+				if(input[pos]=='\t' && ++tabs >= col) col = tabs+1;//列数取最宽的行
+				pos ++;
 			}
-			array = new string[col,length];
-			row=j;
-			col = 0;
-			length=0;
+			cells = new string[row,col];
+			pos=j;
+			row = 0;
+			col=0;
 			str = null;
-			while(row < input.Length)
+			while(pos < input.Length)
 			{
-				ch = input[row];
+				ch = input[pos];
 				switch (ch) {
 					case '\r':
-						array[col,length]=str;
-						col++;length=0;
+						cells[row,col]=str;
+						row++;col=0;
 						str = null;
 						break;
 					case '\n':
 						break;
 					case '\t':
-						array[col,length]=str;
-						length++;
+						cells[row,col]=str;
+						col++;
 						str = null;
 						break;
 					default:str+=ch;
 						break;
 				}
-				row ++;
+				pos ++;
 			}
 		}
 
@@ -1899,12 +1899,12 @@ namespace ExcelPlus
 		/// <summary>
 		/// 保存文件
 		/// </summary>
-		/// <param name="flag">如果为true，文件另存为文件对话框；如果为false,如果文件已被命名，则不显示另存为文件对话框</param>
-		protected internal bool Save(bool flag){
+		/// <param name="saveAs">如果为true，文件另存为文件对话框；如果为false,如果文件已被命名，则不显示另存为文件对话框</param>
+		protected internal bool Save(bool saveAs){
 
 			EndCurrentEdit();
 
-			if(SaveFile(flag))
+			if(SaveFile(saveAs))
 			{
 				foreach (TabPageGrid tab in TabControl.TabPages) {
 					tab.Grid.opCountSaved =tab.Grid.opCount ;
@@ -2010,9 +2010,9 @@ namespace ExcelPlus
 				((SaveFileDialog)sender).FileOk -= new System.ComponentModel.CancelEventHandler(this.saveFileDialog1_FileOk);
 			}
 		}
-		private bool SaveFile(bool flag)
+		private bool SaveFile(bool saveAs)
 		{
-			if(isNamed == false || flag)
+			if(isNamed == false || saveAs)
 			{
 				form.saveFileDialog1.FileOk += new CancelEventHandler(saveFileDialog1_FileOk);
 				form.saveFileDialog1.FileName = GetFileName(stringFullFileName).Replace(GetFileExtendName("."+stringFullFileName ),"");
@@ -2131,22 +2131,22 @@ namespace ExcelPlus
 			}else form.contextMenuStrip_Main.Enabled = true;
 
 
-			Rectangle selec = new Rectangle(SelectedGrid.Selection.FirstRow,SelectedGrid.Selection.FirstCol,SelectedGrid.Selection.LastRow,SelectedGrid.Selection.LastCol);
-			if(selec.Width-selec.X+2 == SelectedGrid.Rows && selec.Height-selec.Y + 2 == SelectedGrid.Cols)
+			Rectangle selection = new Rectangle(SelectedGrid.Selection.FirstRow,SelectedGrid.Selection.FirstCol,SelectedGrid.Selection.LastRow,SelectedGrid.Selection.LastCol);
+			if(selection.Width-selection.X+2 == SelectedGrid.Rows && selection.Height-selection.Y + 2 == SelectedGrid.Cols)
 			{
 
-				SetContentMenum2(false);
+				SetInsertDeleteEnabled(false);
 
-			}else if(selec.Width-selec.X+2 == SelectedGrid.Rows || selec.Height-selec.Y + 2 == SelectedGrid.Cols)
+			}else if(selection.Width-selection.X+2 == SelectedGrid.Rows || selection.Height-selection.Y + 2 == SelectedGrid.Cols)
 			{
 
-				SetContentMenum2(true);
+				SetInsertDeleteEnabled(true);
 
 			}else {
 
-				SetContentMenum2(false);}
+				SetInsertDeleteEnabled(false);}
 		}
-		private void SetContentMenum2(bool enable)
+		private void SetInsertDeleteEnabled(bool enable)
 		{
 
 			form.插入ToolStripMenuItem.Enabled = enable;

@@ -10,7 +10,7 @@ namespace ExcelPlus
 {
     public class MyTreeView : System.Windows.Forms.TreeView, ICloneable
     {
-        TreeNode node0, node1;
+        TreeNode found, match;
 
         protected internal byte id;
         string text;
@@ -28,9 +28,9 @@ namespace ExcelPlus
                     return node;
                 if (node.Level < level && node.Nodes.Count > 0)
                 {
-                    node0 = GetTreeNode(node, level, text);
-                    if (node0 != null)
-                        return node0;
+                    found = GetTreeNode(node, level, text);
+                    if (found != null)
+                        return found;
                 }
             }
             return null;
@@ -42,14 +42,14 @@ if (node == null)
 return null;
 if (node.Text == text && node.Level == level)
 return node;
-node1 = null;
-foreach(TreeNode node2 in node.Nodes)
+match = null;
+foreach(TreeNode child in node.Nodes)
 {
-node1 = GetTreeNode(node2, level, text);
-if (node1 != null)
+match = GetTreeNode(child, level, text);
+if (match != null)
 break;
 }
-return node1;
+return match;
 }
 
 
@@ -124,7 +124,7 @@ return node1;
     {
         protected internal static int WriteTrees(MyTreeViews trees, System.IO.BinaryWriter br)
         {
-            ArrayList arrList = new ArrayList();
+            ArrayList topNodes = new ArrayList();
             BinaryFormatter bf = new BinaryFormatter();
             SurrogateSelector ss = new SurrogateSelector();
             ss.AddSurrogate(typeof(TreeNode), new StreamingContext(StreamingContextStates.All), new TreeNodeSurrogate());
@@ -137,14 +137,14 @@ return node1;
                     t.TextAttribute = "";
                 br.Write((byte)Math.Min(t.TextAttribute.Length, 255));
                 br.Write(t.TextAttribute.ToCharArray(), 0, Math.Min(t.TextAttribute.Length, 255));
-                arrList.Clear();
+                topNodes.Clear();
                 foreach(TreeNode node in t.Nodes)
                 {
-                    arrList.Add(node);
+                    topNodes.Add(node);
                 }
                 try
                 {
-                    bf.Serialize(br.BaseStream, arrList);
+                    bf.Serialize(br.BaseStream, topNodes);
                 }
                 catch(SerializationException e)
                 {
@@ -161,17 +161,17 @@ return node1;
         {
             BinaryFormatter bf = new BinaryFormatter { Binder = new TreeBinder() };
             MyTreeView t;
-            ArrayList arrList;
-            object trdNode = null;
+            ArrayList topNodes;
+            object deserialized = null;
             for(int i = 0; i < count; i++)
             {
                 t = new MyTreeView();
                 br.BaseStream.Seek(31, SeekOrigin.Current);
                 t.id = br.ReadByte();
-                t.TextAttribute = new string(br.ReadChars((int)br.ReadByte()));
+                t.TextAttribute = new string(br.ReadChars(br.ReadByte()));
                 try
                 {
-                    trdNode = bf.Deserialize(br.BaseStream);
+                    deserialized = bf.Deserialize(br.BaseStream);
                 }
                 catch(SerializationException e)
                 {
@@ -179,8 +179,8 @@ return node1;
                      MessageBoxIcon.Question);
                     return -1;
                 }
-                arrList = trdNode as ArrayList;
-                foreach(TreeNode node in arrList)
+                topNodes = deserialized as ArrayList;
+                foreach(TreeNode node in topNodes)
                 {
                     t.Nodes.Add(node);
                 }

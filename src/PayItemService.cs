@@ -56,10 +56,10 @@ namespace ExcelPlus
         }
         private void ReadKeys()
         {
-            string s;
+            string item;
             string text;
             double key;
-            float f;
+            float price;
             itemPrices.Clear();
             codeItems.Clear();
             // Starts at row 2 because row 1 holds the header line. For a repeated item name only
@@ -67,21 +67,21 @@ namespace ExcelPlus
             // price does not parse can still add its barcode.
             for (int i = 2; i < grid.Rows; i++)
             {
-                s = grid.Cell(i, 1).Text;
-                if (!string.IsNullOrEmpty(s))
+                item = grid.Cell(i, 1).Text;
+                if (!string.IsNullOrEmpty(item))
                 {
-                    if (!itemPrices.ContainsKey(s))
+                    if (!itemPrices.ContainsKey(item))
                     {
                         text = grid.Cell(i, 2).Text;
-                        if (float.TryParse(text, out f))
+                        if (float.TryParse(text, out price))
                         {
-                            itemPrices.Add(s, f);
+                            itemPrices.Add(item, price);
                         }
 
                         text = grid.Cell(i, 3).Text;
                         if (double.TryParse(text, out key) && !codeItems.ContainsKey(key))
                         {
-                            codeItems.Add(key, s);
+                            codeItems.Add(key, item);
                         }
                     }
                 }
@@ -92,15 +92,13 @@ namespace ExcelPlus
         {
             int j = 3;
             double key;
-            double realKey;
-            int Repeat = 0;
+            int matched = 0;
             // Works on a copy so that barcodes matched to an item can be removed, which leaves
             // only the barcodes with no priced item.
-            dics = new Dictionary<double, string>(codeItems.Count);
+            unmatchedCodes = new Dictionary<double, string>(codeItems.Count);
             foreach (double k in codeItems.Keys)
             {
-                realKey = k;
-                dics.Add(realKey, codeItems[realKey]);
+                unmatchedCodes.Add(k, codeItems[k]);
             }
             // Shrinking to 1 first clears old cell contents before resizing.
             grid.Rows = 1;
@@ -108,35 +106,35 @@ namespace ExcelPlus
             // per price, one per barcode and 3 spare rows. Matched barcodes share their item's row
             // and are subtracted below. For example, 5 items and 4 barcodes with 3 matched give 12
             // rows, reduced to 9.
-            grid.Rows = itemPrices.Count + dics.Count + 3;
+            grid.Rows = itemPrices.Count + unmatchedCodes.Count + 3;
 
 
             grid.Cell(1, 1).Text = "支出项目";
             grid.Cell(1, 2).Text = "单价";
             grid.Cell(1, 3).Text = "条码";
-            foreach (string s in itemPrices.Keys)
+            foreach (string item in itemPrices.Keys)
             {
-                grid.Cell(j, 1).Text = s;
-                grid.Cell(j, 2).Text = itemPrices[s].ToString();
-                if (ContainsCodeKey(s, out key))
+                grid.Cell(j, 1).Text = item;
+                grid.Cell(j, 2).Text = itemPrices[item].ToString();
+                if (ContainsCodeKey(item, out key))
                 {
                     grid.Cell(j, 3).Text = key.ToString();
-                    dics.Remove(key);
-                    Repeat++;
+                    unmatchedCodes.Remove(key);
+                    matched++;
                 }
                 j++;
             }
-            foreach (double k in dics.Keys)
+            foreach (double k in unmatchedCodes.Keys)
             {
-                grid.Cell(j, 1).Text = dics[k];
+                grid.Cell(j, 1).Text = unmatchedCodes[k];
                 grid.Cell(j, 3).Text = k.ToString();
                 j++;
             }
 
-            grid.Rows = grid.Rows - Repeat;
+            grid.Rows = grid.Rows - matched;
 
         }
-        Dictionary<double, string> dics;
+        Dictionary<double, string> unmatchedCodes;
 
         /// <summary>
         /// Returns the first barcode whose item name equals s, scanning the unmatched barcodes.
@@ -144,13 +142,11 @@ namespace ExcelPlus
         private bool ContainsCodeKey(string s,out double key)
         {
             key = 0;
-            double realKey;
-            foreach (double k in dics.Keys)
+            foreach (double k in unmatchedCodes.Keys)
             {
-                realKey = k;
-                if (dics[realKey] == s)
+                if (unmatchedCodes[k] == s)
                 {
-                    key = realKey;
+                    key = k;
                     return true;
                 }
             }
@@ -173,7 +169,7 @@ namespace ExcelPlus
             try
             {
                 string str = null;
-                char word;
+                char ch;
                 int rows = 0, cols = 0, maxCols = 0;
                 int i = 0, j;
                 // Leading blank lines are skipped; the first non-blank line sets the column count.
@@ -201,14 +197,14 @@ namespace ExcelPlus
                 }
                 // Index 0 of both dimensions stays unused so cells map to 1-based grid positions.
                 // For "a\tb\r\n", rows = 1 and maxCols = 2, giving a [2,3] array.
-                string[,] ss = new string[rows + 1, maxCols + 1];
+                string[,] cells = new string[rows + 1, maxCols + 1];
                 j = i;
                 rows = 1;
                 cols = 1;
                 while (j < strAll.Length)
                 {
-                    word = strAll[j];
-                    switch (word)
+                    ch = strAll[j];
+                    switch (ch)
                     {
                         // '\n' is ignored and only '\r' ends a row, so CRLF and CR line endings
                         // both parse.
@@ -220,7 +216,7 @@ namespace ExcelPlus
                             {
                                 // Cells past the first line's column count fall outside the array
                                 // and are dropped by this catch.
-                                ss[rows, cols] = str;
+                                cells[rows, cols] = str;
                             }
                             catch (Exception)
                             { }
@@ -232,7 +228,7 @@ namespace ExcelPlus
                         case '\t':
                             try
                             {
-                                ss[rows, cols] = str;
+                                cells[rows, cols] = str;
                             }
                             catch (Exception)
                             { }
@@ -241,7 +237,7 @@ namespace ExcelPlus
                             str = null;
                             continue;
                         default:
-                            str += word;
+                            str += ch;
                             j++;
                             continue;
                     }
@@ -251,24 +247,24 @@ namespace ExcelPlus
                 grid = new Grid();
                 // The grid takes one extra row and column beyond the array, and row 1 holds the
                 // file's first line.
-                grid.Rows = ss.GetLength(0) + 1;
-                grid.Cols = ss.GetLength(1) + 1;
+                grid.Rows = cells.GetLength(0) + 1;
+                grid.Cols = cells.GetLength(1) + 1;
                 try
                 {
-                    for (rows = 1; rows < ss.GetLength(0); rows++)
+                    for (rows = 1; rows < cells.GetLength(0); rows++)
                     {
-                        for (cols = 1; cols < ss.GetLength(1); cols++)
+                        for (cols = 1; cols < cells.GetLength(1); cols++)
                         {
-                            grid.Cell(rows, cols).Text = ss[rows, cols];
+                            grid.Cell(rows, cols).Text = cells[rows, cols];
                         }
                     }
-                    ss = null;
+                    cells = null;
                 }
                 catch (Exception ex)
                 {
                     MessageBox.Show(ex.ToString(), "Excel记账本", MessageBoxButtons.OK,
                                 MessageBoxIcon.Question);
-                    ss = null;
+                    cells = null;
                     return false;
                 }
             }
