@@ -152,7 +152,7 @@ namespace ExcelPlus.Tests
         {
             uint q = Common.GetQuarterOfYear(new DateTime(2024, 5, 10));
             Assert.Equal((2024u << 16) | 2u, q);
-            // the navigation label of MyGrid.2.cs
+            // the navigation label of MyGrid.EditingAndNavigation.cs
             Assert.Equal("2024-2", (q >> 16) + "-" + (ushort)q);
 
             Assert.Equal((2024u << 16) | 1u, Common.GetWeekOfYear(new DateTime(2024, 1, 1)));
