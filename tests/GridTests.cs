@@ -111,7 +111,7 @@ namespace ExcelPlus.Tests
     public class GridEditingTests
     {
         [Fact]
-        public void Job1_EnterTrimsFillsFromBarcodeAndMovesToNextPendingColumn()
+        public void EnterTrimsFillsFromBarcodeAndMovesToNextPendingColumn()
         {
             Ui.RunSta(() =>
             {
@@ -178,7 +178,7 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void Job2_UndoSeveralStepsFromDropDownThenRedo()
+        public void UndoSeveralStepsFromDropDownThenRedo()
         {
             Ui.RunSta(() =>
             {
@@ -206,7 +206,7 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void Job3_CopyPasteAndCutABlockAsTabSeparatedText()
+        public void CopyPasteAndCutABlockAsTabSeparatedText()
         {
             Ui.RunSta(() =>
             {
@@ -233,7 +233,7 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void Job4_InsertAndDeleteWholeColumnsAndRowsKeepColumnNumbers()
+        public void InsertAndDeleteWholeColumnsAndRowsKeepColumnNumbers()
         {
             Ui.RunSta(() =>
             {
@@ -259,7 +259,7 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void Job5_SuggestionListFollowsTypingAndCategoryTreeFillsAncestors()
+        public void SuggestionListFollowsTypingAndCategoryTreeFillsAncestors()
         {
             Ui.RunSta(() =>
             {
@@ -304,7 +304,7 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void Job6_FormulaColumnFollowsItsInputsAndEqualsCellIsEvaluated()
+        public void FormulaColumnFollowsItsInputsAndEqualsCellIsEvaluated()
         {
             Ui.RunSta(() =>
             {
@@ -328,7 +328,7 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void Job13_ExpiredSheetIsLockedAndTypingChangesNothing()
+        public void ExpiredSheetIsLockedAndTypingChangesNothing()
         {
             Ui.RunSta(() =>
             {
@@ -361,7 +361,7 @@ namespace ExcelPlus.Tests
     public class GridViewTests
     {
         [Fact]
-        public void Job7_TotalsRowAndSelectionSum()
+        public void TotalsRowAndSelectionSum()
         {
             Ui.RunSta(() =>
             {
@@ -384,7 +384,7 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void Job8_HighlightEqualValuesThenRemoveHighlight()
+        public void HighlightEqualValuesThenRemoveHighlight()
         {
             Ui.RunSta(() =>
             {
@@ -405,7 +405,7 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void Job9_DateNavigationListsMonthsAndSelectsAPeriod()
+        public void DateNavigationListsMonthsAndSelectsAPeriod()
         {
             Ui.RunSta(() =>
             {
@@ -437,7 +437,7 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void Job10_PagingHeaderSearchDateAndColumnWidth()
+        public void PagingHeaderSearchDateAndColumnWidth()
         {
             Ui.RunSta(() =>
             {
@@ -481,7 +481,7 @@ namespace ExcelPlus.Tests
     public class GridMouseTests
     {
         [Fact]
-        public void Job11_RowLightenThenDragABlockByItsEdgeAndUndoTheDrag()
+        public void RowLightenThenDragABlockByItsEdgeAndUndoTheDrag()
         {
             Ui.RunSta(() =>
             {
@@ -523,7 +523,7 @@ namespace ExcelPlus.Tests
         }
 
         [Fact]
-        public void Job12_DroppedTextIsPastedUnderThePointerAndCanBeUndone()
+        public void DroppedTextIsPastedUnderThePointerAndCanBeUndone()
         {
             Ui.RunSta(() =>
             {
