@@ -69,7 +69,7 @@ namespace ExcelPlus
 			switch(m.Msg)
 			{
 				// ダブルクリックでセルを編集状態にする
-				case 0x203:	// WM_LBUTTONDBLCLK
+				case WindowMessages.WM_LBUTTONDBLCLK:
 					isFocusedCell = true;
 					base.WndProc(ref m);
 					break;

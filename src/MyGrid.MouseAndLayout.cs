@@ -618,7 +618,7 @@ namespace ExcelPlus
                         base.WndProc(ref m);
                     }
                     break;
-                case 515://WM_LBUTTONDBLCLK
+                case WindowMessages.WM_LBUTTONDBLCLK:
                     //在range拖拽状态下屏蔽此消息
                     if (rangeDrag.RangeDragState == MouseEnum.Mouse_Move)
                     {
