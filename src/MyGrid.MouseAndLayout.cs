@@ -1050,7 +1050,7 @@ namespace ExcelPlus
                 this.Column(i).Alignment = (AlignmentEnum)Ins.tempGridInfo.colAligments[i];
                 this.Column(i).Width = Ins.tempGridInfo.colWidths[i] == 0 ? (short)80 : Ins.tempGridInfo.colWidths[i];
             }
-            this.Range(0, 1, 0, this.Cols - 1).Alignment = (AlignmentEnum)10;
+            this.Range(0, 1, 0, this.Cols - 1).Alignment = AlignmentEnum.CenterCenter;
             // SetDigit runs only for the XSS file format.
             if (doc.FileFormatEnum == FileFormatEnum.XSS)
             {
