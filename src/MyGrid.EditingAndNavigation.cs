@@ -176,7 +176,7 @@ namespace ExcelPlus
                     {
                         point = new Point(row, col),
                         strOld = ActiveCell.Text,
-                        strNew = ActiveCell.Text.Substring(0, (int)SelectionStart) + ActiveCell.Text.Substring(SelectionStart + SelectionLength)
+                        strNew = ActiveCell.Text.Substring(0, SelectionStart) + ActiveCell.Text.Substring(SelectionStart + SelectionLength)
                     };
 
                     operate.NewRange = new Range(row, col, row, col);
@@ -188,7 +188,7 @@ namespace ExcelPlus
                     {
                         // When the clipboard cannot be set, the method returns before the cell
                         // text is changed, so the cell keeps its text and nothing is pushed.
-                        System.Windows.Forms.Clipboard.SetText(ActiveCell.Text.Substring((int)SelectionStart, (int)SelectionLength));
+                        System.Windows.Forms.Clipboard.SetText(ActiveCell.Text.Substring(SelectionStart, SelectionLength));
                     }
                     catch (Exception catched)
                     {
@@ -258,7 +258,7 @@ namespace ExcelPlus
             {
                 try
                 {
-                    System.Windows.Forms.Clipboard.SetText(ActiveCell.Text.Substring((int)SelectionStart, (int)SelectionLength));
+                    System.Windows.Forms.Clipboard.SetText(ActiveCell.Text.Substring(SelectionStart, SelectionLength));
                 }
                 catch (Exception catchedEx)
                 {
@@ -322,7 +322,7 @@ namespace ExcelPlus
                     if (this.IsFocusedCell)
                     {
                         operate.arrNew = new string[1, 1];
-                        operate.arrNew[0, 0] = this.ActiveCell.Text.Substring(0, (int)this.SelectionStart) + str + this.ActiveCell.Text.Substring(this.SelectionStart + this.SelectionLength);
+                        operate.arrNew[0, 0] = this.ActiveCell.Text.Substring(0, this.SelectionStart) + str + this.ActiveCell.Text.Substring(this.SelectionStart + this.SelectionLength);
                     }
                     else
                     {
@@ -404,7 +404,7 @@ namespace ExcelPlus
                     {
                         point = new Point(row, col),
                         strOld = ActiveCell.Text,
-                        strNew = ActiveCell.Text.Substring(0, (int)SelectionStart) + ActiveCell.Text.Substring(SelectionStart + SelectionLength)
+                        strNew = ActiveCell.Text.Substring(0, SelectionStart) + ActiveCell.Text.Substring(SelectionStart + SelectionLength)
                     };
                     operate.OldRange = new Range(row, col, row, col);
                     operate.NewRange = new Range(row, col, row, col);

@@ -115,7 +115,7 @@ namespace ExcelPlus
         {
             // The date list is rebuilt before the navigation mode is applied to the given grid,
             // which relies on it.
-            this.PickPosDate((object)0);
+            this.PickPosDate(0);
             this.ChangeNavMode(grid);
         }
 
@@ -514,7 +514,7 @@ namespace ExcelPlus
 
         protected internal void SetBox()
         {
-            this.Controls.Add((Control)this.box);
+            this.Controls.Add(this.box);
             this.box.Visible = false;
         }
 
@@ -999,8 +999,8 @@ namespace ExcelPlus
             }
             // Amount and payout column numbers depend on the shifted columns, so they are
             // refreshed afterwards.
-            this.ResetAmountNum((object)0);
-            this.UpdatePayoutNum((object)0);
+            this.ResetAmountNum(0);
+            this.UpdatePayoutNum(0);
         }
 
         /// <summary>
@@ -1038,7 +1038,7 @@ namespace ExcelPlus
             for (int row = 0; row < rows; ++row)
             {
                 for (int col = 0; col < cols; ++col)
-                    base.Cell(row + firstRow, col + firstCol).Text = (string)null;
+                    base.Cell(row + firstRow, col + firstCol).Text = null;
             }
         }
 

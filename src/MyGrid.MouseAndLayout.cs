@@ -74,7 +74,7 @@ namespace ExcelPlus
                         // The low word is X and the high word is Y. Each is sign-extended through
                         // short, so positions left of or above the client area come out negative
                         // rather than near 65535.
-                        e = new Point((int)(short)(int)m.LParam, (int)(short)((int)m.LParam >> 16));
+                        e = new Point((short)(int)m.LParam, (int)(short)((int)m.LParam >> 16));
                         // The edge band is 2 px either side of the selection border, exclusive at
                         // both ends. Example: a border at p1.X = 100 gives an outer bound of 98
                         // and an inner bound of 102, so only X of 99, 100 or 101 counts as on the
@@ -383,7 +383,7 @@ namespace ExcelPlus
                             // 600 control gives client point (777, 577) before conversion.
                             rangeDrag.X2 = p.X;
                             rangeDrag.Y2 = p.Y;
-                            p = this.PointToScreen(new Point((int)this.Column(0).Width, (int)this.Row(0).Height));
+                            p = this.PointToScreen(new Point(this.Column(0).Width, this.Row(0).Height));
                             rangeDrag.X1 = p.X;
                             rangeDrag.Y1 = p.Y;
 
@@ -552,7 +552,7 @@ namespace ExcelPlus
                             // down, plus a small dot at the centre. Example: a click at (100, 100)
                             // puts the left tip in column 88 and its widest, 10 px bar in column
                             // 92.
-                            e = new Point((int)(short)(int)m.LParam, (int)(short)((int)m.LParam >> 16));
+                            e = new Point((short)(int)m.LParam, (int)(short)((int)m.LParam >> 16));
                             int x = e.X, y = e.Y;
 
                             int r = 1;
