@@ -488,8 +488,7 @@ namespace ExcelPlus
             if (cols.GetColByNum(num) == null || ActiveCell.Row + 1 == Rows) return false;
             if (Ins.isSwitchInput)
             {
-                DataTypeEnum a = cols.GetColByNum(ActiveCell.Col).DataType;
-                if (a == DataTypeEnum.字符串)
+                if (cols.GetColByNum(ActiveCell.Col).DataType == DataTypeEnum.字符串)
                 {
                     // The input language in use on a text column is saved so it can be restored
                     // when the cursor next reaches a text column.

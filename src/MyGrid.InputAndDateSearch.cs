@@ -436,7 +436,6 @@ namespace ExcelPlus
         /// </summary>
         private bool PrecessBox()
         {
-            Position position = new Position(base.ActiveCell.Row, base.ActiveCell.Col);
             if (!this.box.Parent.Equals(this))
                 this.box.Parent = this;
             this.box.Items.Clear();
@@ -457,7 +456,6 @@ namespace ExcelPlus
         /// </summary>
         private bool PrecessBox(List<string> results)
         {
-            Position position = new Position(base.ActiveCell.Row, base.ActiveCell.Col);
             if (!this.box.Parent.Equals(this))
                 this.box.Parent = this;
             this.box.Items.Clear();

@@ -474,8 +474,7 @@ namespace ExcelPlus
                     int index = 0;
                     foreach (Col col in this.cols)
                     {
-                        DataTypeEnum type = col.DataType;
-                        if (type == DataTypeEnum.数值)
+                        if (col.DataType == DataTypeEnum.数值)
                         {
                             cValues.Add(index);
                         }
@@ -655,8 +654,7 @@ namespace ExcelPlus
             {
                 foreach (Col col in this.cols)
                 {
-                    DefinedHeaderEnum header = col.enumHeader;
-                    if (header == DefinedHeaderEnum.Amount)
+                    if (col.enumHeader == DefinedHeaderEnum.Amount)
                     {
                         return col.Num;
                     }
@@ -800,9 +798,7 @@ namespace ExcelPlus
                     }
                     else
                     {
-                        string s = v;
-
-                        AddCacheString(s, c);
+                        AddCacheString(v, c);
 
                         startColMaxValueCount = 0;
 
