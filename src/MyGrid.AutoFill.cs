@@ -808,8 +808,7 @@ namespace ExcelPlus
             if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.StringFormat))
             {
                 outsidedrag = OutSideDragEnum.None;
-                obj = e.Data.GetData(System.Windows.Forms.DataFormats.StringFormat);
-                this.string0 = obj.ToString();
+                this.string0 = e.Data.GetData(System.Windows.Forms.DataFormats.StringFormat).ToString();
                 operate = new Operate();
                 Range range;
                 int i = 0, j = 0;

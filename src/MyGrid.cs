@@ -226,7 +226,6 @@ namespace ExcelPlus
 
         #region 上述中使用到的变量
         string string0;
-        private int z;
         private int ColorUsed = 0; //颜色使用指针
         private BgCol bgcol;
         //恢复菜单栏使用
@@ -280,7 +279,6 @@ namespace ExcelPlus
         #endregion
 
         #region 鼠标下拉时计算方法
-        object obj;
         string str2 = null;
         #endregion 
 
@@ -1080,9 +1078,7 @@ namespace ExcelPlus
             this.ColorUsed += 1;
             if (this.ColorUsed == colors.Length) this.ColorUsed = 0;
 
-            this.z = ColorUsed;
-
-            Color color = this.colors[z];
+            Color color = this.colors[ColorUsed];
 
             this.bgcol.Col = p.Col;
             this.bgcol.Text = this.Cell(p.Row, p.Col).Text;
