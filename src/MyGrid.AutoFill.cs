@@ -420,14 +420,14 @@ namespace ExcelPlus
             doubleResult = Convert.ToDouble(Calculate(
                 TranseformConst(
                 TranseformVariable(col.FormulaId, ActiveCell.Row))));
-            // string0 is a shared field; the result is written only when it already holds a value.
-            if (string0 != null)
+            // textBuffer is a shared field; the result is written only when it already holds a value.
+            if (textBuffer != null)
             {
-                string0 = FormatDigit(doubleResult, col.DecimalDigits, DataTypeEnum.数值).ToString();
+                textBuffer = FormatDigit(doubleResult, col.DecimalDigits, DataTypeEnum.数值).ToString();
                 if (ResultNums == null) ResultNums = new List<int>(3);
                 // Each result column is recorded once in ResultNums.
                 if (!ResultNums.Contains(col.Num)) ResultNums.Add(col.Num);
-                Cell(ActiveCell.Row, col.Num).Text = string0;
+                Cell(ActiveCell.Row, col.Num).Text = textBuffer;
                 RemovePostion(col.Num);
             }
         }
@@ -808,13 +808,13 @@ namespace ExcelPlus
             if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.StringFormat))
             {
                 outsidedrag = OutSideDragEnum.None;
-                this.string0 = e.Data.GetData(System.Windows.Forms.DataFormats.StringFormat).ToString();
+                this.textBuffer = e.Data.GetData(System.Windows.Forms.DataFormats.StringFormat).ToString();
                 operate = new Operate();
                 Range range;
                 int i = 0, j = 0;
                 // The dropped text is parsed into a two-dimensional array that sets the pasted
                 // block's size.
-                doc.ReadTxt(string0, ref operate.arrNew);
+                doc.ReadTxt(textBuffer, ref operate.arrNew);
                 form.toolStripMenuItem_Undo.Enabled = true;
                 form.toolStripSplitButton_undo.Enabled = true;
                 // The block starts at the cell under the mouse: a 3 by 2 array dropped at row 5,

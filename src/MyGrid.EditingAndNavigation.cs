@@ -220,17 +220,17 @@ namespace ExcelPlus
                         // "a\tb\tc\r\n".
                         for (int j = 0; j < range.LastCol - range.FirstCol; j++)
                         {
-                            string0 = Cell(i + range.FirstRow, j + range.FirstCol).Text;
+                            textBuffer = Cell(i + range.FirstRow, j + range.FirstCol).Text;
                             Cell(i + range.FirstRow, j + range.FirstCol).Text = "";
-                            operate.arrOld[i, j] = string0;
-                            stringBuilder.Append(string0 + '\t');
+                            operate.arrOld[i, j] = textBuffer;
+                            stringBuilder.Append(textBuffer + '\t');
                         }
                         for (int j = range.LastCol - range.FirstCol; j < range.LastCol - range.FirstCol + 1; j++)
                         {
-                            string0 = Cell(i + range.FirstRow, j + range.FirstCol).Text;
+                            textBuffer = Cell(i + range.FirstRow, j + range.FirstCol).Text;
                             Cell(i + range.FirstRow, j + range.FirstCol).Text = "";
-                            operate.arrOld[i, j] = string0;
-                            stringBuilder.Append(string0);
+                            operate.arrOld[i, j] = textBuffer;
+                            stringBuilder.Append(textBuffer);
                         }
                         stringBuilder.Append("\r\n");
                     }
@@ -277,13 +277,13 @@ namespace ExcelPlus
                     // As in Cut, every column but the last is followed by a tab.
                     for (int j = 0; j < (range.Height - range.Y); j++)
                     {
-                        string0 = Cell(i + range.X, j + range.Y).Text;
-                        stringBuilder.Append(string0 + '\t');
+                        textBuffer = Cell(i + range.X, j + range.Y).Text;
+                        stringBuilder.Append(textBuffer + '\t');
                     }
                     for (int j = range.Height - range.Y; j < (range.Height - range.Y + 1); j++)
                     {
-                        string0 = Cell(i + range.X, j + range.Y).Text;
-                        stringBuilder.Append(string0);
+                        textBuffer = Cell(i + range.X, j + range.Y).Text;
+                        stringBuilder.Append(textBuffer);
                     }
                     stringBuilder.Append("\r\n");
                 }

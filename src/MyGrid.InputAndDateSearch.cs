@@ -35,11 +35,11 @@ namespace ExcelPlus
                 {
                     return;
                 }
-                string0 = gridA.Cell(row, 1).Text;
+                textBuffer = gridA.Cell(row, 1).Text;
                 // Quarter, month and week rows hold text as "year-number"; the two parts are
                 // packed below as year<<16 plus number, e.g. "2023-5" gives 2023*65536+5 =
                 // 132579333.
-                string[] strs = string0.Split(new char[] { '-' });
+                string[] strs = textBuffer.Split(new char[] { '-' });
                 RowRange rowRange = new RowRange();
                 uint num1;
                 uint num2;
@@ -48,7 +48,7 @@ namespace ExcelPlus
                     case DateUnitEnum.Year:
                         // For a year the cell text is the whole year, so the first of January
                         // stands in for every date of that year in ComparedDate.
-                        this.PosRange(DateUnitEnum.Year, new DateTime(int.Parse(string0), 1, 1), ref rowRange, PosWhenNoneEnum.None, PosRangeEnum.Both);
+                        this.PosRange(DateUnitEnum.Year, new DateTime(int.Parse(textBuffer), 1, 1), ref rowRange, PosWhenNoneEnum.None, PosRangeEnum.Both);
                         break;
                     case DateUnitEnum.Quarter:
                         num1 = uint.Parse(strs[0]);
@@ -122,7 +122,7 @@ namespace ExcelPlus
         /// <summary>
         /// Drops leading spaces and shrinks every run of inner spaces to one; a trailing run leaves
         /// one space. E.g. "  a   b " gives "a b ". Input made only of spaces yields null, not "".
-        /// string0 is reused as the buffer, so its earlier value is lost.
+        /// The shared textBuffer field is reused for the result, so its earlier value is lost.
         /// </summary>
         protected string TrimSpace(string strA)
         {
@@ -132,7 +132,7 @@ namespace ExcelPlus
                 return "";
             int num = 0;
             bool flag1 = false;
-            this.string0 = null;
+            this.textBuffer = null;
             while (num < strA.Length)
             {
                 char ch = strA[num];
@@ -141,17 +141,17 @@ namespace ExcelPlus
                     if (flag1)
                     {
                         flag1 = false;
-                        this.string0 = this.string0 + ' ';
+                        this.textBuffer = this.textBuffer + ' ';
                     }
                 }
                 else
                 {
                     flag1 = true;
-                    this.string0 = this.string0 + strA[num];
+                    this.textBuffer = this.textBuffer + strA[num];
                 }
                 ++num;
             }
-            return this.string0;
+            return this.textBuffer;
         }
 
         /// <summary>
@@ -242,13 +242,13 @@ namespace ExcelPlus
                         // text is read.
                         if (this.box.Visible)
                             this.box.SelectItem();
-                        this.string0 = base.ActiveCell.Text == null ? "" : base.ActiveCell.Text;
+                        this.textBuffer = base.ActiveCell.Text == null ? "" : base.ActiveCell.Text;
                         // Trim runs before TrimSpace, so with both options on, no leading or
                         // trailing space is left.
-                        if (Ins.isTrimSpace) this.string0 = this.string0.Trim();
+                        if (Ins.isTrimSpace) this.textBuffer = this.textBuffer.Trim();
                         if (Ins.isOneInsideSpace)
-                            this.string0 = this.TrimSpace(this.string0);
-                        base.ActiveCell.Text = this.string0;
+                            this.textBuffer = this.TrimSpace(this.textBuffer);
+                        base.ActiveCell.Text = this.textBuffer;
                         if (Ins.isAutoRecording)
                         {
                             Col colByNum = this.cols.GetColByNum(base.ActiveCell.Col);
@@ -553,8 +553,8 @@ namespace ExcelPlus
             {
                 return;
             }
-            this.string0 = base.ActiveCell.Text == null ? "" : base.ActiveCell.Text;
-            if (this.stringOldText == this.string0)
+            this.textBuffer = base.ActiveCell.Text == null ? "" : base.ActiveCell.Text;
+            if (this.stringOldText == this.textBuffer)
             {
                 this.stringOldText = null;
             }
@@ -562,12 +562,12 @@ namespace ExcelPlus
             {
                 // Text starting with "=" is a formula: named constants are replaced, then the rest
                 // is evaluated. A result of null keeps the formula text and records no undo step.
-                if (this.string0.Trim().Length > 0 && this.string0[0] == '=')
+                if (this.textBuffer.Trim().Length > 0 && this.textBuffer[0] == '=')
                 {
-                    this.object0 = this.Calculate(this.TranseformConst(this.string0.Substring(1, this.string0.Length - 1)));
+                    this.object0 = this.Calculate(this.TranseformConst(this.textBuffer.Substring(1, this.textBuffer.Length - 1)));
                     if (this.object0 != null)
                     {
-                        this.string0 = this.object0.ToString();
+                        this.textBuffer = this.object0.ToString();
                         // The result is written with CellChanging detached, so it does not
                         // recalculate or reopen suggestions.
                         this.CellChanging -= new Grid.CellChangingEventHandler(this.grid_CellChanging);
@@ -575,9 +575,9 @@ namespace ExcelPlus
                         // the result.
                         this.PushInput(new Cell(new Point(e.Row, e.Col), this.stringOldText, base.ActiveCell.Text));
                         this.cells = new List<Cell>(1);
-                        this.cells.Add(new Cell(new Point(e.Row, e.Col), base.ActiveCell.Text, this.string0));
+                        this.cells.Add(new Cell(new Point(e.Row, e.Col), base.ActiveCell.Text, this.textBuffer));
                         this.PushAutoInput(this.cells);
-                        base.ActiveCell.Text = this.string0;
+                        base.ActiveCell.Text = this.textBuffer;
                         this.CellChanging += new Grid.CellChangingEventHandler(this.grid_CellChanging);
                         // The old text now equals the result, so the Enter that follows records
                         // nothing new.
@@ -586,7 +586,7 @@ namespace ExcelPlus
                 }
                 else
                 {
-                    this.PushInput(new Cell(new Point(e.Row, e.Col), this.stringOldText, this.string0));
+                    this.PushInput(new Cell(new Point(e.Row, e.Col), this.stringOldText, this.textBuffer));
                     // Columns recalculated during this edit are recorded as one automatic step,
                     // from the values snapshotted on entering the row to the current ones. The
                     // list is then cleared so the next cell starts empty.

@@ -857,7 +857,7 @@ namespace ExcelPlus
                 return null;
             }
             char[] chArray = orginal.ToCharArray();
-            this.string0 = null;
+            this.textBuffer = null;
             this.string1 = null;
             bool flag = false;
             bool flag2 = false;
@@ -887,7 +887,7 @@ namespace ExcelPlus
                             {
                                 return null;
                             }
-                            this.string0 = this.string0 + '"' + this.int0.ToString() + '"';
+                            this.textBuffer = this.textBuffer + '"' + this.int0.ToString() + '"';
                             this.string1 = null;
                         }
                         break;
@@ -896,14 +896,14 @@ namespace ExcelPlus
                     case '（':
                         ch = '(';
                         flag = !flag;
-                        this.string0 = this.string0 + ch;
+                        this.textBuffer = this.textBuffer + ch;
                         break;
 
                     case ')':
                     case '）':
                         ch = ')';
                         flag = !flag;
-                        this.string0 = this.string0 + ch;
+                        this.textBuffer = this.textBuffer + ch;
                         break;
 
                     default:
@@ -913,7 +913,7 @@ namespace ExcelPlus
                         }
                         else
                         {
-                            this.string0 = this.string0 + ch;
+                            this.textBuffer = this.textBuffer + ch;
                         }
                         break;
                 }
@@ -925,8 +925,8 @@ namespace ExcelPlus
 
             // Lowercasing and space removal run after names were swapped for ids, so the lookups
             // saw the names unchanged.
-            this.string0 = this.string0.ToLowerInvariant();
-            return this.string0.Replace(" ", "");
+            this.textBuffer = this.textBuffer.ToLowerInvariant();
+            return this.textBuffer.Replace(" ", "");
         }
 
         /// <summary>
@@ -947,7 +947,7 @@ namespace ExcelPlus
                 return null;
             }
             char[] chArray = orginal.ToCharArray();
-            this.string0 = null;
+            this.textBuffer = null;
             this.string1 = null;
             bool flag = false;
             bool flag2 = false;
@@ -969,7 +969,7 @@ namespace ExcelPlus
                             {
                                 return null;
                             }
-                            this.string0 = this.string0 + '"' + "5" + '"';
+                            this.textBuffer = this.textBuffer + '"' + "5" + '"';
 
                             this.string1 = null;
                         }
@@ -979,14 +979,14 @@ namespace ExcelPlus
                     case '（':
                         ch = '(';
                         flag = !flag;
-                        this.string0 = this.string0 + ch;
+                        this.textBuffer = this.textBuffer + ch;
                         break;
 
                     case ')':
                     case '）':
                         ch = ')';
                         flag = !flag;
-                        this.string0 = this.string0 + ch;
+                        this.textBuffer = this.textBuffer + ch;
                         break;
 
                     default:
@@ -996,7 +996,7 @@ namespace ExcelPlus
                         }
                         else
                         {
-                            this.string0 = this.string0 + ch;
+                            this.textBuffer = this.textBuffer + ch;
                         }
                         break;
                 }
@@ -1006,8 +1006,8 @@ namespace ExcelPlus
                 return null;
             }
 
-            this.string0 = this.string0.ToLowerInvariant();
-            return this.string0.Replace(" ", "");
+            this.textBuffer = this.textBuffer.ToLowerInvariant();
+            return this.textBuffer.Replace(" ", "");
         }
 
         /// <summary>
@@ -1034,7 +1034,7 @@ namespace ExcelPlus
                 else
                 {
                     i = 0;
-                    this.string0 = null;
+                    this.textBuffer = null;
                     this.string1 = null;
                     flag = false;
                     while (i < str2.Length)
@@ -1046,7 +1046,7 @@ namespace ExcelPlus
 
                             if (!flag)
                             {
-                                this.string0 = this.string0 + '"' + base.Cell(0, this.cols.GetColNumById(int.Parse(this.string1))).Text + '"';
+                                this.textBuffer = this.textBuffer + '"' + base.Cell(0, this.cols.GetColNumById(int.Parse(this.string1))).Text + '"';
                                 this.string1 = null;
                             }
                         }
@@ -1056,11 +1056,11 @@ namespace ExcelPlus
                         }
                         else
                         {
-                            this.string0 = this.string0 + str2[i];
+                            this.textBuffer = this.textBuffer + str2[i];
                         }
                         i++;
                     }
-                    testStr = this.string0;
+                    testStr = this.textBuffer;
                 }
             }
             catch
@@ -1086,7 +1086,7 @@ namespace ExcelPlus
             if (str2 == null) return null;//此公式无效
 
             int i = 0;
-            this.string0 = null;
+            this.textBuffer = null;
             this.string1 = null;
             bool flag = false;
             while (i < str2.Length)
@@ -1097,7 +1097,7 @@ namespace ExcelPlus
                     flag = !flag;
                     if (!flag)
                     {
-                        this.string0 += base.Cell(row, this.cols.GetColNumById(int.Parse(this.string1))).Text;
+                        this.textBuffer += base.Cell(row, this.cols.GetColNumById(int.Parse(this.string1))).Text;
                         this.string1 = null;
                     }
                 }
@@ -1107,11 +1107,11 @@ namespace ExcelPlus
                 }
                 else
                 {
-                    this.string0 = this.string0 + str2[i];
+                    this.textBuffer = this.textBuffer + str2[i];
                 }
                 i++;
             }
-            return this.string0;
+            return this.textBuffer;
         }
         
         /// <summary>
@@ -1128,7 +1128,7 @@ namespace ExcelPlus
             int i = 0;
             char ch1;
 
-            this.string0 = null;
+            this.textBuffer = null;
             this.string1 = null;
 
             bool flag = false;
@@ -1148,20 +1148,20 @@ namespace ExcelPlus
                             if (char.IsDigit(ch1) || ch1 == '.') return null;//表头ID后紧接数字或小数点，表达式有误
                         }
 
-                        if (!string.IsNullOrEmpty(this.string0))
+                        if (!string.IsNullOrEmpty(this.textBuffer))
                         {
-                            ch1 = this.string0[this.string0.Length - 1];
+                            ch1 = this.textBuffer[this.textBuffer.Length - 1];
 
                             if (char.IsDigit(ch1) || ch1 == '.') return null;//表头ID前紧接数字或小数点，表达式有误
                             else
                             {
-                                this.string0 += "100";
+                                this.textBuffer += "100";
                                 this.string1 = null;
                             }
                         }
                         else
                         {
-                            this.string0 += "100";
+                            this.textBuffer += "100";
                             this.string1 = null;
                         }
                     }
@@ -1172,11 +1172,11 @@ namespace ExcelPlus
                 }
                 else
                 {
-                    this.string0 = this.string0 + formula[i];
+                    this.textBuffer = this.textBuffer + formula[i];
                 }
                 i++;
             }
-            return this.string0;
+            return this.textBuffer;
         }
 
         /// <summary>
@@ -1191,7 +1191,7 @@ namespace ExcelPlus
             if (formula == null) return null;
 
             int i = 0;
-            this.string0 = null;
+            this.textBuffer = null;
             for (; i < formula.Length; i++)
             {
 
@@ -1214,7 +1214,7 @@ namespace ExcelPlus
                         {
                             if (formula[i] == '.') isFloat = true;
 
-                            this.string0 = this.string0 + formula[i];
+                            this.textBuffer = this.textBuffer + formula[i];
                             i++;
                             
                             // A literal at the very end returns here, since formula[i] would
@@ -1223,26 +1223,26 @@ namespace ExcelPlus
                             {
                                 if (!isFloat)
                                 {
-                                    return this.string0 += ".0";
+                                    return this.textBuffer += ".0";
                                 }
                                 else
                                 {
-                                    return this.string0;
+                                    return this.textBuffer;
                                 }
                             }
                         }
                         if (!isFloat)
                         {
-                            this.string0 += ".0";
+                            this.textBuffer += ".0";
                         }
                         // The character that ended the literal is written here, and continue then
                         // steps past it.
-                        this.string0 = this.string0 + formula[i];
+                        this.textBuffer = this.textBuffer + formula[i];
                         continue;
                 }
-                this.string0 = this.string0 + formula[i];
+                this.textBuffer = this.textBuffer + formula[i];
             }
-            return this.string0;
+            return this.textBuffer;
         }
     }
 }

@@ -225,7 +225,7 @@ namespace ExcelPlus
         #endregion
 
         #region 上述中使用到的变量
-        string string0;
+        string textBuffer;
         private int ColorUsed = 0; //颜色使用指针
         private BgCol bgcol;
         //恢复菜单栏使用
@@ -1070,7 +1070,7 @@ namespace ExcelPlus
                 base.AutoRedraw = true;
                 return;
             }
-            this.string0 = this.Cell(p.Row, p.Col).Text;
+            this.textBuffer = this.Cell(p.Row, p.Col).Text;
             this.bgcol = new BgCol();
 
             // The colour index is advanced before use and wraps to 0 at the array length. The
@@ -1106,7 +1106,7 @@ namespace ExcelPlus
 
                 for (int r = drr.FirstRow; r <= drr.LastRow; r++)
                 {
-                    if (this.Cell(r, p.Col).Text == this.string0)
+                    if (this.Cell(r, p.Col).Text == this.textBuffer)
                     {
                         this.Cell(r, p.Col).BackColor = color;
                         this.bgcol.Rows.Add(r);
@@ -1129,7 +1129,7 @@ namespace ExcelPlus
             {
                 for (int r = drr.FirstRow; r <= drr.LastRow; r++)
                 {
-                    if (this.Cell(r, p.Col).Text == this.string0)
+                    if (this.Cell(r, p.Col).Text == this.textBuffer)
                     {
                         this.Cell(r, p.Col).BackColor = color;
                         this.bgcol.Rows.Add(r);
