@@ -564,10 +564,10 @@ namespace ExcelPlus
                 // is evaluated. A result of null keeps the formula text and records no undo step.
                 if (this.textBuffer.Trim().Length > 0 && this.textBuffer[0] == '=')
                 {
-                    this.object0 = this.Calculate(this.TranseformConst(this.textBuffer.Substring(1, this.textBuffer.Length - 1)));
-                    if (this.object0 != null)
+                    this.formulaResult = this.Calculate(this.TranseformConst(this.textBuffer.Substring(1, this.textBuffer.Length - 1)));
+                    if (this.formulaResult != null)
                     {
-                        this.textBuffer = this.object0.ToString();
+                        this.textBuffer = this.formulaResult.ToString();
                         // The result is written with CellChanging detached, so it does not
                         // recalculate or reopen suggestions.
                         this.CellChanging -= new Grid.CellChangingEventHandler(this.grid_CellChanging);

@@ -858,7 +858,7 @@ namespace ExcelPlus
             }
             char[] chArray = orginal.ToCharArray();
             this.textBuffer = null;
-            this.string1 = null;
+            this.quotedText = null;
             bool flag = false;
             bool flag2 = false;
             for (i = 0; i < chArray.Length; i++)
@@ -882,13 +882,13 @@ namespace ExcelPlus
                             // The trimmed name is swapped for its quoted id, e.g. "Qty" becomes
                             // "7" when that column's id is 7. An unknown name rejects the whole
                             // formula.
-                            this.int0 = this.string1 == null ? -1 : this.GetColIdByName(this.string1.Trim());
+                            this.int0 = this.quotedText == null ? -1 : this.GetColIdByName(this.quotedText.Trim());
                             if (this.int0 == -1)
                             {
                                 return null;
                             }
                             this.textBuffer = this.textBuffer + '"' + this.int0.ToString() + '"';
-                            this.string1 = null;
+                            this.quotedText = null;
                         }
                         break;
 
@@ -909,7 +909,7 @@ namespace ExcelPlus
                     default:
                         if (flag2)
                         {
-                            this.string1 = this.string1 + ch;
+                            this.quotedText = this.quotedText + ch;
                         }
                         else
                         {
@@ -948,7 +948,7 @@ namespace ExcelPlus
             }
             char[] chArray = orginal.ToCharArray();
             this.textBuffer = null;
-            this.string1 = null;
+            this.quotedText = null;
             bool flag = false;
             bool flag2 = false;
             for (i = 0; i < chArray.Length; i++)
@@ -964,14 +964,14 @@ namespace ExcelPlus
                         ch = '"';
                         if (!flag2)
                         {
-                            Col col = this.GetColByName(this.string1);
+                            Col col = this.GetColByName(this.quotedText);
                             if (col == default(Col) || !col.IsNumeric)
                             {
                                 return null;
                             }
                             this.textBuffer = this.textBuffer + '"' + "5" + '"';
 
-                            this.string1 = null;
+                            this.quotedText = null;
                         }
                         break;
 
@@ -992,7 +992,7 @@ namespace ExcelPlus
                     default:
                         if (flag2)
                         {
-                            this.string1 = this.string1 + ch;
+                            this.quotedText = this.quotedText + ch;
                         }
                         else
                         {
@@ -1035,7 +1035,7 @@ namespace ExcelPlus
                 {
                     i = 0;
                     this.textBuffer = null;
-                    this.string1 = null;
+                    this.quotedText = null;
                     flag = false;
                     while (i < str2.Length)
                     {
@@ -1046,13 +1046,13 @@ namespace ExcelPlus
 
                             if (!flag)
                             {
-                                this.textBuffer = this.textBuffer + '"' + base.Cell(0, this.cols.GetColNumById(int.Parse(this.string1))).Text + '"';
-                                this.string1 = null;
+                                this.textBuffer = this.textBuffer + '"' + base.Cell(0, this.cols.GetColNumById(int.Parse(this.quotedText))).Text + '"';
+                                this.quotedText = null;
                             }
                         }
                         else if (flag)
                         {
-                            this.string1 = this.string1 + str2[i];
+                            this.quotedText = this.quotedText + str2[i];
                         }
                         else
                         {
@@ -1087,7 +1087,7 @@ namespace ExcelPlus
 
             int i = 0;
             this.textBuffer = null;
-            this.string1 = null;
+            this.quotedText = null;
             bool flag = false;
             while (i < str2.Length)
             {
@@ -1097,13 +1097,13 @@ namespace ExcelPlus
                     flag = !flag;
                     if (!flag)
                     {
-                        this.textBuffer += base.Cell(row, this.cols.GetColNumById(int.Parse(this.string1))).Text;
-                        this.string1 = null;
+                        this.textBuffer += base.Cell(row, this.cols.GetColNumById(int.Parse(this.quotedText))).Text;
+                        this.quotedText = null;
                     }
                 }
                 else if (flag)
                 {
-                    this.string1 = this.string1 + str2[i];
+                    this.quotedText = this.quotedText + str2[i];
                 }
                 else
                 {
@@ -1129,7 +1129,7 @@ namespace ExcelPlus
             char ch1;
 
             this.textBuffer = null;
-            this.string1 = null;
+            this.quotedText = null;
 
             bool flag = false;
 
@@ -1156,19 +1156,19 @@ namespace ExcelPlus
                             else
                             {
                                 this.textBuffer += "100";
-                                this.string1 = null;
+                                this.quotedText = null;
                             }
                         }
                         else
                         {
                             this.textBuffer += "100";
-                            this.string1 = null;
+                            this.quotedText = null;
                         }
                     }
                 }
                 else if (flag)
                 {
-                    this.string1 = this.string1 + formula[i];
+                    this.quotedText = this.quotedText + formula[i];
                 }
                 else
                 {

@@ -244,11 +244,11 @@ namespace ExcelPlus
         private Cell cell;
         private RowRange SelectedRange;
         private int int0;
-        private string string1;
+        private string quotedText;
 
         public string stringOldText;
 
-        object object0;
+        object formulaResult;
 
         //树形视图
         private MyTreeView tree;
