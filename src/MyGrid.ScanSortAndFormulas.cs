@@ -859,8 +859,8 @@ namespace ExcelPlus
             char[] chArray = orginal.ToCharArray();
             this.textBuffer = null;
             this.quotedText = null;
-            bool flag = false;
-            bool flag2 = false;
+            bool isUnbalanced = false;
+            bool inQuotes = false;
             for (i = 0; i < chArray.Length; i++)
             {
                 char ch = chArray[i];
@@ -872,12 +872,12 @@ namespace ExcelPlus
                     case '"':
                     case '“':
                     case '”':
-                        // flag flips on every quote and every parenthesis. It only checks that
+                        // isUnbalanced flips on every quote and every parenthesis. It only checks that
                         // their total count is even, not that they nest: ("a" fails and )( passes.
-                        flag2 = !flag2;
-                        flag = !flag;
+                        inQuotes = !inQuotes;
+                        isUnbalanced = !isUnbalanced;
                         ch = '"';
-                        if (!flag2)
+                        if (!inQuotes)
                         {
                             // The trimmed name is swapped for its quoted id, e.g. "Qty" becomes
                             // "7" when that column's id is 7. An unknown name rejects the whole
@@ -895,19 +895,19 @@ namespace ExcelPlus
                     case '(':
                     case '（':
                         ch = '(';
-                        flag = !flag;
+                        isUnbalanced = !isUnbalanced;
                         this.textBuffer = this.textBuffer + ch;
                         break;
 
                     case ')':
                     case '）':
                         ch = ')';
-                        flag = !flag;
+                        isUnbalanced = !isUnbalanced;
                         this.textBuffer = this.textBuffer + ch;
                         break;
 
                     default:
-                        if (flag2)
+                        if (inQuotes)
                         {
                             this.quotedText = this.quotedText + ch;
                         }
@@ -918,7 +918,7 @@ namespace ExcelPlus
                         break;
                 }
             }
-            if (flag)
+            if (isUnbalanced)
             {
                 return null;
             }
@@ -949,8 +949,8 @@ namespace ExcelPlus
             char[] chArray = orginal.ToCharArray();
             this.textBuffer = null;
             this.quotedText = null;
-            bool flag = false;
-            bool flag2 = false;
+            bool isUnbalanced = false;
+            bool inQuotes = false;
             for (i = 0; i < chArray.Length; i++)
             {
                 char ch = chArray[i];
@@ -959,10 +959,10 @@ namespace ExcelPlus
                     case '"':
                     case '“':
                     case '”':
-                        flag2 = !flag2;
-                        flag = !flag;
+                        inQuotes = !inQuotes;
+                        isUnbalanced = !isUnbalanced;
                         ch = '"';
-                        if (!flag2)
+                        if (!inQuotes)
                         {
                             Col col = this.GetColByName(this.quotedText);
                             if (col == default(Col) || !col.IsNumeric)
@@ -978,19 +978,19 @@ namespace ExcelPlus
                     case '(':
                     case '（':
                         ch = '(';
-                        flag = !flag;
+                        isUnbalanced = !isUnbalanced;
                         this.textBuffer = this.textBuffer + ch;
                         break;
 
                     case ')':
                     case '）':
                         ch = ')';
-                        flag = !flag;
+                        isUnbalanced = !isUnbalanced;
                         this.textBuffer = this.textBuffer + ch;
                         break;
 
                     default:
-                        if (flag2)
+                        if (inQuotes)
                         {
                             this.quotedText = this.quotedText + ch;
                         }
@@ -1001,7 +1001,7 @@ namespace ExcelPlus
                         break;
                 }
             }
-            if (flag)
+            if (isUnbalanced)
             {
                 return null;
             }
@@ -1017,17 +1017,17 @@ namespace ExcelPlus
         /// <returns>含列名的公式</returns>
         protected internal string TransformToUser(ushort id)
         {
-            string str2;
+            string formula;
             int i;
-            bool flag;
+            bool inQuotes;
             string testStr;
             try
             {
                 // Reverse of TransformToInternal: each quoted id becomes its header text from row
                 // 0, kept in ASCII quotes. Any failure, such as a bad id or a missing formula,
                 // returns null.
-                str2 = formulas.GetElementById(id).Text;
-                if (str2 == null)
+                formula = formulas.GetElementById(id).Text;
+                if (formula == null)
                 {
                     testStr = null;
                 }
@@ -1036,27 +1036,27 @@ namespace ExcelPlus
                     i = 0;
                     this.textBuffer = null;
                     this.quotedText = null;
-                    flag = false;
-                    while (i < str2.Length)
+                    inQuotes = false;
+                    while (i < formula.Length)
                     {
-                        char ch = str2[i];
+                        char ch = formula[i];
                         if (ch == '"')
                         {
-                            flag = !flag;
+                            inQuotes = !inQuotes;
 
-                            if (!flag)
+                            if (!inQuotes)
                             {
                                 this.textBuffer = this.textBuffer + '"' + base.Cell(0, this.cols.GetColNumById(int.Parse(this.quotedText))).Text + '"';
                                 this.quotedText = null;
                             }
                         }
-                        else if (flag)
+                        else if (inQuotes)
                         {
-                            this.quotedText = this.quotedText + str2[i];
+                            this.quotedText = this.quotedText + formula[i];
                         }
                         else
                         {
-                            this.textBuffer = this.textBuffer + str2[i];
+                            this.textBuffer = this.textBuffer + formula[i];
                         }
                         i++;
                     }
@@ -1081,33 +1081,33 @@ namespace ExcelPlus
         {
             // Each quoted id becomes the raw text of that column's cell in row, without quotes.
             // Example: with Qty = 3 in that row, "7"*2 gives 3*2; an empty cell gives *2.
-            string str2 = formulas.GetElementById(id).Text;
+            string formula = formulas.GetElementById(id).Text;
 
-            if (str2 == null) return null;//此公式无效
+            if (formula == null) return null;//此公式无效
 
             int i = 0;
             this.textBuffer = null;
             this.quotedText = null;
-            bool flag = false;
-            while (i < str2.Length)
+            bool inQuotes = false;
+            while (i < formula.Length)
             {
-                char ch = str2[i];
+                char ch = formula[i];
                 if (ch == '"')
                 {
-                    flag = !flag;
-                    if (!flag)
+                    inQuotes = !inQuotes;
+                    if (!inQuotes)
                     {
                         this.textBuffer += base.Cell(row, this.cols.GetColNumById(int.Parse(this.quotedText))).Text;
                         this.quotedText = null;
                     }
                 }
-                else if (flag)
+                else if (inQuotes)
                 {
-                    this.quotedText = this.quotedText + str2[i];
+                    this.quotedText = this.quotedText + formula[i];
                 }
                 else
                 {
-                    this.textBuffer = this.textBuffer + str2[i];
+                    this.textBuffer = this.textBuffer + formula[i];
                 }
                 i++;
             }
@@ -1131,15 +1131,15 @@ namespace ExcelPlus
             this.textBuffer = null;
             this.quotedText = null;
 
-            bool flag = false;
+            bool inQuotes = false;
 
             while (i < formula.Length)
             {
                 char ch0 = formula[i];
                 if (ch0 == '"')
                 {
-                    flag = !flag;
-                    if (!flag)
+                    inQuotes = !inQuotes;
+                    if (!inQuotes)
                     {
                         if (i + 1 < formula.Length)
                         {
@@ -1166,7 +1166,7 @@ namespace ExcelPlus
                         }
                     }
                 }
-                else if (flag)
+                else if (inQuotes)
                 {
                     this.quotedText = this.quotedText + formula[i];
                 }
