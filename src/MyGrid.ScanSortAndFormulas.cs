@@ -506,74 +506,74 @@ namespace ExcelPlus
 
             base.CellChanging -= new FlexCell.Grid.CellChangingEventHandler(grid_CellChanging);
 
-            string[] values;
+            string[] saved;
 
-            Dictionary<int, string[]> values2 = new Dictionary<int, string[]>();
+            Dictionary<int, string[]> savedRows = new Dictionary<int, string[]>();
 
-            int index0 = 0;
+            int count = 0;
 
-            int num0 = selectedRange.Cols;
+            int colCount = selectedRange.Cols;
 
-            int num1 = selectedRange.FirstRow;
+            int row = selectedRange.FirstRow;
 
-            while (index0 < validLength)
+            while (count < validLength)
             {
                 // Same precondition as Convariant: the selection holds at least validLength text
                 // rows.
-                while (Cell(num1, primary).Text.Length == 0)
+                while (Cell(row, primary).Text.Length == 0)
                 {
-                    num1++;
+                    row++;
                 }
 
                 #region 下一行就是要交换的行时
-                if (num1 == indexer[index0])
+                if (row == indexer[count])
                 {
-                    num1 = num1 + 1;
-                    index0 = index0 + 1;
+                    row = row + 1;
+                    count = count + 1;
                     continue;
                 }
                 #endregion
 
                 #region 反色操作
-                if (string.IsNullOrEmpty(Cell(indexer[index0], primary).Tag))
+                if (string.IsNullOrEmpty(Cell(indexer[count], primary).Tag))
                 {
-                    values = new string[num0];
+                    saved = new string[colCount];
 
                     for (int i = selectedRange.FirstCol; i <= selectedRange.LastCol; i++)
                     {
-                        values[i - selectedRange.FirstCol] = Cell(indexer[index0], i).Text;
+                        saved[i - selectedRange.FirstCol] = Cell(indexer[count], i).Text;
                     }
 
-                    values2.Add(indexer[index0], values);
+                    savedRows.Add(indexer[count], saved);
                 }
                 else
                 {
-                    Cell(indexer[index0], primary).Tag = null;
+                    Cell(indexer[count], primary).Tag = null;
                 }
 
-                if (values2.ContainsKey(num1))
+                if (savedRows.ContainsKey(row))
                 {
-                    for (int i = 0; i < num0; i++)
+                    for (int i = 0; i < colCount; i++)
                     {
-                        Cell(indexer[index0], i + selectedRange.FirstCol).Text = values2[num1][i];
+                        Cell(indexer[count], i + selectedRange.FirstCol).Text = savedRows[row][i];
                     }
 
-                    values2.Remove(num1);
+                    savedRows.Remove(row);
                 }
                 else
                 {
                     for (int i = selectedRange.FirstCol; i <= selectedRange.LastCol; i++)
                     {
-                        Cell(indexer[index0], i).Text = Cell(num1, i).Text;
+                        Cell(indexer[count], i).Text = Cell(row, i).Text;
                     }
 
-                    Cell(num1, primary).Tag = "a";
+                    Cell(row, primary).Tag = "a";
                 }
 
                 #endregion
 
-                num1++;
-                index0++;
+                row++;
+                count++;
             }
 
             base.CellChanging += new FlexCell.Grid.CellChangingEventHandler(grid_CellChanging);
