@@ -35,10 +35,10 @@ namespace ExcelPlus
             if (col == null || col.DataType != DataTypeEnum.字符串 || col.TreeId == 0) return 0;
             tree = trees.GetElementById(col.TreeId);
             if (tree == null) return 0;
-            node0 = trees.GetNode(tree, col.TreeLevel, s);
-            if (node0 != null)
+            foundNode = trees.GetNode(tree, col.TreeLevel, s);
+            if (foundNode != null)
             {
-                if (node0.Level == 0) return 0;
+                if (foundNode.Level == 0) return 0;
                 int[] arrayColNums = new int[cols.Count];
                 int[] arrayColLevels = new int[cols.Count];
                 int i1, j;
@@ -77,16 +77,16 @@ namespace ExcelPlus
                     }
                     if (hasSort) break;
                 }
-                strings0 = new string[node0.Level];
-                node1 = node0;
-                for (i1 = 0; i1 < strings0.Length; i1++)
+                ancestorTexts = new string[foundNode.Level];
+                ancestor = foundNode;
+                for (i1 = 0; i1 < ancestorTexts.Length; i1++)
                 {
-                    strings0[i1] = node1.Parent.Text;
+                    ancestorTexts[i1] = ancestor.Parent.Text;
                     // Parent.Text is read before the null check, so a node whose chain runs out
                     // before Level parents throws here; the check only guards the step to the next
                     // parent.
-                    if (node1.Parent == null) break;
-                    node1 = node1.Parent;
+                    if (ancestor.Parent == null) break;
+                    ancestor = ancestor.Parent;
                 }
                 cells = new List<Cell>(1);
                 string cellText;
@@ -99,10 +99,10 @@ namespace ExcelPlus
                         if (cellText == s)
                         {
                             // Each ancestor column gets the ancestor of its own level:
-                            // strings0[k] is the ancestor at level node0.Level - 1 - k.
+                            // ancestorTexts[k] is the ancestor at level foundNode.Level - 1 - k.
                             for (int i2 = 0; i2 < cindex; i2++)
                             {
-                                Cell(i, arrayColNums[i2]).Text = strings0[node0.Level - 1 - arrayColLevels[i2]];
+                                Cell(i, arrayColNums[i2]).Text = ancestorTexts[foundNode.Level - 1 - arrayColLevels[i2]];
                                 // rindex counts cells written, not rows matched, so one matching
                                 // row with three ancestor columns adds 3.
                                 rindex++;
@@ -137,11 +137,11 @@ namespace ExcelPlus
             if (colActive == null || colActive.DataType != DataTypeEnum.字符串 || colActive.TreeId == 0) return 0;
             tree = treeViews.GetElementById(colActive.TreeId);
             if (tree == null) return 0;
-            node0 = treeViews.GetNode(tree, colActive.TreeLevel, ActiveCell.Text);
+            foundNode = treeViews.GetNode(tree, colActive.TreeLevel, ActiveCell.Text);
             //查找相应等级的树节点树值
-            if (node0 != null)
+            if (foundNode != null)
             {
-                if (node0.Level == 0) return 0;
+                if (foundNode.Level == 0) return 0;
                 int[] arrayColNums = new int[cols.Count];
                 int[] arrayColLevels = new int[cols.Count];
                 int i1, j;
@@ -178,22 +178,22 @@ namespace ExcelPlus
                     }
                     if (hasSort) break;
                 }
-                strings0 = new string[node0.Level];
-                node1 = node0;
-                for (i1 = 0; i1 < strings0.Length; i1++)
+                ancestorTexts = new string[foundNode.Level];
+                ancestor = foundNode;
+                for (i1 = 0; i1 < ancestorTexts.Length; i1++)
                 {
                     // The first entry is the direct parent and later entries go upward, so
-                    // strings0[k] is the ancestor at level node0.Level - 1 - k.
-                    strings0[i1] = node1.Parent.Text;
-                    if (node1.Parent == null) break;
-                    node1 = node1.Parent;
+                    // ancestorTexts[k] is the ancestor at level foundNode.Level - 1 - k.
+                    ancestorTexts[i1] = ancestor.Parent.Text;
+                    if (ancestor.Parent == null) break;
+                    ancestor = ancestor.Parent;
                 }
                 cells = new List<Cell>(1);
                 // Each empty ancestor column gets the ancestor of its own level.
                 for (i1 = 0; i1 < cindex; i1++)
                 {
-                    cells.Add(new Cell(new System.Drawing.Point(ActiveCell.Row, arrayColNums[i1]), Cell(ActiveCell.Row, arrayColNums[i1]).Text, strings0[node0.Level - 1 - arrayColLevels[i1]]));
-                    Cell(ActiveCell.Row, arrayColNums[i1]).Text = strings0[node0.Level - 1 - arrayColLevels[i1]];
+                    cells.Add(new Cell(new System.Drawing.Point(ActiveCell.Row, arrayColNums[i1]), Cell(ActiveCell.Row, arrayColNums[i1]).Text, ancestorTexts[foundNode.Level - 1 - arrayColLevels[i1]]));
+                    Cell(ActiveCell.Row, arrayColNums[i1]).Text = ancestorTexts[foundNode.Level - 1 - arrayColLevels[i1]];
 
                     // The filled column is dropped from csCopy so later navigation treats it as
                     // already entered.
@@ -227,11 +227,11 @@ namespace ExcelPlus
             if (colActive == null || colActive.DataType != DataTypeEnum.字符串 || colActive.TreeId == 0) return 0;
             tree = treeViews.GetElementById(colActive.TreeId);
             if (tree == null) return 0;
-            node0 = treeViews.GetNode(tree, colActive.TreeLevel, s);
+            foundNode = treeViews.GetNode(tree, colActive.TreeLevel, s);
             //查找相应等级的树节点树值
-            if (node0 != null)
+            if (foundNode != null)
             {
-                if (node0.Level == 0) return 0;
+                if (foundNode.Level == 0) return 0;
                 int[] arrayColNums = new int[cols.Count];
                 int[] arrayColLevels = new int[cols.Count];
                 int i1, j;
@@ -266,22 +266,22 @@ namespace ExcelPlus
                     }
                     if (hasSort) break;
                 }
-                strings0 = new string[node0.Level];
-                node1 = node0;
-                for (i1 = 0; i1 < strings0.Length; i1++)
+                ancestorTexts = new string[foundNode.Level];
+                ancestor = foundNode;
+                for (i1 = 0; i1 < ancestorTexts.Length; i1++)
                 {
                     // Each step moves one level up the tree: a node at level 3 yields its level 2,
                     // level 1 and level 0 ancestors in that order.
-                    strings0[i1] = node1.Parent.Text;
-                    if (node1.Parent == null) break;
-                    node1 = node1.Parent;
+                    ancestorTexts[i1] = ancestor.Parent.Text;
+                    if (ancestor.Parent == null) break;
+                    ancestor = ancestor.Parent;
                 }
                 cells = new List<Cell>(1);
                 // Each empty ancestor column gets the ancestor of its own level.
                 for (i1 = 0; i1 < cindex; i1++)
                 {
-                    cells.Add(new Cell(new System.Drawing.Point(row, arrayColNums[i1]), Cell(row, arrayColNums[i1]).Text, strings0[node0.Level - 1 - arrayColLevels[i1]]));
-                    Cell(row, arrayColNums[i1]).Text = strings0[node0.Level - 1 - arrayColLevels[i1]];
+                    cells.Add(new Cell(new System.Drawing.Point(row, arrayColNums[i1]), Cell(row, arrayColNums[i1]).Text, ancestorTexts[foundNode.Level - 1 - arrayColLevels[i1]]));
+                    Cell(row, arrayColNums[i1]).Text = ancestorTexts[foundNode.Level - 1 - arrayColLevels[i1]];
 
                     // The filled column is removed from the pending input positions so it is
                     // skipped when moving to the next column.

@@ -252,9 +252,9 @@ namespace ExcelPlus
 
         //树形视图
         private MyTreeView tree;
-        private TreeNode node0;
-        private TreeNode node1;
-        private string[] strings0;
+        private TreeNode foundNode;
+        private TreeNode ancestor;
+        private string[] ancestorTexts;
         private List<int> nNums;
         private List<byte> nLevels;
         private List<byte> nIds;
