@@ -495,27 +495,27 @@ namespace ExcelPlus
                     inputLanguage = System.Windows.Forms.InputLanguage.CurrentInputLanguage;
                 }
             }
-            col0 = GetNextCol(num,false);
+            nextCol = GetNextCol(num,false);
             // With no next column the row is complete: queued new tree values are turned into
             // nodes on the UI thread once this key is handled, then the cursor wraps to the first
             // column of the next row.
-            if (col0 == null)
+            if (nextCol == null)
             {
                 if (nNums != null && nNums.Count > 0)
                 {
                     BeginInvoke(new WaitCallback(CreateNodes),
                         ActiveCell.Row);
                 }
-                col0 = GetNextCol(0,false);
+                nextCol = GetNextCol(0,false);
                 // GetNextCol(0, false) is taken as the first input column; a null result would
                 // throw here before the null check below.
-                SelectCell(ActiveCell.Row + 1, col0.Num);
+                SelectCell(ActiveCell.Row + 1, nextCol.Num);
             }
-            else SelectCell(ActiveCell.Row, col0.Num);
-            if (col0 == null) return true;
+            else SelectCell(ActiveCell.Row, nextCol.Num);
+            if (nextCol == null) return true;
             if (Ins.isSwitchInput)
             {
-                switch (col0.DataType)
+                switch (nextCol.DataType)
                 {
                     case DataTypeEnum.字符串:
                     case DataTypeEnum.None:

@@ -263,7 +263,7 @@ namespace ExcelPlus
         private List<byte> tempLevels;
 
         //识别试图中
-        Col col0;
+        Col nextCol;
         Col[] cols0;
         private List<int> ResultNums;
         private int x;
