@@ -130,26 +130,26 @@ namespace ExcelPlus
                 return null;
             if (strA == "")
                 return "";
-            int num = 0;
-            bool flag1 = false;
+            int index = 0;
+            bool afterText = false;
             this.textBuffer = null;
-            while (num < strA.Length)
+            while (index < strA.Length)
             {
-                char ch = strA[num];
+                char ch = strA[index];
                 if (ch == ' ')
                 {
-                    if (flag1)
+                    if (afterText)
                     {
-                        flag1 = false;
+                        afterText = false;
                         this.textBuffer = this.textBuffer + ' ';
                     }
                 }
                 else
                 {
-                    flag1 = true;
-                    this.textBuffer = this.textBuffer + strA[num];
+                    afterText = true;
+                    this.textBuffer = this.textBuffer + strA[index];
                 }
-                ++num;
+                ++index;
             }
             return this.textBuffer;
         }
@@ -350,20 +350,20 @@ namespace ExcelPlus
                     case Keys.Up:
                         if (this.box.Visible)
                         {
-                            int num = this.box.SelectedIndex;
+                            int index = this.box.SelectedIndex;
                             // Up and Down move the suggestion selection and stop at the first and
                             // last item instead of wrapping.
-                            if (--num < 0) num = 0;
-                            this.box.SelectedIndex = num;
+                            if (--index < 0) index = 0;
+                            this.box.SelectedIndex = index;
                             e.Handled = true;
                         }
                         break;
                     case Keys.Down:
                         if (this.box.Visible)
                         {
-                            int num1 = this.box.SelectedIndex;
-                            if (++num1 > this.box.Items.Count - 1) num1 = this.box.Items.Count - 1;
-                            this.box.SelectedIndex = num1;
+                            int index = this.box.SelectedIndex;
+                            if (++index > this.box.Items.Count - 1) index = this.box.Items.Count - 1;
+                            this.box.SelectedIndex = index;
                             e.Handled = true;
                         }
                         break;
