@@ -74,7 +74,7 @@ namespace ExcelPlus
                         // The low word is X and the high word is Y. Each is sign-extended through
                         // short, so positions left of or above the client area come out negative
                         // rather than near 65535.
-                        e = new Point((short)(int)m.LParam, (int)(short)((int)m.LParam >> 16));
+                        mousePoint = new Point((short)(int)m.LParam, (int)(short)((int)m.LParam >> 16));
                         // The edge band is 2 px either side of the selection border, exclusive at
                         // both ends. Example: a border at p1.X = 100 gives an outer bound of 98
                         // and an inner bound of 102, so only X of 99, 100 or 101 counts as on the
@@ -95,7 +95,7 @@ namespace ExcelPlus
                             p2 = new PointF(rect2.Location.X + rect2.Width - 1, rect2.Location.Y + rect2.Height - 1);
                             int x1 = (int)(p1.X - widthMargin), y1 = (int)(p1.Y - widthMargin);
                             int x2 = (int)(p2.X + widthMargin), y2 = (int)(p2.Y + widthMargin);
-                            int x = e.X, y = e.Y;
+                            int x = mousePoint.X, y = mousePoint.Y;
                             if ((x > x1 && x < x2) && (y > y1 && y < y2))
                             {
                                 x1 = (int)(p1.X + widthMargin); y1 = (int)(p1.Y + widthMargin);
@@ -130,8 +130,8 @@ namespace ExcelPlus
                             rect2 = this.Cell(c2.Row, c2.Col).Bounds;
                             p1 = new PointF(rect1.Location.X - 1, rect1.Location.Y - 1);
                             p2 = new PointF(rect2.Location.X + rect2.Width - 1, rect2.Location.Y + rect2.Height - 1);
-                            if ((e.X > p1.X - widthMargin && e.X < p1.X + widthMargin) ||
-                                (e.X > p2.X - widthMargin && e.X < p2.X + widthMargin))
+                            if ((mousePoint.X > p1.X - widthMargin && mousePoint.X < p1.X + widthMargin) ||
+                                (mousePoint.X > p2.X - widthMargin && mousePoint.X < p2.X + widthMargin))
                             {
                                 rangeDrag.RangeDragState = MouseEnum.Mouse_On;
                                 rangeDrag.DragMethod = DragMethodEnum.DragByCol;
@@ -152,8 +152,8 @@ namespace ExcelPlus
                             rect2 = this.Cell(c2.Row, c2.Col).Bounds;
                             p1 = new PointF(rect1.Location.X - 1, rect1.Location.Y - 1);
                             p2 = new PointF(rect2.Location.X + rect2.Width - 1, rect2.Location.Y + rect2.Height - 1);
-                            if ((e.Y > p1.Y - widthMargin && e.Y < p1.Y + widthMargin) ||
-                                (e.Y > p2.Y - widthMargin && e.Y < p2.Y + widthMargin))
+                            if ((mousePoint.Y > p1.Y - widthMargin && mousePoint.Y < p1.Y + widthMargin) ||
+                                (mousePoint.Y > p2.Y - widthMargin && mousePoint.Y < p2.Y + widthMargin))
                             {
                                 rangeDrag.RangeDragState = MouseEnum.Mouse_On;
                                 rangeDrag.DragMethod = DragMethodEnum.DragByRow;
@@ -175,8 +175,8 @@ namespace ExcelPlus
                             rect2 = this.Cell(c2.Row, c2.Col).Bounds;
                             p1 = new PointF(rect1.Location.X - 1, rect1.Location.Y - 1);
                             p2 = new PointF(rect2.Location.X + rect2.Width - 1, rect2.Location.Y + rect2.Height - 1);
-                            if ((e.X > p1.X - widthMargin && e.X < p2.X + widthMargin && e.Y < p2.Y)
-                                || (e.Y > p2.Y - widthMargin && e.Y < p2.Y + widthMargin && e.X < p2.X))
+                            if ((mousePoint.X > p1.X - widthMargin && mousePoint.X < p2.X + widthMargin && mousePoint.Y < p2.Y)
+                                || (mousePoint.Y > p2.Y - widthMargin && mousePoint.Y < p2.Y + widthMargin && mousePoint.X < p2.X))
                             {
                                 rangeDrag.RangeDragState = MouseEnum.Mouse_On;
                                 rangeDrag.DragMethod = DragMethodEnum.DragByCells;
@@ -195,8 +195,8 @@ namespace ExcelPlus
                             rect2 = this.Cell(c2.Row, c2.Col).Bounds;
                             p1 = new PointF(rect1.Location.X - 1, rect1.Location.Y - 1);
                             p2 = new PointF(rect2.Location.X + rect2.Width - 1, rect2.Location.Y + rect2.Height - 1);
-                            if ((e.Y > p1.Y - widthMargin && e.Y < p2.Y + widthMargin && e.X < p2.X)
-                                || (e.X > p2.X - widthMargin && e.X < p2.X + widthMargin && e.Y > p1.Y))
+                            if ((mousePoint.Y > p1.Y - widthMargin && mousePoint.Y < p2.Y + widthMargin && mousePoint.X < p2.X)
+                                || (mousePoint.X > p2.X - widthMargin && mousePoint.X < p2.X + widthMargin && mousePoint.Y > p1.Y))
                             {
                                 rangeDrag.RangeDragState = MouseEnum.Mouse_On;
                                 rangeDrag.DragMethod = DragMethodEnum.DragByCells;
@@ -215,8 +215,8 @@ namespace ExcelPlus
                             rect2 = this.Cell(c2.Row, c2.Col).Bounds;
                             p1 = new PointF(rect1.Location.X - 1, rect1.Location.Y - 1);
                             p2 = new PointF(rect2.Location.X + rect2.Width - 1, rect2.Location.Y + rect2.Height - 1);
-                            if ((e.Y > p2.Y - widthMargin && e.Y < p2.Y + widthMargin && e.X > p1.X)
-                                || (e.X > p1.X - widthMargin && e.X < p1.X + widthMargin && e.Y < p2.Y))
+                            if ((mousePoint.Y > p2.Y - widthMargin && mousePoint.Y < p2.Y + widthMargin && mousePoint.X > p1.X)
+                                || (mousePoint.X > p1.X - widthMargin && mousePoint.X < p1.X + widthMargin && mousePoint.Y < p2.Y))
                             {
                                 rangeDrag.RangeDragState = MouseEnum.Mouse_On;
                                 rangeDrag.DragMethod = DragMethodEnum.DragByCells;
@@ -235,8 +235,8 @@ namespace ExcelPlus
                             rect2 = this.Cell(c2.Row, c2.Col).Bounds;
                             p1 = new PointF(rect1.Location.X - 1, rect1.Location.Y - 1);
                             p2 = new PointF(rect2.Location.X + rect2.Width - 1, rect2.Location.Y + rect2.Height - 1);
-                            if ((e.Y > p1.Y - widthMargin && e.Y < p2.Y + widthMargin && e.X > p1.X)
-                                || (e.X > p1.X - widthMargin && e.X < p1.X + widthMargin && e.Y > p1.Y))
+                            if ((mousePoint.Y > p1.Y - widthMargin && mousePoint.Y < p2.Y + widthMargin && mousePoint.X > p1.X)
+                                || (mousePoint.X > p1.X - widthMargin && mousePoint.X < p1.X + widthMargin && mousePoint.Y > p1.Y))
                             {
                                 rangeDrag.RangeDragState = MouseEnum.Mouse_On;
                                 rangeDrag.DragMethod = DragMethodEnum.DragByCells;
@@ -256,9 +256,9 @@ namespace ExcelPlus
                             rect2 = this.Cell(c2.Row, c2.Col).Bounds;
                             p1 = new PointF(rect1.Location.X - 1, rect1.Location.Y - 1);
                             p2 = new PointF(rect2.Location.X + rect2.Width - 1, rect2.Location.Y + rect2.Height - 1);
-                            if ((e.X > p1.X && e.X < p2.X && e.Y > p2.Y - widthMargin && e.Y < p2.Y + widthMargin)
-                                || ((e.Y < p2.Y && e.X > p1.X - widthMargin && e.X < p1.X + widthMargin)
-                                    || (e.Y < p2.Y && e.X > p2.X - widthMargin && e.X < p2.X + widthMargin)))
+                            if ((mousePoint.X > p1.X && mousePoint.X < p2.X && mousePoint.Y > p2.Y - widthMargin && mousePoint.Y < p2.Y + widthMargin)
+                                || ((mousePoint.Y < p2.Y && mousePoint.X > p1.X - widthMargin && mousePoint.X < p1.X + widthMargin)
+                                    || (mousePoint.Y < p2.Y && mousePoint.X > p2.X - widthMargin && mousePoint.X < p2.X + widthMargin)))
                             {
                                 rangeDrag.RangeDragState = MouseEnum.Mouse_On;
                                 rangeDrag.DragMethod = DragMethodEnum.DragByCells;
@@ -277,9 +277,9 @@ namespace ExcelPlus
                             rect2 = this.Cell(c2.Row, c2.Col).Bounds;
                             p1 = new PointF(rect1.Location.X - 1, rect1.Location.Y - 1);
                             p2 = new PointF(rect2.Location.X + rect2.Width - 1, rect2.Location.Y + rect2.Height - 1);
-                            if ((e.X > p1.X && e.X < p2.X && e.Y > p1.Y - widthMargin && e.Y < p1.Y + widthMargin)
-                                || ((e.Y > p1.Y && e.X > p1.X - widthMargin && e.X < p1.X + widthMargin)
-                                    || (e.Y > p1.Y && e.X > p2.X - widthMargin && e.X < p2.X + widthMargin)))
+                            if ((mousePoint.X > p1.X && mousePoint.X < p2.X && mousePoint.Y > p1.Y - widthMargin && mousePoint.Y < p1.Y + widthMargin)
+                                || ((mousePoint.Y > p1.Y && mousePoint.X > p1.X - widthMargin && mousePoint.X < p1.X + widthMargin)
+                                    || (mousePoint.Y > p1.Y && mousePoint.X > p2.X - widthMargin && mousePoint.X < p2.X + widthMargin)))
                             {
                                 rangeDrag.RangeDragState = MouseEnum.Mouse_On;
                                 rangeDrag.DragMethod = DragMethodEnum.DragByCells;
@@ -298,9 +298,9 @@ namespace ExcelPlus
                             rect2 = this.Cell(c2.Row, c2.Col).Bounds;
                             p1 = new PointF(rect1.Location.X - 1, rect1.Location.Y - 1);
                             p2 = new PointF(rect2.Location.X + rect2.Width - 1, rect2.Location.Y + rect2.Height - 1);
-                            if ((e.Y > p1.Y && e.Y < p2.Y && e.X > p2.X - widthMargin && e.X < p2.X + widthMargin)
-                                || ((e.X < p2.X && e.Y > p1.Y - widthMargin && e.Y < p1.Y + widthMargin)
-                                    || (e.X < p2.X && e.Y > p2.Y - widthMargin && e.Y < p2.Y + widthMargin)))
+                            if ((mousePoint.Y > p1.Y && mousePoint.Y < p2.Y && mousePoint.X > p2.X - widthMargin && mousePoint.X < p2.X + widthMargin)
+                                || ((mousePoint.X < p2.X && mousePoint.Y > p1.Y - widthMargin && mousePoint.Y < p1.Y + widthMargin)
+                                    || (mousePoint.X < p2.X && mousePoint.Y > p2.Y - widthMargin && mousePoint.Y < p2.Y + widthMargin)))
                             {
                                 rangeDrag.RangeDragState = MouseEnum.Mouse_On;
                                 rangeDrag.DragMethod = DragMethodEnum.DragByCells;
@@ -320,9 +320,9 @@ namespace ExcelPlus
                             rect2 = this.Cell(c2.Row, c2.Col).Bounds;
                             p1 = new PointF(rect1.Location.X - 1, rect1.Location.Y - 1);
                             p2 = new PointF(rect2.Location.X + rect2.Width - 1, rect2.Location.Y + rect2.Height - 1);
-                            if ((e.Y > p1.Y && e.Y < p2.Y && e.X > p1.X - widthMargin && e.X < p1.X + widthMargin)
-                                || ((e.X < p2.X && e.Y > p1.Y - widthMargin && e.Y < p1.Y + widthMargin)
-                                    || (e.X < p2.X && e.Y > p2.Y - widthMargin && e.Y < p2.Y + widthMargin)))
+                            if ((mousePoint.Y > p1.Y && mousePoint.Y < p2.Y && mousePoint.X > p1.X - widthMargin && mousePoint.X < p1.X + widthMargin)
+                                || ((mousePoint.X < p2.X && mousePoint.Y > p1.Y - widthMargin && mousePoint.Y < p1.Y + widthMargin)
+                                    || (mousePoint.X < p2.X && mousePoint.Y > p2.Y - widthMargin && mousePoint.Y < p2.Y + widthMargin)))
                             {
                                 rangeDrag.RangeDragState = MouseEnum.Mouse_On;
                                 rangeDrag.DragMethod = DragMethodEnum.DragByCells;
@@ -342,8 +342,8 @@ namespace ExcelPlus
                         }
                         else
                         {
-                            if (this.IsFocusedCell && (e.X < p2.X - widthMargin && e.X > p1.X + widthMargin)
-                                                && (e.Y < p2.Y - widthMargin && e.Y > p1.Y + widthMargin))
+                            if (this.IsFocusedCell && (mousePoint.X < p2.X - widthMargin && mousePoint.X > p1.X + widthMargin)
+                                                && (mousePoint.Y < p2.Y - widthMargin && mousePoint.Y > p1.Y + widthMargin))
                             {
                                 this.Cursor = Cursors.IBeam;
                             }
@@ -552,8 +552,8 @@ namespace ExcelPlus
                             // down, plus a small dot at the centre. Example: a click at (100, 100)
                             // puts the left tip in column 88 and its widest, 10 px bar in column
                             // 92.
-                            e = new Point((short)(int)m.LParam, (int)(short)((int)m.LParam >> 16));
-                            int x = e.X, y = e.Y;
+                            mousePoint = new Point((short)(int)m.LParam, (int)(short)((int)m.LParam >> 16));
+                            int x = mousePoint.X, y = mousePoint.Y;
 
                             int r = 1;
                             g = this.CreateGraphics();

@@ -356,7 +356,7 @@ namespace ExcelPlus
         private int col_Item;
         private int col_Sum;
         private int col_Type;
-        Point e;
+        Point mousePoint;
 
         #endregion
 
