@@ -60,7 +60,7 @@ namespace ExcelPlus
                         mouse.HWnd = m.HWnd;
                         // The message carries the point in the client coordinates of its window.
                         Control control = Control.FromHandle(m.HWnd);
-                        Point point = new Point((short)(int)m.LParam, (int)(short)((int)m.LParam >> 16));
+                        Point point = new Point((short)(int)m.LParam, (short)((int)m.LParam >> 16));
                         mouse.p = control == null ? Control.MousePosition : control.PointToScreen(point);
                         MouseHookEventHandler handler = MouseIntercepted;
                         if (handler != null)

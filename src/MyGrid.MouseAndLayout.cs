@@ -74,7 +74,7 @@ namespace ExcelPlus
                         // The low word is X and the high word is Y. Each is sign-extended through
                         // short, so positions left of or above the client area come out negative
                         // rather than near 65535.
-                        mousePoint = new Point((short)(int)m.LParam, (int)(short)((int)m.LParam >> 16));
+                        mousePoint = new Point((short)(int)m.LParam, (short)((int)m.LParam >> 16));
                         // The edge band is 2 px either side of the selection border, exclusive at
                         // both ends. Example: a border at p1.X = 100 gives an outer bound of 98
                         // and an inner bound of 102, so only X of 99, 100 or 101 counts as on the
@@ -552,7 +552,7 @@ namespace ExcelPlus
                             // down, plus a small dot at the centre. Example: a click at (100, 100)
                             // puts the left tip in column 88 and its widest, 10 px bar in column
                             // 92.
-                            mousePoint = new Point((short)(int)m.LParam, (int)(short)((int)m.LParam >> 16));
+                            mousePoint = new Point((short)(int)m.LParam, (short)((int)m.LParam >> 16));
                             int x = mousePoint.X, y = mousePoint.Y;
 
                             int r = 1;
