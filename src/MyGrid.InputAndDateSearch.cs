@@ -41,8 +41,8 @@ namespace ExcelPlus
                 // 132579333.
                 string[] strs = textBuffer.Split(new char[] { '-' });
                 RowRange rowRange = new RowRange();
-                uint num1;
-                uint num2;
+                uint year;
+                uint period;
                 switch (enumDatePos)
                 {
                     case DateUnitEnum.Year:
@@ -51,19 +51,19 @@ namespace ExcelPlus
                         this.PosRange(DateUnitEnum.Year, new DateTime(int.Parse(textBuffer), 1, 1), ref rowRange, PosWhenNoneEnum.None, PosRangeEnum.Both);
                         break;
                     case DateUnitEnum.Quarter:
-                        num1 = uint.Parse(strs[0]);
-                        num2 = uint.Parse(strs[1]);
-                        this.PosRange(DateUnitEnum.Quarter, (num1 << 16) + num2, ref rowRange, PosWhenNoneEnum.None, PosRangeEnum.Both);
+                        year = uint.Parse(strs[0]);
+                        period = uint.Parse(strs[1]);
+                        this.PosRange(DateUnitEnum.Quarter, (year << 16) + period, ref rowRange, PosWhenNoneEnum.None, PosRangeEnum.Both);
                         break;
                     case DateUnitEnum.Month:
-                        num1 = uint.Parse(strs[0]);
-                        num2 = uint.Parse(strs[1]);
-                        this.PosRange(DateUnitEnum.Month, (num1 << 16) + num2, ref rowRange, PosWhenNoneEnum.None, PosRangeEnum.Both);
+                        year = uint.Parse(strs[0]);
+                        period = uint.Parse(strs[1]);
+                        this.PosRange(DateUnitEnum.Month, (year << 16) + period, ref rowRange, PosWhenNoneEnum.None, PosRangeEnum.Both);
                         break;
                     case DateUnitEnum.Week:
-                        num1 = uint.Parse(strs[0]);
-                        num2 = uint.Parse(strs[1]);
-                        this.PosRange(DateUnitEnum.Week, (num1 << 16) + num2, ref rowRange, PosWhenNoneEnum.None, PosRangeEnum.Both);
+                        year = uint.Parse(strs[0]);
+                        period = uint.Parse(strs[1]);
+                        this.PosRange(DateUnitEnum.Week, (year << 16) + period, ref rowRange, PosWhenNoneEnum.None, PosRangeEnum.Both);
                         break;
                     case DateUnitEnum.Day:
                         // Day rows are located through listDatePos, which is indexed from zero
@@ -621,9 +621,9 @@ namespace ExcelPlus
                 case DateUnitEnum.Quarter:
                     return Common.GetQuarterOfYear(dt);
                 case DateUnitEnum.Month:
-                    uint num1 = (uint)dt.Year;
-                    uint num2 = (uint)dt.Month;
-                    return (num1 << 16) + num2;
+                    uint year = (uint)dt.Year;
+                    uint month = (uint)dt.Month;
+                    return (year << 16) + month;
                 case DateUnitEnum.Week:
                     return Common.GetWeekOfYear(dt);
                 case DateUnitEnum.Day:
