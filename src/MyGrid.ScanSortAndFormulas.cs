@@ -203,10 +203,10 @@ namespace ExcelPlus
         }
         public void grid_SelChange(object Sender, Grid.SelChangeEventArgs e)
         {
-            double d;
+            double value;
             double result = 0;
-            bool bo = false;
-            string str;
+            bool anyNumber = false;
+            string text;
             int intCount = 0;
             // Only a multi-row selection is summed, and only its first column. Cells that don't
             // parse as double under the current culture are skipped and don't count toward the
@@ -215,17 +215,17 @@ namespace ExcelPlus
             {
                 for (int i = e.FirstRow; i <= e.LastRow; i++)
                 {
-                    str = Cell(i, e.FirstCol).Text;
-                    if (!string.IsNullOrEmpty(str) && double.TryParse(str, out d))
+                    text = Cell(i, e.FirstCol).Text;
+                    if (!string.IsNullOrEmpty(text) && double.TryParse(text, out value))
                     {
-                        bo = true;
-                        result += d;
+                        anyNumber = true;
+                        result += value;
                         intCount++;
                     }
                 }
 
                 // If no cell parsed, the label keeps its previous text.
-                if (bo)
+                if (anyNumber)
                 {
                     form.label_Sum.Text = "求和=" + result.ToString("f1") + "  平均值=" + (result / intCount).ToString("f1");
                 }
@@ -300,7 +300,7 @@ namespace ExcelPlus
 
             // Local counters: the i and j fields are also written on the UI thread.
             int i, j;
-            bool br = false;//标志是否找到
+            bool found = false;//标志是否找到
 
             //持续进行扫描
             while (this.mAutoScanLastDataCell && scanThread == Thread.CurrentThread && Ins.enumExitCode == ExitCodeEnum.NoError)
@@ -308,7 +308,7 @@ namespace ExcelPlus
                 // Rows are scanned bottom-up over columns 1 and up, and the first row with text
                 // wins. Row 0 is included, so a sheet with only headers gives row 0.
                 i = base.Rows;
-                br = false;
+                found = false;
                 while (i > 0 && Ins.enumExitCode == ExitCodeEnum.NoError)
                 {
                     i--;
@@ -318,12 +318,12 @@ namespace ExcelPlus
                         if (Cell(i, j).Text.Length > 0)
                         {
                             lastDataCell.row = i;
-                            br = true;
+                            found = true;
                             break;
                         }
                         j++;
                     }
-                    if (br)
+                    if (found)
                     {
                         break;
                     }
@@ -335,11 +335,11 @@ namespace ExcelPlus
                 j = base.Cols;
 
                 // With no text anywhere, the row is 0.
-                if (!br) lastDataCell.row = 0;
+                if (!found) lastDataCell.row = 0;
 
                 // Columns are scanned right to left over all rows, including the header row and
                 // column 0. With no text at all, the column falls back to 1.
-                br = false;
+                found = false;
                 while (j > 0 && Ins.enumExitCode == ExitCodeEnum.NoError)
                 {
                     j--;
@@ -349,18 +349,18 @@ namespace ExcelPlus
                         if (Cell(i, j).Text.Length > 0)
                         {
                             lastDataCell.col = j;
-                            br = true;
+                            found = true;
                             break;
                         }
                         i++;
                     }
-                    if (br)
+                    if (found)
                     {
                         break;
                     }
                 }
 
-                if (!br) lastDataCell.col = 1;
+                if (!found) lastDataCell.col = 1;
                 #endregion
 
                 // Without a document nothing is reported. The loop idles until one is set and then
@@ -679,20 +679,20 @@ namespace ExcelPlus
             {
                 deg = delegate
                 {
-                    int i0;
-                    i0 = LastDataRow;//最后一个含有数据的行
+                    int row;
+                    row = LastDataRow;//最后一个含有数据的行
                     // Example: LastDataRow 200 and PageRows 30 give TopRow 180, so rows 180 to 209
                     // show, with 9 rows below the data. On small sheets the value drops below 1.
-                    base.TopRow = i0 - PageRows + 10;//将最后一行有数据的行滚动到表格底部，实际是最左上角单元格的行+1大于最后有数据的行-总可视行后10行。
+                    base.TopRow = row - PageRows + 10;//将最后一行有数据的行滚动到表格底部，实际是最左上角单元格的行+1大于最后有数据的行-总可视行后10行。
 
                     if (doc.Extension.ToLower() == ".xss" && isCross && intCrosses.Count > 0)
                     {
                         // Selects the cell just below the last data row in the first listed
                         // column.
-                        i0++;
-                        int i1 = intCrosses[0];
-                        Range(i0, i1, i0, i1).SelectCells();
-                        RemovePostion(i1);
+                        row++;
+                        int col = intCrosses[0];
+                        Range(row, col, row, col).SelectCells();
+                        RemovePostion(col);
                         // Only the first tab's grid takes focus.
                         if (doc.TabControl.TabPages[0].Grid.Equals(this))
                         {
