@@ -730,11 +730,11 @@ namespace ExcelPlus
             if (e.Row < RecordingFirstRow || e.Row + 1 == this.Rows
                 || cols.GetColByNum(this.ActiveCell.Col) == null) return;
             if (this.Locked) return;
-            x = GetNextColNum(this.ActiveCell.Col,false);
-            if (x == -1) return;
+            nextColNum = GetNextColNum(this.ActiveCell.Col,false);
+            if (nextColNum == -1) return;
             // A non-empty next cell means the row is already being filled, so constants and stamps
             // are written only at the start of a new row.
-            if (Cell(ActiveCell.Row, x).Text.Length > 0) return;
+            if (Cell(ActiveCell.Row, nextColNum).Text.Length > 0) return;
             cells = new List<Cell>();
             foreach (Col col in cols)
             {

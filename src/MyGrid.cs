@@ -266,7 +266,7 @@ namespace ExcelPlus
         Col nextCol;
         Col[] cols0;
         private List<int> ResultNums;
-        private int x;
+        private int nextColNum;
         private double doubleResult;
         private string stringFormula;
         private float float0;
@@ -1426,9 +1426,9 @@ namespace ExcelPlus
 
             // The scroll position is saved so that the view does not jump after inserting and
             // reselecting.
-            int t = base.TopRow;
+            int topRow = base.TopRow;
 
-            int n = base.LeftCol;
+            int leftCol = base.LeftCol;
 
             // The CellChanging handler is detached so the insert itself does not raise cell edits.
             // It is re-attached at the end, and must be on every path that leaves this method.
@@ -1481,8 +1481,8 @@ namespace ExcelPlus
             }
 
             this.SelectCells(range2.FirstRow, range2.FirstCol, range2.LastRow, range2.LastCol);
-            base.TopRow = t;
-            base.LeftCol = n;
+            base.TopRow = topRow;
+            base.LeftCol = leftCol;
             base.AutoRedraw = true;
             base.Refresh();
             base.CellChanging += new Grid.CellChangingEventHandler(this.grid_CellChanging);
