@@ -17,7 +17,7 @@ namespace ExcelPlus
             // Width is the larger of the header width and a trimmed mean of the data widths.
             // Example: header 48, cells 40, 50, 60, 70; dropping 40 and 70 leaves a mean of 55, so
             // the width is 56.
-            float f0, f1, f2, f3;
+            float measured, sum, width;
 
             List<float> list = new List<float>();
 
@@ -25,7 +25,7 @@ namespace ExcelPlus
             {
                 //第0行的文本为表头
                 SizeF size = g.MeasureString(Cell(0, col).Text + "MMMM", Ins.fontHeader);//计算表头字符串的虽然宽度
-                f0 = size.Width;
+                measured = size.Width;
                 // Only rows 1 to 29 are sampled, and empty cells are skipped, so a sparse column
                 // can yield few or no samples.
                 for (int i = 1; i < 30; i++)//测量前30 行的数据宽度
@@ -34,31 +34,30 @@ namespace ExcelPlus
                     {
                         // Content text is padded with one trailing M; the header text above is
                         // padded with four.
-                        f3 = g.MeasureString(Cell(i, col).Text + "M", Ins.fontContent).Width;
-                        list.Add(f3);//将宽度加入集合
+                        width = g.MeasureString(Cell(i, col).Text + "M", Ins.fontContent).Width;
+                        list.Add(width);//将宽度加入集合
                     }
                 }
 
                 //去掉最大值和最小值，再求平均值
-                f3 = f0;
+                width = measured;
                 // With three or fewer samples, only the header width counts.
                 if (list.Count > 3)
                 {
                     list.Sort();//按大小排序
                     list.RemoveAt(0);
                     list.RemoveAt(list.Count - 1);
-                    f2 = 0f;
+                    sum = 0f;
                     foreach (float f in list)
                     {
-                        f1 = f;
-                        f2 = f2 + f1;
+                        sum = sum + f;
                     }
-                    f0 = f2 / list.Count;//求平均值
-                    f3 = f0 > f3 ? f0 : f3;
+                    measured = sum / list.Count;//求平均值
+                    width = measured > width ? measured : width;
                 }
 
                 // The 1 is added before the truncating cast, so 55.7 becomes 56, not 55.
-                Column(col).Width = (short)(f3 + 1);
+                Column(col).Width = (short)(width + 1);
             }
         }
 
