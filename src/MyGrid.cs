@@ -922,8 +922,6 @@ namespace ExcelPlus
                 t = max;
             }
 
-            string vv = dicKeywords[col][t];
-
             s = Common.GetSpellCode(s);
 
             // This walks outward from t in both directions and stops at the first entry whose
