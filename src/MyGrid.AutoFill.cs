@@ -632,25 +632,25 @@ namespace ExcelPlus
         }
         protected internal void GetDatePosIndex(out List<int> listDates, out List<int> listNums)
         {
-            int inc;
+            int dateCol;
             // The date column is used first and the date-time column only when no date column is
             // set; with neither, both outputs are null.
-            if (hRecordDate != -1) inc = hRecordDate;
-            else if (hRecordDateTime != -1) inc = hRecordDateTime;
+            if (hRecordDate != -1) dateCol = hRecordDate;
+            else if (hRecordDateTime != -1) dateCol = hRecordDateTime;
             else
             {
                 listDates = null;
                 listNums = null;
                 return;
             }
-            RowRange rr = new RowRange(rStart, rEnd);
-            int count = rr.LastRow - rr.FirstRow + 1;
+            RowRange rowRange = new RowRange(rStart, rEnd);
+            int count = rowRange.LastRow - rowRange.FirstRow + 1;
             listDates = new List<int>(count);
             listNums = new List<int>(count);
             string s;
-            for (int i = rr.FirstRow; i <= rr.LastRow; i++)
+            for (int i = rowRange.FirstRow; i <= rowRange.LastRow; i++)
             {
-                s = Cell(i, inc).Text;
+                s = Cell(i, dateCol).Text;
                 if (s.Length > 0)
                 {
                     // DateTime.Parse throws on text that is not a date; the date is stored as a

@@ -1094,15 +1094,15 @@ namespace ExcelPlus
 
             // Only rows inside the selected row range are compared. Matching is exact text
             // equality with the clicked cell.
-            RowRange drr = this.SelectedRowRange;//修改为行区域的返回
+            RowRange rowRange = this.SelectedRowRange;//修改为行区域的返回
 
             int hSumCol = this.hSum;
             if (hSumCol != -1)
             {
 
-                double dam = 0; double result1 = 0f;
+                double amount = 0; double subtotal = 0f;
 
-                for (int r = drr.FirstRow; r <= drr.LastRow; r++)
+                for (int r = rowRange.FirstRow; r <= rowRange.LastRow; r++)
                 {
                     if (this.Cell(r, p.Col).Text == this.textBuffer)
                     {
@@ -1110,22 +1110,22 @@ namespace ExcelPlus
                         this.bgcol.Rows.Add(r);
                         // Only matched rows add to the subtotal, and amount cells that do not
                         // parse as a number are skipped. The subtotal is shown with two decimals.
-                        if (Double.TryParse(this.Cell(r, hSumCol).Text, out dam))
+                        if (Double.TryParse(this.Cell(r, hSumCol).Text, out amount))
                         {
-                            result1 = result1 + dam;
+                            subtotal = subtotal + amount;
                         }
                     }
                 }
                 base.AutoRedraw = true;
                 base.Refresh();
                 frmMain.label_Common.Text = this.bgcol.Rows.Count.ToString() + " 项";
-                form.label_Sum.Text = "金额小计：" + result1.ToString("f2");
+                form.label_Sum.Text = "金额小计：" + subtotal.ToString("f2");
 
                 this.bgCols.Add(bgcol);
             }
             else
             {
-                for (int r = drr.FirstRow; r <= drr.LastRow; r++)
+                for (int r = rowRange.FirstRow; r <= rowRange.LastRow; r++)
                 {
                     if (this.Cell(r, p.Col).Text == this.textBuffer)
                     {
