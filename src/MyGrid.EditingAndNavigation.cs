@@ -736,15 +736,15 @@ namespace ExcelPlus
             // other dates is added again. The starting value is default(DateTime), so a date with
             // that same day is never added.
             DateTime pickedDateTime = new DateTime();
-            DateTime dtemp;
+            DateTime date;
             for (int i = rowRange.FirstRow; i <= rowRange.LastRow; i++)
             {
-                if (DateTime.TryParse(Cell(i, dateCol).Text, out dtemp))
+                if (DateTime.TryParse(Cell(i, dateCol).Text, out date))
                 {
-                    if( pickedDateTime.Date != dtemp.Date)
+                    if( pickedDateTime.Date != date.Date)
                     {
-                        listDatePos.Add(dtemp);
-                        pickedDateTime = dtemp;
+                        listDatePos.Add(date);
+                        pickedDateTime = date;
                     }                            
                 }
             }
