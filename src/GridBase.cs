@@ -253,9 +253,9 @@ namespace ExcelPlus
 		{
 			// The row-number column fits the digit count of the bottom visible row, at least 3.
 			// With a 9 pt font and bottom row 12345 it is 5 * (9 - 3) + (9 >> 2) = 32.
-			int _len = BottomRow.ToString().Length;
-			_len = (_len < 3) ? 3 : _len;
-			Column(0).Width = Convert.ToInt16(_len * (DefaultFont.SizeInPoints - 3) + ((int)DefaultFont.SizeInPoints >> 2));
+			int digits = BottomRow.ToString().Length;
+			digits = (digits < 3) ? 3 : digits;
+			Column(0).Width = Convert.ToInt16(digits * (DefaultFont.SizeInPoints - 3) + ((int)DefaultFont.SizeInPoints >> 2));
 		}
 
 		/// <summary>
