@@ -225,8 +225,7 @@ namespace ExcelPlus
         #endregion
 
         #region 上述中使用到的变量
-        string string0;
-        private int z;
+        string textBuffer;
         private int ColorUsed = 0; //颜色使用指针
         private BgCol bgcol;
         //恢复菜单栏使用
@@ -245,17 +244,17 @@ namespace ExcelPlus
         private Cell cell;
         private RowRange SelectedRange;
         private int int0;
-        private string string1;
+        private string quotedText;
 
         public string stringOldText;
 
-        object object0;
+        object formulaResult;
 
         //树形视图
         private MyTreeView tree;
-        private TreeNode node0;
-        private TreeNode node1;
-        private string[] strings0;
+        private TreeNode foundNode;
+        private TreeNode ancestor;
+        private string[] ancestorTexts;
         private List<int> nNums;
         private List<byte> nLevels;
         private List<byte> nIds;
@@ -264,10 +263,10 @@ namespace ExcelPlus
         private List<byte> tempLevels;
 
         //识别试图中
-        Col col0;
+        Col nextCol;
         Col[] cols0;
         private List<int> ResultNums;
-        private int x;
+        private int nextColNum;
         private double doubleResult;
         private string stringFormula;
         private float float0;
@@ -280,7 +279,6 @@ namespace ExcelPlus
         #endregion
 
         #region 鼠标下拉时计算方法
-        object obj;
         string str2 = null;
         #endregion 
 
@@ -358,7 +356,7 @@ namespace ExcelPlus
         private int col_Item;
         private int col_Sum;
         private int col_Type;
-        Point e;
+        Point mousePoint;
 
         #endregion
 
@@ -474,8 +472,7 @@ namespace ExcelPlus
                     int index = 0;
                     foreach (Col col in this.cols)
                     {
-                        DataTypeEnum type = col.DataType;
-                        if (type == DataTypeEnum.数值)
+                        if (col.DataType == DataTypeEnum.数值)
                         {
                             cValues.Add(index);
                         }
@@ -655,8 +652,7 @@ namespace ExcelPlus
             {
                 foreach (Col col in this.cols)
                 {
-                    DefinedHeaderEnum header = col.enumHeader;
-                    if (header == DefinedHeaderEnum.Amount)
+                    if (col.enumHeader == DefinedHeaderEnum.Amount)
                     {
                         return col.Num;
                     }
@@ -800,9 +796,7 @@ namespace ExcelPlus
                     }
                     else
                     {
-                        string s = v;
-
-                        AddCacheString(s, c);
+                        AddCacheString(v, c);
 
                         startColMaxValueCount = 0;
 
@@ -927,8 +921,6 @@ namespace ExcelPlus
             {
                 t = max;
             }
-
-            string vv = dicKeywords[col][t];
 
             s = Common.GetSpellCode(s);
 
@@ -1076,7 +1068,7 @@ namespace ExcelPlus
                 base.AutoRedraw = true;
                 return;
             }
-            this.string0 = this.Cell(p.Row, p.Col).Text;
+            this.textBuffer = this.Cell(p.Row, p.Col).Text;
             this.bgcol = new BgCol();
 
             // The colour index is advanced before use and wraps to 0 at the array length. The
@@ -1084,9 +1076,7 @@ namespace ExcelPlus
             this.ColorUsed += 1;
             if (this.ColorUsed == colors.Length) this.ColorUsed = 0;
 
-            this.z = ColorUsed;
-
-            Color color = this.colors[z];
+            Color color = this.colors[ColorUsed];
 
             this.bgcol.Col = p.Col;
             this.bgcol.Text = this.Cell(p.Row, p.Col).Text;
@@ -1104,40 +1094,40 @@ namespace ExcelPlus
 
             // Only rows inside the selected row range are compared. Matching is exact text
             // equality with the clicked cell.
-            RowRange drr = this.SelectedRowRange;//修改为行区域的返回
+            RowRange rowRange = this.SelectedRowRange;//修改为行区域的返回
 
             int hSumCol = this.hSum;
             if (hSumCol != -1)
             {
 
-                double dam = 0; double result1 = 0f;
+                double amount = 0; double subtotal = 0f;
 
-                for (int r = drr.FirstRow; r <= drr.LastRow; r++)
+                for (int r = rowRange.FirstRow; r <= rowRange.LastRow; r++)
                 {
-                    if (this.Cell(r, p.Col).Text == this.string0)
+                    if (this.Cell(r, p.Col).Text == this.textBuffer)
                     {
                         this.Cell(r, p.Col).BackColor = color;
                         this.bgcol.Rows.Add(r);
                         // Only matched rows add to the subtotal, and amount cells that do not
                         // parse as a number are skipped. The subtotal is shown with two decimals.
-                        if (Double.TryParse(this.Cell(r, hSumCol).Text, out dam))
+                        if (Double.TryParse(this.Cell(r, hSumCol).Text, out amount))
                         {
-                            result1 = result1 + dam;
+                            subtotal = subtotal + amount;
                         }
                     }
                 }
                 base.AutoRedraw = true;
                 base.Refresh();
                 frmMain.label_Common.Text = this.bgcol.Rows.Count.ToString() + " 项";
-                form.label_Sum.Text = "金额小计：" + result1.ToString("f2");
+                form.label_Sum.Text = "金额小计：" + subtotal.ToString("f2");
 
                 this.bgCols.Add(bgcol);
             }
             else
             {
-                for (int r = drr.FirstRow; r <= drr.LastRow; r++)
+                for (int r = rowRange.FirstRow; r <= rowRange.LastRow; r++)
                 {
-                    if (this.Cell(r, p.Col).Text == this.string0)
+                    if (this.Cell(r, p.Col).Text == this.textBuffer)
                     {
                         this.Cell(r, p.Col).BackColor = color;
                         this.bgcol.Rows.Add(r);
@@ -1434,9 +1424,9 @@ namespace ExcelPlus
 
             // The scroll position is saved so that the view does not jump after inserting and
             // reselecting.
-            int t = base.TopRow;
+            int topRow = base.TopRow;
 
-            int n = base.LeftCol;
+            int leftCol = base.LeftCol;
 
             // The CellChanging handler is detached so the insert itself does not raise cell edits.
             // It is re-attached at the end, and must be on every path that leaves this method.
@@ -1489,8 +1479,8 @@ namespace ExcelPlus
             }
 
             this.SelectCells(range2.FirstRow, range2.FirstCol, range2.LastRow, range2.LastCol);
-            base.TopRow = t;
-            base.LeftCol = n;
+            base.TopRow = topRow;
+            base.LeftCol = leftCol;
             base.AutoRedraw = true;
             base.Refresh();
             base.CellChanging += new Grid.CellChangingEventHandler(this.grid_CellChanging);

@@ -35,35 +35,35 @@ namespace ExcelPlus
                 {
                     return;
                 }
-                string0 = gridA.Cell(row, 1).Text;
+                textBuffer = gridA.Cell(row, 1).Text;
                 // Quarter, month and week rows hold text as "year-number"; the two parts are
                 // packed below as year<<16 plus number, e.g. "2023-5" gives 2023*65536+5 =
                 // 132579333.
-                string[] strs = string0.Split(new char[] { '-' });
+                string[] strs = textBuffer.Split(new char[] { '-' });
                 RowRange rowRange = new RowRange();
-                uint num1;
-                uint num2;
+                uint year;
+                uint period;
                 switch (enumDatePos)
                 {
                     case DateUnitEnum.Year:
                         // For a year the cell text is the whole year, so the first of January
                         // stands in for every date of that year in ComparedDate.
-                        this.PosRange(DateUnitEnum.Year, new DateTime(int.Parse(string0), 1, 1), ref rowRange, PosWhenNoneEnum.None, PosRangeEnum.Both);
+                        this.PosRange(DateUnitEnum.Year, new DateTime(int.Parse(textBuffer), 1, 1), ref rowRange, PosWhenNoneEnum.None, PosRangeEnum.Both);
                         break;
                     case DateUnitEnum.Quarter:
-                        num1 = uint.Parse(strs[0]);
-                        num2 = uint.Parse(strs[1]);
-                        this.PosRange(DateUnitEnum.Quarter, (num1 << 16) + num2, ref rowRange, PosWhenNoneEnum.None, PosRangeEnum.Both);
+                        year = uint.Parse(strs[0]);
+                        period = uint.Parse(strs[1]);
+                        this.PosRange(DateUnitEnum.Quarter, (year << 16) + period, ref rowRange, PosWhenNoneEnum.None, PosRangeEnum.Both);
                         break;
                     case DateUnitEnum.Month:
-                        num1 = uint.Parse(strs[0]);
-                        num2 = uint.Parse(strs[1]);
-                        this.PosRange(DateUnitEnum.Month, (num1 << 16) + num2, ref rowRange, PosWhenNoneEnum.None, PosRangeEnum.Both);
+                        year = uint.Parse(strs[0]);
+                        period = uint.Parse(strs[1]);
+                        this.PosRange(DateUnitEnum.Month, (year << 16) + period, ref rowRange, PosWhenNoneEnum.None, PosRangeEnum.Both);
                         break;
                     case DateUnitEnum.Week:
-                        num1 = uint.Parse(strs[0]);
-                        num2 = uint.Parse(strs[1]);
-                        this.PosRange(DateUnitEnum.Week, (num1 << 16) + num2, ref rowRange, PosWhenNoneEnum.None, PosRangeEnum.Both);
+                        year = uint.Parse(strs[0]);
+                        period = uint.Parse(strs[1]);
+                        this.PosRange(DateUnitEnum.Week, (year << 16) + period, ref rowRange, PosWhenNoneEnum.None, PosRangeEnum.Both);
                         break;
                     case DateUnitEnum.Day:
                         // Day rows are located through listDatePos, which is indexed from zero
@@ -115,14 +115,14 @@ namespace ExcelPlus
         {
             // The date list is rebuilt before the navigation mode is applied to the given grid,
             // which relies on it.
-            this.PickPosDate((object)0);
+            this.PickPosDate(0);
             this.ChangeNavMode(grid);
         }
 
         /// <summary>
         /// Drops leading spaces and shrinks every run of inner spaces to one; a trailing run leaves
         /// one space. E.g. "  a   b " gives "a b ". Input made only of spaces yields null, not "".
-        /// string0 is reused as the buffer, so its earlier value is lost.
+        /// The shared textBuffer field is reused for the result, so its earlier value is lost.
         /// </summary>
         protected string TrimSpace(string strA)
         {
@@ -130,28 +130,28 @@ namespace ExcelPlus
                 return null;
             if (strA == "")
                 return "";
-            int num = 0;
-            bool flag1 = false;
-            this.string0 = null;
-            while (num < strA.Length)
+            int index = 0;
+            bool afterText = false;
+            this.textBuffer = null;
+            while (index < strA.Length)
             {
-                char ch = strA[num];
+                char ch = strA[index];
                 if (ch == ' ')
                 {
-                    if (flag1)
+                    if (afterText)
                     {
-                        flag1 = false;
-                        this.string0 = this.string0 + ' ';
+                        afterText = false;
+                        this.textBuffer = this.textBuffer + ' ';
                     }
                 }
                 else
                 {
-                    flag1 = true;
-                    this.string0 = this.string0 + strA[num];
+                    afterText = true;
+                    this.textBuffer = this.textBuffer + strA[index];
                 }
-                ++num;
+                ++index;
             }
-            return this.string0;
+            return this.textBuffer;
         }
 
         /// <summary>
@@ -242,13 +242,13 @@ namespace ExcelPlus
                         // text is read.
                         if (this.box.Visible)
                             this.box.SelectItem();
-                        this.string0 = base.ActiveCell.Text == null ? "" : base.ActiveCell.Text;
+                        this.textBuffer = base.ActiveCell.Text == null ? "" : base.ActiveCell.Text;
                         // Trim runs before TrimSpace, so with both options on, no leading or
                         // trailing space is left.
-                        if (Ins.isTrimSpace) this.string0 = this.string0.Trim();
+                        if (Ins.isTrimSpace) this.textBuffer = this.textBuffer.Trim();
                         if (Ins.isOneInsideSpace)
-                            this.string0 = this.TrimSpace(this.string0);
-                        base.ActiveCell.Text = this.string0;
+                            this.textBuffer = this.TrimSpace(this.textBuffer);
+                        base.ActiveCell.Text = this.textBuffer;
                         if (Ins.isAutoRecording)
                         {
                             Col colByNum = this.cols.GetColByNum(base.ActiveCell.Col);
@@ -350,20 +350,20 @@ namespace ExcelPlus
                     case Keys.Up:
                         if (this.box.Visible)
                         {
-                            int num = this.box.SelectedIndex;
+                            int index = this.box.SelectedIndex;
                             // Up and Down move the suggestion selection and stop at the first and
                             // last item instead of wrapping.
-                            if (--num < 0) num = 0;
-                            this.box.SelectedIndex = num;
+                            if (--index < 0) index = 0;
+                            this.box.SelectedIndex = index;
                             e.Handled = true;
                         }
                         break;
                     case Keys.Down:
                         if (this.box.Visible)
                         {
-                            int num1 = this.box.SelectedIndex;
-                            if (++num1 > this.box.Items.Count - 1) num1 = this.box.Items.Count - 1;
-                            this.box.SelectedIndex = num1;
+                            int index = this.box.SelectedIndex;
+                            if (++index > this.box.Items.Count - 1) index = this.box.Items.Count - 1;
+                            this.box.SelectedIndex = index;
                             e.Handled = true;
                         }
                         break;
@@ -436,7 +436,6 @@ namespace ExcelPlus
         /// </summary>
         private bool PrecessBox()
         {
-            Position position = new Position(base.ActiveCell.Row, base.ActiveCell.Col);
             if (!this.box.Parent.Equals(this))
                 this.box.Parent = this;
             this.box.Items.Clear();
@@ -457,7 +456,6 @@ namespace ExcelPlus
         /// </summary>
         private bool PrecessBox(List<string> results)
         {
-            Position position = new Position(base.ActiveCell.Row, base.ActiveCell.Col);
             if (!this.box.Parent.Equals(this))
                 this.box.Parent = this;
             this.box.Items.Clear();
@@ -514,7 +512,7 @@ namespace ExcelPlus
 
         protected internal void SetBox()
         {
-            this.Controls.Add((Control)this.box);
+            this.Controls.Add(this.box);
             this.box.Visible = false;
         }
 
@@ -555,8 +553,8 @@ namespace ExcelPlus
             {
                 return;
             }
-            this.string0 = base.ActiveCell.Text == null ? "" : base.ActiveCell.Text;
-            if (this.stringOldText == this.string0)
+            this.textBuffer = base.ActiveCell.Text == null ? "" : base.ActiveCell.Text;
+            if (this.stringOldText == this.textBuffer)
             {
                 this.stringOldText = null;
             }
@@ -564,12 +562,12 @@ namespace ExcelPlus
             {
                 // Text starting with "=" is a formula: named constants are replaced, then the rest
                 // is evaluated. A result of null keeps the formula text and records no undo step.
-                if (this.string0.Trim().Length > 0 && this.string0[0] == '=')
+                if (this.textBuffer.Trim().Length > 0 && this.textBuffer[0] == '=')
                 {
-                    this.object0 = this.Calculate(this.TranseformConst(this.string0.Substring(1, this.string0.Length - 1)));
-                    if (this.object0 != null)
+                    this.formulaResult = this.Calculate(this.TranseformConst(this.textBuffer.Substring(1, this.textBuffer.Length - 1)));
+                    if (this.formulaResult != null)
                     {
-                        this.string0 = this.object0.ToString();
+                        this.textBuffer = this.formulaResult.ToString();
                         // The result is written with CellChanging detached, so it does not
                         // recalculate or reopen suggestions.
                         this.CellChanging -= new Grid.CellChangingEventHandler(this.grid_CellChanging);
@@ -577,9 +575,9 @@ namespace ExcelPlus
                         // the result.
                         this.PushInput(new Cell(new Point(e.Row, e.Col), this.stringOldText, base.ActiveCell.Text));
                         this.cells = new List<Cell>(1);
-                        this.cells.Add(new Cell(new Point(e.Row, e.Col), base.ActiveCell.Text, this.string0));
+                        this.cells.Add(new Cell(new Point(e.Row, e.Col), base.ActiveCell.Text, this.textBuffer));
                         this.PushAutoInput(this.cells);
-                        base.ActiveCell.Text = this.string0;
+                        base.ActiveCell.Text = this.textBuffer;
                         this.CellChanging += new Grid.CellChangingEventHandler(this.grid_CellChanging);
                         // The old text now equals the result, so the Enter that follows records
                         // nothing new.
@@ -588,7 +586,7 @@ namespace ExcelPlus
                 }
                 else
                 {
-                    this.PushInput(new Cell(new Point(e.Row, e.Col), this.stringOldText, this.string0));
+                    this.PushInput(new Cell(new Point(e.Row, e.Col), this.stringOldText, this.textBuffer));
                     // Columns recalculated during this edit are recorded as one automatic step,
                     // from the values snapshotted on entering the row to the current ones. The
                     // list is then cleared so the next cell starts empty.
@@ -623,9 +621,9 @@ namespace ExcelPlus
                 case DateUnitEnum.Quarter:
                     return Common.GetQuarterOfYear(dt);
                 case DateUnitEnum.Month:
-                    uint num1 = (uint)dt.Year;
-                    uint num2 = (uint)dt.Month;
-                    return (num1 << 16) + num2;
+                    uint year = (uint)dt.Year;
+                    uint month = (uint)dt.Month;
+                    return (year << 16) + month;
                 case DateUnitEnum.Week:
                     return Common.GetWeekOfYear(dt);
                 case DateUnitEnum.Day:
@@ -999,8 +997,8 @@ namespace ExcelPlus
             }
             // Amount and payout column numbers depend on the shifted columns, so they are
             // refreshed afterwards.
-            this.ResetAmountNum((object)0);
-            this.UpdatePayoutNum((object)0);
+            this.ResetAmountNum(0);
+            this.UpdatePayoutNum(0);
         }
 
         /// <summary>
@@ -1038,7 +1036,7 @@ namespace ExcelPlus
             for (int row = 0; row < rows; ++row)
             {
                 for (int col = 0; col < cols; ++col)
-                    base.Cell(row + firstRow, col + firstCol).Text = (string)null;
+                    base.Cell(row + firstRow, col + firstCol).Text = null;
             }
         }
 

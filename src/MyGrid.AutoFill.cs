@@ -35,10 +35,10 @@ namespace ExcelPlus
             if (col == null || col.DataType != DataTypeEnum.字符串 || col.TreeId == 0) return 0;
             tree = trees.GetElementById(col.TreeId);
             if (tree == null) return 0;
-            node0 = trees.GetNode(tree, col.TreeLevel, s);
-            if (node0 != null)
+            foundNode = trees.GetNode(tree, col.TreeLevel, s);
+            if (foundNode != null)
             {
-                if (node0.Level == 0) return 0;
+                if (foundNode.Level == 0) return 0;
                 int[] arrayColNums = new int[cols.Count];
                 int[] arrayColLevels = new int[cols.Count];
                 int i1, j;
@@ -77,16 +77,16 @@ namespace ExcelPlus
                     }
                     if (hasSort) break;
                 }
-                strings0 = new string[node0.Level];
-                node1 = node0;
-                for (i1 = 0; i1 < strings0.Length; i1++)
+                ancestorTexts = new string[foundNode.Level];
+                ancestor = foundNode;
+                for (i1 = 0; i1 < ancestorTexts.Length; i1++)
                 {
-                    strings0[i1] = node1.Parent.Text;
+                    ancestorTexts[i1] = ancestor.Parent.Text;
                     // Parent.Text is read before the null check, so a node whose chain runs out
                     // before Level parents throws here; the check only guards the step to the next
                     // parent.
-                    if (node1.Parent == null) break;
-                    node1 = node1.Parent;
+                    if (ancestor.Parent == null) break;
+                    ancestor = ancestor.Parent;
                 }
                 cells = new List<Cell>(1);
                 string cellText;
@@ -99,10 +99,10 @@ namespace ExcelPlus
                         if (cellText == s)
                         {
                             // Each ancestor column gets the ancestor of its own level:
-                            // strings0[k] is the ancestor at level node0.Level - 1 - k.
+                            // ancestorTexts[k] is the ancestor at level foundNode.Level - 1 - k.
                             for (int i2 = 0; i2 < cindex; i2++)
                             {
-                                Cell(i, arrayColNums[i2]).Text = strings0[node0.Level - 1 - arrayColLevels[i2]];
+                                Cell(i, arrayColNums[i2]).Text = ancestorTexts[foundNode.Level - 1 - arrayColLevels[i2]];
                                 // rindex counts cells written, not rows matched, so one matching
                                 // row with three ancestor columns adds 3.
                                 rindex++;
@@ -137,11 +137,11 @@ namespace ExcelPlus
             if (colActive == null || colActive.DataType != DataTypeEnum.字符串 || colActive.TreeId == 0) return 0;
             tree = treeViews.GetElementById(colActive.TreeId);
             if (tree == null) return 0;
-            node0 = treeViews.GetNode(tree, colActive.TreeLevel, ActiveCell.Text);
+            foundNode = treeViews.GetNode(tree, colActive.TreeLevel, ActiveCell.Text);
             //查找相应等级的树节点树值
-            if (node0 != null)
+            if (foundNode != null)
             {
-                if (node0.Level == 0) return 0;
+                if (foundNode.Level == 0) return 0;
                 int[] arrayColNums = new int[cols.Count];
                 int[] arrayColLevels = new int[cols.Count];
                 int i1, j;
@@ -178,22 +178,22 @@ namespace ExcelPlus
                     }
                     if (hasSort) break;
                 }
-                strings0 = new string[node0.Level];
-                node1 = node0;
-                for (i1 = 0; i1 < strings0.Length; i1++)
+                ancestorTexts = new string[foundNode.Level];
+                ancestor = foundNode;
+                for (i1 = 0; i1 < ancestorTexts.Length; i1++)
                 {
                     // The first entry is the direct parent and later entries go upward, so
-                    // strings0[k] is the ancestor at level node0.Level - 1 - k.
-                    strings0[i1] = node1.Parent.Text;
-                    if (node1.Parent == null) break;
-                    node1 = node1.Parent;
+                    // ancestorTexts[k] is the ancestor at level foundNode.Level - 1 - k.
+                    ancestorTexts[i1] = ancestor.Parent.Text;
+                    if (ancestor.Parent == null) break;
+                    ancestor = ancestor.Parent;
                 }
                 cells = new List<Cell>(1);
                 // Each empty ancestor column gets the ancestor of its own level.
                 for (i1 = 0; i1 < cindex; i1++)
                 {
-                    cells.Add(new Cell(new System.Drawing.Point(ActiveCell.Row, arrayColNums[i1]), Cell(ActiveCell.Row, arrayColNums[i1]).Text, strings0[node0.Level - 1 - arrayColLevels[i1]]));
-                    Cell(ActiveCell.Row, arrayColNums[i1]).Text = strings0[node0.Level - 1 - arrayColLevels[i1]];
+                    cells.Add(new Cell(new System.Drawing.Point(ActiveCell.Row, arrayColNums[i1]), Cell(ActiveCell.Row, arrayColNums[i1]).Text, ancestorTexts[foundNode.Level - 1 - arrayColLevels[i1]]));
+                    Cell(ActiveCell.Row, arrayColNums[i1]).Text = ancestorTexts[foundNode.Level - 1 - arrayColLevels[i1]];
 
                     // The filled column is dropped from csCopy so later navigation treats it as
                     // already entered.
@@ -227,11 +227,11 @@ namespace ExcelPlus
             if (colActive == null || colActive.DataType != DataTypeEnum.字符串 || colActive.TreeId == 0) return 0;
             tree = treeViews.GetElementById(colActive.TreeId);
             if (tree == null) return 0;
-            node0 = treeViews.GetNode(tree, colActive.TreeLevel, s);
+            foundNode = treeViews.GetNode(tree, colActive.TreeLevel, s);
             //查找相应等级的树节点树值
-            if (node0 != null)
+            if (foundNode != null)
             {
-                if (node0.Level == 0) return 0;
+                if (foundNode.Level == 0) return 0;
                 int[] arrayColNums = new int[cols.Count];
                 int[] arrayColLevels = new int[cols.Count];
                 int i1, j;
@@ -266,22 +266,22 @@ namespace ExcelPlus
                     }
                     if (hasSort) break;
                 }
-                strings0 = new string[node0.Level];
-                node1 = node0;
-                for (i1 = 0; i1 < strings0.Length; i1++)
+                ancestorTexts = new string[foundNode.Level];
+                ancestor = foundNode;
+                for (i1 = 0; i1 < ancestorTexts.Length; i1++)
                 {
                     // Each step moves one level up the tree: a node at level 3 yields its level 2,
                     // level 1 and level 0 ancestors in that order.
-                    strings0[i1] = node1.Parent.Text;
-                    if (node1.Parent == null) break;
-                    node1 = node1.Parent;
+                    ancestorTexts[i1] = ancestor.Parent.Text;
+                    if (ancestor.Parent == null) break;
+                    ancestor = ancestor.Parent;
                 }
                 cells = new List<Cell>(1);
                 // Each empty ancestor column gets the ancestor of its own level.
                 for (i1 = 0; i1 < cindex; i1++)
                 {
-                    cells.Add(new Cell(new System.Drawing.Point(row, arrayColNums[i1]), Cell(row, arrayColNums[i1]).Text, strings0[node0.Level - 1 - arrayColLevels[i1]]));
-                    Cell(row, arrayColNums[i1]).Text = strings0[node0.Level - 1 - arrayColLevels[i1]];
+                    cells.Add(new Cell(new System.Drawing.Point(row, arrayColNums[i1]), Cell(row, arrayColNums[i1]).Text, ancestorTexts[foundNode.Level - 1 - arrayColLevels[i1]]));
+                    Cell(row, arrayColNums[i1]).Text = ancestorTexts[foundNode.Level - 1 - arrayColLevels[i1]];
 
                     // The filled column is removed from the pending input positions so it is
                     // skipped when moving to the next column.
@@ -420,14 +420,14 @@ namespace ExcelPlus
             doubleResult = Convert.ToDouble(Calculate(
                 TranseformConst(
                 TranseformVariable(col.FormulaId, ActiveCell.Row))));
-            // string0 is a shared field; the result is written only when it already holds a value.
-            if (string0 != null)
+            // textBuffer is a shared field; the result is written only when it already holds a value.
+            if (textBuffer != null)
             {
-                string0 = FormatDigit(doubleResult, col.DecimalDigits, DataTypeEnum.数值).ToString();
+                textBuffer = FormatDigit(doubleResult, col.DecimalDigits, DataTypeEnum.数值).ToString();
                 if (ResultNums == null) ResultNums = new List<int>(3);
                 // Each result column is recorded once in ResultNums.
                 if (!ResultNums.Contains(col.Num)) ResultNums.Add(col.Num);
-                Cell(ActiveCell.Row, col.Num).Text = string0;
+                Cell(ActiveCell.Row, col.Num).Text = textBuffer;
                 RemovePostion(col.Num);
             }
         }
@@ -488,35 +488,34 @@ namespace ExcelPlus
             if (cols.GetColByNum(num) == null || ActiveCell.Row + 1 == Rows) return false;
             if (Ins.isSwitchInput)
             {
-                DataTypeEnum a = cols.GetColByNum(ActiveCell.Col).DataType;
-                if (a == DataTypeEnum.字符串)
+                if (cols.GetColByNum(ActiveCell.Col).DataType == DataTypeEnum.字符串)
                 {
                     // The input language in use on a text column is saved so it can be restored
                     // when the cursor next reaches a text column.
                     inputLanguage = System.Windows.Forms.InputLanguage.CurrentInputLanguage;
                 }
             }
-            col0 = GetNextCol(num,false);
+            nextCol = GetNextCol(num,false);
             // With no next column the row is complete: queued new tree values are turned into
             // nodes on the UI thread once this key is handled, then the cursor wraps to the first
             // column of the next row.
-            if (col0 == null)
+            if (nextCol == null)
             {
                 if (nNums != null && nNums.Count > 0)
                 {
                     BeginInvoke(new WaitCallback(CreateNodes),
                         ActiveCell.Row);
                 }
-                col0 = GetNextCol(0,false);
+                nextCol = GetNextCol(0,false);
                 // GetNextCol(0, false) is taken as the first input column; a null result would
                 // throw here before the null check below.
-                SelectCell(ActiveCell.Row + 1, col0.Num);
+                SelectCell(ActiveCell.Row + 1, nextCol.Num);
             }
-            else SelectCell(ActiveCell.Row, col0.Num);
-            if (col0 == null) return true;
+            else SelectCell(ActiveCell.Row, nextCol.Num);
+            if (nextCol == null) return true;
             if (Ins.isSwitchInput)
             {
-                switch (col0.DataType)
+                switch (nextCol.DataType)
                 {
                     case DataTypeEnum.字符串:
                     case DataTypeEnum.None:
@@ -633,25 +632,25 @@ namespace ExcelPlus
         }
         protected internal void GetDatePosIndex(out List<int> listDates, out List<int> listNums)
         {
-            int inc;
+            int dateCol;
             // The date column is used first and the date-time column only when no date column is
             // set; with neither, both outputs are null.
-            if (hRecordDate != -1) inc = hRecordDate;
-            else if (hRecordDateTime != -1) inc = hRecordDateTime;
+            if (hRecordDate != -1) dateCol = hRecordDate;
+            else if (hRecordDateTime != -1) dateCol = hRecordDateTime;
             else
             {
                 listDates = null;
                 listNums = null;
                 return;
             }
-            RowRange rr = new RowRange(rStart, rEnd);
-            int count = rr.LastRow - rr.FirstRow + 1;
+            RowRange rowRange = new RowRange(rStart, rEnd);
+            int count = rowRange.LastRow - rowRange.FirstRow + 1;
             listDates = new List<int>(count);
             listNums = new List<int>(count);
             string s;
-            for (int i = rr.FirstRow; i <= rr.LastRow; i++)
+            for (int i = rowRange.FirstRow; i <= rowRange.LastRow; i++)
             {
-                s = Cell(i, inc).Text;
+                s = Cell(i, dateCol).Text;
                 if (s.Length > 0)
                 {
                     // DateTime.Parse throws on text that is not a date; the date is stored as a
@@ -731,11 +730,11 @@ namespace ExcelPlus
             if (e.Row < RecordingFirstRow || e.Row + 1 == this.Rows
                 || cols.GetColByNum(this.ActiveCell.Col) == null) return;
             if (this.Locked) return;
-            x = GetNextColNum(this.ActiveCell.Col,false);
-            if (x == -1) return;
+            nextColNum = GetNextColNum(this.ActiveCell.Col,false);
+            if (nextColNum == -1) return;
             // A non-empty next cell means the row is already being filled, so constants and stamps
             // are written only at the start of a new row.
-            if (Cell(ActiveCell.Row, x).Text.Length > 0) return;
+            if (Cell(ActiveCell.Row, nextColNum).Text.Length > 0) return;
             cells = new List<Cell>();
             foreach (Col col in cols)
             {
@@ -809,14 +808,13 @@ namespace ExcelPlus
             if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.StringFormat))
             {
                 outsidedrag = OutSideDragEnum.None;
-                obj = e.Data.GetData(System.Windows.Forms.DataFormats.StringFormat);
-                this.string0 = obj.ToString();
+                this.textBuffer = e.Data.GetData(System.Windows.Forms.DataFormats.StringFormat).ToString();
                 operate = new Operate();
                 Range range;
                 int i = 0, j = 0;
                 // The dropped text is parsed into a two-dimensional array that sets the pasted
                 // block's size.
-                doc.ReadTxt(string0, ref operate.arrNew);
+                doc.ReadTxt(textBuffer, ref operate.arrNew);
                 form.toolStripMenuItem_Undo.Enabled = true;
                 form.toolStripSplitButton_undo.Enabled = true;
                 // The block starts at the cell under the mouse: a 3 by 2 array dropped at row 5,

@@ -17,7 +17,7 @@ namespace ExcelPlus
             // Width is the larger of the header width and a trimmed mean of the data widths.
             // Example: header 48, cells 40, 50, 60, 70; dropping 40 and 70 leaves a mean of 55, so
             // the width is 56.
-            float f0, f1, f2, f3;
+            float measured, sum, width;
 
             List<float> list = new List<float>();
 
@@ -25,7 +25,7 @@ namespace ExcelPlus
             {
                 //第0行的文本为表头
                 SizeF size = g.MeasureString(Cell(0, col).Text + "MMMM", Ins.fontHeader);//计算表头字符串的虽然宽度
-                f0 = size.Width;
+                measured = size.Width;
                 // Only rows 1 to 29 are sampled, and empty cells are skipped, so a sparse column
                 // can yield few or no samples.
                 for (int i = 1; i < 30; i++)//测量前30 行的数据宽度
@@ -34,31 +34,30 @@ namespace ExcelPlus
                     {
                         // Content text is padded with one trailing M; the header text above is
                         // padded with four.
-                        f3 = g.MeasureString(Cell(i, col).Text + "M", Ins.fontContent).Width;
-                        list.Add(f3);//将宽度加入集合
+                        width = g.MeasureString(Cell(i, col).Text + "M", Ins.fontContent).Width;
+                        list.Add(width);//将宽度加入集合
                     }
                 }
 
                 //去掉最大值和最小值，再求平均值
-                f3 = f0;
+                width = measured;
                 // With three or fewer samples, only the header width counts.
                 if (list.Count > 3)
                 {
                     list.Sort();//按大小排序
                     list.RemoveAt(0);
                     list.RemoveAt(list.Count - 1);
-                    f2 = 0f;
+                    sum = 0f;
                     foreach (float f in list)
                     {
-                        f1 = f;
-                        f2 = f2 + f1;
+                        sum = sum + f;
                     }
-                    f0 = f2 / list.Count;//求平均值
-                    f3 = f0 > f3 ? f0 : f3;
+                    measured = sum / list.Count;//求平均值
+                    width = measured > width ? measured : width;
                 }
 
                 // The 1 is added before the truncating cast, so 55.7 becomes 56, not 55.
-                Column(col).Width = (short)(f3 + 1);
+                Column(col).Width = (short)(width + 1);
             }
         }
 
@@ -203,10 +202,10 @@ namespace ExcelPlus
         }
         public void grid_SelChange(object Sender, Grid.SelChangeEventArgs e)
         {
-            double d;
+            double value;
             double result = 0;
-            bool bo = false;
-            string str;
+            bool anyNumber = false;
+            string text;
             int intCount = 0;
             // Only a multi-row selection is summed, and only its first column. Cells that don't
             // parse as double under the current culture are skipped and don't count toward the
@@ -215,17 +214,17 @@ namespace ExcelPlus
             {
                 for (int i = e.FirstRow; i <= e.LastRow; i++)
                 {
-                    str = Cell(i, e.FirstCol).Text;
-                    if (!string.IsNullOrEmpty(str) && double.TryParse(str, out d))
+                    text = Cell(i, e.FirstCol).Text;
+                    if (!string.IsNullOrEmpty(text) && double.TryParse(text, out value))
                     {
-                        bo = true;
-                        result += d;
+                        anyNumber = true;
+                        result += value;
                         intCount++;
                     }
                 }
 
                 // If no cell parsed, the label keeps its previous text.
-                if (bo)
+                if (anyNumber)
                 {
                     form.label_Sum.Text = "求和=" + result.ToString("f1") + "  平均值=" + (result / intCount).ToString("f1");
                 }
@@ -300,7 +299,7 @@ namespace ExcelPlus
 
             // Local counters: the i and j fields are also written on the UI thread.
             int i, j;
-            bool br = false;//标志是否找到
+            bool found = false;//标志是否找到
 
             //持续进行扫描
             while (this.mAutoScanLastDataCell && scanThread == Thread.CurrentThread && Ins.enumExitCode == ExitCodeEnum.NoError)
@@ -308,7 +307,7 @@ namespace ExcelPlus
                 // Rows are scanned bottom-up over columns 1 and up, and the first row with text
                 // wins. Row 0 is included, so a sheet with only headers gives row 0.
                 i = base.Rows;
-                br = false;
+                found = false;
                 while (i > 0 && Ins.enumExitCode == ExitCodeEnum.NoError)
                 {
                     i--;
@@ -318,12 +317,12 @@ namespace ExcelPlus
                         if (Cell(i, j).Text.Length > 0)
                         {
                             lastDataCell.row = i;
-                            br = true;
+                            found = true;
                             break;
                         }
                         j++;
                     }
-                    if (br)
+                    if (found)
                     {
                         break;
                     }
@@ -335,11 +334,11 @@ namespace ExcelPlus
                 j = base.Cols;
 
                 // With no text anywhere, the row is 0.
-                if (!br) lastDataCell.row = 0;
+                if (!found) lastDataCell.row = 0;
 
                 // Columns are scanned right to left over all rows, including the header row and
                 // column 0. With no text at all, the column falls back to 1.
-                br = false;
+                found = false;
                 while (j > 0 && Ins.enumExitCode == ExitCodeEnum.NoError)
                 {
                     j--;
@@ -349,18 +348,18 @@ namespace ExcelPlus
                         if (Cell(i, j).Text.Length > 0)
                         {
                             lastDataCell.col = j;
-                            br = true;
+                            found = true;
                             break;
                         }
                         i++;
                     }
-                    if (br)
+                    if (found)
                     {
                         break;
                     }
                 }
 
-                if (!br) lastDataCell.col = 1;
+                if (!found) lastDataCell.col = 1;
                 #endregion
 
                 // Without a document nothing is reported. The loop idles until one is set and then
@@ -506,74 +505,74 @@ namespace ExcelPlus
 
             base.CellChanging -= new FlexCell.Grid.CellChangingEventHandler(grid_CellChanging);
 
-            string[] values;
+            string[] saved;
 
-            Dictionary<int, string[]> values2 = new Dictionary<int, string[]>();
+            Dictionary<int, string[]> savedRows = new Dictionary<int, string[]>();
 
-            int index0 = 0;
+            int count = 0;
 
-            int num0 = selectedRange.Cols;
+            int colCount = selectedRange.Cols;
 
-            int num1 = selectedRange.FirstRow;
+            int row = selectedRange.FirstRow;
 
-            while (index0 < validLength)
+            while (count < validLength)
             {
                 // Same precondition as Convariant: the selection holds at least validLength text
                 // rows.
-                while (Cell(num1, primary).Text.Length == 0)
+                while (Cell(row, primary).Text.Length == 0)
                 {
-                    num1++;
+                    row++;
                 }
 
                 #region 下一行就是要交换的行时
-                if (num1 == indexer[index0])
+                if (row == indexer[count])
                 {
-                    num1 = num1 + 1;
-                    index0 = index0 + 1;
+                    row = row + 1;
+                    count = count + 1;
                     continue;
                 }
                 #endregion
 
                 #region 反色操作
-                if (string.IsNullOrEmpty(Cell(indexer[index0], primary).Tag))
+                if (string.IsNullOrEmpty(Cell(indexer[count], primary).Tag))
                 {
-                    values = new string[num0];
+                    saved = new string[colCount];
 
                     for (int i = selectedRange.FirstCol; i <= selectedRange.LastCol; i++)
                     {
-                        values[i - selectedRange.FirstCol] = Cell(indexer[index0], i).Text;
+                        saved[i - selectedRange.FirstCol] = Cell(indexer[count], i).Text;
                     }
 
-                    values2.Add(indexer[index0], values);
+                    savedRows.Add(indexer[count], saved);
                 }
                 else
                 {
-                    Cell(indexer[index0], primary).Tag = null;
+                    Cell(indexer[count], primary).Tag = null;
                 }
 
-                if (values2.ContainsKey(num1))
+                if (savedRows.ContainsKey(row))
                 {
-                    for (int i = 0; i < num0; i++)
+                    for (int i = 0; i < colCount; i++)
                     {
-                        Cell(indexer[index0], i + selectedRange.FirstCol).Text = values2[num1][i];
+                        Cell(indexer[count], i + selectedRange.FirstCol).Text = savedRows[row][i];
                     }
 
-                    values2.Remove(num1);
+                    savedRows.Remove(row);
                 }
                 else
                 {
                     for (int i = selectedRange.FirstCol; i <= selectedRange.LastCol; i++)
                     {
-                        Cell(indexer[index0], i).Text = Cell(num1, i).Text;
+                        Cell(indexer[count], i).Text = Cell(row, i).Text;
                     }
 
-                    Cell(num1, primary).Tag = "a";
+                    Cell(row, primary).Tag = "a";
                 }
 
                 #endregion
 
-                num1++;
-                index0++;
+                row++;
+                count++;
             }
 
             base.CellChanging += new FlexCell.Grid.CellChangingEventHandler(grid_CellChanging);
@@ -679,20 +678,20 @@ namespace ExcelPlus
             {
                 deg = delegate
                 {
-                    int i0;
-                    i0 = LastDataRow;//最后一个含有数据的行
+                    int row;
+                    row = LastDataRow;//最后一个含有数据的行
                     // Example: LastDataRow 200 and PageRows 30 give TopRow 180, so rows 180 to 209
                     // show, with 9 rows below the data. On small sheets the value drops below 1.
-                    base.TopRow = i0 - PageRows + 10;//将最后一行有数据的行滚动到表格底部，实际是最左上角单元格的行+1大于最后有数据的行-总可视行后10行。
+                    base.TopRow = row - PageRows + 10;//将最后一行有数据的行滚动到表格底部，实际是最左上角单元格的行+1大于最后有数据的行-总可视行后10行。
 
                     if (doc.Extension.ToLower() == ".xss" && isCross && intCrosses.Count > 0)
                     {
                         // Selects the cell just below the last data row in the first listed
                         // column.
-                        i0++;
-                        int i1 = intCrosses[0];
-                        Range(i0, i1, i0, i1).SelectCells();
-                        RemovePostion(i1);
+                        row++;
+                        int col = intCrosses[0];
+                        Range(row, col, row, col).SelectCells();
+                        RemovePostion(col);
                         // Only the first tab's grid takes focus.
                         if (doc.TabControl.TabPages[0].Grid.Equals(this))
                         {
@@ -857,10 +856,10 @@ namespace ExcelPlus
                 return null;
             }
             char[] chArray = orginal.ToCharArray();
-            this.string0 = null;
-            this.string1 = null;
-            bool flag = false;
-            bool flag2 = false;
+            this.textBuffer = null;
+            this.quotedText = null;
+            bool isUnbalanced = false;
+            bool inQuotes = false;
             for (i = 0; i < chArray.Length; i++)
             {
                 char ch = chArray[i];
@@ -872,61 +871,61 @@ namespace ExcelPlus
                     case '"':
                     case '“':
                     case '”':
-                        // flag flips on every quote and every parenthesis. It only checks that
+                        // isUnbalanced flips on every quote and every parenthesis. It only checks that
                         // their total count is even, not that they nest: ("a" fails and )( passes.
-                        flag2 = !flag2;
-                        flag = !flag;
+                        inQuotes = !inQuotes;
+                        isUnbalanced = !isUnbalanced;
                         ch = '"';
-                        if (!flag2)
+                        if (!inQuotes)
                         {
                             // The trimmed name is swapped for its quoted id, e.g. "Qty" becomes
                             // "7" when that column's id is 7. An unknown name rejects the whole
                             // formula.
-                            this.int0 = this.string1 == null ? -1 : this.GetColIdByName(this.string1.Trim());
+                            this.int0 = this.quotedText == null ? -1 : this.GetColIdByName(this.quotedText.Trim());
                             if (this.int0 == -1)
                             {
                                 return null;
                             }
-                            this.string0 = this.string0 + '"' + this.int0.ToString() + '"';
-                            this.string1 = null;
+                            this.textBuffer = this.textBuffer + '"' + this.int0.ToString() + '"';
+                            this.quotedText = null;
                         }
                         break;
 
                     case '(':
                     case '（':
                         ch = '(';
-                        flag = !flag;
-                        this.string0 = this.string0 + ch;
+                        isUnbalanced = !isUnbalanced;
+                        this.textBuffer = this.textBuffer + ch;
                         break;
 
                     case ')':
                     case '）':
                         ch = ')';
-                        flag = !flag;
-                        this.string0 = this.string0 + ch;
+                        isUnbalanced = !isUnbalanced;
+                        this.textBuffer = this.textBuffer + ch;
                         break;
 
                     default:
-                        if (flag2)
+                        if (inQuotes)
                         {
-                            this.string1 = this.string1 + ch;
+                            this.quotedText = this.quotedText + ch;
                         }
                         else
                         {
-                            this.string0 = this.string0 + ch;
+                            this.textBuffer = this.textBuffer + ch;
                         }
                         break;
                 }
             }
-            if (flag)
+            if (isUnbalanced)
             {
                 return null;
             }
 
             // Lowercasing and space removal run after names were swapped for ids, so the lookups
             // saw the names unchanged.
-            this.string0 = this.string0.ToLowerInvariant();
-            return this.string0.Replace(" ", "");
+            this.textBuffer = this.textBuffer.ToLowerInvariant();
+            return this.textBuffer.Replace(" ", "");
         }
 
         /// <summary>
@@ -947,10 +946,10 @@ namespace ExcelPlus
                 return null;
             }
             char[] chArray = orginal.ToCharArray();
-            this.string0 = null;
-            this.string1 = null;
-            bool flag = false;
-            bool flag2 = false;
+            this.textBuffer = null;
+            this.quotedText = null;
+            bool isUnbalanced = false;
+            bool inQuotes = false;
             for (i = 0; i < chArray.Length; i++)
             {
                 char ch = chArray[i];
@@ -959,55 +958,55 @@ namespace ExcelPlus
                     case '"':
                     case '“':
                     case '”':
-                        flag2 = !flag2;
-                        flag = !flag;
+                        inQuotes = !inQuotes;
+                        isUnbalanced = !isUnbalanced;
                         ch = '"';
-                        if (!flag2)
+                        if (!inQuotes)
                         {
-                            Col col = this.GetColByName(this.string1);
+                            Col col = this.GetColByName(this.quotedText);
                             if (col == default(Col) || !col.IsNumeric)
                             {
                                 return null;
                             }
-                            this.string0 = this.string0 + '"' + "5" + '"';
+                            this.textBuffer = this.textBuffer + '"' + "5" + '"';
 
-                            this.string1 = null;
+                            this.quotedText = null;
                         }
                         break;
 
                     case '(':
                     case '（':
                         ch = '(';
-                        flag = !flag;
-                        this.string0 = this.string0 + ch;
+                        isUnbalanced = !isUnbalanced;
+                        this.textBuffer = this.textBuffer + ch;
                         break;
 
                     case ')':
                     case '）':
                         ch = ')';
-                        flag = !flag;
-                        this.string0 = this.string0 + ch;
+                        isUnbalanced = !isUnbalanced;
+                        this.textBuffer = this.textBuffer + ch;
                         break;
 
                     default:
-                        if (flag2)
+                        if (inQuotes)
                         {
-                            this.string1 = this.string1 + ch;
+                            this.quotedText = this.quotedText + ch;
                         }
                         else
                         {
-                            this.string0 = this.string0 + ch;
+                            this.textBuffer = this.textBuffer + ch;
                         }
                         break;
                 }
             }
-            if (flag)
+            if (isUnbalanced)
             {
                 return null;
             }
 
-            this.string0 = this.string0.ToLowerInvariant();
-            return this.string0.Replace(" ", "");
+            this.textBuffer = this.textBuffer.ToLowerInvariant();
+            return this.textBuffer.Replace(" ", "");
         }
 
         /// <summary>
@@ -1017,50 +1016,50 @@ namespace ExcelPlus
         /// <returns>含列名的公式</returns>
         protected internal string TransformToUser(ushort id)
         {
-            string str2;
+            string formula;
             int i;
-            bool flag;
+            bool inQuotes;
             string testStr;
             try
             {
                 // Reverse of TransformToInternal: each quoted id becomes its header text from row
                 // 0, kept in ASCII quotes. Any failure, such as a bad id or a missing formula,
                 // returns null.
-                str2 = formulas.GetElementById(id).Text;
-                if (str2 == null)
+                formula = formulas.GetElementById(id).Text;
+                if (formula == null)
                 {
                     testStr = null;
                 }
                 else
                 {
                     i = 0;
-                    this.string0 = null;
-                    this.string1 = null;
-                    flag = false;
-                    while (i < str2.Length)
+                    this.textBuffer = null;
+                    this.quotedText = null;
+                    inQuotes = false;
+                    while (i < formula.Length)
                     {
-                        char ch = str2[i];
+                        char ch = formula[i];
                         if (ch == '"')
                         {
-                            flag = !flag;
+                            inQuotes = !inQuotes;
 
-                            if (!flag)
+                            if (!inQuotes)
                             {
-                                this.string0 = this.string0 + '"' + base.Cell(0, this.cols.GetColNumById(int.Parse(this.string1))).Text + '"';
-                                this.string1 = null;
+                                this.textBuffer = this.textBuffer + '"' + base.Cell(0, this.cols.GetColNumById(int.Parse(this.quotedText))).Text + '"';
+                                this.quotedText = null;
                             }
                         }
-                        else if (flag)
+                        else if (inQuotes)
                         {
-                            this.string1 = this.string1 + str2[i];
+                            this.quotedText = this.quotedText + formula[i];
                         }
                         else
                         {
-                            this.string0 = this.string0 + str2[i];
+                            this.textBuffer = this.textBuffer + formula[i];
                         }
                         i++;
                     }
-                    testStr = this.string0;
+                    testStr = this.textBuffer;
                 }
             }
             catch
@@ -1081,37 +1080,37 @@ namespace ExcelPlus
         {
             // Each quoted id becomes the raw text of that column's cell in row, without quotes.
             // Example: with Qty = 3 in that row, "7"*2 gives 3*2; an empty cell gives *2.
-            string str2 = formulas.GetElementById(id).Text;
+            string formula = formulas.GetElementById(id).Text;
 
-            if (str2 == null) return null;//此公式无效
+            if (formula == null) return null;//此公式无效
 
             int i = 0;
-            this.string0 = null;
-            this.string1 = null;
-            bool flag = false;
-            while (i < str2.Length)
+            this.textBuffer = null;
+            this.quotedText = null;
+            bool inQuotes = false;
+            while (i < formula.Length)
             {
-                char ch = str2[i];
+                char ch = formula[i];
                 if (ch == '"')
                 {
-                    flag = !flag;
-                    if (!flag)
+                    inQuotes = !inQuotes;
+                    if (!inQuotes)
                     {
-                        this.string0 += base.Cell(row, this.cols.GetColNumById(int.Parse(this.string1))).Text;
-                        this.string1 = null;
+                        this.textBuffer += base.Cell(row, this.cols.GetColNumById(int.Parse(this.quotedText))).Text;
+                        this.quotedText = null;
                     }
                 }
-                else if (flag)
+                else if (inQuotes)
                 {
-                    this.string1 = this.string1 + str2[i];
+                    this.quotedText = this.quotedText + formula[i];
                 }
                 else
                 {
-                    this.string0 = this.string0 + str2[i];
+                    this.textBuffer = this.textBuffer + formula[i];
                 }
                 i++;
             }
-            return this.string0;
+            return this.textBuffer;
         }
         
         /// <summary>
@@ -1128,18 +1127,18 @@ namespace ExcelPlus
             int i = 0;
             char ch1;
 
-            this.string0 = null;
-            this.string1 = null;
+            this.textBuffer = null;
+            this.quotedText = null;
 
-            bool flag = false;
+            bool inQuotes = false;
 
             while (i < formula.Length)
             {
                 char ch0 = formula[i];
                 if (ch0 == '"')
                 {
-                    flag = !flag;
-                    if (!flag)
+                    inQuotes = !inQuotes;
+                    if (!inQuotes)
                     {
                         if (i + 1 < formula.Length)
                         {
@@ -1148,35 +1147,35 @@ namespace ExcelPlus
                             if (char.IsDigit(ch1) || ch1 == '.') return null;//表头ID后紧接数字或小数点，表达式有误
                         }
 
-                        if (!string.IsNullOrEmpty(this.string0))
+                        if (!string.IsNullOrEmpty(this.textBuffer))
                         {
-                            ch1 = this.string0[this.string0.Length - 1];
+                            ch1 = this.textBuffer[this.textBuffer.Length - 1];
 
                             if (char.IsDigit(ch1) || ch1 == '.') return null;//表头ID前紧接数字或小数点，表达式有误
                             else
                             {
-                                this.string0 += "100";
-                                this.string1 = null;
+                                this.textBuffer += "100";
+                                this.quotedText = null;
                             }
                         }
                         else
                         {
-                            this.string0 += "100";
-                            this.string1 = null;
+                            this.textBuffer += "100";
+                            this.quotedText = null;
                         }
                     }
                 }
-                else if (flag)
+                else if (inQuotes)
                 {
-                    this.string1 = this.string1 + formula[i];
+                    this.quotedText = this.quotedText + formula[i];
                 }
                 else
                 {
-                    this.string0 = this.string0 + formula[i];
+                    this.textBuffer = this.textBuffer + formula[i];
                 }
                 i++;
             }
-            return this.string0;
+            return this.textBuffer;
         }
 
         /// <summary>
@@ -1191,7 +1190,7 @@ namespace ExcelPlus
             if (formula == null) return null;
 
             int i = 0;
-            this.string0 = null;
+            this.textBuffer = null;
             for (; i < formula.Length; i++)
             {
 
@@ -1214,7 +1213,7 @@ namespace ExcelPlus
                         {
                             if (formula[i] == '.') isFloat = true;
 
-                            this.string0 = this.string0 + formula[i];
+                            this.textBuffer = this.textBuffer + formula[i];
                             i++;
                             
                             // A literal at the very end returns here, since formula[i] would
@@ -1223,26 +1222,26 @@ namespace ExcelPlus
                             {
                                 if (!isFloat)
                                 {
-                                    return this.string0 += ".0";
+                                    return this.textBuffer += ".0";
                                 }
                                 else
                                 {
-                                    return this.string0;
+                                    return this.textBuffer;
                                 }
                             }
                         }
                         if (!isFloat)
                         {
-                            this.string0 += ".0";
+                            this.textBuffer += ".0";
                         }
                         // The character that ended the literal is written here, and continue then
                         // steps past it.
-                        this.string0 = this.string0 + formula[i];
+                        this.textBuffer = this.textBuffer + formula[i];
                         continue;
                 }
-                this.string0 = this.string0 + formula[i];
+                this.textBuffer = this.textBuffer + formula[i];
             }
-            return this.string0;
+            return this.textBuffer;
         }
     }
 }

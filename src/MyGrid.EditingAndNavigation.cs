@@ -176,7 +176,7 @@ namespace ExcelPlus
                     {
                         point = new Point(row, col),
                         strOld = ActiveCell.Text,
-                        strNew = ActiveCell.Text.Substring(0, (int)SelectionStart) + ActiveCell.Text.Substring(SelectionStart + SelectionLength)
+                        strNew = ActiveCell.Text.Substring(0, SelectionStart) + ActiveCell.Text.Substring(SelectionStart + SelectionLength)
                     };
 
                     operate.NewRange = new Range(row, col, row, col);
@@ -188,7 +188,7 @@ namespace ExcelPlus
                     {
                         // When the clipboard cannot be set, the method returns before the cell
                         // text is changed, so the cell keeps its text and nothing is pushed.
-                        System.Windows.Forms.Clipboard.SetText(ActiveCell.Text.Substring((int)SelectionStart, (int)SelectionLength));
+                        System.Windows.Forms.Clipboard.SetText(ActiveCell.Text.Substring(SelectionStart, SelectionLength));
                     }
                     catch (Exception catched)
                     {
@@ -220,17 +220,17 @@ namespace ExcelPlus
                         // "a\tb\tc\r\n".
                         for (int j = 0; j < range.LastCol - range.FirstCol; j++)
                         {
-                            string0 = Cell(i + range.FirstRow, j + range.FirstCol).Text;
+                            textBuffer = Cell(i + range.FirstRow, j + range.FirstCol).Text;
                             Cell(i + range.FirstRow, j + range.FirstCol).Text = "";
-                            operate.arrOld[i, j] = string0;
-                            stringBuilder.Append(string0 + '\t');
+                            operate.arrOld[i, j] = textBuffer;
+                            stringBuilder.Append(textBuffer + '\t');
                         }
                         for (int j = range.LastCol - range.FirstCol; j < range.LastCol - range.FirstCol + 1; j++)
                         {
-                            string0 = Cell(i + range.FirstRow, j + range.FirstCol).Text;
+                            textBuffer = Cell(i + range.FirstRow, j + range.FirstCol).Text;
                             Cell(i + range.FirstRow, j + range.FirstCol).Text = "";
-                            operate.arrOld[i, j] = string0;
-                            stringBuilder.Append(string0);
+                            operate.arrOld[i, j] = textBuffer;
+                            stringBuilder.Append(textBuffer);
                         }
                         stringBuilder.Append("\r\n");
                     }
@@ -258,7 +258,7 @@ namespace ExcelPlus
             {
                 try
                 {
-                    System.Windows.Forms.Clipboard.SetText(ActiveCell.Text.Substring((int)SelectionStart, (int)SelectionLength));
+                    System.Windows.Forms.Clipboard.SetText(ActiveCell.Text.Substring(SelectionStart, SelectionLength));
                 }
                 catch (Exception catchedEx)
                 {
@@ -277,13 +277,13 @@ namespace ExcelPlus
                     // As in Cut, every column but the last is followed by a tab.
                     for (int j = 0; j < (range.Height - range.Y); j++)
                     {
-                        string0 = Cell(i + range.X, j + range.Y).Text;
-                        stringBuilder.Append(string0 + '\t');
+                        textBuffer = Cell(i + range.X, j + range.Y).Text;
+                        stringBuilder.Append(textBuffer + '\t');
                     }
                     for (int j = range.Height - range.Y; j < (range.Height - range.Y + 1); j++)
                     {
-                        string0 = Cell(i + range.X, j + range.Y).Text;
-                        stringBuilder.Append(string0);
+                        textBuffer = Cell(i + range.X, j + range.Y).Text;
+                        stringBuilder.Append(textBuffer);
                     }
                     stringBuilder.Append("\r\n");
                 }
@@ -322,7 +322,7 @@ namespace ExcelPlus
                     if (this.IsFocusedCell)
                     {
                         operate.arrNew = new string[1, 1];
-                        operate.arrNew[0, 0] = this.ActiveCell.Text.Substring(0, (int)this.SelectionStart) + str + this.ActiveCell.Text.Substring(this.SelectionStart + this.SelectionLength);
+                        operate.arrNew[0, 0] = this.ActiveCell.Text.Substring(0, this.SelectionStart) + str + this.ActiveCell.Text.Substring(this.SelectionStart + this.SelectionLength);
                     }
                     else
                     {
@@ -404,7 +404,7 @@ namespace ExcelPlus
                     {
                         point = new Point(row, col),
                         strOld = ActiveCell.Text,
-                        strNew = ActiveCell.Text.Substring(0, (int)SelectionStart) + ActiveCell.Text.Substring(SelectionStart + SelectionLength)
+                        strNew = ActiveCell.Text.Substring(0, SelectionStart) + ActiveCell.Text.Substring(SelectionStart + SelectionLength)
                     };
                     operate.OldRange = new Range(row, col, row, col);
                     operate.NewRange = new Range(row, col, row, col);
@@ -736,15 +736,15 @@ namespace ExcelPlus
             // other dates is added again. The starting value is default(DateTime), so a date with
             // that same day is never added.
             DateTime pickedDateTime = new DateTime();
-            DateTime dtemp;
+            DateTime date;
             for (int i = rowRange.FirstRow; i <= rowRange.LastRow; i++)
             {
-                if (DateTime.TryParse(Cell(i, dateCol).Text, out dtemp))
+                if (DateTime.TryParse(Cell(i, dateCol).Text, out date))
                 {
-                    if( pickedDateTime.Date != dtemp.Date)
+                    if( pickedDateTime.Date != date.Date)
                     {
-                        listDatePos.Add(dtemp);
-                        pickedDateTime = dtemp;
+                        listDatePos.Add(date);
+                        pickedDateTime = date;
                     }                            
                 }
             }
