@@ -643,22 +643,22 @@ namespace ExcelPlus
         {
             try
             {
-                int Col = this.DateNum;
-                if (Col == -1)
+                int dateCol = this.DateNum;
+                if (dateCol == -1)
                 {
                     return;
                 }
-                bool flag = true;
+                bool found = true;
                 rowRange.FirstRow = this.rStart;
                 rowRange.LastRow = this.rEnd;
-                uint num1;
-                uint num2;
+                uint firstDate;
+                uint lastDate;
                 try
                 {
                     // Either end of the range having no parsable date ends the search with
                     // rowRange left at rStart..rEnd.
-                    num1 = this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(rowRange.FirstRow, Col).Text).Date);
-                    num2 = this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(rowRange.LastRow, Col).Text).Date);
+                    firstDate = this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(rowRange.FirstRow, dateCol).Text).Date);
+                    lastDate = this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(rowRange.LastRow, dateCol).Text).Date);
                 }
                 catch
                 {
@@ -666,19 +666,19 @@ namespace ExcelPlus
                 }
                 // A later date with Left positioning falls back to the rows of the last period on
                 // record.
-                if (this.ComparedDate(enumDateUnit, dt) > num2 && enumPos == PosWhenNoneEnum.Left)
+                if (this.ComparedDate(enumDateUnit, dt) > lastDate && enumPos == PosWhenNoneEnum.Left)
                 {
                     if (enumPosRange == PosRangeEnum.First || enumPosRange == PosRangeEnum.Both)
-                        this.PosLeft(enumDateUnit, rowRange.FirstRow, rowRange.LastRow, Col, num2, ref rowRange);
+                        this.PosLeft(enumDateUnit, rowRange.FirstRow, rowRange.LastRow, dateCol, lastDate, ref rowRange);
                 }
-                else if (this.ComparedDate(enumDateUnit, dt) < num1 && enumPos == PosWhenNoneEnum.Right)
+                else if (this.ComparedDate(enumDateUnit, dt) < firstDate && enumPos == PosWhenNoneEnum.Right)
                 {
                     if (enumPosRange == PosRangeEnum.Last || enumPosRange == PosRangeEnum.Both)
-                        this.PosRight(enumDateUnit, rowRange.FirstRow, rowRange.LastRow, Col, num1, ref rowRange);
+                        this.PosRight(enumDateUnit, rowRange.FirstRow, rowRange.LastRow, dateCol, firstDate, ref rowRange);
                 }
                 else
                 {
-                    if (num1 > this.ComparedDate(enumDateUnit, dt) || num2 < this.ComparedDate(enumDateUnit, dt))
+                    if (firstDate > this.ComparedDate(enumDateUnit, dt) || lastDate < this.ComparedDate(enumDateUnit, dt))
                     {
                         rowRange = new RowRange();
                         return;
@@ -687,61 +687,61 @@ namespace ExcelPlus
                     int lastRow = rowRange.LastRow;
                     // The binary search is capped at floor(log2(span))+1 rounds, e.g. a span of
                     // 100 rows allows 7. Exceeding it means no row holds the period.
-                    int num3 = (int)Math.Log(lastRow - firstRow, 2.0) + 1;
-                    int num4 = 0;
-                    int index1 = rowRange.FirstRow;
-                    int index2 = rowRange.LastRow;
-                    int index3 = (index2 + index1) / 2;
+                    int maxRounds = (int)Math.Log(lastRow - firstRow, 2.0) + 1;
+                    int rounds = 0;
+                    int low = rowRange.FirstRow;
+                    int high = rowRange.LastRow;
+                    int mid = (high + low) / 2;
                     // A blank midpoint is moved downward to the next filled row; the search bounds
                     // move past blanks the same way.
-                    while (base.Cell(index3, Col).Text.Length == 0)
-                        ++index3;
+                    while (base.Cell(mid, dateCol).Text.Length == 0)
+                        ++mid;
                     while (true)
                     {
-                        ++num4;
-                        if (this.ComparedDate(enumDateUnit, dt.Date) < this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(index3, Col).Text).Date))
+                        ++rounds;
+                        if (this.ComparedDate(enumDateUnit, dt.Date) < this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(mid, dateCol).Text).Date))
                         {
-                            int num1_1 = index3 - 1;
-                            while (base.Cell(num1_1, Col).Text.Length == 0)
-                                --num1_1;
-                            index2 = num1_1;
+                            int prevRow = mid - 1;
+                            while (base.Cell(prevRow, dateCol).Text.Length == 0)
+                                --prevRow;
+                            high = prevRow;
                         }
-                        else if (this.ComparedDate(enumDateUnit, dt) > this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(index3, Col).Text).Date))
+                        else if (this.ComparedDate(enumDateUnit, dt) > this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(mid, dateCol).Text).Date))
                         {
-                            int index3_1 = index3 + 1;
-                            while (base.Cell(index3_1, Col).Text.Length == 0)
-                                ++index3_1;
-                            index1 = index3_1;
+                            int nextRow = mid + 1;
+                            while (base.Cell(nextRow, dateCol).Text.Length == 0)
+                                ++nextRow;
+                            low = nextRow;
                         }
-                        index3 = (index2 + index1) / 2;
-                        while (base.Cell(index3, Col).Text.Length == 0)
-                            ++index3;
-                        if (this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(index3, Col).Text).Date) != this.ComparedDate(enumDateUnit, dt))
+                        mid = (high + low) / 2;
+                        while (base.Cell(mid, dateCol).Text.Length == 0)
+                            ++mid;
+                        if (this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(mid, dateCol).Text).Date) != this.ComparedDate(enumDateUnit, dt))
                         {
-                            if (num4 > num3)
+                            if (rounds > maxRounds)
                             {
-                                flag = false;
+                                found = false;
                                 break;
                             }
                             // Bounds that have not yet reached the period are kept as the outer
                             // limits for the PosLeft and PosRight searches.
-                            if (this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(index1, Col).Text).Date) != this.ComparedDate(enumDateUnit, dt))
-                                firstRow = index1;
-                            if (this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(index2, Col).Text).Date) != this.ComparedDate(enumDateUnit, dt))
-                                lastRow = index2;
+                            if (this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(low, dateCol).Text).Date) != this.ComparedDate(enumDateUnit, dt))
+                                firstRow = low;
+                            if (this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(high, dateCol).Text).Date) != this.ComparedDate(enumDateUnit, dt))
+                                lastRow = high;
                         }
                         else
                             break;
                     }
-                    if (flag)
+                    if (found)
                     {
                         // From the matching row, PosLeft searches up for the first row of the
                         // period and PosRight down for the last.
                         if (enumPosRange == PosRangeEnum.First || enumPosRange == PosRangeEnum.Both)
-                            this.PosLeft(enumDateUnit, firstRow, index3, Col, this.ComparedDate(enumDateUnit, dt), ref rowRange);
+                            this.PosLeft(enumDateUnit, firstRow, mid, dateCol, this.ComparedDate(enumDateUnit, dt), ref rowRange);
                         if (enumPosRange != PosRangeEnum.Both && enumPosRange != PosRangeEnum.Last)
                             return;
-                        this.PosRight(enumDateUnit, index3, lastRow, Col, this.ComparedDate(enumDateUnit, dt), ref rowRange);
+                        this.PosRight(enumDateUnit, mid, lastRow, dateCol, this.ComparedDate(enumDateUnit, dt), ref rowRange);
                     }
                     else
                     {
@@ -752,18 +752,18 @@ namespace ExcelPlus
                         switch (enumPos)
                         {
                             case PosWhenNoneEnum.Left:
-                                dt = DateTime.Parse(base.Cell(index2, Col).Text).Date;
+                                dt = DateTime.Parse(base.Cell(high, dateCol).Text).Date;
                                 if (enumPosRange == PosRangeEnum.First || enumPosRange == PosRangeEnum.Both)
-                                    this.PosLeft(enumDateUnit, firstRow1, index2, Col, this.ComparedDate(enumDateUnit, dt), ref rowRange);
+                                    this.PosLeft(enumDateUnit, firstRow1, high, dateCol, this.ComparedDate(enumDateUnit, dt), ref rowRange);
                                 if (enumPosRange == PosRangeEnum.Both || enumPosRange == PosRangeEnum.Last)
-                                    this.PosRight(enumDateUnit, index2, lastRow1, Col, this.ComparedDate(enumDateUnit, dt), ref rowRange);
+                                    this.PosRight(enumDateUnit, high, lastRow1, dateCol, this.ComparedDate(enumDateUnit, dt), ref rowRange);
                                 break;
                             case PosWhenNoneEnum.Right:
-                                dt = DateTime.Parse(base.Cell(index1, Col).Text).Date;
+                                dt = DateTime.Parse(base.Cell(low, dateCol).Text).Date;
                                 if (enumPosRange == PosRangeEnum.First || enumPosRange == PosRangeEnum.Both)
-                                    this.PosLeft(enumDateUnit, firstRow1, index1, Col, this.ComparedDate(enumDateUnit, dt), ref rowRange);
+                                    this.PosLeft(enumDateUnit, firstRow1, low, dateCol, this.ComparedDate(enumDateUnit, dt), ref rowRange);
                                 if (enumPosRange == PosRangeEnum.Both || enumPosRange == PosRangeEnum.Last)
-                                    this.PosRight(enumDateUnit, index1, lastRow1, Col, this.ComparedDate(enumDateUnit, dt), ref rowRange);
+                                    this.PosRight(enumDateUnit, low, lastRow1, dateCol, this.ComparedDate(enumDateUnit, dt), ref rowRange);
                                 break;
                         }
                     }
@@ -784,84 +784,84 @@ namespace ExcelPlus
         {
             try
             {
-                int Col = this.DateNum;
-                if (Col == -1)
+                int dateCol = this.DateNum;
+                if (dateCol == -1)
                 {
                     return;
                 }
-                bool flag = true;
+                bool found = true;
                 rowRange.FirstRow = this.rStart;
                 rowRange.LastRow = this.rEnd;
-                uint num1 = this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(rowRange.FirstRow, Col).Text).Date);
-                uint num2 = this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(rowRange.LastRow, Col).Text).Date);
-                if (uintDate > num2 && enumPos == PosWhenNoneEnum.Left)
+                uint firstDate = this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(rowRange.FirstRow, dateCol).Text).Date);
+                uint lastDate = this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(rowRange.LastRow, dateCol).Text).Date);
+                if (uintDate > lastDate && enumPos == PosWhenNoneEnum.Left)
                 {
                     if (enumPosRange == PosRangeEnum.First || enumPosRange == PosRangeEnum.Both)
-                        this.PosLeft(enumDateUnit, rowRange.FirstRow, rowRange.LastRow, Col, num2, ref rowRange);
+                        this.PosLeft(enumDateUnit, rowRange.FirstRow, rowRange.LastRow, dateCol, lastDate, ref rowRange);
                 }
-                else if (uintDate < num1 && enumPos == PosWhenNoneEnum.Right)
+                else if (uintDate < firstDate && enumPos == PosWhenNoneEnum.Right)
                 {
                     if (enumPosRange == PosRangeEnum.Last || enumPosRange == PosRangeEnum.Both)
-                        this.PosRight(enumDateUnit, rowRange.FirstRow, rowRange.LastRow, Col, num1, ref rowRange);
+                        this.PosRight(enumDateUnit, rowRange.FirstRow, rowRange.LastRow, dateCol, firstDate, ref rowRange);
                 }
                 else
                 {
-                    if (num1 > uintDate || num2 < uintDate)
+                    if (firstDate > uintDate || lastDate < uintDate)
                     {
                         rowRange = new RowRange();
                         return;
                     }
                     int firstRow = rowRange.FirstRow;
                     int lastRow = rowRange.LastRow;
-                    int num3 = (int)Math.Log(lastRow - firstRow, 2.0) + 1;
-                    int num4 = 0;
-                    int index1 = rowRange.FirstRow;
-                    int index2 = rowRange.LastRow;
-                    int index3 = (index2 + index1) / 2;
-                    while (base.Cell(index3, Col).Text.Length == 0)
-                        ++index3;
+                    int maxRounds = (int)Math.Log(lastRow - firstRow, 2.0) + 1;
+                    int rounds = 0;
+                    int low = rowRange.FirstRow;
+                    int high = rowRange.LastRow;
+                    int mid = (high + low) / 2;
+                    while (base.Cell(mid, dateCol).Text.Length == 0)
+                        ++mid;
                     while (true)
                     {
-                        ++num4;
-                        if (uintDate < this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(index3, Col).Text).Date))
+                        ++rounds;
+                        if (uintDate < this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(mid, dateCol).Text).Date))
                         {
-                            int num1_1 = index3 - 1;
-                            while (base.Cell(num1_1, Col).Text.Length == 0)
-                                --num1_1;
-                            index2 = num1_1;
+                            int prevRow = mid - 1;
+                            while (base.Cell(prevRow, dateCol).Text.Length == 0)
+                                --prevRow;
+                            high = prevRow;
                         }
-                        else if (uintDate > this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(index3, Col).Text).Date))
+                        else if (uintDate > this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(mid, dateCol).Text).Date))
                         {
-                            int index3_1 = index3 + 1;
-                            while (base.Cell(index3_1, Col).Text.Length == 0)
-                                ++index3_1;
-                            index1 = index3_1;
+                            int nextRow = mid + 1;
+                            while (base.Cell(nextRow, dateCol).Text.Length == 0)
+                                ++nextRow;
+                            low = nextRow;
                         }
-                        index3 = (index2 + index1) / 2;
-                        while (base.Cell(index3, Col).Text.Length == 0)
-                            ++index3;
-                        if (this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(index3, Col).Text).Date) != uintDate)
+                        mid = (high + low) / 2;
+                        while (base.Cell(mid, dateCol).Text.Length == 0)
+                            ++mid;
+                        if (this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(mid, dateCol).Text).Date) != uintDate)
                         {
-                            if (num4 > num3)
+                            if (rounds > maxRounds)
                             {
-                                flag = false;
+                                found = false;
                                 break;
                             }
-                            if (this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(index1, Col).Text).Date) != uintDate)
-                                firstRow = index1;
-                            if (this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(index2, Col).Text).Date) != uintDate)
-                                lastRow = index2;
+                            if (this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(low, dateCol).Text).Date) != uintDate)
+                                firstRow = low;
+                            if (this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(high, dateCol).Text).Date) != uintDate)
+                                lastRow = high;
                         }
                         else
                             break;
                     }
-                    if (flag)
+                    if (found)
                     {
                         if (enumPosRange == PosRangeEnum.First || enumPosRange == PosRangeEnum.Both)
-                            this.PosLeft(enumDateUnit, firstRow, index3, Col, uintDate, ref rowRange);
+                            this.PosLeft(enumDateUnit, firstRow, mid, dateCol, uintDate, ref rowRange);
                         if (enumPosRange != PosRangeEnum.Both && enumPosRange != PosRangeEnum.Last)
                             return;
-                        this.PosRight(enumDateUnit, index3, lastRow, Col, uintDate, ref rowRange);
+                        this.PosRight(enumDateUnit, mid, lastRow, dateCol, uintDate, ref rowRange);
                     }
                     else
                     {
@@ -870,18 +870,18 @@ namespace ExcelPlus
                         switch (enumPos)
                         {
                             case PosWhenNoneEnum.Left:
-                                uintDate = this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(index2, Col).Text).Date);
+                                uintDate = this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(high, dateCol).Text).Date);
                                 if (enumPosRange == PosRangeEnum.First || enumPosRange == PosRangeEnum.Both)
-                                    this.PosLeft(enumDateUnit, firstRow1, index2, Col, uintDate, ref rowRange);
+                                    this.PosLeft(enumDateUnit, firstRow1, high, dateCol, uintDate, ref rowRange);
                                 if (enumPosRange == PosRangeEnum.Both || enumPosRange == PosRangeEnum.Last)
-                                    this.PosRight(enumDateUnit, index2, lastRow1, Col, uintDate, ref rowRange);
+                                    this.PosRight(enumDateUnit, high, lastRow1, dateCol, uintDate, ref rowRange);
                                 break;
                             case PosWhenNoneEnum.Right:
-                                uintDate = this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(index1, Col).Text).Date);
+                                uintDate = this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(low, dateCol).Text).Date);
                                 if (enumPosRange == PosRangeEnum.First || enumPosRange == PosRangeEnum.Both)
-                                    this.PosLeft(enumDateUnit, firstRow1, index1, Col, uintDate, ref rowRange);
+                                    this.PosLeft(enumDateUnit, firstRow1, low, dateCol, uintDate, ref rowRange);
                                 if (enumPosRange == PosRangeEnum.Both || enumPosRange == PosRangeEnum.Last)
-                                    this.PosRight(enumDateUnit, index1, lastRow1, Col, uintDate, ref rowRange);
+                                    this.PosRight(enumDateUnit, low, lastRow1, dateCol, uintDate, ref rowRange);
                                 break;
                         }
                     }
@@ -897,39 +897,39 @@ namespace ExcelPlus
         /// Moves rowRange.FirstRow to the first row whose value is not below uintDate, using the
         /// same capped binary search. A first row already equal to uintDate is left as it is.
         /// </summary>
-        private void PosLeft(DateUnitEnum enumDateUnit, int startIndex, int stopIndex, int d, uint uintDate, ref RowRange rowRange)
+        private void PosLeft(DateUnitEnum enumDateUnit, int startIndex, int stopIndex, int dateCol, uint uintDate, ref RowRange rowRange)
         {
-            if (this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(rowRange.FirstRow, d).Text).Date) == uintDate)
+            if (this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(rowRange.FirstRow, dateCol).Text).Date) == uintDate)
                 return;
-            int num1 = (int)Math.Log(stopIndex - startIndex, 2.0) + 1;
-            int num2 = 0;
-            int index1 = (startIndex + stopIndex) / 2;
-            while (base.Cell(index1, d).Text.Length == 0)
-                ++index1;
+            int maxRounds = (int)Math.Log(stopIndex - startIndex, 2.0) + 1;
+            int rounds = 0;
+            int mid = (startIndex + stopIndex) / 2;
+            while (base.Cell(mid, dateCol).Text.Length == 0)
+                ++mid;
             do
             {
-                ++num2;
+                ++rounds;
                 // "<=" keeps moving up through equal values, so the search settles on the earliest
                 // row of the period.
-                if (uintDate <= this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(index1, d).Text).Date))
+                if (uintDate <= this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(mid, dateCol).Text).Date))
                 {
-                    int index1_1 = index1 - 1;
-                    while (base.Cell(index1_1, d).Text.Length == 0)
-                        --index1_1;
-                    stopIndex = index1_1;
+                    int neighbour = mid - 1;
+                    while (base.Cell(neighbour, dateCol).Text.Length == 0)
+                        --neighbour;
+                    stopIndex = neighbour;
                 }
-                else if (uintDate > this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(index1, d).Text).Date))
+                else if (uintDate > this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(mid, dateCol).Text).Date))
                 {
-                    int index1_1 = index1 + 1;
-                    while (base.Cell(index1_1, d).Text.Length == 0)
-                        ++index1_1;
-                    startIndex = index1_1;
+                    int neighbour = mid + 1;
+                    while (base.Cell(neighbour, dateCol).Text.Length == 0)
+                        ++neighbour;
+                    startIndex = neighbour;
                 }
-                index1 = (stopIndex + startIndex) / 2;
-                while (base.Cell(index1, d).Text.Length == 0)
-                    ++index1;
+                mid = (stopIndex + startIndex) / 2;
+                while (base.Cell(mid, dateCol).Text.Length == 0)
+                    ++mid;
             }
-            while (num2 <= num1);
+            while (rounds <= maxRounds);
             rowRange.FirstRow = startIndex;
         }
 
@@ -937,37 +937,37 @@ namespace ExcelPlus
         /// Mirror of PosLeft: sets rowRange.LastRow to the last row whose value is not above
         /// uintDate; "&gt;=" keeps moving down through equal values.
         /// </summary>
-        private void PosRight(DateUnitEnum enumDateUnit, int startIndex, int stopIndex, int d, uint uintDate, ref RowRange rowRange)
+        private void PosRight(DateUnitEnum enumDateUnit, int startIndex, int stopIndex, int dateCol, uint uintDate, ref RowRange rowRange)
         {
-            if (this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(rowRange.LastRow, d).Text).Date) == uintDate)
+            if (this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(rowRange.LastRow, dateCol).Text).Date) == uintDate)
                 return;
-            int num1 = (int)Math.Log(stopIndex - startIndex, 2.0) + 1;
-            int num2 = 0;
-            int index1 = (startIndex + stopIndex) / 2;
-            while (base.Cell(index1, d).Text.Length == 0)
-                ++index1;
+            int maxRounds = (int)Math.Log(stopIndex - startIndex, 2.0) + 1;
+            int rounds = 0;
+            int mid = (startIndex + stopIndex) / 2;
+            while (base.Cell(mid, dateCol).Text.Length == 0)
+                ++mid;
             do
             {
-                ++num2;
-                if (uintDate < this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(index1, d).Text).Date))
+                ++rounds;
+                if (uintDate < this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(mid, dateCol).Text).Date))
                 {
-                    int index1_1 = index1 - 1;
-                    while (base.Cell(index1_1, d).Text.Length == 0)
-                        --index1_1;
-                    stopIndex = index1_1;
+                    int neighbour = mid - 1;
+                    while (base.Cell(neighbour, dateCol).Text.Length == 0)
+                        --neighbour;
+                    stopIndex = neighbour;
                 }
-                else if (uintDate >= this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(index1, d).Text).Date))
+                else if (uintDate >= this.ComparedDate(enumDateUnit, DateTime.Parse(base.Cell(mid, dateCol).Text).Date))
                 {
-                    int index1_1 = index1 + 1;
-                    while (base.Cell(index1_1, d).Text.Length == 0)
-                        ++index1_1;
-                    startIndex = index1_1;
+                    int neighbour = mid + 1;
+                    while (base.Cell(neighbour, dateCol).Text.Length == 0)
+                        ++neighbour;
+                    startIndex = neighbour;
                 }
-                index1 = (stopIndex + startIndex) / 2;
-                while (base.Cell(index1, d).Text.Length == 0)
-                    ++index1;
+                mid = (stopIndex + startIndex) / 2;
+                while (base.Cell(mid, dateCol).Text.Length == 0)
+                    ++mid;
             }
-            while (num2 <= num1);
+            while (rounds <= maxRounds);
             rowRange.LastRow = stopIndex;
         }
 
