@@ -17,7 +17,7 @@ namespace ExcelPlus
 	class Document
 	{
 		#region 文档属性 
-		public int opennedTabPage ;//指示由外部文件打开时 待打开的工作表索引
+		public int openedTabPage ;//指示由外部文件打开时 待打开的工作表索引
 		public int SheetsCount;//由外部文件打开时的工作表数，各表格都扫描完后引发打开事件
 		private int opCount ;//记录被无撤消恢复后仍然存在于撤消栈中的操作
 		private int opCountSaved;//文件被保存时的操作计数
@@ -239,12 +239,12 @@ namespace ExcelPlus
 				if(opened){
 					fGrid.Text = stringFullFileName;
 					fGrid.Show();
-				OpenningDocumentEvent(0);
+				OpeningDocumentEvent(0);
 					return true;
 				}
 				else return false;
 			}
-		void OpenningDocumentEvent(Object ob){
+		void OpeningDocumentEvent(Object ob){
 			if(Ins.docs.Count<=1){
 				form.SetControlEnable(true);
 			}
@@ -252,9 +252,9 @@ namespace ExcelPlus
 		/// <summary>
 		/// 打开文档后执行
 		/// </summary>
-		protected internal void OpennedDocumentEvent(){
+		protected internal void OpenedDocumentEvent(){
 			//统计概况只显示前面的文档：在主窗口的线程上判断，启动时的文档都打开后才轮到
-			if(form.InvokeRequired){ form.BeginInvoke(new DEG(OpennedDocumentEvent)); return; }
+			if(form.InvokeRequired){ form.BeginInvoke(new DEG(OpenedDocumentEvent)); return; }
 			if(Ins.doc == this) OverView();
 		}
 		/// <summary>

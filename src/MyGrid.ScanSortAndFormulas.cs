@@ -657,9 +657,9 @@ namespace ExcelPlus
             // Each grid of the document counts itself once, even after disposal. The grid that
             // brings the count to doc.SheetsCount raises the document-opened event. Resetting
             // SheetsCount to 0 keeps later increments from matching again.
-            if (Interlocked.Increment(ref this.doc.opennedTabPage) == this.doc.SheetsCount)//所有TabPage的Grid都已经扫描到有效数据范围了，应当更新文档形式和统计信息赋值了。
+            if (Interlocked.Increment(ref this.doc.openedTabPage) == this.doc.SheetsCount)//所有TabPage的Grid都已经扫描到有效数据范围了，应当更新文档形式和统计信息赋值了。
             {
-                doc.OpennedDocumentEvent();
+                doc.OpenedDocumentEvent();
 
                 doc.SheetsCount = 0;
             }

@@ -76,7 +76,7 @@ namespace ExcelPlus.Tests
         /// </summary>
         static void Settle()
         {
-            Until(() => Ins.docs.Cast<Document>().All(x => x.SheetsCount == 0 && x.opennedTabPage >= x.TabControl.TabPages.Count), 5000);
+            Until(() => Ins.docs.Cast<Document>().All(x => x.SheetsCount == 0 && x.openedTabPage >= x.TabControl.TabPages.Count), 5000);
             Application.DoEvents();
         }
 
@@ -625,7 +625,7 @@ namespace ExcelPlus.Tests
                 string one = Put("one.txt", Encoding.Default.GetBytes("one\t1\r\n")), copy = Path.Combine(dir, "copy.txt");
                 var main = new frmMain(new[] { one, Put("two.txt", Encoding.Default.GetBytes("two\t2\r\n")) });
                 main.Show();
-                Until(() => Ins.docs.Count == 2 && Ins.docs.All(d => d.opennedTabPage >= d.TabControl.TabPages.Count));
+                Until(() => Ins.docs.Count == 2 && Ins.docs.All(d => d.openedTabPage >= d.TabControl.TabPages.Count));
                 Document first = Ins.docs.Single(d => d.FullFileName == one);
                 Assert.NotSame(first, Ins.doc);
                 // Behind the other document its sheet keeps its size (a sheet squeezed to nothing is not shown again).
@@ -661,7 +661,7 @@ namespace ExcelPlus.Tests
                 // As at a start: the back document's scan ends while it is Ins.doc and frmMain_Load, not pumping,
                 // goes on to open the front one, which comes forward with its own overview.
                 Ins.doc = back;
-                var scan = new Thread(back.OpennedDocumentEvent);
+                var scan = new Thread(back.OpenedDocumentEvent);
                 scan.Start();
                 scan.Join(5000);
                 front.fGrid.ActivateDocument();
@@ -707,7 +707,7 @@ namespace ExcelPlus.Tests
                     File.WriteAllText(lib, text, Encoding.Default);
                     var main = new frmMain(new[] { lib });
                     main.Show();
-                    Until(() => Ins.doc != null && Ins.doc.opennedTabPage >= 1);
+                    Until(() => Ins.doc != null && Ins.doc.openedTabPage >= 1);
                     Assert.Equal("声音", Ins.SelectedGrid.Cell(1, 4).Text);
                     Answering(main.Close);
                     Assert.True(main.IsDisposed);
