@@ -1889,7 +1889,7 @@ namespace ExcelPlus
 			SelectedGrid.Range(0,1,0,SelectedGrid.Cols-1).Font = Ins.fontHeader;
 			SelectedGrid.AutoColumnWidth();
 		}
-		public void ResetOpertorMenu(){
+		public void ResetOperatorMenu(){
 			foreach (TabPageGrid tab in TabControl.TabPages) {
 				tab.Grid.isPrepareRedo = false;
 				tab.Grid.isPrepareUndo = false;

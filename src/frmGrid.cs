@@ -104,7 +104,7 @@ namespace ExcelPlus
 
         private void SelectedSheetChanged()
         {
-            doc.ResetOpertorMenu();
+            doc.ResetOperatorMenu();
             if (Ins.VoiceAssist != null)
                 Ins.VoiceAssist.Grid = doc.SelectedGrid;
             RefreshNav();
