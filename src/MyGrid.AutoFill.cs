@@ -1093,7 +1093,7 @@ namespace ExcelPlus
             // The CellChanging handler is detached while recognized text fills the box, so these
             // changes do not fire it; it is reattached at the end.
             CellChanging -= new CellChangingEventHandler(grid_CellChanging);
-            PrecessBox(recognizedResults);
+            ProcessBox(recognizedResults);
             box.BeginSelect();
             if (Ins.isAutoCursor)
             {

@@ -434,7 +434,7 @@ namespace ExcelPlus
         /// without leading spaces. The box is shown only when a cache list comes back, else hidden;
         /// it is reparented to this grid first so it draws over the cells.
         /// </summary>
-        private bool PrecessBox()
+        private bool ProcessBox()
         {
             if (!this.box.Parent.Equals(this))
                 this.box.Parent = this;
@@ -454,7 +454,7 @@ namespace ExcelPlus
         /// Same as above, but the candidates come from speech recognition results rather than the
         /// cell text.
         /// </summary>
-        private bool PrecessBox(List<string> results)
+        private bool ProcessBox(List<string> results)
         {
             if (!this.box.Parent.Equals(this))
                 this.box.Parent = this;
@@ -489,7 +489,7 @@ namespace ExcelPlus
             // The best result goes into the cell; all results, the first included, are offered in
             // the suggestion box.
             base.ActiveCell.Text = results[0];
-            this.PrecessBox(results);
+            this.ProcessBox(results);
         }
 
         protected internal void grid_CellChanging(object sender, Grid.CellChangingEventArgs e)
@@ -506,7 +506,7 @@ namespace ExcelPlus
             // Empty text and values that read as numbers or dates get no suggestions.
             if (string.IsNullOrEmpty(base.ActiveCell.Text) || Common.IsNumericOrDate(base.ActiveCell.Text.Trim()))
                 return;
-            this.PrecessBox();
+            this.ProcessBox();
             this.box.BeginSelect(base.ActiveCell.Text);
         }
 
