@@ -582,7 +582,7 @@ namespace ExcelPlus
         /// <summary>
         /// 角度
         /// </summary>
-        internal float angel;
+        internal float angle;
         /// <summary>
         /// 距离
         /// </summary>

@@ -737,45 +737,45 @@ namespace ExcelPlus
                         // value. Zero moves LeftCol forward, and positive angles move TopRow back.
                         // Each 45° sector is centred on a multiple of 45°. Diagonal sectors scroll
                         // both axes by 0.7 of the rate.
-                        float angel = mouseHandInfo.angel;
-                        mouseHandInfo.angel = angel;
-                        if ((-22.5 < angel) && (angel <= 22.5))
+                        float angle = mouseHandInfo.angle;
+                        mouseHandInfo.angle = angle;
+                        if ((-22.5 < angle) && (angle <= 22.5))
                         {
                             HandHScroll((int)mouseHandInfo.rate);
                         }
-                        else if ((22.5 < angel) && (angel <= (22.5 + 45)))
+                        else if ((22.5 < angle) && (angle <= (22.5 + 45)))
                         {
                             HandHScroll((int)(mouseHandInfo.rate *0.7));
                             HandVScroll(-(int)(mouseHandInfo.rate *0.7));
                         }
-                        else if (((22.5 + 45) < angel) && (angel <= (22.5 + 45 + 45)))
+                        else if (((22.5 + 45) < angle) && (angle <= (22.5 + 45 + 45)))
                         {
                             HandVScroll(-(int)mouseHandInfo.rate);
                         }
-                        else if (((22.5 + 45 + 45) < angel) && (angel <= (22.5 + 45 + 45 + 45)))
+                        else if (((22.5 + 45 + 45) < angle) && (angle <= (22.5 + 45 + 45 + 45)))
                         {
                             HandVScroll(-(int)(mouseHandInfo.rate *0.7));
                             HandHScroll(-(int)(mouseHandInfo.rate *0.7));
                         }
-                        else if ((int)angel == 180)
+                        else if ((int)angle == 180)
                         {
                             HandHScroll(-(int)mouseHandInfo.rate);
                         }
-                        else if ((-180 < angel) && (angel < (-22.5 - 45 - 45 - 45))
-                            || ((22.5 + 45 + 45 + 45) < angel) && (angel < 180))
+                        else if ((-180 < angle) && (angle < (-22.5 - 45 - 45 - 45))
+                            || ((22.5 + 45 + 45 + 45) < angle) && (angle < 180))
                         {
                             HandHScroll(-(int)mouseHandInfo.rate);
                         }
-                        else if (((-(22.5 + 45 + 45 + 45)) <= angel) && (angel < -(22.5 + 45 + 45)))
+                        else if (((-(22.5 + 45 + 45 + 45)) <= angle) && (angle < -(22.5 + 45 + 45)))
                         {
                             HandHScroll(-(int)(mouseHandInfo.rate *0.7));
                             HandVScroll((int)(mouseHandInfo.rate *0.7));
                         }
-                        else if (((-22.5 - 45 - 45) <= angel) && (angel < (-22.5 - 45)))
+                        else if (((-22.5 - 45 - 45) <= angle) && (angle < (-22.5 - 45)))
                         {
                             HandVScroll((int)mouseHandInfo.rate);
                         }
-                        else if (((-22.5 - 45) <= angel) && (angel < -22.5))
+                        else if (((-22.5 - 45) <= angle) && (angle < -22.5))
                         {
                             HandVScroll((int)(mouseHandInfo.rate *0.7));
                             HandHScroll((int)(mouseHandInfo.rate *0.7));
@@ -847,7 +847,7 @@ namespace ExcelPlus
                     int dx = mouse.p.X - mouseHandInfo.point.X;
                     int dy = mouse.p.Y - mouseHandInfo.point.Y;
                     mouseHandInfo.distance = (int)Math.Sqrt(dx * dx + dy * dy);
-                    mouseHandInfo.angel = (float)(Math.Atan2(-dy, dx) * 180 / Math.PI);
+                    mouseHandInfo.angle = (float)(Math.Atan2(-dy, dx) * 180 / Math.PI);
                     mouseHandInfo.handState = MouseHandStateEnum.Mouse_Move;
                     if (!mouseHandInfo.isRun)
                     {
